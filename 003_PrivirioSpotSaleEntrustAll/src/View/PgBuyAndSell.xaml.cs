@@ -1,0 +1,144 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using COMTradeCore.TradePage;
+using PRIVIRIO.Controls;
+using Privirio.SpotSale.EntrustAll.Model;
+using Privirio.SpotSale.EntrustAll.ViewModel;
+using TORREBEX.WPF.Controls;
+using COM.Layout;
+using COM.Model;
+using COM.TradeCore;
+using COM.WorkOrderCenter.Commands;
+
+using COM.Model.Query;
+using COM.T2;
+using COM.XmlOperate;
+using Privirio.SpotSale.Commands;
+using Privirio.SpotSale.T2;
+using COM.Interface;
+using COM.Interface.TradeSP;
+using Privirio.SpotSale.Pickup;
+using Privirio.SpotSale.Pickup.Command;
+using DB.Database;
+
+namespace Privirio.SpotSale.EntrustAll.View
+{
+    /// <summary>
+    /// PgBuyAndSell.xaml 的交互逻辑
+    /// </summary>
+    public partial class PgBuyAndSell : Page, IUpdataUC, ISetFunc
+    {
+        #region 变量
+        BuyAndSellViewModel vm = null;
+        #endregion
+        #region 初始化
+        /// <summary>
+        /// Builds the buy and sell panels, the quote panel and the holdings grid from the XAML; the
+        /// view model field starts null and is only declared here.
+        /// </summary>
+        public PgBuyAndSell()
+        {
+            InitializeComponent();
+        }
+        #endregion
+        #region 交易相关操作
+        /// <summary>
+        /// Wired to the sell price box in the XAML; keep the name, since renaming it breaks the
+        /// markup binding.
+        /// </summary>
+        private void TxtSellPrice_KeyDown(object sender, KeyEventArgs e)
+        {
+            
+        }
+        private void TxtPrice_KeyDown(object sender, KeyEventArgs e)
+        {
+            
+        }
+        private void InitBuyContent()
+        {
+        }
+        private void InitSellContent()
+        {
+        }
+        /// <summary>
+        /// Double-clicking a holdings row lands here; the grid spans all three columns beneath both
+        /// panels.
+        /// </summary>
+        private void dgHold_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+           
+
+        }
+        #endregion
+        #region DataGrid操作
+
+        /// <summary>
+        /// Hooked to the holdings grid's LoadingRow, which fires each time a row container is
+        /// generated or reused.
+        /// </summary>
+        private void LoadRow_SetIndex(object sender, DataGridRowEventArgs e)
+        {
+        }
+        #endregion
+        #region 事件响应相关
+        private void ShowKeyboardWizard(object sender, KeyEventArgs e)
+        {
+        }
+        private void svBuy_GetFocus(object sender, RoutedEventArgs e)
+        {
+      
+        }
+        private void svSell_GotFocus(object sender, RoutedEventArgs e)
+        {
+         
+        }
+        private void Page_Loaded(object sender, RoutedEventArgs e)
+        {
+      
+        }
+        #region 接口
+        /// <summary>
+        /// Part of IUpdataUC, called from outside to refresh the page.
+        /// </summary>
+        public void Update()
+        {
+        }
+
+        /// <summary>
+        /// Part of ISetFunc; the flag selects which side takes focus.
+        /// </summary>
+        public void SetFocus(bool buyOrSell)
+        {
+     
+        }
+        
+        #endregion
+        /// <summary>
+        /// Logs whether a key was already handled before it reaches the buy panel; preview events
+        /// tunnel, so this runs ahead of the child controls.
+        /// </summary>
+        private void svBuy_PreviewKeyDown(object sender, KeyEventArgs e)
+        {
+            TcpChannel.LogInfo("PgBuyAndSell svBuy_PreviewKeyDown Handled:" + e.Handled, LogLogType.Log, LogType.File);
+        }
+
+        /// <summary>
+        /// Same logging for the sell panel, so key traffic for both sides can be compared in the
+        /// file log.
+        /// </summary>
+        private void svSell_PreviewKeyDown(object sender, KeyEventArgs e)
+        {
+            TcpChannel.LogInfo("PgBuyAndSell svSell_PreviewKeyDown Handled:" + e.Handled, LogLogType.Log, LogType.File);
+        }
+        //买入价格累减
+        private void txtPrice_ValueDecremented(object sender, NumericUpDownChangedRoutedEventArgs args)
+        {
+        }
+        //买入价格累加
+        private void txtPrice_ValueIncremented(object sender, NumericUpDownChangedRoutedEventArgs args)
+        {
+        }
+        #endregion
+    }
+}

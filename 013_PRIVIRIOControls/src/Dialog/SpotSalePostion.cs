@@ -1,0 +1,47 @@
+using System.Windows;
+using System.Windows.Controls;
+using TORREBEX.Cache;
+using TORREBEX.WPF.Controls;
+using TORREBEX.WPF.Style;
+using Privirio.SpotSale.CtrlContent.Manager;
+using Privirio.SpotSale.CtrlContent.View;
+
+namespace PRIVIRIO.Controls.Dialog
+{
+    /// <summary>
+    /// Static holder for the spot-sale window position, shared by every caller.
+    /// </summary>
+    public abstract class SpotSalePostion
+    {
+        /// <summary>
+        /// -1.0 is the starting value of both fields.
+        /// </summary>
+        private static double winLeft = -1.0;
+        private static double winTop = -1.0;
+
+        /// <summary>
+        /// The getter always returns 0.0 and the setter keeps nothing.
+        /// </summary>
+        internal static double WinLeft
+        {
+            get
+            {
+                return 0.0;
+            }
+            set
+            {
+            }
+        }
+
+        internal static double WinTop
+        {
+            get
+            {
+                return 0.0;
+            }
+            set
+            {
+            }
+        }
+    }
+}

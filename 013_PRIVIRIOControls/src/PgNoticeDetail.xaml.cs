@@ -1,0 +1,60 @@
+using TORREBEX.WPF.Controls;
+using System;
+using System.Windows;
+using COM.Model;
+
+namespace PRIVIRIO.Controls
+{
+    /// <summary>
+    /// NoticeDetail.xaml 的交互逻辑
+    /// </summary>
+    public partial class PgNoticeDetail : HsWindow
+    {
+        /// <summary>
+        /// Should be set before the window loads; Page_Loaded passes it to refreshNoticeDetail.
+        /// </summary>
+        public NewsInfo CurNews;
+        public RefreshNoticInfoDelegate RefreshNoticInfo;
+
+        string strHtml;
+        private bool isLoad = false;
+
+        public PgNoticeDetail()
+        {
+            InitializeComponent();
+        }
+        #region Event
+        private void WbDetail_AfterBrowserCreated(object sender, EventArgs e)
+        {
+        }
+        private void wbDetail_AddressChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+        }
+        private void refreshNoticeDetail(NewsInfo info)
+        {
+        }
+        #endregion
+
+        #region 方法
+        private void Page_Loaded(object sender, RoutedEventArgs e)
+        {
+            // The detail is filled in on load rather than in the constructor, so CurNews can be
+            // set after construction.
+            this.refreshNoticeDetail(CurNews);
+        }
+
+        /// <summary>
+        /// Always returns an empty string, whatever the input.
+        /// </summary>
+        public string ConvertExtendedASCII(string HTML)
+        {
+            string retVal = "";
+            return retVal;
+        }
+
+        private void HsWindow_Closed(object sender, EventArgs e)
+        {
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,27 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Markup;
+using PRIVIRIO.Controls.Helper;
+
+namespace PRIVIRIO.Controls.Rules
+{
+    /// <summary>
+    /// Unnumbered members take 0, 1, 2 in order, so CommonChar is the default; reordering changes
+    /// stored or compared values.
+    /// </summary>
+    public enum SoftKeyboardKeys
+    {
+        /// <summary>
+        /// 普通按键
+        /// </summary>
+        CommonChar,
+        /// <summary>
+        /// 退格
+        /// </summary>
+        Backspace,
+        /// <summary>
+        /// 关闭
+        /// </summary>
+        Close
+    }
+}

@@ -1,0 +1,46 @@
+using TORREBEX.WPF.Core;
+
+namespace Privirio.SpotSale.Pickup.Model
+{
+    /// <summary>
+    /// Totals row for the day's orders, notified through TORREBEX.WPF.Core.ViewModelBase. OrderAmount
+    /// and DealAmount are set separately, so bindings can briefly show one updated and the other
+    /// not.
+    /// </summary>
+    public class TodayEntrustSumModel : TORREBEX.WPF.Core.ViewModelBase
+    {
+        /// <summary>
+        /// 总委托数量
+        /// </summary>
+        private int orderAmount;
+        public int OrderAmount
+        {
+            get { return orderAmount; }
+            set
+            {
+                if (orderAmount != value)
+                {
+                    orderAmount = value;
+                    OnPropertyChanged("OrderAmount");
+                }
+            }
+        }
+
+        /// <summary>
+        /// 累计成交数量
+        /// </summary>
+        private int dealAmount;
+        public int DealAmount
+        {
+            get { return dealAmount; }
+            set
+            {
+                if (dealAmount != value)
+                {
+                    dealAmount = value;
+                    OnPropertyChanged("DealAmount");
+                }
+            }
+        }
+    }
+}

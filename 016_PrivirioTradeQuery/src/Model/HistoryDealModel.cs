@@ -1,0 +1,94 @@
+using System;
+
+namespace Privirio.Trade.Query.Model
+{
+    /// <summary>
+    /// 历史成交
+    /// </summary>
+    public class HistoryDealModel
+    {
+        /// <summary>
+        /// 交易账号
+        /// </summary>
+        public string TradeAccount { get; set; }
+
+        /// <summary>
+        /// 委托号
+        /// </summary>
+        public int OrderNo { get; set; }
+
+        /// <summary>
+        /// 成交号
+        /// </summary>
+        public int DealNo { get; set; }
+        /// <summary>
+        /// 成交时间
+        /// </summary>
+        public string DealTime { get; set; }
+
+         /// <summary>
+        /// 成交日期
+        /// </summary>
+        public DateTime DealDate { get; set; }
+
+        /// <summary>
+        /// 商品代码
+        /// </summary>
+        public string StockCode { get; set; }
+
+        /// <summary>
+        /// 商品名称
+        /// </summary>
+        public string StockName { get; set; }
+
+        /// <summary>
+        /// 成交价格
+        /// </summary>
+        public decimal DealPrice { get; set; }
+
+        /// <summary>
+        /// 成交数量
+        /// </summary>
+        public int DealAmount { get; set; }
+
+        /// <summary>
+        /// 成交业务
+        /// </summary>
+        public string TargetName { get; set; }
+
+        /// <summary>
+        /// 成交金额
+        /// </summary>
+        public decimal DealBalance { get; set; }
+
+        /// <summary>
+        /// 手续费
+        /// </summary>
+        public decimal Farex { get; set; }
+
+        /// <summary>
+        /// 委托属性
+        /// </summary>
+        public string EntrustProp { get; set; }
+
+        /// <summary>
+        /// 对方账号
+        /// </summary>
+        public string OppAccount { get; set; }
+
+        /// <summary>
+        /// 对方户名
+        /// </summary>
+        public string OppName { get; set; }
+
+        /// <summary>
+        /// 交易盈亏类型
+        /// </summary>
+        public string TradeProfitType { get; set; }
+
+        /// <summary>
+        /// 交易盈亏
+        /// </summary>
+        public decimal TradeProfit { get; set; }
+    }
+}

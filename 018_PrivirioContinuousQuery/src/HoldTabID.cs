@@ -1,0 +1,11 @@
+namespace Privirio.Continuous.Query
+{
+    /// <summary>
+    /// Members take implicit values 0 and 1, so reordering changes them.
+    /// </summary>
+    public enum HoldTabID
+    {
+        HoldTotal,
+        HoldDetail
+    }
+}
