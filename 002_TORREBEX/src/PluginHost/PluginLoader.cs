@@ -23,7 +23,7 @@ namespace PluginHost
 
                 if (!Directory.Exists(text2))
                 {
-                    App.WPF.WebBrowser.BrowserLog.Error("Directory does not exist: " + text2 + ".");
+                    TORREBEX.WPF.WebBrowser.BrowserLog.Error("Directory does not exist: " + text2 + ".");
                     return null;
                 }
 
@@ -58,11 +58,11 @@ namespace PluginHost
 
                 // Use the assembly to create an instance of the class
                 instance = pluginAssembly.CreateInstance(name);
-                App.WPF.WebBrowser.BrowserLog.Error(string.Format("DynamicLibLoader[{0}]", instance));
+                TORREBEX.WPF.WebBrowser.BrowserLog.Error(string.Format("DynamicLibLoader[{0}]", instance));
             }
             catch (Exception ex)
             {
-                App.WPF.WebBrowser.BrowserLog.Exception(ex);
+                TORREBEX.WPF.WebBrowser.BrowserLog.Exception(ex);
 
                 instance = null;
                 // Logged here, then rethrown with its original stack so callers still see it.
@@ -76,7 +76,7 @@ namespace PluginHost
         /// Needs LoadPluginAssembly to have set pluginAssembly and pluginPath first. Any failure is
         /// logged and returns null instead of propagating.
         /// </summary>
-        public static object CreateBrowserInstance(App.WPF.WebBrowser.BrowserType browserType)
+        public static object CreateBrowserInstance(TORREBEX.WPF.WebBrowser.BrowserType browserType)
         {
             object browser;
 
@@ -88,14 +88,14 @@ namespace PluginHost
                 if (!pluginAssembly.GetTypes().Any(x => x.FullName == typename))
                 {
                     // Browser not found in assembly so revert to chromium browser
-                    typename = GetBrowserTypeName(Path.GetFileNameWithoutExtension(pluginPath), App.WPF.WebBrowser.BrowserType.Chromium);
+                    typename = GetBrowserTypeName(Path.GetFileNameWithoutExtension(pluginPath), TORREBEX.WPF.WebBrowser.BrowserType.Chromium);
                 }
 
                 browser = pluginAssembly.CreateInstance(typename);
             }
             catch (Exception ex)
             {
-                App.WPF.WebBrowser.BrowserLog.Exception(ex);
+                TORREBEX.WPF.WebBrowser.BrowserLog.Exception(ex);
                 browser = null;
             }
 
@@ -110,14 +110,14 @@ namespace PluginHost
         /// <summary>
         /// Kinds not listed map to the Chromium type name.
         /// </summary>
-        private static string GetBrowserTypeName(string assemblyName, App.WPF.WebBrowser.BrowserType browserType)
+        private static string GetBrowserTypeName(string assemblyName, TORREBEX.WPF.WebBrowser.BrowserType browserType)
         {
             switch (browserType)
             {
-                case App.WPF.WebBrowser.BrowserType.Chromium:
+                case TORREBEX.WPF.WebBrowser.BrowserType.Chromium:
                     return assemblyName + ".Browser"; // Typename of Chromium
 
-                case App.WPF.WebBrowser.BrowserType.NativeChromium:
+                case TORREBEX.WPF.WebBrowser.BrowserType.NativeChromium:
                     return assemblyName + ".NativeBrowser"; // Typename of NativeChromium
             }
 
