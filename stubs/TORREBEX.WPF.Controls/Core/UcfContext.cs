@@ -1,9 +1,31 @@
 // Stand-in for the maker's platform context (TORREBEX.WPF.Core.UcfContext): logging, the event
-// aggregator and the T2 client that the program's parts reach through it. Its members are kept
-// in the partial files beside this one.
+// aggregator and the T2 client that the program's parts reach through it. Logging goes to
+// System.Diagnostics.Trace. Further members are kept in the partial files beside this one.
+using System;
+using System.Diagnostics;
+
 namespace TORREBEX.WPF.Core
 {
     public static partial class UcfContext
     {
+        public static void LogInfo(string msg, object data = null)
+        {
+            Trace.WriteLine(msg, "INFO");
+        }
+
+        public static void LogDebug(string msg, object data = null)
+        {
+            Trace.WriteLine(msg, "DEBUG");
+        }
+
+        public static void LogError(string msg, object data = null)
+        {
+            Trace.WriteLine(msg, "ERROR");
+        }
+
+        public static void LogException(Exception ex, string msg)
+        {
+            Trace.WriteLine(msg + Environment.NewLine + ex, "ERROR");
+        }
     }
 }
