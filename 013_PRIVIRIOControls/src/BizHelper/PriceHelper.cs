@@ -1,7 +1,6 @@
 namespace PRIVIRIO.Controls.BizHelper
 {
     using COM.Model;
-    using TORREBEX.Commom.Tools;
     using System;
     using System.Collections.Generic;
     using System.Linq;
@@ -25,6 +24,18 @@ namespace PRIVIRIO.Controls.BizHelper
         {
             // Counts the decimal point keys as numeric too, so prices can be typed.
             return ((((inputKey >= Key.D0) && (inputKey <= Key.D9)) || ((inputKey >= Key.NumPad0) && (inputKey <= Key.NumPad9))) || ((inputKey == Key.Decimal) || (inputKey == Key.OemPeriod)));
+        }
+
+        /// <summary>
+        /// Digit of a number key (top row or keypad), or -1 for any other key.
+        /// </summary>
+        public static int GetNumber(Key inputKey)
+        {
+            if (inputKey >= Key.D0 && inputKey <= Key.D9)
+                return inputKey - Key.D0;
+            if (inputKey >= Key.NumPad0 && inputKey <= Key.NumPad9)
+                return inputKey - Key.NumPad0;
+            return -1;
         }
 
         public static void ShowHide(UserControl uc, bool show)
@@ -137,7 +148,7 @@ namespace PRIVIRIO.Controls.BizHelper
         {
             // A level below 0.1 is treated as empty. When both level 3 and level 4 are empty the
             // result is 0. When only level 3 is empty, the largest default price is used.
-            if (fivePrice != null && fivePrice.Count > 3)
+            if (fivePrice != null && fivePrice.Count > 4)
             {
                 //五档行情只有一档数据时使用最新价和昨收价进行处理
                 if (fivePrice[3].EntrustPrice < 0.1M && fivePrice[4].EntrustPrice < 0.1M)

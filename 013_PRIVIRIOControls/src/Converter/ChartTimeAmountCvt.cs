@@ -2,8 +2,6 @@ using System;
 using System.Globalization;
 using System.Windows.Data;
 using COM.T2.ConstValue;
-using COM.Delegate;
-using COM.VarToStruct.DepthData;
 
 namespace PRIVIRIO.Controls.Converter
 {

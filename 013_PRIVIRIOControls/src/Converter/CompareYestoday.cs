@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Windows.Data;
 using System.Windows.Media;
 using COM.T2.ConstValue;
-using COM.TradeCore.Data;
 
 namespace PRIVIRIO.Controls.Converter
 {

@@ -4,7 +4,6 @@ using System.Windows.Data;
 using System.Windows;
 using System.Windows.Media;
 using COM.T2.ConstValue;
-using COM.Delegate;
 
 namespace PRIVIRIO.Controls.Converter
 {

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Windows.Data;
 using COM.T2.ConstValue;
-using COM.TradeCore.Data;
 
 namespace PRIVIRIO.Controls.Converter
 {

@@ -1,6 +1,5 @@
 using System.Windows;
 
-using TORREBEX.WPF.UI.Controls;
 
 using COM.Model;
 

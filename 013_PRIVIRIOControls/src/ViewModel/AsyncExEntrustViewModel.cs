@@ -73,7 +73,7 @@ namespace PRIVIRIO.Controls.ViewModel
             GetMaxAmount();
 
             // Rounds down to a whole lot of 100: MaxAmount 1234 at 50 gives 617, floored to 600.
-            this.Amount =(int) Math.Floor((this.MaxAmount * Convert.ToDecimal(obj))/100)*100;
+            this.Amount =(int) Math.Floor(this.MaxAmount * Convert.ToDecimal(obj) / 100 / 100)*100;
         }
 
         protected virtual void GetMaxAmount()

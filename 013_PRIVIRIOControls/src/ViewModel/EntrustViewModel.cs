@@ -1,6 +1,5 @@
 using COM.Model;
 using TORREBEX.WPF.Core;
-using TORREBEX.WPF.UI.Controls;
 
 namespace PRIVIRIO.Controls.ViewModel
 {

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using TORREBEX.WPF.Core;
 using COM.Model;
-using HsAdapter.Model;
 using TORREBEX.WPF.WebBrowser;
 using COM.QuotationDataBase;
 using COM.T2;

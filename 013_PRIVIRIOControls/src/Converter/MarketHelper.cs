@@ -1,0 +1,20 @@
+using System.Windows;
+
+namespace PRIVIRIO.Controls.Converter
+{
+    /// <summary>
+    /// Helpers of the quote converters.
+    /// </summary>
+    public static class MarketHelper
+    {
+        /// <summary>
+        /// Brush for a price compared to the previous close: the application brush named by
+        /// resKey. The direction value and the parameter are the binding's, kept for callers that
+        /// tell arrows apart.
+        /// </summary>
+        public static object ResultHelper(object direction, object parameter, string resKey)
+        {
+            return Application.Current == null ? null : Application.Current.TryFindResource(resKey);
+        }
+    }
+}
