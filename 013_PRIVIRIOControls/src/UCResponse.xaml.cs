@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using TORREBEX.WPF.Core;
 using COM.Model;
-using COM.Model.Constant;
 using COM.Interface;
 using COM.XmlOperate;
 using System.Data;

@@ -1,5 +1,6 @@
 // Session globals (COM.Model.GlobalData) that the shared controls (013) read and set.
 using System.Collections.Generic;
+using System.Windows;
 
 namespace COM.Model
 {
@@ -7,5 +8,18 @@ namespace COM.Model
     {
         /// <summary>Quote-grid columns: key → display name.</summary>
         public static Dictionary<string, string> AllColumns { get; set; } = new Dictionary<string, string>();
+
+        /// <summary>Theme of the terminal: "Dark" or "White".</summary>
+        public static string CurrentThemeStr { get; set; } = "Dark";
+        /// <summary>Per-column styles of the quote grid, and their shipped defaults.</summary>
+        public static string StyleSrttingPath { get; set; } = "Style/DataGridStyle/ColumnStyleSetting.xml";
+        public static string DefaultSrttingPath { get; set; } = "Style/DataGridStyle/ColumnStyleSourceSetting.xml";
+
+        private static ResourceDictionary oldColorStyleDict, oldDataGridDict;
+
+        /// <summary>Quote-grid colours and grid lines in force (merged into the application's resources).</summary>
+        public static ResourceDictionary G_OldColorStyleDict { get { return oldColorStyleDict ?? (oldColorStyleDict = new ResourceDictionary()); } }
+        /// <summary>Per-column quote-grid styles in force, keyed column name + ColFontSize etc.</summary>
+        public static ResourceDictionary G_OldDataGridDict { get { return oldDataGridDict ?? (oldDataGridDict = new ResourceDictionary()); } }
     }
 }

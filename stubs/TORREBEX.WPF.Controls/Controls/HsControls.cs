@@ -1,6 +1,7 @@
 // Stand-ins for the platform's skinned controls (TORREBEX.WPF.Controls, XAML prefix hs:): plain
 // WPF controls with the members the program's code and XAML set. The skin (brushes, margins,
 // icon names, style names) is kept in the properties for the templates the terminal supplies.
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -61,6 +62,17 @@ namespace TORREBEX.WPF.Controls
 
     public partial class HsGridTextColumn : DataGridTextColumn
     {
+        /// <summary>Alignment of the column's cell text.</summary>
+        public HorizontalAlignment HorizontalAlignment
+        {
+            get { return ElementStyle?.Setters.OfType<Setter>().Select(s => s.Value).OfType<HorizontalAlignment>().FirstOrDefault() ?? HorizontalAlignment.Left; }
+            set
+            {
+                var style = new Style(typeof(TextBlock));
+                style.Setters.Add(new Setter(FrameworkElement.HorizontalAlignmentProperty, value));
+                ElementStyle = style;
+            }
+        }
     }
 
     /// <summary>Menu of expanding groups: each item is shown as an expandable node.</summary>
