@@ -262,13 +262,9 @@ namespace Alnonex.Service.H5Sdk
 
         public static void XmlSerializeToFile(H5Session session, string path)
         {
-            // This writes to H5_SERVER_PATH and ignores the path argument. FileMode.Open does not
-            // truncate, so if the new XML is shorter than the old file, the old tail stays behind
-            // it.
-            using (FileStream fs = new FileStream(H5_SERVER_PATH, FileMode.Open, FileAccess.Write))
-            {
-                XmlSerializeToStream(fs, session);
-            }
+            // This writes to H5_SERVER_PATH and ignores the path argument. It is saved as a list
+            // of one, encrypted, so that Deserialize reads it back.
+            SaveH5SessioList(new List<H5Session> { session });
         }
 
         /// <summary>
@@ -354,8 +350,8 @@ namespace Alnonex.Service.H5Sdk
                         // affects every session, not just this list.
                         UcfContext.LogError("代理服务地址：" + proxy.Ip);
                         QuoteService.proxyHost = proxy.Ip;
-                        QuoteService.proxyPort =Convert.ToUInt16(proxy.Port);
-                        QuoteService.proxyUser = proxy.User;
+                        QuoteService.uport =Convert.ToUInt16(proxy.Port);
+                        QuoteService.strUserName = proxy.User;
                         // Enum.Parse throws if Type is null or not a name or number of
                         // SDKProxyType. The catch below then returns a list that is already
                         // decrypted, while part of the proxy settings may have been applied.
@@ -382,6 +378,8 @@ namespace Alnonex.Service.H5Sdk
         public static bool SaveH5SessioList(List<H5Session> h5SessionList)
         {
             bool b = false;
+            // 保存后恢复明文账户密码
+            var plain = h5SessionList.ConvertAll(x => new[] { x.User, x.Passwd });
             try
             {
                 // FileMode.Create truncates the existing file before serialising, so a
@@ -409,6 +407,14 @@ namespace Alnonex.Service.H5Sdk
             catch (Exception ex)
             {
                 UcfContext.LogException(ex, "保存配置出错");
+            }
+            finally
+            {
+                for (int i = 0; i < plain.Count; i++)
+                {
+                    h5SessionList[i].User = plain[i][0];
+                    h5SessionList[i].Passwd = plain[i][1];
+                }
             }
             // Returns false after logging if anything throws; the caller gets no exception.
             return b;

@@ -34,6 +34,11 @@ namespace PRIVIRIO.Controls.CONST
         /// </summary>
         public static uint H5_PUSH = 4;
 
+        /// <summary>
+        /// Event-aggregator topic of the snapshots answered to an asynchronous 3001 request
+        /// </summary>
+        public static string UPDATE_ASYN_QUOTE = "UPDATE_ASYN_QUOTE";
+
 
         /// <summary>
         /// Business type

@@ -1,0 +1,79 @@
+// Stand-in for the H5 framework's series types (Alnonex.Framework.H5Common): K-lines and their
+// bars, trend points, the period/mode/direction enums as the market-data client (010) sends them,
+// and the message file the server hands out.
+using System.Collections.Generic;
+
+namespace Alnonex.Framework.H5Common
+{
+    public enum Peroid
+    {
+        tick = 1,
+        minutes1 = 2,
+        minutes5 = 3,
+        minutes15 = 4,
+        minutes30 = 5,
+        minutes60 = 6,
+        day = 7,
+        week = 8,
+        month = 9,
+    }
+
+    public enum Kmode
+    {
+        direct = 0,
+        reinstatement = 1,
+        reinvestment = 2,
+    }
+
+    public enum SearchDirection
+    {
+        FORWARD = 1,
+        BACK = 2,
+    }
+
+    public partial class KLine
+    {
+        public string stockCode { get; set; }
+        public int marketNo { get; set; }
+        public short allDataFlag { get; set; }
+        public Peroid peroid { get; set; }
+        public Kmode kmode { get; set; }
+        public List<Kentity> kList { get; set; }
+    }
+
+    public partial class Kentity
+    {
+        public int date { get; set; }
+        public int minTime { get; set; }
+        public decimal openPx { get; set; }
+        public decimal closePx { get; set; }
+        public decimal highPx { get; set; }
+        public decimal lowPx { get; set; }
+        public decimal settlement { get; set; }
+        public long amout { get; set; }
+        public long businessAmount { get; set; }
+        public long businessBalance { get; set; }
+    }
+
+    public partial class Trend
+    {
+        public int marketDate { get; set; }
+        public int minTime { get; set; }
+        public decimal hqPx { get; set; }
+        public decimal avgPx { get; set; }
+        public decimal wavgPx { get; set; }
+        public decimal businessBalance { get; set; }
+        public decimal businessAmount { get; set; }
+    }
+
+    public partial class MsgFile
+    {
+        public int ErrorNo { get; set; }
+        public int FileType { get; set; }
+        public string FileName { get; set; }
+        public int FileLength { get; set; }
+        public long FileOffSet { get; set; }
+        public int CRC { get; set; }
+        public byte[] OriginalData { get; set; }
+    }
+}

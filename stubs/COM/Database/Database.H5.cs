@@ -1,0 +1,14 @@
+// Local data the market-data client (010) reads (see Database.cs).
+using System.Collections.Generic;
+
+namespace DB.Database
+{
+    public partial class Database
+    {
+        /// <summary>Every product of the trading system, as the host loads it.</summary>
+        public static List<Stock> AllStockList { get; set; }
+
+        /// <summary>The product being quoted.</summary>
+        public static Stock QuoteStock { get; set; }
+    }
+}

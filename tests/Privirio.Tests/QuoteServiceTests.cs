@@ -1,0 +1,116 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Alnonex.Framework.H5Common;
+using Alnonex.H5.SDK;
+using Alnonex.Service.H5Sdk;
+using Xunit;
+
+namespace Privirio.Tests
+{
+    /// <summary>Logs in once, as the program does: server list, speed test, SDKLogin, market infos.</summary>
+    public class QuoteServiceFixture
+    {
+        public readonly List<H5Session> Sessions = H5SdkConfigManager.GetH5Server();
+        public readonly List<MarketInfo> Markets;
+
+        public QuoteServiceFixture()
+        {
+            QuoteServer.PushInterval = 50;
+            var initialized = new ManualResetEventSlim();
+            QuoteService.OnServerInitialized += (s, e) => initialized.Set();
+            QuoteService.InitEndpoint(Sessions);
+            Assert.True(QuoteService.SDKLogin(Sessions, "", ""));
+            Assert.True(initialized.Wait(5000));
+            Markets = QuoteService.GetMarketInfos(new[] { "XCSM" });
+        }
+    }
+
+    public class QuoteServiceTests : IClassFixture<QuoteServiceFixture>
+    {
+        private readonly QuoteServiceFixture fixture;
+
+        public QuoteServiceTests(QuoteServiceFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        [Fact]
+        public void SnapshotPricesAreScaledByTheMarketInfo()
+        {
+            Assert.Equal(1000, fixture.Markets.Single().HQTypeGroup.First().PXScale);
+            var quotes = QuoteService.GetSpotQuoteList(new List<SpotSecu> { new SpotSecu("100001", "XCSM"), new SpotSecu("200001", "XCSM") });
+
+            Assert.Equal(new[] { "100001", "200001" }, quotes.Select(q => q.ProdCode));
+            Assert.InRange(quotes[0].last, 1m, 100m);
+            Assert.InRange(quotes[1].last, 10m, 1000m);
+            Assert.All(quotes, q => Assert.InRange(q.last, q.downpx, q.uppx));
+            Assert.All(quotes, q => Assert.True(q.bidInfos[0].Price < q.offerInfos[0].Price));
+        }
+
+        [Fact]
+        public void SubscriptionGetsPushesUntilCancelled()
+        {
+            int count = 0;
+            SpotData got = null;
+            System.Action<SpotData> callback = d => { got = d; Interlocked.Increment(ref count); };
+            var secu = new List<SpotSecu> { new SpotSecu("100002", "XCSM") };
+
+            QuoteService.AddSpotSubList(secu, callback);
+            Assert.True(SpinWait.SpinUntil(() => count >= 3, 5000));
+            Assert.Equal("100002", got.ProdCode);
+            Assert.True(got.last > 0);
+
+            QuoteService.CancelSpotSubList(secu, callback);
+            Thread.Sleep(300);
+            int after = count;
+            Thread.Sleep(300);
+            Assert.Equal(after, count);
+        }
+
+        [Fact]
+        public void KlinesAndTrendsComeInTimeOrderForThePeriodAsked()
+        {
+            var days = QuoteService.GetKline("100001", "XCSM", Peroid.day, Kmode.direct, 5, SearchDirection.BACK).kList;
+            var fives = QuoteService.GetKline("100001", "XCSM", Peroid.minutes5, Kmode.direct, 30, SearchDirection.BACK).kList;
+            var trend = QuoteService.SyncGetTrend("XCSM.GDS", "100001", 0, 1, 0, false);
+
+            Assert.Equal(5, days.Count);
+            Assert.Equal(days.Select(k => k.date).OrderBy(d => d).Distinct(), days.Select(k => k.date));
+            Assert.Equal(30, fives.Count);
+            Assert.All(fives, k => Assert.Equal(0, k.minTime % 5));
+            Assert.Equal(fives.Select(k => k.date * 10000L + k.minTime).OrderBy(t => t).Distinct(), fives.Select(k => k.date * 10000L + k.minTime));
+            Assert.Equal(240, trend.Count);
+            Assert.Single(trend.Select(t => t.marketDate).Distinct());
+            Assert.Equal(trend.Select(t => t.minTime).OrderBy(t => t).Distinct(), trend.Select(t => t.minTime));
+            Assert.All(trend, t => Assert.True(t.businessAmount > 0));
+        }
+
+        [Fact]
+        public void UnknownCodeIsAnsweredWithTheSdkError()
+        {
+            var request = QuoteService.CreateRequest(3, 6002, 0, "XCSM");
+            request.GetItem(48).SetString("999999");
+            request.GetItem(167).SetString("XCSM");
+            var answer = QuoteService.SynGetResponse(request, "XCSM", 1000);
+
+            Assert.False(QuoteService.CheckSDK(answer));
+            Assert.Equal((uint)H5SDK.ErrorCode.ProductNotFound, answer.GetHead().GetItem(19).GetInt32());
+            Assert.Contains("999999", answer.GetHead().GetItem(20).GetString());
+            Assert.Null(QuoteService.GetKline("999999", "XCSM", Peroid.day, Kmode.direct, 5, SearchDirection.BACK));
+        }
+
+        [Fact]
+        public void ServerListSavedAtLoginIsReadBackEqual()
+        {
+            System.Func<H5Session, string> key = s => string.Join("|", s.User, s.Passwd, s.Ip, s.Port, s.Level,
+                string.Join(",", s.Markets.Select(m => m.Mic)), string.Join(",", s.Services.Select(v => v.Ip + ":" + v.Port + ":" + v.Name)));
+            var back = H5SdkConfigManager.Deserialize();
+
+            Assert.Equal(fixture.Sessions.Select(key), back.Select(key));
+            Assert.Equal("h5user", back[0].User);
+            Assert.DoesNotContain("h5user", File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "config", "H5Server.xml")));
+        }
+    }
+}
