@@ -95,12 +95,8 @@ namespace Alnonex.H5.SDK
 
         public void Disconnect()
         {
-            var current = server;
-            server = null;
-            Logon = false;
-            if (current != null)
+            if (Drop())
             {
-                current.Detach(this);
                 Post(() => OnCloseEvent?.Invoke(this, H5SDK.ErrorCode.Closed));
             }
         }
@@ -123,9 +119,21 @@ namespace Alnonex.H5.SDK
             Post(() => OnReceivedEvent?.Invoke(this, message));
         }
 
+        private bool Drop()
+        {
+            var current = server;
+            server = null;
+            Logon = false;
+            current?.Detach(this);
+            return current != null;
+        }
+
         private void Connect(IEnumerable<KeyValuePair<string, ushort>> lines)
         {
-            Disconnect();
+            if (Drop())
+            {
+                OnCloseEvent?.Invoke(this, H5SDK.ErrorCode.Closed);
+            }
             foreach (var line in lines)
             {
                 var found = QuoteServer.Listening(line.Key, line.Value);
