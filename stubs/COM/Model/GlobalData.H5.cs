@@ -3,9 +3,6 @@ namespace COM.Model
 {
     public static partial class GlobalData
     {
-        /// <summary>The logged-in user's id.</summary>
-        public static string UserId { get; set; }
-
         /// <summary>Market code of the trading market; its init date from the quote server is tradeDate.</summary>
         public static string tradeMarket { get; set; }
 
