@@ -1,8 +1,6 @@
 using COM.TradeCore;
 using Alnonex.Framework.H5Common;
 using TORREBEX.Communication;
-using TORREBEX.Tools.Logging;
-using Alnonex.Service.H5Sdk.Wstar;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -188,8 +186,33 @@ namespace PRIVIRIO.Controls.ViewModel
         /// <summary>
         /// 初始化五档行情
         /// </summary>
-        public void InitFivePostion(bool isfs)
+        public void InitFivePostion(bool isfs = false)
         {
+            int gear = GetDisplayGear();
+            var sell = new ObservableCollection<FivePostionModel>();
+            var buy = new ObservableCollection<FivePostionModel>();
+            for (int i = 0; i < gear; i++)
+            {
+                sell.Add(new FivePostionModel());
+                buy.Add(new FivePostionModel());
+            }
+            SellPostion = sell;
+            BuyPostion = buy;
+            OnPropertyChanged("SellPostion");
+            OnPropertyChanged("BuyPostion");
+        }
+
+        /// <summary>
+        /// Tells the view that the price, the change and the traded amount were updated.
+        /// </summary>
+        private void UpdateData(decimal increase)
+        {
+            OnPropertyChanged("LastPx");
+            OnPropertyChanged("DIncrease");
+            OnPropertyChanged("Increase");
+            OnPropertyChanged("UpChange");
+            OnPropertyChanged("DownChange");
+            OnPropertyChanged("BusinessAmount");
         }
 
         /// <param name="spotdata"></param>

@@ -7,7 +7,6 @@ using Alnonex.Framework.H5Service;
 using ModulusFE.Controls;
 using TORREBEX.WPF.Core;
 using TORREBEX.Tools;
-using TORREBEX.Tools.Logging;
 using SpotSetting = COM.Layout.SpotSetting;
 
 

@@ -16,6 +16,11 @@ namespace Alnonex.Framework.H5Common
         day = 7,
         week = 8,
         month = 9,
+        // the same periods as the K-line screens (013) name them
+        ONE = minutes1, TWO = minutes5, THREE = minutes15, FOUR = minutes30, FIVE = minutes60,
+        SIX = day, SEVEN = week, EIGHT = month, NINE = 10,
+        MIN = minutes1, MINFIVE = minutes5, MINFIFTEEN = minutes15, MINTHRITY = minutes30, HOUR = minutes60,
+        DAY = day, WEEK = week, MONTH = month,
     }
 
     public enum Kmode
@@ -29,6 +34,8 @@ namespace Alnonex.Framework.H5Common
     {
         FORWARD = 1,
         BACK = 2,
+        TO_FORWARD = FORWARD,
+        TO_BACK = BACK,
     }
 
     public partial class KLine

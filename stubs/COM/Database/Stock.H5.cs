@@ -1,6 +1,7 @@
-// Stand-in for the trading-client framework's product record (DB.Database.Stock): the members the
+// Stand-in for the trading-client framework's product record (COM.Model.Stock, kept beside
+// DB.Database.Database): the members the
 // market-data client (010) reads.
-namespace DB.Database
+namespace COM.Model
 {
     public partial class Stock
     {

@@ -1,4 +1,5 @@
-// Stand-in for the quote framework's order-book level (COM.DataAccess.WebTQuote.RankInfo).
+// Stand-in for the quote framework's order-book level (COM.DataAccess.WebTQuote.RankInfo), here
+// beside the snapshot (SpotData) whose levels it shows.
 namespace COM.DataAccess.WebTQuote
 {
     public partial class RankInfo

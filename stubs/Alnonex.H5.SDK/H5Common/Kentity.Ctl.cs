@@ -1,0 +1,10 @@
+// K-line bar (Alnonex.Framework.H5Common.Kentity, see KLine.cs): the change against the bar
+// before, which the K-line data panel (013) lists.
+namespace Alnonex.Framework.H5Common
+{
+    public partial class Kentity
+    {
+        public decimal priceChange { get; set; }
+        public decimal priceChangeRate { get; set; }
+    }
+}
