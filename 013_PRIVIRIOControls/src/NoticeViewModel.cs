@@ -8,7 +8,6 @@ using TORREBEX.WPF.Core;
 using TORREBEX.WPF.Controls;
 using TORREBEX.Communication;
 using Alnonex.Framework.H5Service;
-using Alnonex.Service.H5Sdk.Message;
 using System.Threading.Tasks;
 
 namespace PRIVIRIO.Controls
@@ -137,6 +136,15 @@ namespace PRIVIRIO.Controls
         /// 获取公告详情
         /// </summary>
         /// <param name="noticeCode"></param>
+        /// <summary>
+        /// Reloads the notice list and tells the view.
+        /// </summary>
+        public void RefreshNoticeList()
+        {
+            GetNoticeList();
+            OnPropertyChanged("LstNoticeInfo");
+        }
+
         public void GetNoticeDetail(string noticeCode)
         {
         }

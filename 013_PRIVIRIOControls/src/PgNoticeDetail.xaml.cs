@@ -32,6 +32,10 @@ namespace PRIVIRIO.Controls
         }
         private void refreshNoticeDetail(NewsInfo info)
         {
+            if (info == null)
+                return;
+            strHtml = ConvertExtendedASCII(info.Content ?? string.Empty);
+            wbDetail.NavigateToString(strHtml);
         }
         #endregion
 
@@ -44,12 +48,20 @@ namespace PRIVIRIO.Controls
         }
 
         /// <summary>
-        /// Always returns an empty string, whatever the input.
+        /// Turns every char above 127 into a decimal entity, so the page needs no encoding.
         /// </summary>
         public string ConvertExtendedASCII(string HTML)
         {
-            string retVal = "";
-            return retVal;
+            System.Text.StringBuilder retVal = new System.Text.StringBuilder();
+            foreach (char c in HTML)
+            {
+                // Every char above 127 becomes a decimal entity, as in AgreeDetail.
+                if (c > 127)
+                    retVal.Append("&#" + System.Convert.ToInt32(c) + ";");
+                else
+                    retVal.Append(c);
+            }
+            return retVal.ToString();
         }
 
         private void HsWindow_Closed(object sender, EventArgs e)

@@ -23,6 +23,7 @@ namespace PRIVIRIO.Controls
             // A fresh view model is made on every load, so the notice list is refreshed each time
             // the control is shown.
             this.vm = new NoticeViewModel();
+            this.DataContext = vm;
             vm.RefreshNoticeList();
         }
 
@@ -31,6 +32,7 @@ namespace PRIVIRIO.Controls
             // Swaps in a new view model without calling RefreshNoticeList, unlike
             // UserControl_Loaded.
             this.vm = new NoticeViewModel();
+            this.DataContext = vm;
         }
 
         private void lstNotice_SelectionChanged(object sender, SelectionChangedEventArgs e)

@@ -13,6 +13,11 @@ namespace PRIVIRIO.Controls.BaseClass
         /// </summary>
         public static object locker = new object();
 
+        /// <summary>
+        /// Milliseconds to wait for the K-line store's answer.
+        /// </summary>
+        protected const int HQ_TIMEOUT = 10000;
+
         #region K线数据初始化 相关K线数据类型都要调用此方法
         /// <summary>
         /// K线数据初始化 相关K线数据类型都要调用此方法

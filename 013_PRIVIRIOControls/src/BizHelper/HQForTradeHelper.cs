@@ -9,7 +9,6 @@ namespace PRIVIRIO.Controls.BizHelper
     using System.Threading;
     using PRIVIRIO.Controls;
     using BizWeb;
-    using TORREBEX.Cache;
 
     /// <summary>
     /// Process-wide helper that follows one selected commodity at a time and forwards its

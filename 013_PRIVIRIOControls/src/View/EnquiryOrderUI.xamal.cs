@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using COM.Interface;
 using COM.Model.T2;
 using COM.T2;
-using TORREBEX.Cache;
 using COM.TradeCore;
 using System.Windows.Threading;
 

@@ -22,6 +22,7 @@ namespace Alnonex.Framework.H5Common
         pasue,
         unlistpasue,
         delisting,
+        TRADE_STATUS_CONTINUOUS = normal,
     }
 
     public partial class SpotData

@@ -9,6 +9,9 @@ namespace COM.Model
         /// <summary>Quote-grid columns: key → display name.</summary>
         public static Dictionary<string, string> AllColumns { get; set; } = new Dictionary<string, string>();
 
+        /// <summary>Working without the quote server: quote requests are skipped.</summary>
+        public static bool OffLineFg { get; set; }
+
         /// <summary>Theme of the terminal: "Dark" or "White".</summary>
         public static string CurrentThemeStr { get; set; } = "Dark";
         /// <summary>Per-column styles of the quote grid, and their shipped defaults.</summary>

@@ -1,0 +1,50 @@
+// Stand-in for the web quote service (BizWeb.SpotService) the order screens follow one product
+// with: its snapshot and subscription, passed on to the market-data client (QuoteService).
+using System;
+using System.Collections.Generic;
+using Alnonex.Framework.H5Common;
+using Alnonex.Service.H5Sdk;
+
+namespace BizWeb
+{
+    /// <summary>Direction of a trade: 0 buy, 1 sell, 2 neutral.</summary>
+    public enum Enumratio
+    {
+        Buytype = 0,
+        Sellype = 1,
+        Neuttype = 2
+    }
+
+    public static partial class SpotService
+    {
+        public delegate void CallBackHandler(SpotData data);
+
+        private static readonly Dictionary<string, Action<SpotData>> subscribed = new Dictionary<string, Action<SpotData>>();
+
+        /// <summary>Snapshot of the product code in market (a market or quote-type code).</summary>
+        public static SpotData NinetyLevelTransactionInfo(string callBack, string code, string market)
+        {
+            return QuoteService.GetSpotQuote(new SpotSecu(code, H5CommonData.FormatMicString(market)));
+        }
+
+        public static void SubscribeNinetyLevelTransactionInfo(string callBack, string code, string market, CallBackHandler handler)
+        {
+            Action<SpotData> action = d => handler(d);
+            lock (subscribed)
+                subscribed[code + "|" + market] = action;
+            QuoteService.AddSpotSubList(new List<SpotSecu> { new SpotSecu(code, H5CommonData.FormatMicString(market)) }, action);
+        }
+
+        public static void UnsubscribeNinetyLevelTransactionInfo(string code, string market)
+        {
+            Action<SpotData> action;
+            lock (subscribed)
+            {
+                if (!subscribed.TryGetValue(code + "|" + market, out action))
+                    return;
+                subscribed.Remove(code + "|" + market);
+            }
+            QuoteService.CancelSpotSubList(new List<SpotSecu> { new SpotSecu(code, H5CommonData.FormatMicString(market)) }, action);
+        }
+    }
+}

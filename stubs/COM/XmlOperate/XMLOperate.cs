@@ -1,0 +1,28 @@
+// Stand-in for the framework's user-data store (COM.XmlOperate.XMLOperate): saves the watchlists
+// to config\OptionalStock.xml beside the program:
+//   <OptionalStock><List Name="…"><Stock Code="…" HqTypeCode="…"/></List></OptionalStock>.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using COM.Model;
+
+namespace COM.XmlOperate
+{
+    public partial class XMLOperate
+    {
+        public static XMLOperate Instance { get; } = new XMLOperate();
+
+        public string OptionalStockPath { get; set; } = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config", "OptionalStock.xml");
+
+        public void SaveOptionalStock(Dictionary<string, ObservableCollection<Stock>> lists)
+        {
+            var root = new XElement("OptionalStock", lists.Select(l => new XElement("List", new XAttribute("Name", l.Key),
+                l.Value.Select(s => new XElement("Stock", new XAttribute("Code", s.ProdCode ?? ""), new XAttribute("HqTypeCode", s.HqTypeCode ?? ""))))));
+            Directory.CreateDirectory(Path.GetDirectoryName(OptionalStockPath));
+            root.Save(OptionalStockPath);
+        }
+    }
+}
