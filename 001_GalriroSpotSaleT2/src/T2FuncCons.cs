@@ -257,6 +257,16 @@ namespace Galriro.SpotSale.T2
         /// </summary>
         public static int QueryWhreceiptToStockAmount { get { return COM.XmlOperate.T2FuncPara.QueryWhreceiptToStockAmount; } }
 
+        /// <summary>
+        /// 查询商品可用交易账号
+        /// </summary>
+        public static int QueryGoodsAccount { get { return COM.XmlOperate.T2FuncPara.QueryGoodsAccount; } }
+
+        /// <summary>
+        /// 查询资金明细
+        /// </summary>
+        public static int QueryFundsDetail { get { return COM.XmlOperate.T2FuncPara.QueryFundsDetail; } }
+
         #endregion
 
     }

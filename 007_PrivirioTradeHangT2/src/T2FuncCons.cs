@@ -3,22 +3,18 @@ using System.Runtime.CompilerServices;
 namespace Privirio.Trade.HangT2
 {
 	/// <summary>
-	/// Function numbers and grid names for the module; the numbers are read-only properties, the
-	/// names are compile-time constants.
+	/// Function numbers and grid names for the module; the numbers are read from the T2FuncPara
+	/// settings (config\HangT2FuncPara.xml), the names are compile-time constants.
 	/// </summary>
 	public class T2FuncCons
 	{
-		/// <summary>
-		/// Every function number shown evaluates to 0, so two numbers never tell two requests
-		/// apart.
-		/// </summary>
-		public static int QueryTransfer => 0;
+		public static int QueryTransfer => COM.XmlOperate.T2FuncPara.QueryTransfer;
 
-		public static int HangQueryReplacementRecord => 0;
+		public static int HangQueryReplacementRecord => COM.XmlOperate.T2FuncPara.HangQueryReplacementRecord;
 
-		public static int HangQueryReplacementCode => 0;
+		public static int HangQueryReplacementCode => COM.XmlOperate.T2FuncPara.HangQueryReplacementCode;
 
-		public static int HangQueryReplacemenAmount => 0;
+		public static int HangQueryReplacemenAmount => COM.XmlOperate.T2FuncPara.HangQueryReplacemenAmount;
 
 		/// <summary>
 		/// A const value is copied into callers at compile time, so changing it needs those callers
@@ -26,7 +22,7 @@ namespace Privirio.Trade.HangT2
 		/// </summary>
 		public const string Mode_Hang = "26";
 
-		public static int ReplacementApply => 0;
+		public static int ReplacementApply => COM.XmlOperate.T2FuncPara.ReplacementApply;
 
 		/// <summary>
 		/// Grid names are matched as exact strings, so renaming a grid means changing its constant
@@ -34,21 +30,21 @@ namespace Privirio.Trade.HangT2
 		/// </summary>
 		public const string DgvTodayDeal = "dgvHangDeal";
 
-		public static int HangQueryDeliveryRecord => 0;
+		public static int HangQueryDeliveryRecord => COM.XmlOperate.T2FuncPara.HangQueryDeliveryRecord;
 
-		public static int HangQueryDeliveryFee => 0;
+		public static int HangQueryDeliveryFee => COM.XmlOperate.T2FuncPara.HangQueryDeliveryFee;
 
-		public static int HangQueryAllIntegral => 0;
+		public static int HangQueryAllIntegral => COM.XmlOperate.T2FuncPara.HangQueryAllIntegral;
 
-		public static int HangQueryListCode => 0;
+		public static int HangQueryListCode => COM.XmlOperate.T2FuncPara.HangQueryListCode;
 
-		public static int HangQueryIntegralRecord => 0;
+		public static int HangQueryIntegralRecord => COM.XmlOperate.T2FuncPara.HangQueryIntegralRecord;
 
-		public static int HangQueryIntegralCode => 0;
+		public static int HangQueryIntegralCode => COM.XmlOperate.T2FuncPara.HangQueryIntegralCode;
 
-		public static int HangQueryMarketingData => 0;
+		public static int HangQueryMarketingData => COM.XmlOperate.T2FuncPara.HangQueryMarketingData;
 
-		public static int QueryHoldType => 0;
+		public static int QueryHoldType => COM.XmlOperate.T2FuncPara.QueryHoldType;
 
 		public const string DgvTransfer = "dgvHangTransferMall";
 
@@ -75,17 +71,17 @@ namespace Privirio.Trade.HangT2
 
 		public const string dgvHangQueryMarketingData = "dgvHangQueryMarketingData";
 
-		public static int SubmitTransfer => 0;
+		public static int SubmitTransfer => COM.XmlOperate.T2FuncPara.SubmitTransfer;
 
 		public const string dgvHangHoldRT = "dgvHangHoldRT";
 
 		public const string DgvHangList = "dgvHangTradeList";
 
-		public static int HangTrade => 0;
+		public static int HangTrade => COM.XmlOperate.T2FuncPara.HangTrade;
 
-		public static int SubmitDelivery => 0;
+		public static int SubmitDelivery => COM.XmlOperate.T2FuncPara.SubmitDelivery;
 
-		public static int QueryHangList => 0;
+		public static int QueryHangList => COM.XmlOperate.T2FuncPara.QueryHangList;
 
 		public T2FuncCons()
 		{

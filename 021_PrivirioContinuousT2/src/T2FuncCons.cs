@@ -56,6 +56,14 @@ namespace Privirio.Continuous.T2
 		/// </summary>
 		public const int QueryUnLock = 301552;
 		/// <summary>
+		/// 申请锁定
+		/// </summary>
+		public const int LockPosition = 301550;
+		/// <summary>
+		/// 申请解锁
+		/// </summary>
+		public const int UnLockPosition = 301551;
+		/// <summary>
 		/// 客户资产查询
 		/// </summary>
 		public const int QueryAsset = 306355;

@@ -1,12 +1,18 @@
+using System;
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
+using System.Linq;
 using COM.Model;
+using COM.T2;
 using TORREBEX.Communication;
+using TORREBEX.WPF.Core;
 
 namespace Privirio.Continuous.T2
 {
 	/// <summary>
-	/// T2业务服务类
+	/// T2业务服务类: 按 T2FuncCons 的功能号组包发送, 应答结果集交给回调或输出参数;
+	/// 提交失败时 result 为错误信息. 未带账号的请求用当前账号 GlobalData.Account.
 	/// </summary>
 	public class T2Service
 	{
@@ -15,7 +21,18 @@ namespace Privirio.Continuous.T2
 		/// </summary>
 		public static string GetRelateAccount()
 		{
-			// Always returns null, so callers must handle a missing related account.
+			DataTable dt = Sync(T2FuncCons.GetRelationAccount, "关联账户获取", "user_id", GlobalData.UserId);
+			if (dt == null)
+			{
+				return null;
+			}
+			foreach (DataRow row in dt.Rows)
+			{
+				if (row["fund_account"].ToString() != GlobalData.Account)
+				{
+					return row["fund_account"].ToString();
+				}
+			}
 			return null;
 		}
 
@@ -26,9 +43,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool QueryAsset(string strSettlementAccount, OnReceivedDataTableDelegate callback)
 		{
-			// Returns true without using strSettlementAccount or invoking callback, so a caller
-			// waiting on the callback for data never receives a table.
-			return true;
+			return Send(T2FuncCons.QueryAsset, "客户资产查询", callback, "fund_account", GlobalData.Account, "settlement_account", strSettlementAccount);
 		}
 
 		/// <summary>
@@ -37,9 +52,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool QueryHold(OnReceivedDataTableDelegate callback)
 		{
-			// True is returned whether or not any data arrives, and callback is never invoked
-			// here.
-			return true;
+			return Send(T2FuncCons.QueryHold, "持仓查询", callback, "fund_account", GlobalData.Account);
 		}
 
 		/// <summary>
@@ -48,7 +61,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool QueryHold_HisAndToday(OnReceivedDataTableDelegate callback)
 		{
-			return true;
+			return Send(T2FuncCons.QueryHold_HisAndToday, "持仓查询", callback, "fund_account", GlobalData.Account);
 		}
 
 		/// <summary>
@@ -59,8 +72,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool QueryHoldDetail(string holdbs, string goodsCode, OnReceivedDataTableDelegate callback)
 		{
-			// Both filter arguments are ignored, and the result is always true.
-			return true;
+			return Send(T2FuncCons.QueryHoldDetail, "持仓明细查询", callback, "fund_account", GlobalData.Account, "hold_bs", holdbs, "prod_code", goodsCode);
 		}
 
 		/// <summary>
@@ -71,7 +83,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool QueryHoldLock(string holdbs, string goodsCode, OnReceivedDataTableDelegate callback)
 		{
-			return true;
+			return Send(T2FuncCons.QueryLock, "锁定持仓明细查询", callback, "fund_account", GlobalData.Account, "hold_bs", holdbs, "prod_code", goodsCode);
 		}
 
 		/// <summary>
@@ -80,9 +92,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool QueryTodayOrder(OnReceivedDataTableDelegate callback, int action_in)
 		{
-			// action_in has no effect, and this overload and the four-argument one behave the
-			// same.
-			return true;
+			return Send(T2FuncCons.QueryTodayOrder, "当日委托查询", callback, "fund_account", GlobalData.Account, "action_in", action_in);
 		}
 
 		/// <summary>
@@ -91,7 +101,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool QueryTodayDeal(OnReceivedDataTableDelegate callback)
 		{
-			return true;
+			return Send(T2FuncCons.QueryTodayDeal, "当日成交查询", callback, "fund_account", GlobalData.Account);
 		}
 
 		/// <summary>
@@ -101,7 +111,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool QuerySummaryDeal(string tradeAccount, OnReceivedDataTableDelegate callback)
 		{
-			return true;
+			return Send(T2FuncCons.QuerySummaryDeal, "当日成交汇总查询", callback, "fund_account", tradeAccount);
 		}
 
 		/// <summary>
@@ -110,7 +120,8 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool QueryTodayOrder(OnReceivedDataTableDelegate callback, int action_in, int entrust_bs, string goods_code)
 		{
-			return true;
+			return Send(T2FuncCons.QueryTodayOrder, "当日委托查询", callback, "fund_account", GlobalData.Account, "action_in", action_in,
+				"entrust_bs", entrust_bs > 0 ? entrust_bs.ToString() : "", "prod_code", goods_code);
 		}
 
 		/// <summary>
@@ -119,7 +130,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool QueryQuotaInfo(OnReceivedDataTableDelegate callback)
 		{
-			return true;
+			return Send(T2FuncCons.QueryQuotaInfo, "额度/出入金查询", callback, "fund_account", GlobalData.Account);
 		}
 
 		/// <summary>
@@ -141,11 +152,12 @@ namespace Privirio.Continuous.T2
 		/// <param name="entrustNO"></param>
 		public static bool SubmitEntrust_DetailChange(string tradeAccount, string code, string codeFar, decimal amount, decimal price, string holdDetailNo, string entrustProp, string entrustWay, string entrustBS, string entrustTS, string closeOrder, string transMark, out string result, out string entrustNO)
 		{
-			// The out values are always null even on a true return, so callers must not
-			// dereference result or entrustNO.
-			result = null;
-			entrustNO = null;
-			return true;
+			DataTable dt = Submit(T2FuncCons.SubmitEntrust, "拆分合同委托", out result,
+				"fund_account", tradeAccount, "prod_code", code, "prod_code_far", codeFar, "entrust_amount", amount, "entrust_price", price,
+				"hold_detail_no", holdDetailNo, "entrust_prop", entrustProp, "entrust_way", entrustWay, "entrust_bs", entrustBS,
+				"entrust_ts", entrustTS, "close_order", closeOrder, "trans_mark", transMark);
+			entrustNO = dt == null ? null : dt.Rows[0]["entrust_no"].ToString();
+			return dt != null;
 		}
 
 		/// <summary>
@@ -160,10 +172,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="result"></param>
 		public static bool SubmitEntrust(string tradeAccount, string code, string entrustTS, string entrustBS, decimal price, decimal amount, List<DeliveryPlaceModelData> selectPlaceList, string transMark, out string result, int advanceDate = 0)
 		{
-			// The return is always true with a null result, and advanceDate, selectPlaceList and
-			// transMark are unused.
-			result = null;
-			return true;
+			return SubmitEntrust(tradeAccount, string.Empty, 0m, code, entrustTS, entrustBS, price, amount, selectPlaceList, transMark, out result, advanceDate);
 		}
 		/// <summary>
 		/// 轧差委托报单
@@ -177,10 +186,16 @@ namespace Privirio.Continuous.T2
 		/// <param name="result"></param>
 		public static bool SubmitEntrust(string tradeAccount, string opp_trade_account, decimal opp_entrust_no, string code, string entrustTS, string entrustBS, decimal price, decimal amount, List<DeliveryPlaceModelData> selectPlaceList, string transMark, out string result, int advanceDate = 0)
 		{
-			// The opposite-side account and entrust number are ignored, so this overload behaves
-			// like the one above.
-			result = null;
-			return true;
+			string places = selectPlaceList == null ? string.Empty : string.Join(",", selectPlaceList.Select(a => a.Value));
+			DataTable dt = Submit(T2FuncCons.SubmitEntrust, "委托报单", out result,
+				"fund_account", tradeAccount, "prod_code", code, "entrust_ts", entrustTS, "entrust_bs", entrustBS,
+				"entrust_price", price, "entrust_amount", amount, "delivery_place", places, "trans_mark", transMark,
+				"advance_date", advanceDate, "opp_fund_account", opp_trade_account, "opp_entrust_no", opp_entrust_no > 0 ? opp_entrust_no.ToString() : "");
+			if (dt != null)
+			{
+				result = "委托成功，委托号：" + dt.Rows[0]["entrust_no"];
+			}
+			return dt != null;
 		}
 
 		/// <summary>
@@ -188,10 +203,8 @@ namespace Privirio.Continuous.T2
 		/// </summary>
 		public static bool LockPosition(string tradeAccount, string goodsCode, decimal lockedAmount, List<HoldDetailModel> longLockPositionDetail, List<HoldDetailModel> shortLockPositionDetail, out string result)
 		{
-			// lockedAmount and both detail lists are not checked, so empty or null lists still
-			// yield true.
-			result = null;
-			return true;
+			return Submit(T2FuncCons.LockPosition, "申请锁定", out result, "fund_account", tradeAccount, "prod_code", goodsCode,
+				"amount", lockedAmount, "long_detail", Add2Pack(null, longLockPositionDetail), "short_detail", Add2Pack(null, shortLockPositionDetail)) != null;
 		}
 
 		/// <summary>
@@ -199,36 +212,48 @@ namespace Privirio.Continuous.T2
 		/// </summary>
 		public static bool UnLockPosition(string tradeAccount, decimal unLockedAmount, string lockedNo, List<LockedDetailModel> longUnLockPositionDetail, List<LockedDetailModel> shortUnLockPositionDetail, out string result)
 		{
-			// lockedNo is unused, and the result is identical to UnLockPosition_new.
-			result = null;
-			return true;
+			return Submit(T2FuncCons.UnLockPosition, "申请解锁", out result, "fund_account", tradeAccount, "serial_no", lockedNo,
+				"unlock_amount", unLockedAmount, "long_detail", AddPack(null, longUnLockPositionDetail), "short_detail", AddPack(null, shortUnLockPositionDetail)) != null;
 		}
 		/// <summary>
 		/// 申请解锁
 		/// </summary>
 		public static bool UnLockPosition_new(string tradeAccount, decimal unLockedAmount, string goods_code, List<LockedDetailModel> longUnLockPositionDetail, List<LockedDetailModel> shortUnLockPositionDetail, out string result)
 		{
-			// This version takes goods_code instead of lockedNo but returns the same true and null
-			// result.
-			result = null;
-			return true;
+			return Submit(T2FuncCons.UnLockPosition, "申请解锁", out result, "fund_account", tradeAccount, "prod_code", goods_code,
+				"unlock_amount", unLockedAmount, "long_detail", AddPack(null, longUnLockPositionDetail), "short_detail", AddPack(null, shortUnLockPositionDetail)) != null;
 		}
 
 		/// <summary>
-		/// Always returns null, whatever holds contains, so any caller appending this to a request
-		/// gets no bytes.
+		/// 持仓明细打包上送
 		/// </summary>
 		private static byte[] Add2Pack(object packer, List<HoldDetailModel> holds)
 		{
-			return null;
+			DataTable dt = new DataTable("HoldDetail");
+			dt.Columns.Add("goods_code");
+			dt.Columns.Add("order_no");
+			dt.Columns.Add("direction");
+			dt.Columns.Add("amount");
+			foreach (HoldDetailModel hold in holds ?? new List<HoldDetailModel>())
+			{
+				dt.Rows.Add(hold.GoodsCode, hold.OrderNo, hold.Direction, hold.amount ?? hold.RemainAmount);
+			}
+			return Pack(dt);
 		}
 
 		/// <summary>
-		/// Like Add2Pack, this returns null for every input, including an empty list.
+		/// 锁定明细打包上送
 		/// </summary>
 		private static byte[] AddPack(object packer, List<LockedDetailModel> lockeds)
 		{
-			return null;
+			DataTable dt = new DataTable("LockedDetail");
+			dt.Columns.Add("locked_detail_no");
+			dt.Columns.Add("amount");
+			foreach (LockedDetailModel locked in lockeds ?? new List<LockedDetailModel>())
+			{
+				dt.Rows.Add(locked.LockedDetailNo, locked.Amount);
+			}
+			return Pack(dt);
 		}
 
 		/// <summary>
@@ -236,8 +261,7 @@ namespace Privirio.Continuous.T2
 		/// </summary>
 		public static bool LockPositionQuery(string lockedNo, OnReceivedDataTableDelegate callback)
 		{
-			// The callback is not invoked, so no lock rows are delivered.
-			return true;
+			return Send(T2FuncCons.QueryLock, "锁定查询", callback, "fund_account", GlobalData.Account, "serial_no", lockedNo);
 		}
 
 		/// <summary>
@@ -245,7 +269,7 @@ namespace Privirio.Continuous.T2
 		/// </summary>
 		public static bool UnLockQuery(string lockedNo, string lockedStatus, OnReceivedDataTableDelegate callback)
 		{
-			return true;
+			return Send(T2FuncCons.QueryUnLock, "解锁查询", callback, "fund_account", GlobalData.Account, "serial_no", lockedNo, "status", lockedStatus);
 		}
 
 		/// <summary>
@@ -254,9 +278,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool QueryHistoryDeal(int begin, int end, OnReceivedDataTableDelegate callback)
 		{
-			// begin and end are not checked against each other, so a reversed range still returns
-			// true.
-			return true;
+			return Send(T2FuncCons.QueryHistoryDeal, "历史成交查询", callback, "fund_account", GlobalData.Account, "begin_date", begin, "end_date", end);
 		}
 
 		/// <summary>
@@ -265,7 +287,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool QueryHistoryDeal(OnReceivedDataTableDelegate callback)
 		{
-			return true;
+			return Send(T2FuncCons.QueryHistoryDeal, "历史成交查询", callback, "fund_account", GlobalData.Account);
 		}
 
 		/// <summary>
@@ -274,7 +296,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool QueryHistoryOrder(int begin, int end, OnReceivedDataTableDelegate callback)
 		{
-			return true;
+			return Send(T2FuncCons.QueryHistoryOrder, "历史委托查询", callback, "fund_account", GlobalData.Account, "begin_date", begin, "end_date", end);
 		}
 
 		/// <summary>
@@ -283,9 +305,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool GetGoosInfo(OnReceivedDataTableDelegate callback)
 		{
-			// This overload and GetGoodsInfo(callback, goods_code) return true without calling the
-			// callback.
-			return true;
+			return Send(T2FuncCons.QueryGoodsInfo, "商品查询", callback, "fund_account", GlobalData.Account);
 		}
 
 		/// <summary>
@@ -294,13 +314,13 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool GetGoodsInfo(OnReceivedDataTableDelegate callback, string goods_code)
 		{
-			return true;
+			return Send(T2FuncCons.QueryGoodsInfo, "商品查询", callback, "fund_account", GlobalData.Account, "prod_code", goods_code);
 		}
 		public static bool GetGoodsInfo2(string goods_code, out int result)
 		{
-			// result is always 0 regardless of goods_code.
-			result = 0;
-			return true;
+			DataTable dt = Sync(T2FuncCons.QueryGoodsInfo, "商品查询", "prod_code", goods_code);
+			result = dt == null ? 0 : dt.Rows.Count;
+			return dt != null;
 		}
 		/// <summary>
 		/// 提单查询
@@ -308,7 +328,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool ReceiptQuery(string varietyCode, OnReceivedDataTableDelegate callback)
 		{
-			return true;
+			return Send(T2FuncCons.ReceiptQuery, "提单查询", callback, "fund_account", GlobalData.Account, "variety_code", varietyCode);
 		}
 
 		/// <summary>
@@ -320,9 +340,8 @@ namespace Privirio.Continuous.T2
 		/// <param name="receiptNo"></param>
 		public static bool SupportApply(string goodsCode, string holdDetailNo, decimal holdAmount, string receiptNo, out string result)
 		{
-			// holdAmount is not validated, so zero or negative amounts return true.
-			result = null;
-			return true;
+			return Submit(T2FuncCons.SupportApply, "申请质押", out result, "fund_account", GlobalData.Account, "prod_code", goodsCode,
+				"hold_detail_no", holdDetailNo, "amount", holdAmount, "receipt_no", receiptNo) != null;
 		}
 
 		/// <summary>
@@ -330,9 +349,14 @@ namespace Privirio.Continuous.T2
 		/// </summary>
 		public static bool SupportApply_local(IList<SupportApplyItem> list, out string result)
 		{
-			// An empty or null list is not rejected, and the result is true with a null result
-			// string.
-			result = null;
+			result = string.Empty;
+			foreach (SupportApplyItem item in list ?? new List<SupportApplyItem>())
+			{
+				if (!SupportApply(item.GoodsCode, item.HoldDetailNo, item.HoldAmount, item.ReceiptNo, out result))
+				{
+					return false;
+				}
+			}
 			return true;
 		}
 
@@ -342,9 +366,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="mortgageNo"></param>
 		public static bool SupportRevoke(string mortgageNo, out string result)
 		{
-			// mortgageNo is not examined, so an unknown number still reports true.
-			result = null;
-			return true;
+			return Submit(T2FuncCons.SupportRevoke, "撤销质押", out result, "fund_account", GlobalData.Account, "serial_no", mortgageNo) != null;
 		}
 
 		/// <summary>
@@ -352,9 +374,9 @@ namespace Privirio.Continuous.T2
 		/// </summary>
 		public static bool SubmitDeliveryApply(string tradeAccount, string code, string receiptCode, string deliverMode, decimal deliver_price, decimal amount, string entrust_bs, string is_middle, string settlementAccount, out string result)
 		{
-			// The price and amount inputs are unused, and result stays null.
-			result = null;
-			return true;
+			return Submit(T2FuncCons.DeliveryApplyEntrust, "提交交收申请", out result, "fund_account", tradeAccount, "prod_code", code,
+				"receipt_no", receiptCode, "deliver_mode", deliverMode, "price", deliver_price, "amount", amount, "entrust_bs", entrust_bs,
+				"is_middle", is_middle, "settlement_account", settlementAccount) != null;
 		}
 
 		/// <summary>
@@ -365,9 +387,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="result"></param>
 		public static bool RevokeDeliveryEntrust(string tradeAccount, string deliveryNo, out string result)
 		{
-			// A revoke for any deliveryNo, including null, reports true.
-			result = null;
-			return true;
+			return Submit(T2FuncCons.RevokeDeliveryEntrust, "撤销交收", out result, "fund_account", tradeAccount, "serial_no", deliveryNo) != null;
 		}
 
 		/// <summary>
@@ -378,9 +398,8 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool QueryDelivery(string TtradeAccount, string stockCode, string entrustDirection, int begin, int end, OnReceivedDataTableDelegate callback)
 		{
-			// The reversed-range rule from QueryHistoryDeal applies here too, and callback is not
-			// invoked.
-			return true;
+			return Send(T2FuncCons.QueryDelivery, "查询交收", callback, "fund_account", TtradeAccount, "prod_code", stockCode,
+				"entrust_bs", entrustDirection, "begin_date", begin, "end_date", end);
 		}
 		/// <summary>
 		/// 获取远期交收延指定天数的日期
@@ -389,7 +408,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="goodsCode"></param>
 		public static bool GetAdvanceDeliveryDate(OnReceivedDataTableDelegate callback, string goodsCode)
 		{
-			return true;
+			return Send(T2FuncCons.AdvanceDeliveryDate, "获取远期交收日期", callback, "prod_code", goodsCode);
 		}
 		/// <summary>
 		/// 库单查询
@@ -398,7 +417,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool WarehouseReceiptQuery(string stockType, OnReceivedDataTableDelegate callback)
 		{
-			return true;
+			return Send(T2FuncCons.WarehouseReceiptQuery, "库单查询", callback, "fund_account", GlobalData.Account, "stock_type", stockType);
 		}
 
 		/// <summary>
@@ -407,7 +426,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool GetDeliveryPlaceQuery(OnReceivedDataTableDelegate callback)
 		{
-			return true;
+			return Send(T2FuncCons.DeliveryPlaceQuery, "交割地查询", callback);
 		}
 
 		/// <summary>
@@ -418,25 +437,25 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool EnableBanlanceQuery(string tradeAccount, string code, OnReceivedDataTableDelegate callback)
 		{
-			return true;
+			return Send(T2FuncCons.EnableBalanceQuery, "可用余额查询", callback, "fund_account", tradeAccount, "prod_code", code);
 		}
 		/// <summary>
 		/// 可用余额查询同步-可用金额
 		/// </summary>
 		public static bool synEnableBanlanceQuery(string tradeAccount, out DataRow DataRow)
 		{
-			// The out DataRow is always null, so callers reading columns from it will throw.
-			DataRow = null;
-			return true;
+			DataTable dt = Sync(T2FuncCons.EnableBalanceQuery, "可用余额查询", "fund_account", tradeAccount);
+			DataRow = dt != null && dt.Rows.Count > 0 ? dt.Rows[0] : null;
+			return DataRow != null;
 		}
 		/// <summary>
 		/// 可用余额查询同步-报单余额
 		/// </summary>
 		public static bool synReportBanlanceQuery(out DataRow DataRow)
 		{
-			// As with synEnableBanlanceQuery, the row is null on every true return.
-			DataRow = null;
-			return true;
+			DataTable dt = Sync(T2FuncCons.ReportBanlanceQuery, "报单余额查询", "fund_account", GlobalData.Account);
+			DataRow = dt != null && dt.Rows.Count > 0 ? dt.Rows[0] : null;
+			return DataRow != null;
 		}
 
 		/// <summary>
@@ -445,7 +464,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool GetTransDescInfo(OnReceivedDataTableDelegate callback)
 		{
-			return true;
+			return Send(T2FuncCons.TransDescInfo, "异地交割模式查询", callback);
 		}
 
 		/// <summary>
@@ -455,7 +474,8 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool EnableAmountQuery(string account, string code, string EntrustDirection, decimal price, string MarkOrTransfer, OnReceivedDataTableDelegate callback)
 		{
-			return true;
+			return Send(T2FuncCons.EnableAmountQuery, "可用数量查询", callback, "fund_account", account, "prod_code", code,
+				"entrust_bs", EntrustDirection, "entrust_price", price, "trans_mark", MarkOrTransfer);
 		}
 
 		/// <summary>
@@ -464,19 +484,27 @@ namespace Privirio.Continuous.T2
 		/// <param name="code"></param>
 		public static bool TransMarkInfoQuery(string code, string EntrustDirection, decimal price, decimal Amount, ref decimal swap_fee)
 		{
-			// swap_fee is passed by ref but never changed, so it keeps the caller's value.
+			DataTable dt = Sync(T2FuncCons.TransMarkQuery, "转让标志查询", "fund_account", GlobalData.Account, "prod_code", code,
+				"entrust_bs", EntrustDirection, "entrust_price", price, "entrust_amount", Amount);
+			if (dt == null)
+			{
+				return false;
+			}
+			swap_fee = Convert.ToDecimal(dt.Rows[0]["swap_fee"]);
 			return true;
 		}
 		public static bool TransMarkInfoQuery2(string code, string EntrustDirection, decimal price, decimal Amount, string tradeAccount, ref SwapFeeMode mode)
 		{
-			// mode is left as passed in, so the caller's value is unchanged.
-			return true;
+			if (mode == null)
+			{
+				mode = new SwapFeeMode();
+			}
+			return QuerySwapFee(code, EntrustDirection, price, Amount, tradeAccount, mode);
 		}
 
 		public static bool TransMarkInfoQuery1(string code, string EntrustDirection, decimal price, decimal Amount, SwapFeeMode callback)
 		{
-			// Although named callback, this SwapFeeMode argument is never used or called.
-			return true;
+			return QuerySwapFee(code, EntrustDirection, price, Amount, GlobalData.Account, callback);
 		}
 
 		/// <summary>
@@ -486,7 +514,8 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool EnableAmountQuery(string account, string code, string EntrustDirection, string action_in, OnReceivedDataTableDelegate callback)
 		{
-			return true;
+			return Send(T2FuncCons.EnableAmountQuery, "可用数量查询", callback, "fund_account", account, "prod_code", code,
+				"entrust_bs", EntrustDirection, "action_in", action_in);
 		}
 
 		/// <summary>
@@ -496,7 +525,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool EnableAmountQuery(string code, OnReceivedDataTableDelegate callback)
 		{
-			return true;
+			return Send(T2FuncCons.EnableAmountQuery, "可用数量查询", callback, "fund_account", GlobalData.Account, "prod_code", code);
 		}
 
 		/// <summary>
@@ -505,9 +534,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="code"></param>
 		public static DataTable GetVarietyByGoodsCode(string code)
 		{
-			// Always returns null rather than an empty DataTable, so callers must null-check
-			// before reading Rows.
-			return null;
+			return Sync(T2FuncCons.GetVarietyByGoodsCode, "品种查询", "prod_code", code);
 		}
 
 		/// <summary>
@@ -515,9 +542,12 @@ namespace Privirio.Continuous.T2
 		/// </summary>
 		public static bool RevokeEntrust(string tradeAccount, string entrustNo, bool isShowErrorDialog, out string result)
 		{
-			// isShowErrorDialog has no effect, and no dialog or error is produced.
-			result = null;
-			return true;
+			bool ok = Submit(T2FuncCons.RevokeEntrust, "委托撤单", out result, "fund_account", tradeAccount, "entrust_no", entrustNo) != null;
+			if (!ok && isShowErrorDialog)
+			{
+				UcfContext.LogError("撤单失败: " + result);
+			}
+			return ok;
 		}
 
 		/// <summary>
@@ -527,10 +557,91 @@ namespace Privirio.Continuous.T2
 		/// <param name="holdDetailNo"></param>
 		public static bool SubmitSwap(string marketId, string tradeAccount, string goodsCode, string holdBs, string holdDetailNo, string strIp, string strMac, decimal HoldAmount, bool isShowErrorDialog, out string result)
 		{
-			// The IP and MAC strings and HoldAmount are unused, and the call always reports true
-			// with a null result.
-			result = null;
+			bool ok = Submit(T2FuncCons.SubmitSwap, "摆盘报单", out result, "market_id", marketId, "fund_account", tradeAccount,
+				"prod_code", goodsCode, "hold_bs", holdBs, "hold_detail_no", holdDetailNo, "ip", strIp, "mac", strMac, "amount", HoldAmount) != null;
+			if (!ok && isShowErrorDialog)
+			{
+				UcfContext.LogError("摆盘报单失败: " + result);
+			}
+			return ok;
+		}
+
+		/// <summary>
+		/// 转让标志及转让手续费
+		/// </summary>
+		private static bool QuerySwapFee(string code, string entrustDirection, decimal price, decimal amount, string tradeAccount, SwapFeeMode mode)
+		{
+			DataTable dt = Sync(T2FuncCons.TransMarkQuery, "转让标志查询", "fund_account", tradeAccount, "prod_code", code,
+				"entrust_bs", entrustDirection, "entrust_price", price, "entrust_amount", amount);
+			if (dt == null || mode == null)
+			{
+				return false;
+			}
+			mode.TransMark = dt.Rows[0]["trans_mark"].ToString();
+			mode.SwapFee = Convert.ToDecimal(dt.Rows[0]["swap_fee"]);
 			return true;
+		}
+
+		/// <summary>
+		/// 异步发送, fields 为 字段名, 值, 字段名, 值 ...
+		/// </summary>
+		private static bool Send(int funcNo, string funcName, OnReceivedDataTableDelegate callback, params object[] fields)
+		{
+			T2Exception ex = null;
+			return T2Operate.AsyncSendT2(funcNo, funcName, Keys(fields), Values(fields), callback, ref ex);
+		}
+
+		/// <summary>
+		/// 同步查询; 失败返回 null
+		/// </summary>
+		private static DataTable Sync(int funcNo, string funcName, params object[] fields)
+		{
+			string result;
+			return Submit(funcNo, funcName, out result, fields);
+		}
+
+		/// <summary>
+		/// 同步发送; 失败返回 null, result 为错误信息
+		/// </summary>
+		private static DataTable Submit(int funcNo, string funcName, out string result, params object[] fields)
+		{
+			T2Exception ex = null;
+			result = string.Empty;
+			DataTable dt = T2Operate.SyncSendT2(funcNo, funcName, Keys(fields), Values(fields), ref ex, ref result);
+			if (ex == null)
+			{
+				result = funcName + "成功";
+			}
+			return ex == null ? dt : null;
+		}
+
+		private static byte[] Pack(DataTable dt)
+		{
+			using (MemoryStream ms = new MemoryStream())
+			{
+				dt.WriteXml(ms, XmlWriteMode.WriteSchema);
+				return ms.ToArray();
+			}
+		}
+
+		private static List<string> Keys(object[] fields)
+		{
+			List<string> keys = new List<string>();
+			for (int i = 0; i + 1 < fields.Length; i += 2)
+			{
+				keys.Add((string)fields[i]);
+			}
+			return keys;
+		}
+
+		private static List<object> Values(object[] fields)
+		{
+			List<object> values = new List<object>();
+			for (int i = 0; i + 1 < fields.Length; i += 2)
+			{
+				values.Add(fields[i + 1]);
+			}
+			return values;
 		}
 	}
 }

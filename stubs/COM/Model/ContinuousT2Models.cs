@@ -1,24 +1,79 @@
 // Stand-in for the trading-client framework's models (COM.Model) that the continuous-trading
-// T2 layer (021) takes in its requests.
+// T2 layer (021) takes in its requests; members as their callers in 009/018 read and write them.
+using System.Collections.Generic;
+
 namespace COM.Model
 {
-    public class DeliveryPlaceModelData
+    /// <summary>交割地</summary>
+    public partial class DeliveryPlaceModelData
     {
+        public string Content { get; set; }
+
+        public string Value { get; set; }
     }
 
-    public class HoldDetailModel
+    /// <summary>持仓明细 (申买/销售持仓单)</summary>
+    public partial class HoldDetailModel
     {
+        public string MarketID { get; set; }
+        public string MarketName { get; set; }
+        public string TradeAccount { get; set; }
+        public string GoodsCode { get; set; }
+        public string GoodsName { get; set; }
+        public int Direction { get; set; }
+        public int OrderNo { get; set; }
+        public decimal RemainAmount { get; set; }
+        public int GiveupPriority { get; set; }
+        public decimal PurchasePrice { get; set; }
+        public decimal OpenPrice { get; set; }
+        public decimal PurchaseProfitOrLoss { get; set; }
+        public decimal ClosePrice { get; set; }
+        public decimal ProfitOrLoss { get; set; }
+        public decimal ExecutePrice { get; set; }
+        public decimal ExerciseSettlePL { get; set; }
+        public decimal PurchaseBailBalance { get; set; }
+        public decimal PurchaseLockAmount { get; set; }
+
+        /// <summary>选中</summary>
+        public int scope { get; set; }
+
+        /// <summary>锁定数量</summary>
+        public decimal? amount { get; set; }
     }
 
-    public class LockedDetailModel
+    /// <summary>锁定明细 (解锁时逐条上送)</summary>
+    public partial class LockedDetailModel
     {
+        public string LockedDetailNo { get; set; }
+
+        public decimal Amount { get; set; }
+
+        /// <summary>上送字段, key 为该条的序号 (如 VT400)</summary>
+        public Dictionary<string, string> AddInfoDic(string key)
+        {
+            return new Dictionary<string, string>
+            {
+                { "RowKey", key },
+                { "LockedDetailNo", LockedDetailNo },
+                { "Amount", Amount.ToString() },
+            };
+        }
     }
 
-    public class SupportApplyItem
+    /// <summary>质押申请项</summary>
+    public partial class SupportApplyItem
     {
+        public string GoodsCode { get; set; }
+        public string HoldDetailNo { get; set; }
+        public decimal HoldAmount { get; set; }
+        public string ReceiptNo { get; set; }
     }
 
-    public class SwapFeeMode
+    /// <summary>转让标志及转让手续费</summary>
+    public partial class SwapFeeMode
     {
+        public string TransMark { get; set; }
+
+        public decimal SwapFee { get; set; }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the trading-client framework's T2 function-number settings (COM.XmlOperate):
-// reads config\T2FuncPara.xml beside the program, <Func Name="QueryHold" No="..."/> a line.
+// reads config\*T2FuncPara.xml beside the program (each part ships its own: 001 T2FuncPara.xml,
+// 007 HangT2FuncPara.xml), <Func Name="QueryHold" No="..."/> a line.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,9 +9,12 @@ using System.Xml.Linq;
 
 namespace COM.XmlOperate
 {
-    public static class T2FuncPara
+    public static partial class T2FuncPara
     {
         public const string FileName = "config\\T2FuncPara.xml";
+
+        /// <summary>各部分的功能号文件</summary>
+        public const string FilePattern = "*T2FuncPara.xml";
 
         private static Dictionary<string, int> funcs;
 
@@ -19,9 +23,10 @@ namespace COM.XmlOperate
             if (funcs == null)
             {
                 var dic = new Dictionary<string, int>();
-                string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, FileName.Replace('\\', Path.DirectorySeparatorChar));
-                foreach (var e in XDocument.Load(path).Root.Elements("Func"))
-                    dic[(string)e.Attribute("Name")] = (int)e.Attribute("No");
+                string dir = Path.GetDirectoryName(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, FileName.Replace('\\', Path.DirectorySeparatorChar)));
+                foreach (string path in Directory.GetFiles(dir, FilePattern))
+                    foreach (var e in XDocument.Load(path).Root.Elements("Func"))
+                        dic[(string)e.Attribute("Name")] = (int)e.Attribute("No");
                 funcs = dic;
             }
             int no;
@@ -60,5 +65,26 @@ namespace COM.XmlOperate
         public static int FinanceMatchCancel => Get();
         public static int QueryInfo => Get();
         public static int QueryWhreceiptToStockAmount => Get();
+        public static int QueryGoodsAccount => Get();
+        public static int QueryFundsDetail => Get();
+
+        // 挂牌 (007)
+        public static int QueryTransfer => Get();
+        public static int SubmitTransfer => Get();
+        public static int HangTrade => Get();
+        public static int QueryHangList => Get();
+        public static int SubmitDelivery => Get();
+        public static int HangQueryDeliveryRecord => Get();
+        public static int HangQueryDeliveryFee => Get();
+        public static int HangQueryAllIntegral => Get();
+        public static int HangQueryListCode => Get();
+        public static int HangQueryIntegralRecord => Get();
+        public static int HangQueryIntegralCode => Get();
+        public static int HangQueryMarketingData => Get();
+        public static int HangQueryReplacementRecord => Get();
+        public static int HangQueryReplacementCode => Get();
+        public static int HangQueryReplacemenAmount => Get();
+        public static int ReplacementApply => Get();
+        public static int QueryHoldType => Get();
     }
 }
