@@ -32,6 +32,9 @@ namespace Privirio.Trade.HangT2
 			return Query(T2FuncCons.QueryTransfer, "查询调入商城", callback, postionInt);
 		}
 
+		/// <summary>
+		/// 历史调入商城 (功能号 315433, 016 按此号取字段)
+		/// </summary>
 		public static bool QueryHistoryTransfer(string startDate, string endDate, OnReceivedDataTableDelegate callback, int postionInt = 0)
 		{
 			return Query(315433, "查询历史调入商城", callback, postionInt, "begin_date", startDate, "end_date", endDate);
