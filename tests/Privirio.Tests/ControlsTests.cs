@@ -1,5 +1,8 @@
 using System.Collections.Generic;
+using System.Collections.Concurrent;
 using Alnonex.Framework.H5Common;
+using COM.T2;
+using PRIVIRIO.Controls.View;
 using COM.Model;
 using PRIVIRIO.Controls.BizHelper;
 using PRIVIRIO.Controls.CONST;
@@ -108,6 +111,40 @@ namespace Privirio.Tests
             Assert.Equal(0.05M, vm.SellPostion[1].Pressure);
             Assert.Equal(400M, vm.SellPostion[1].BusinessAmount);
             Assert.Equal(10.6M, vm.GetSellOnePrice());
+        }
+    
+        [Fact]
+        public void LoginCaptchaFlagAndCodeComeFromTheTradingServer()
+        {
+            Assert.True(LoginBiz.IsShowCheckCode("100002"));
+            Assert.False(LoginBiz.IsShowCheckCode("100001"));
+            Assert.Matches("^[0-9]{4}$", LoginBiz.SynGetLoginCheckCode("100001"));
+        }
+
+        [Fact]
+        public void AgreementIsListedForSigningThenForReleaseOnceSigned()
+        {
+            GlobalData.Account = "100001";
+            GlobalData.UserId = "u001";
+            GlobalData.LoginMarkets = new List<LoginMarket> { new LoginMarket { MarketID = "1" } };
+            var answers = new BlockingCollection<(List<AgreeModel> List, string Mode)>();
+            var manager = new AgreeManger((list, mode) => answers.Add((list, mode)));
+
+            manager.QueryAgree();
+            Assert.True(answers.TryTake(out var first, 5000));
+            Assert.Equal("Agree", first.Mode);
+            Assert.Equal("A0001", Assert.Single(first.List).AgreeNo);
+
+            var signed = new BlockingCollection<System.Data.DataTable>();
+            SendT2Msg.AsyncSendT2(305625, new List<string> { "user_account", "ip_address", "mac_address" },
+                new List<object> { "u001", "127.0.0.1", "00-00-00-00-00-00" }, (m, t) => signed.Add(t), "协议书", true);
+            Assert.True(signed.TryTake(out var table, 5000));
+            Assert.Equal("A0001", table.Rows[0]["agreement_no"]);
+
+            manager.QueryAgree();
+            Assert.True(answers.TryTake(out var second, 5000));
+            Assert.Equal("Release", second.Mode);
+            Assert.Equal("A0001", Assert.Single(second.List).AgreeNo);
         }
     }
 }

@@ -9,6 +9,12 @@ namespace COM.Model
         /// <summary>Quote-grid columns: key → display name.</summary>
         public static Dictionary<string, string> AllColumns { get; set; } = new Dictionary<string, string>();
 
+        /// <summary>The signed-in operator, the markets of the session and this machine's addresses (set at login).</summary>
+        public static Operator CurrentUser { get; set; } = new Operator();
+        public static List<LoginMarket> LoginMarkets { get; set; } = new List<LoginMarket>();
+        public static string IpAddress { get; set; }
+        public static string MacAddress { get; set; }
+
         /// <summary>Working without the quote server: quote requests are skipped.</summary>
         public static bool OffLineFg { get; set; }
 

@@ -122,6 +122,8 @@ namespace TORREBEX.Communication
             }
         }
 
+        partial void RunMore(XElement f, Row req, ref IEnumerable<Row> rows);
+
         private IEnumerable<Row> Run(XElement f, Row req)
         {
             string kind = (string)f.Attribute("kind");
@@ -142,6 +144,10 @@ namespace TORREBEX.Communication
                     string market = req.S("prod_code") == "" ? "" : Goods(req.S("prod_code")).S("market_id");
                     return Select("account", req, f).Where(r => market == "" || r.S("market_id") == market);
             }
+            IEnumerable<Row> more = null;
+            RunMore(f, req, ref more);  // ops of other streams' partial files (T2Server.*.cs)
+            if (more != null)
+                return more;
             throw new T2Exception(-1, "功能号[" + (string)f.Attribute("no") + "]未配置处理");
         }
 
