@@ -49,6 +49,12 @@ namespace Alnonex.Framework.H5Service
             QuoteService.CancelSpotSubList(secus.ToList(), callback);
         }
 
+        /// <summary>The latest count bars of a product's K-line of the period.</summary>
+        public static KLine GetKline(int marketNo, string prodCode, Peroid peroid, Kmode kmode, int count, SearchDirection direction)
+        {
+            return QuoteService.GetKline(prodCode, MicOf(marketNo), peroid, kmode, count, direction);
+        }
+
         /// <summary>The products sorted by a snapshot field (sortType 0 ascending, 1 descending).</summary>
         public static List<StockBase> SetDataGridSort(string mic, List<StockBase> stocks, string sortFieldName, int sortType)
         {

@@ -53,6 +53,8 @@ namespace H5SDK.Connection
             stock.PxChange = data.chg;
             stock.PxChangeRate = data.chgPct;
             stock.Date = data.dataTimeStamp;
+            stock.UpLimitPrice = data.uppx;
+            stock.DecLimitPrice = data.downpx;
         }
 
         /// <summary>Offer levels into the sell list, best offer last (bottom).</summary>

@@ -19,7 +19,6 @@ using COM.Interface;
 using System.Threading.Tasks;
 using Tools;
 using Constant;
-using COM.Interface.Trade;
 using COM.TradeCore;
 using COM.T2;
 #endregion
@@ -45,6 +44,14 @@ namespace PRIVIRIO.Controls.View
             WavgSeriesName          =  "均价";
             gc                      =  new List<Alnonex.Framework.H5Common.TradeSection>();
             locker                  =  new object();
+        }
+
+        /// <summary>
+        /// The chart of the lite quote panel; it is the same chart.
+        /// </summary>
+        public ChartTimeCtrl(bool isLite)
+            : this()
+        {
         }
 
         void H5_OnConnectSuccess(object sender, EventArgs e)

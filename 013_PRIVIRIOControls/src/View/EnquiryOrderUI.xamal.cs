@@ -3,7 +3,6 @@ using TORREBEX.WPF.Core;
 using System.Windows;
 using System.Windows.Controls;
 using COM.Interface;
-using COM.Model.T2;
 using COM.T2;
 using COM.TradeCore;
 using System.Windows.Threading;

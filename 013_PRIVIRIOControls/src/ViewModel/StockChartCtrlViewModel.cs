@@ -1,19 +1,30 @@
 using COM.Model;
-using COM.Quotation;
 using PRIVIRIO.Controls.BaseClass;
 using PRIVIRIO.Controls.View;
 using Alnonex.Framework.H5Common;
 using Alnonex.Framework.H5Service;
-using ModulusFE.Controls;
 using TORREBEX.WPF.Core;
 using TORREBEX.Tools;
-using SpotSetting = COM.Layout.SpotSetting;
 
 
 namespace PRIVIRIO.Controls.ViewModel
 {
+    /// <summary>
+    /// Tells that the K-line data were loaded (flag 1) or could not be (flag 0).
+    /// </summary>
+    public delegate void InitialComplete(int flag);
+
     public class StockChartCtrlViewModel : KLineBase
     {
+        /// <summary>
+        /// Bars of a K-line that are loaded.
+        /// </summary>
+        private const int KLineCount = 200;
+
+        /// <summary>
+        /// The K-line loaded last.
+        /// </summary>
+        public KLine KLineData { get; private set; }
 
         public StockChartCtrlViewModel()
         {
@@ -36,11 +47,15 @@ namespace PRIVIRIO.Controls.ViewModel
         }
 
         /// <summary>
-        /// The body is empty, so asking for K-line data loads nothing and initialComplete is not
-        /// raised.
+        /// Loads the latest K-line bars of the period from the quote server into KLineData and
+        /// raises initialComplete.
         /// </summary>
         public void GetKLineData(Peroid klineType, string prodCode, string hqTypeCode, string prodName, AnalyseMultePic picCount)
         {
+            int marketNo;
+            H5CommonData.MicMarketNoDic.TryGetValue(H5CommonData.FormatMicString(hqTypeCode), out marketNo);
+            KLineData = H5ServiceCaller.GetKline(marketNo, prodCode, klineType, Kmode.direct, KLineCount, SearchDirection.BACK);
+            initialComplete?.Invoke(KLineData == null ? 0 : 1);
         }
     }
 

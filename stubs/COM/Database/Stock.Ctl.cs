@@ -23,6 +23,24 @@ namespace COM.Model
         /// <summary>Time of the latest quote, HHmmssfff.</summary>
         public long Date { get; set; }
 
+        public decimal UpLimitPrice { get; set; }
+        public decimal DecLimitPrice { get; set; }
+        public decimal? CostPrice { get; set; }
+
+        // the names the intraday chart and the K-line view read
+        public string Code { get { return ProdCode; } set { ProdCode = value; } }
+        public string Name { get { return ProdName; } set { ProdName = value; } }
+        public string ProductCode { get { return ProdCode; } set { ProdCode = value; } }
+        public string ProductName { get { return ProdName; } set { ProdName = value; } }
+        public string MarketNoType { get { return HqTypeCode; } set { HqTypeCode = value; } }
+        public string Market { get { return StockMarket; } }
+        /// <summary>Place of the product in the product list (Database.AllStockList); -1 when absent.</summary>
+        public int ProdCodeIndex { get { return DB.Database.Database.AllStockList?.IndexOf(this) ?? -1; } }
+        /// <summary>Change of the last price against the previous close.</summary>
+        public decimal PriceNoZoom { get { return LastPx - PreclosePrice; } }
+        /// <summary>Average price of the day's trend, the base the intraday chart colours against.</summary>
+        public decimal PreClosePriceNoZoom { get; set; }
+
         /// <summary>Forgets the latest quote.</summary>
         public void Clear()
         {

@@ -1,4 +1,5 @@
-// Stand-in for the framework's intraday point (COM.Model.TrendInfo).
+// Stand-in for the framework's intraday point (COM.Model.TrendInfo): the quote panel's trend info
+// and the point the intraday chart draws.
 using System;
 
 namespace COM.Model
@@ -12,5 +13,15 @@ namespace COM.Model
         public decimal wavgPx { get; set; }
         public decimal businessAmount { get; set; }
         public decimal businessBalance { get; set; }
+
+        // the point as the intraday chart draws it: minute from 09:00, prices and volumes
+        public int Datetime { get; set; }
+        public string NowTime { get; set; }
+        public decimal LastPrice { get; set; }
+        public decimal AvgPrice { get; set; }
+        public decimal Vol { get; set; }
+        public decimal AvgVol { get; set; }
+        public decimal UpLimitPrice { get; set; }
+        public decimal DecLimitPrice { get; set; }
     }
 }
