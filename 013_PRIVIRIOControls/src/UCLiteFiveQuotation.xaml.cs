@@ -1,6 +1,5 @@
 using COM.Layout;
 using COM.Model;
-using COM.QuotationDataBase;
 using DB.Database;
 using TORREBEX.WPF.Core;
 using System;

@@ -1,6 +1,5 @@
 using TORREBEX.WPF.Controls;
 using COM.Model;
-using COM.QuotationDataBase;
 using System.Windows;
 using System.Collections.Generic;
 using System.Windows.Controls;

@@ -4,7 +4,6 @@ using System.Windows.Input;
 using TORREBEX.WPF.Core;
 using COM.Model;
 using TORREBEX.WPF.WebBrowser;
-using COM.QuotationDataBase;
 using COM.T2;
 using TORREBEX.Tools;
 using System.Windows;

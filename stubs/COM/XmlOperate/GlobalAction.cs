@@ -47,9 +47,6 @@ namespace COM.XmlOperate
 
         private static object Convert(string key, string text)
         {
-            if (key == "GridLinesVisibility")
-                return text == "全部线框" ? DataGridGridLinesVisibility.All : text == "横线框" ? DataGridGridLinesVisibility.Horizontal
-                    : text == "竖线框" ? DataGridGridLinesVisibility.Vertical : DataGridGridLinesVisibility.None;
             if (key == "BorderThickness")
                 return new ThicknessConverter().ConvertFromInvariantString(text);
             if (key.EndsWith("Alignment"))

@@ -1,0 +1,10 @@
+// Stand-in for the quote framework's order-field kind (COM.Model.EntrustParaType):
+// which order field a click on the quote fills.
+namespace COM.Model
+{
+    public enum EntrustParaType
+    {
+        Price,
+        Amount
+    }
+}
