@@ -18,6 +18,11 @@ namespace PRIVIRIO.Controls.ViewModel
         /// </summary>
         public ObservableCollection<MarketInfoData> dataList { get; set; }
 
+        /// <summary>
+        /// Raised with the shown figures and the new ones when market info arrives.
+        /// </summary>
+        public event System.Action<MarketInfoData, MarketInfoData> OnDataRefresh;
+
         
     }
 }
