@@ -1,6 +1,6 @@
 // Stand-in for the H5 market-data server, in process behind ISession (no network). It listens on
-// this machine's loopback address (any port) and holds one market, XCSM, with two quote types and
-// the instruments seeded below. Each instrument's price series is made at start (one trade a
+// this machine's loopback address (any port) and holds the markets and instruments seeded below
+// (the trading server stand-in's goods), one quote type a market. Each instrument's price series is made at start (one trade a
 // minute over the last 20 weekdays' sessions 09:30-11:30 and 13:00-15:00, then one trade now) and
 // advanced by one trade every PushInterval ms, when subscribers get snapshots (3001, after 4001)
 // and trades (3003, after 4002). Everything else is computed from that series on request:
@@ -30,19 +30,23 @@ namespace Alnonex.H5.SDK
         /// <summary>Milliseconds between two trades of each instrument (and two pushes).</summary>
         public static int PushInterval { get; set; } = 3000;
 
-        internal const string Mic = "XCSM";
-        internal const int MarketNo = 1;
         internal const int Scale = 1000;
         private const int Tick = 10;
         private const int AnswerPacket = 1, PushPacket = 4;
         private static readonly int[][] Sections = { new[] { 570, 690 }, new[] { 780, 900 } };
-        private static readonly string[][] Types = { new[] { "GDS", "商品" }, new[] { "BND", "仓单" } };
-        // code, name, pinyin initials, quote type, first price (times Scale)
+        // market code, market number, name, quote type code, quote type name
+        private static readonly string[][] MarketSeed =
+        {
+            new[] { "XCSM", "1", "现货挂牌市场", "GDS", "挂牌商品" },
+            new[] { "XCTM", "2", "现货连续交易市场", "SPT", "连续现货" },
+        };
+        // code, name, pinyin initials, market code, first price (times Scale)
         private static readonly string[][] Seed =
         {
-            new[] { "100001", "大米", "DM", "GDS", "12500" },
-            new[] { "100002", "小麦", "XM", "GDS", "8300" },
-            new[] { "200001", "钢材仓单", "GCCD", "BND", "101230" },
+            new[] { "600001", "大红袍茶饼", "DHPCB", "XCSM", "10000" },
+            new[] { "600002", "普洱熟茶", "PESC", "XCSM", "20000" },
+            new[] { "600003", "云南勐海古树普洱茶饼二零一八年春茶珍藏版礼盒装", "YNMHGSPECB", "XCSM", "300000" },
+            new[] { "700001", "白银现货", "BYXH", "XCTM", "3000000" },
         };
 
         private static readonly Lazy<QuoteServer> instance = new Lazy<QuoteServer>(() => new QuoteServer());
@@ -55,7 +59,7 @@ namespace Alnonex.H5.SDK
             DateTime now = DateTime.Now;
             foreach (var s in Seed)
             {
-                var inst = new Instrument { Code = s[0], Name = s[1], Pinyin = s[2], Type = s[3], Rnd = new Random(int.Parse(s[0])) };
+                var inst = new Instrument { Code = s[0], Name = s[1], Pinyin = s[2], Mic = s[3], Type = CheckMic(s[3])[3], Rnd = new Random(int.Parse(s[0])) };
                 int price = int.Parse(s[4]);
                 for (DateTime day = now.Date.AddDays(-28); day < now.Date; day = day.AddDays(1))
                 {
@@ -78,7 +82,7 @@ namespace Alnonex.H5.SDK
         }
 
         /// <summary>The markets held, with their market numbers.</summary>
-        internal static Dictionary<string, int> Markets { get { return new Dictionary<string, int> { { Mic, MarketNo } }; } }
+        internal static Dictionary<string, int> Markets { get { return MarketSeed.ToDictionary(m => m[0], m => int.Parse(m[1])); } }
 
         internal static QuoteServer Listening(string ip, ushort port)
         {
@@ -170,12 +174,15 @@ namespace Alnonex.H5.SDK
             DateTime now = DateTime.Now;
             a.Item(20007).SetString("H5 stand-in");
             a.Item(20008).SetInt64(long.Parse(now.ToString("yyyyMMddHHmmss")));
-            var r = a.SetGroup(20052).AddRecord();
-            r.Item(20018).SetString(Mic);
-            r.Item(20019).SetString("现货商品市场");
-            r.Item(75).SetInt64(Date(now));
-            r.Item(20014).SetInt64(Time(now));
-            r.Item(20146).SetInt64(Time(now));
+            foreach (var market in MarketSeed)
+            {
+                var r = a.SetGroup(20052).AddRecord();
+                r.Item(20018).SetString(market[0]);
+                r.Item(20019).SetString(market[2]);
+                r.Item(75).SetInt64(Date(now));
+                r.Item(20014).SetInt64(Time(now));
+                r.Item(20146).SetInt64(Time(now));
+            }
         }
 
         private static void File(HsRecord q, HsRecord a)
@@ -205,28 +212,23 @@ namespace Alnonex.H5.SDK
 
         private void MarketInfo(HsRecord q, HsRecord a)
         {
-            var asked = q.GetGroup(30065);
-            for (int i = 0; asked != null && i < asked.RecordCount; i++)
-            {
-                CheckMic(asked.GetRecord(i).GetItem(20018).GetString());
-            }
             int today = Date(DateTime.Now);
-            var m = a.SetGroup(30065).AddRecord();
-            m.Item(20018).SetString(Mic);
-            m.Item(20019).SetString("现货商品市场");
-            m.Item(230).SetInt64(today);
-            m.Item(75).SetInt64(today);
-            m.Item(20020).SetInt64(8);
-            m.Item(128).SetString("CST");
-            m.Item(20021).SetInt64(0);
-            foreach (var type in Types)
+            foreach (var market in Asked(q.GetGroup(30065), 20018))
             {
+                var m = a.SetGroup(30065).AddRecord();
+                m.Item(20018).SetString(market[0]);
+                m.Item(20019).SetString(market[2]);
+                m.Item(230).SetInt64(today);
+                m.Item(75).SetInt64(today);
+                m.Item(20020).SetInt64(8);
+                m.Item(128).SetString("CST");
+                m.Item(20021).SetInt64(0);
                 var t = m.SetGroup(20022).AddRecord();
-                t.Item(167).SetString(type[0]);
-                t.Item(20023).SetString(type[1]);
+                t.Item(167).SetString(market[3]);
+                t.Item(20023).SetString(market[4]);
                 t.Item(20154).SetString("CNY");
                 t.Item(20024).SetInt64(Scale);
-                t.Item(71).SetInt64(3);
+                t.Item(71).SetInt64(2);
                 t.Item(75).SetInt64(today);
                 foreach (var sec in Sections)
                 {
@@ -241,9 +243,9 @@ namespace Alnonex.H5.SDK
 
         private void CodeList(HsRecord q, HsRecord a)
         {
-            CheckMic(q.GetItem(167).GetString());
-            a.Item(20018).SetString(Mic);
-            foreach (var inst in instruments)
+            string mic = CheckMic(q.GetItem(167).GetString())[0];
+            a.Item(20018).SetString(mic);
+            foreach (var inst in instruments.Where(x => x.Mic == mic))
             {
                 var r = a.SetGroup(20030).AddRecord();
                 r.Item(48).SetString(inst.Code);
@@ -257,13 +259,9 @@ namespace Alnonex.H5.SDK
         private void Wizard(HsRecord q, HsRecord a)
         {
             string key = q.GetItem(48).GetString().ToUpperInvariant();
-            var markets = q.GetGroup(20022);
-            for (int i = 0; markets != null && i < markets.RecordCount; i++)
-            {
-                CheckMic(markets.GetRecord(i).GetItem(167).GetString());
-            }
+            var mics = Asked(q.GetGroup(20022), 167).Select(m => m[0]).ToList();
             int max = (int)q.GetItem(20062).GetInt32();
-            var found = instruments.Where(x => x.Code.StartsWith(key) || x.Pinyin.StartsWith(key));
+            var found = instruments.Where(x => mics.Contains(x.Mic) && (x.Code.StartsWith(key) || x.Pinyin.StartsWith(key)));
             foreach (var inst in max > 0 ? found.Take(max) : found)
             {
                 var r = a.SetGroup(20030).AddRecord();
@@ -287,7 +285,7 @@ namespace Alnonex.H5.SDK
             {
                 var r = asked.GetRecord(i);
                 var inst = instruments.FirstOrDefault(x => x.Code == r.GetItem(48).GetString());
-                if (inst == null || H5CommonData.FormatMicString(r.GetItem(167).GetString()) != Mic)
+                if (inst == null || H5CommonData.FormatMicString(r.GetItem(167).GetString()) != inst.Mic)
                 {
                     continue;
                 }
@@ -310,12 +308,8 @@ namespace Alnonex.H5.SDK
 
         private void Sort(HsRecord q, HsRecord a)
         {
-            var markets = q.GetGroup(20071);
-            for (int i = 0; markets != null && i < markets.RecordCount; i++)
-            {
-                CheckMic(markets.GetRecord(i).GetItem(167).GetString());
-            }
-            var list = q.GetGroup(20070) == null ? instruments : Named(q.GetGroup(20070));
+            var mics = Asked(q.GetGroup(20071), 167).Select(m => m[0]).ToList();
+            var list = q.GetGroup(20070) == null ? instruments.Where(x => mics.Contains(x.Mic)).ToList() : Named(q.GetGroup(20070));
             int tag;
             var keyed = list.Select(x => { var r = new HsRecord(); Snapshot(r, x); return new { x, r }; }).ToList();
             var sorted = int.TryParse(q.GetItem(20066).GetString(), out tag)
@@ -440,8 +434,8 @@ namespace Alnonex.H5.SDK
             r.Item(31).SetInt64(last);
             r.Item(140).SetInt64(pre);
             r.Item(20037).SetInt64(last - pre);
-            r.Item(20028).SetInt64(pre * 11 / 10);
-            r.Item(20029).SetInt64(pre * 9 / 10);
+            r.Item(20028).SetInt64(Instrument.Up(pre));
+            r.Item(20029).SetInt64(Instrument.Down(pre));
             r.Item(50).SetInt64(turnover / vol);
             r.Item(20033).SetInt64(day.Where(t => t.Direction == 1).Sum(t => t.Volume));
             r.Item(20034).SetInt64(day.Where(t => t.Direction == 2).Sum(t => t.Volume));
@@ -512,12 +506,25 @@ namespace Alnonex.H5.SDK
             timer.Change(PushInterval, Timeout.Infinite);
         }
 
-        private static void CheckMic(string mic)
+        private static string[] CheckMic(string mic)
         {
-            if (H5CommonData.FormatMicString(mic) != Mic)
+            var market = MarketSeed.FirstOrDefault(m => m[0] == H5CommonData.FormatMicString(mic));
+            if (market == null)
             {
                 throw new Refused(H5SDK.ErrorCode.ProductNotFound, "市场不存在:" + mic);
             }
+            return market;
+        }
+
+        /// <summary>The markets named in a group (every market when there is none).</summary>
+        private static List<string[]> Asked(IGroup group, int tag)
+        {
+            var list = new List<string[]>();
+            for (int i = 0; group != null && i < group.RecordCount; i++)
+            {
+                list.Add(CheckMic(group.GetRecord(i).GetItem(tag).GetString()));
+            }
+            return group == null ? MarketSeed.ToList() : list;
         }
 
         private List<Instrument> Named(IGroup group)
@@ -534,7 +541,7 @@ namespace Alnonex.H5.SDK
         {
             string code = r.GetItem(48).GetString();
             var inst = instruments.FirstOrDefault(x => x.Code == code);
-            if (inst == null || H5CommonData.FormatMicString(r.GetItem(167).GetString()) != Mic)
+            if (inst == null || H5CommonData.FormatMicString(r.GetItem(167).GetString()) != inst.Mic)
             {
                 throw new Refused(H5SDK.ErrorCode.ProductNotFound, "代码不存在:" + code);
             }
@@ -572,7 +579,7 @@ namespace Alnonex.H5.SDK
         private sealed class Instrument
         {
             public const int Lot = 100;
-            public string Code, Name, Pinyin, Type;
+            public string Code, Name, Pinyin, Mic, Type;
             public Random Rnd;
             public readonly List<Trade> Trades = new List<Trade>();
 
@@ -582,10 +589,14 @@ namespace Alnonex.H5.SDK
             public int Trade(int date, int time, int price)
             {
                 int pre = PreClose(date);
-                price = Math.Max(pre * 9 / 10, Math.Min(pre * 11 / 10, price + Rnd.Next(-2, 3) * Tick));
-                Trades.Add(new Trade { Date = date, Time = time, Price = price, Volume = Lot * Rnd.Next(1, 20), Direction = Rnd.Next(1, 3) });
+                price = Math.Max(Down(pre), Math.Min(Up(pre), price + Rnd.Next(-2, 3) * Tick));
+                Trades.Add(new Trade { Date = date, Time = time, Price = price, Volume = Lot * Rnd.Next(1, 10), Direction = Rnd.Next(1, 3) });
                 return price;
             }
+
+            /// <summary>Price limits: 10% either side of the previous close, on the tick.</summary>
+            public static int Up(int pre) { return pre * 11 / 10 / Tick * Tick; }
+            public static int Down(int pre) { return (pre * 9 / 10 + Tick - 1) / Tick * Tick; }
 
             public int PreClose(int date)
             {

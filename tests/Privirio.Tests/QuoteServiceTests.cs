@@ -23,7 +23,7 @@ namespace Privirio.Tests
             QuoteService.InitEndpoint(Sessions);
             Assert.True(QuoteService.SDKLogin(Sessions, "", ""));
             Assert.True(initialized.Wait(5000));
-            Markets = QuoteService.GetMarketInfos(new[] { "XCSM" });
+            Markets = QuoteService.GetMarketInfos(new[] { "XCSM", "XCTM" });
         }
     }
 
@@ -39,12 +39,12 @@ namespace Privirio.Tests
         [Fact]
         public void SnapshotPricesAreScaledByTheMarketInfo()
         {
-            Assert.Equal(1000, fixture.Markets.Single().HQTypeGroup.First().PXScale);
-            var quotes = QuoteService.GetSpotQuoteList(new List<SpotSecu> { new SpotSecu("100001", "XCSM"), new SpotSecu("200001", "XCSM") });
+            Assert.All(fixture.Markets, m => Assert.Equal(1000, m.HQTypeGroup.Single().PXScale));
+            var quotes = QuoteService.GetSpotQuoteList(new List<SpotSecu> { new SpotSecu("600001", "XCSM"), new SpotSecu("700001", "XCTM") });
 
-            Assert.Equal(new[] { "100001", "200001" }, quotes.Select(q => q.ProdCode));
+            Assert.Equal(new[] { "600001", "700001" }, quotes.Select(q => q.ProdCode));
             Assert.InRange(quotes[0].last, 1m, 100m);
-            Assert.InRange(quotes[1].last, 10m, 1000m);
+            Assert.InRange(quotes[1].last, 300m, 30000m);
             Assert.All(quotes, q => Assert.InRange(q.last, q.downpx, q.uppx));
             Assert.All(quotes, q => Assert.True(q.bidInfos[0].Price < q.offerInfos[0].Price));
         }
@@ -55,11 +55,11 @@ namespace Privirio.Tests
             int count = 0;
             SpotData got = null;
             System.Action<SpotData> callback = d => { got = d; Interlocked.Increment(ref count); };
-            var secu = new List<SpotSecu> { new SpotSecu("100002", "XCSM") };
+            var secu = new List<SpotSecu> { new SpotSecu("600002", "XCSM") };
 
             QuoteService.AddSpotSubList(secu, callback);
             Assert.True(SpinWait.SpinUntil(() => count >= 3, 5000));
-            Assert.Equal("100002", got.ProdCode);
+            Assert.Equal("600002", got.ProdCode);
             Assert.True(got.last > 0);
 
             QuoteService.CancelSpotSubList(secu, callback);
@@ -72,9 +72,9 @@ namespace Privirio.Tests
         [Fact]
         public void KlinesAndTrendsComeInTimeOrderForThePeriodAsked()
         {
-            var days = QuoteService.GetKline("100001", "XCSM", Peroid.day, Kmode.direct, 5, SearchDirection.BACK).kList;
-            var fives = QuoteService.GetKline("100001", "XCSM", Peroid.minutes5, Kmode.direct, 30, SearchDirection.BACK).kList;
-            var trend = QuoteService.SyncGetTrend("XCSM.GDS", "100001", 0, 1, 0, false);
+            var days = QuoteService.GetKline("600001", "XCSM", Peroid.day, Kmode.direct, 5, SearchDirection.BACK).kList;
+            var fives = QuoteService.GetKline("600001", "XCSM", Peroid.minutes5, Kmode.direct, 30, SearchDirection.BACK).kList;
+            var trend = QuoteService.SyncGetTrend("XCSM.GDS", "600001", 0, 1, 0, false);
 
             Assert.Equal(5, days.Count);
             Assert.Equal(days.Select(k => k.date).OrderBy(d => d).Distinct(), days.Select(k => k.date));
@@ -85,6 +85,18 @@ namespace Privirio.Tests
             Assert.Single(trend.Select(t => t.marketDate).Distinct());
             Assert.Equal(trend.Select(t => t.minTime).OrderBy(t => t).Distinct(), trend.Select(t => t.minTime));
             Assert.All(trend, t => Assert.True(t.businessAmount > 0));
+        }
+
+        [Fact]
+        public void ProductNameQueryKeepsTheLongNames()
+        {
+            var loaded = new ManualResetEventSlim();
+            QuoteService.OninitComplete += t => { loaded.Set(); return true; };
+            QuoteService.Querey();
+
+            Assert.True(loaded.Wait(5000));
+            Assert.Equal("云南勐海古树普洱茶饼二零一八年春茶珍藏版礼盒装", QuoteService.pairCodeName.GetValue("600003"));
+            Assert.Null(QuoteService.pairCodeName.GetValue("600001"));
         }
 
         [Fact]
