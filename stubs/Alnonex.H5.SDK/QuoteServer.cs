@@ -2,8 +2,9 @@
 // this machine's loopback address (any port) and holds the markets and instruments seeded below
 // (the trading server stand-in's goods), one quote type a market. Each instrument's price series
 // is made at start (one trade a minute in the sessions 09:30-11:30 and 13:00-15:00 of the weekdays
-// of the last four weeks, then one trade now) and advanced by one trade every PushInterval ms, when subscribers get snapshots (3001, after 4001)
-// and trades (3003, after 4002). Everything else is computed from that series on request:
+// of the last four weeks, then one trade now) and advanced by one trade every PushInterval ms,
+// when subscribers get snapshots (3001, after 4001) and trades (3003, after 4002). Everything
+// else is computed from that series on request:
 //   1001 login (any non-empty user; pushes 1004 after it), 1004 server info, 2001 file (from the
 //   h5files folder beside the program), 2002 market info with price scale (tag 20024), 2003 code
 //   list, 3001 snapshots, 3002 keyboard wizard (code or pinyin prefix), 5001 sort (field = a
