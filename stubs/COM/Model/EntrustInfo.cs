@@ -1,6 +1,7 @@
 // Stand-in for the framework's order-book level (COM.Model.EntrustInfo): one price level of the
 // five/ten-level quote with its amounts and the change since the last push. Price, EntrustPx and
-// EntrustPrice are the level's one price, under the names its callers use.
+// EntrustPrice are the level's one price, Name the level name (EntrustStr) and Amount its amount
+// (EntrustAmount), under the names the views and view models use.
 using TORREBEX.WPF.Core;
 
 namespace COM.Model
@@ -13,7 +14,8 @@ namespace COM.Model
         private bool hangFlag;
 
         /// <summary>Level name shown beside the price (卖一, 买一 …).</summary>
-        public string EntrustStr { get { return entrustStr; } set { entrustStr = value; OnPropertyChanged("EntrustStr"); } }
+        public string EntrustStr { get { return entrustStr; } set { entrustStr = value; OnPropertyChanged("EntrustStr"); OnPropertyChanged("Name"); } }
+        public string Name { get { return EntrustStr; } set { EntrustStr = value; } }
         public int EntrustIndex { get { return entrustIndex; } set { entrustIndex = value; OnPropertyChanged("EntrustIndex"); } }
 
         public decimal Price
@@ -31,7 +33,8 @@ namespace COM.Model
         public decimal EntrustPx { get { return Price; } set { Price = value; } }
         public decimal EntrustPrice { get { return Price; } set { Price = value; } }
 
-        public decimal EntrustAmount { get { return entrustAmount; } set { entrustAmount = value; OnPropertyChanged("EntrustAmount"); } }
+        public decimal EntrustAmount { get { return entrustAmount; } set { entrustAmount = value; OnPropertyChanged("EntrustAmount"); OnPropertyChanged("Amount"); } }
+        public decimal Amount { get { return EntrustAmount; } set { EntrustAmount = value; } }
         public int EntrustCount { get { return entrustCount; } set { entrustCount = value; OnPropertyChanged("EntrustCount"); } }
         /// <summary>Change of the level's amount since the previous push.</summary>
         public decimal AmountDiff { get { return amountDiff; } set { amountDiff = value; OnPropertyChanged("AmountDiff"); } }
