@@ -26,9 +26,11 @@ namespace TORREBEX.WPF.Core
             OnPropertyChanged(propertyName);
         }
 
-        public void RaisePropertyChanged<T>(Expression<Func<T>> property)
+        /// <summary>The property is named by a delegate that reads it, which carries no name, so every
+        /// property is announced as changed (an empty name).</summary>
+        public void RaisePropertyChanged<T>(Func<T> property)
         {
-            OnPropertyChanged(NameOf(property));
+            OnPropertyChanged(string.Empty);
         }
 
         public void DoPropertyChanged(string propertyName)
