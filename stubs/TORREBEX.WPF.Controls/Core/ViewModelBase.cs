@@ -33,6 +33,11 @@ namespace TORREBEX.WPF.Core
             OnPropertyChanged(string.Empty);
         }
 
+        public void NotifyPropertyChanged(string propertyName)
+        {
+            OnPropertyChanged(propertyName);
+        }
+
         public void DoPropertyChanged(string propertyName)
         {
             OnPropertyChanged(propertyName);
