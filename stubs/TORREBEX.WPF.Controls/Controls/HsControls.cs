@@ -36,6 +36,31 @@ namespace TORREBEX.WPF.Controls
     {
     }
 
+    public partial class HsRadioButton : RadioButton
+    {
+    }
+
+    public partial class HsTabControl : TabControl
+    {
+    }
+
+    public partial class HsTabItem : TabItem
+    {
+    }
+
+    public partial class HsDatePicker : DatePicker
+    {
+    }
+
+    /// <summary>Busy indicator: an endless progress bar.</summary>
+    public partial class HsProgressRing : ProgressBar
+    {
+        public HsProgressRing()
+        {
+            IsIndeterminate = true;
+        }
+    }
+
     public partial class HsGroupBox : GroupBox
     {
     }

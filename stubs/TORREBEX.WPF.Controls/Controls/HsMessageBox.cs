@@ -10,5 +10,15 @@ namespace TORREBEX.WPF.Controls
         {
             return MessageBox.Show(text);
         }
+
+        public static MessageBoxResult Show(string text, string caption, MessageBoxButton button, MessageBoxImage image = MessageBoxImage.None, MessageBoxResult defaultResult = MessageBoxResult.None)
+        {
+            return MessageBox.Show(text, caption, button, image, defaultResult);
+        }
+
+        public static MessageBoxResult Show(Window owner, string text, string caption, MessageBoxButton button)
+        {
+            return owner == null ? MessageBox.Show(text, caption, button) : MessageBox.Show(owner, text, caption, button);
+        }
     }
 }
