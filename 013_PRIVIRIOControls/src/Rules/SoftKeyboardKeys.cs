@@ -21,6 +21,8 @@ namespace PRIVIRIO.Controls.Rules
         /// <summary>
         /// 关闭
         /// </summary>
-        Close
+        Close,
+        K0, K1, K2, K3, K4, K5, K6, K7, K8, K9,
+        CloseKeyboard
     }
 }
