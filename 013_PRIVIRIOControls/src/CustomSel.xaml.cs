@@ -16,6 +16,7 @@ using COM.HSCustomWnd;
 using TORREBEX.Tools;
 using TORREBEX.WPF.Controls;
 using System.Windows.Threading;
+using System.Collections.ObjectModel;
 
 namespace PRIVIRIO.Controls
 {
@@ -33,11 +34,45 @@ namespace PRIVIRIO.Controls
         public CustomSel()
         {
             InitializeComponent();
+            customSelVM = new CustomSelViewModel { CurOptionalStockList = new ObservableCollection<Stock>() };
+            customSelVM.OptionalNameList = new ObservableCollection<string>(DB.Database.Database.OptionStockList.Keys);
+            customSelVM.StockDataSource = new ObservableCollection<Stock>(DB.Database.Database.AllStockList ?? new List<Stock>());
+            DataContext = customSelVM;
+            lb_stock.ItemsSource = CustomSelViewModel.ConvertToDataTable(customSelVM.StockDataSource.ToList(), "", new Dictionary<string, string> { { "StockCode", "代码" }, { "StockName", "名称" } })?.DefaultView;
+            QuotationHelper.OptionalAdminWind = this;
+        }
+        /// <summary>
+        /// 刷新自选管理窗口当前分组的股票
+        /// </summary>
+        public static void RefreshCustomSel()
+        {
+            CustomSel wnd = QuotationHelper.OptionalAdminWind;
+            if (wnd != null)
+                OptionalDataProvider.GetOptionalInfoByName(wnd.customSelVM.CurListBoxItem, LoginInfo.custid, wnd.customSelVM.CurOptionalStockList);
+        }
+        private static void SetDataIsReady(Window wnd)
+        {
+            wnd.Cursor = null;
+        }
+        /// <summary>
+        /// 选中的股票, 没有选中时为第一行
+        /// </summary>
+        private static Stock GetSelectedStock(ListBox lb)
+        {
+            DataRowView row = (lb.SelectedItem ?? (lb.Items.Count > 0 ? lb.Items[0] : null)) as DataRowView;
+            return row == null ? null : OptionalDataProvider.FindStock(row[0].ToString());
         }
         private void OnBtnAddTemp_Click(object sender, RoutedEventArgs e)
         {
             OptionalProvider.GetWindInstance(QuotationHelper.OptionalAdminWind).Activate();
             OptionalProvider.GetWindInstance(QuotationHelper.OptionalAdminWind).lb_optional.SelectedItem = null;
+            CustomTempAdd add = new CustomTempAdd { Owner = this, ExistsNameList = customSelVM.OptionalNameList.ToList() };
+            if (add.ShowDialog() != true)
+                return;
+            OptionalDataProvider.GetOptionalInfoByName(add.NewName, LoginInfo.custid, null);
+            QuotationHelper.getClientInstance().sendRequest<List<StockXMLOut>>("atmg_zx_paladdzx", new List<StockXMLIn>());
+            customSelVM.OptionalNameList.Add(add.NewName);
+            lb_optional.SelectedItem = add.NewName;
         }
 
         private void OnBtnDelTemp_Click(object sender, RoutedEventArgs e)
@@ -107,7 +142,7 @@ namespace PRIVIRIO.Controls
 
             QuotationHelper.setOwnerForm(this, null);
 
-            DataTable dt = (DataTable)lb_stock.ItemsSource;
+            DataTable dt = ((DataView)lb_stock.ItemsSource).Table;
             List<StockXMLIn> selStockList = new List<StockXMLIn>();
             for (int i = 0; i < lb_stock.SelectedItems.Count; i++)
             {
@@ -206,6 +241,7 @@ namespace PRIVIRIO.Controls
             // null collection.
             if (lb_optional.SelectedItem == null)
                 customSelVM.CurOptionalStockList = null;
+            customSelVM.CurListBoxItem = (String)lb_optional.SelectedItem;
             OptionalDataProvider.GetOptionalInfoByName((String)lb_optional.SelectedItem, LoginInfo.custid, customSelVM.CurOptionalStockList);
 
         }

@@ -10,7 +10,6 @@ using COM.T2;
 using COM.OpDataBase;
 using TORREBEX.Tools;
 using H5CommonClass;
-using H5Common;
 using COM.HSCustomWnd;
 using COM.CommService;
 using System.Data;

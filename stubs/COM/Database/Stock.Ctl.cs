@@ -11,6 +11,7 @@ namespace COM.Model
         public int SharesPerHand { get; set; }
 
         public string StockCode { get { return ProdCode; } set { ProdCode = value; } }
+        public string StockName { get { return ProdName; } set { ProdName = value; } }
         public string StockMarket { get { return (HqTypeCode ?? string.Empty).Split('.')[0]; } }
 
         public decimal LastPx { get; set; }
