@@ -32,20 +32,18 @@ namespace PRIVIRIO.Controls
         /// <summary>
         /// 获得股池T2ViewModel
         /// </summary>
+        private CustomSel2ViewModel _customSel2WM = new CustomSel2ViewModel();
         public CustomSel2ViewModel customSel2WM
         {
-            // Each read builds a new CustomSel2ViewModel, so calls through this property never
-            // share state, and the setter discards its value.
-            get
-            {
-                CustomSel2ViewModel vm = new CustomSel2ViewModel();
-                return vm;
-            }
-            set{}
+            get { return _customSel2WM; }
+            set { _customSel2WM = value; }
         }
         public CustomSel2()
         {
             InitializeComponent();
+            DataContext = customSel2WM;
+            lb_template.ItemsSource = customSel2WM.CustomerTempList;
+            lb_market.ItemsSource = Enum.GetValues(typeof(MarketClassCode)).Cast<MarketClassCode>().Select(m => new KeyValuePair<MarketClassCode, string>(m, m.ToString())).ToList();
         }
 
         private void tabMain_SelectionChanged(object sender, SelectionChangedEventArgs e)

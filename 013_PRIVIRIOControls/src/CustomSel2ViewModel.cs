@@ -1,5 +1,8 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
+using ConnectControl;
+using DB.Database;
 using COM.Model;
 using TORREBEX.WPF.Core;
 
@@ -35,23 +38,34 @@ namespace PRIVIRIO.Controls
         /// </summary>
         public CustomSel2ViewModel()
         {
+            StockDataSource = new ObservableCollection<Stock>();
             InitialTemplate();
         }
 
         /// <summary>
-        /// 初始化备选模板
+        /// 初始化备选模板: 自选分组
         /// </summary>
         public void InitialTemplate()
         {
+            CustomerTempList = Database.OptionStockList.Keys.Select(k => new TempLateEntity { ID = k, Name = k }).ToList();
         }
 
 
-        public void GetStockByTemp(TempLateEntity selectTemp)
+        public void GetStockByTemp(string selectTemp)
         {
+            SetStocks(Database.OptionStockList[selectTemp]);
         }
 
-        public void GetStockByMarket(TempLateEntity selectMarket)
+        public void GetStockByMarket(MarketClassCode selectMarket)
         {
+            SetStocks((Database.AllStockList ?? new List<Stock>()).Where(s => s.StockMarket == selectMarket.ToString()));
+        }
+
+        private void SetStocks(IEnumerable<Stock> stocks)
+        {
+            StockDataSource.Clear();
+            foreach (Stock stock in stocks)
+                StockDataSource.Add(stock);
         }
     }
 }

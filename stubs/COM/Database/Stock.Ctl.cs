@@ -12,6 +12,8 @@ namespace COM.Model
 
         public string StockCode { get { return ProdCode; } set { ProdCode = value; } }
         public string StockName { get { return ProdName; } set { ProdName = value; } }
+        /// <summary>Ticked in a stock picker.</summary>
+        public bool IsSelectStock { get; set; }
         public string StockMarket { get { return (HqTypeCode ?? string.Empty).Split('.')[0]; } }
 
         public decimal LastPx { get; set; }
