@@ -237,10 +237,9 @@ namespace PRIVIRIO.Controls
         private void lb_template_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             this.lb_stock.SelectedItem = null;
-            // Clearing the stock list when no group is selected makes the next lookup work on a
-            // null collection.
+            // With no group selected the stock list is emptied; the next lookup fills it again.
             if (lb_optional.SelectedItem == null)
-                customSelVM.CurOptionalStockList = null;
+                customSelVM.CurOptionalStockList = new ObservableCollection<Stock>();
             customSelVM.CurListBoxItem = (String)lb_optional.SelectedItem;
             OptionalDataProvider.GetOptionalInfoByName((String)lb_optional.SelectedItem, LoginInfo.custid, customSelVM.CurOptionalStockList);
 

@@ -7,7 +7,7 @@
 //                   {"HSZXADM",market,code,group,"0"}: drops the stock from the group
 //   atmg_zx_delzx   StockXMLIn: drops the stock from the current group
 //   atmg_zx_paladdzx List<StockXMLIn>: adds the stocks to the current group (made when new),
-//                   answers the ones added
+//                   answers the ones added (none when no group is current)
 // The current group is the one last read with OptionalDataProvider.GetOptionalInfoByName.
 using System;
 using System.Collections.Generic;
@@ -38,6 +38,8 @@ namespace Alnonex.H5.WebClientService
             }
             else if (func == "atmg_zx_delzx")
                 answer = Remove(CurrentGroup, ((StockXMLIn)para).sp_list_code);
+            else if (func == "atmg_zx_paladdzx" && CurrentGroup == null)
+                answer = new List<StockXMLOut>();
             else if (func == "atmg_zx_paladdzx")
             {
                 ObservableCollection<Stock> group;
