@@ -175,7 +175,6 @@ namespace Privirio.Continuous.DealerApply
 {
     using DB.Database;
     using TORREBEX.WPF.Core;
-    using TORREBEX.WPF.Core.Common;
     using System;
     using System.Runtime.CompilerServices;
 
