@@ -1,7 +1,6 @@
 using System;
 using TORREBEX.WPF.Core;
 using DB.Database;
-using DB.Database.JYDB;
 using Privirio.Continuous.T2;
 using COM.XmlOperate;
 

@@ -175,6 +175,22 @@ namespace Privirio.Continuous.T2
 			return SubmitEntrust(tradeAccount, string.Empty, 0m, code, entrustTS, entrustBS, price, amount, selectPlaceList, transMark, out result, advanceDate);
 		}
 		/// <summary>
+		/// 持仓明细委托 (盘后转让): 按持仓序列报单, result 为应答信息
+		/// </summary>
+		public static bool SubmitEntrust(string tradeAccount, string code, string entrustTS, string entrustBS, decimal price, decimal amount, string holdDetailNo, List<DeliveryPlaceModelData> selectPlaceList, string transMark, int advanceDate, ref string result)
+		{
+			string places = selectPlaceList == null ? string.Empty : string.Join(",", selectPlaceList.Select(a => a.Value));
+			DataTable dt = Submit(T2FuncCons.SubmitEntrust, "委托报单", out result,
+				"fund_account", tradeAccount, "prod_code", code, "entrust_ts", entrustTS, "entrust_bs", entrustBS, "entrust_price", price,
+				"entrust_amount", amount, "hold_detail_no", holdDetailNo, "delivery_place", places, "trans_mark", transMark, "advance_date", advanceDate);
+			if (dt != null)
+			{
+				result = "委托成功，委托号：" + dt.Rows[0]["entrust_no"];
+			}
+			return dt != null;
+		}
+
+		/// <summary>
 		/// 轧差委托报单
 		/// </summary>
 		/// <param name="tradeAccount"></param>

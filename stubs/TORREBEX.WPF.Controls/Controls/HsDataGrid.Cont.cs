@@ -1,0 +1,28 @@
+// Stand-in members of the platform's grid (TORREBEX.WPF.Controls.HsDataGrid) that the continuous
+// trading queries use: the record-count caption and the grid's own scroll notice.
+using System.Windows;
+using System.Windows.Controls;
+
+namespace TORREBEX.WPF.Controls
+{
+    public partial class HsDataGrid
+    {
+        public static readonly RoutedEvent HsDataGridScrollChangedEvent = EventManager.RegisterRoutedEvent("HsDataGridScrollChanged",
+            RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(HsDataGrid));
+
+        public HsDataGrid()
+        {
+            AddHandler(ScrollViewer.ScrollChangedEvent, new ScrollChangedEventHandler((s, e) => RaiseEvent(new RoutedEventArgs(HsDataGridScrollChangedEvent, this))));
+        }
+
+        /// <summary>Raised when the grid's rows scroll.</summary>
+        public event RoutedEventHandler HsDataGridScrollChanged
+        {
+            add { AddHandler(HsDataGridScrollChangedEvent, value); }
+            remove { RemoveHandler(HsDataGridScrollChangedEvent, value); }
+        }
+
+        /// <summary>Caption with the grid's record count.</summary>
+        public string lineCount { get; set; }
+    }
+}
