@@ -1,8 +1,6 @@
 using System.Windows.Controls;
 using COM.XmlOperate;
-using Privirio.Continuous.VMBase.CHControl;
 using Alnonex.Framework.H5Service;
-using Privirio.Controls;
 
 namespace Privirio.Continuous.VMBase
 {
