@@ -3,11 +3,9 @@ using System.Windows;
 
 using TORREBEX.WPF.Core;
 using COM.Interface;
-using PRIVIRIO.Controls.Container;
 using COM.Model;
 using COM.XmlOperate;
 using COM.T2;
-using DataBaseOperate;
 using TORREBEX.WPF.Controls;
 using TORREBEX.Communication;
 
@@ -21,7 +19,15 @@ namespace Privirio.Continuous.Query
         private DateTime endDate = DateTime.Now.Date;
         private Visibility visloading = Visibility.Collapsed;
         #endregion
+        public QueryViewModelBase()
+        {
+            RefreshCommand = new RelayCommand(o => RefreshCurrent(), o => StartDate <= EndDate);
+        }
         #region Properties
+        /// <summary>
+        /// 查询按钮的命令: 起始日期不晚于截止日期时执行 RefreshCurrent
+        /// </summary>
+        public RelayCommand RefreshCommand { get; }
         public DateTime StartDate
         {
             get
@@ -62,7 +68,7 @@ namespace Privirio.Continuous.Query
             // issued then.
             if (StartDate > EndDate)
             {
-                UserMessageBox.Show("查询日期不合法");
+                HsMessageBox.Show("查询日期不合法");
                 return;
             }
             Query(null);
