@@ -7,12 +7,14 @@ namespace TORREBEX.WPF.Controls
 {
     public partial class HsDataGrid
     {
-        public static readonly RoutedEvent HsDataGridScrollChangedEvent = EventManager.RegisterRoutedEvent("HsDataGridScrollChanged",
-            RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(HsDataGrid));
+        public static readonly RoutedEvent HsDataGridScrollChangedEvent = RegisterScrollChanged();
 
-        public HsDataGrid()
+        /// <summary>The grid's scroll notices are raised again as HsDataGridScrollChanged.</summary>
+        private static RoutedEvent RegisterScrollChanged()
         {
-            AddHandler(ScrollViewer.ScrollChangedEvent, new ScrollChangedEventHandler((s, e) => RaiseEvent(new RoutedEventArgs(HsDataGridScrollChangedEvent, this))));
+            EventManager.RegisterClassHandler(typeof(HsDataGrid), ScrollViewer.ScrollChangedEvent,
+                new ScrollChangedEventHandler((s, e) => ((HsDataGrid)s).RaiseEvent(new RoutedEventArgs(HsDataGridScrollChangedEvent, s))));
+            return EventManager.RegisterRoutedEvent("HsDataGridScrollChanged", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(HsDataGrid));
         }
 
         /// <summary>Raised when the grid's rows scroll.</summary>
