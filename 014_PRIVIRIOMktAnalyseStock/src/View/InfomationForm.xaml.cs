@@ -13,11 +13,7 @@ using COM.XmlOperate;
 using TORREBEX.WPF.Core;
 using PRIVIRIO.Mkt.AnalyseStock.ViewModel;
 using COM.Interface;
-using COM.QuoteDataBase;
-using com.AlnonexSoftware.mBox.Service.DisplayModifi;
-using COM.QFormula;
 using TORREBEX.WPF.Controls;
-using Alnonex.Framework.WebAPI;
 using TORREBEX.WPF.WebBrowser;
 
 namespace PRIVIRIO.Mkt.AnalyseStock.View

@@ -305,6 +305,16 @@ namespace PRIVIRIO.Mkt.AnalyseStock.ViewModel
         public SepratePriceViewModel()
         {   
         }
+
+        /// <summary>
+        /// 最后选中的证券代码
+        /// </summary>
+        private string serKeepSelectedStockCode;
+
+        private decimal GetMaxVaule(List<decimal> values)
+        {
+            return values.Max();
+        }
         #endregion
     }
 }
