@@ -1,7 +1,9 @@
 using System.Linq;
 using COM.Model;
 using DB.Database;
+using PRIVIRIO.Mkt.AnalyseStock.Common;
 using PRIVIRIO.Mkt.AnalyseStock.ViewModel;
+using TORREBEX.WPF.Core;
 using Xunit;
 
 namespace Privirio.Tests
@@ -22,6 +24,30 @@ namespace Privirio.Tests
             Assert.Equal(rows.Select(r => r.Price).OrderByDescending(p => p).Distinct(), rows.Select(r => r.Price));
             Assert.Equal(vm.AllAmount, rows.Sum(r => r.Quantity));
             Assert.All(rows, r => Assert.True(r.Ratio >= 10));
+        }
+    
+        /// <summary>Takes the ticks as the tick list (FOneControl) does.</summary>
+        private class TickList : IHandle<TransactionInfo>
+        {
+            public readonly FOneViewModel Vm = new FOneViewModel();
+            public void MsgHandle(TransactionInfo value, string srcHandleID) { Vm.ModifyTransactionInfo(value); }
+        }
+
+        [Fact]
+        public void TickListGetsTheStocksTicksInTimeOrder()
+        {
+            Database.QuoteStock = new Stock { ProdCode = "600002", ProdName = "G2", HqTypeCode = "XCSM.GDS", SharesPerHand = 1 };
+            var list = new TickList();
+            QuoteUtil.Regist(list, "AnalyseTests.TickList");
+
+            list.Vm.RequestTransactionInfo("600002");
+            QuoteUtil.RemoveHandleByParentHandleID("AnalyseTests");
+
+            var ticks = list.Vm.TranscationDetails;
+            Assert.NotEmpty(ticks);
+            Assert.All(ticks, t => Assert.Equal("600002", t.InstrumentID));
+            Assert.Equal(ticks.Select(t => t.BusinessTime).OrderBy(t => t), ticks.Select(t => t.BusinessTime));
+            Assert.Same(ticks.Last(), list.Vm.LastTransactionInfo);
         }
     }
 }

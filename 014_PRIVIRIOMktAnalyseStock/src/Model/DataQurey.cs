@@ -43,6 +43,7 @@ namespace PRIVIRIO.Mkt.AnalyseStock.Model
             {
                 transactions.Add(new TransactionInfo
                 {
+                    InstrumentID = stock.ProdCode,
                     HqPrice = t.hqPx,
                     BusinessAmount = t.businessAmount,
                     BusinessTime = t.businessTime,

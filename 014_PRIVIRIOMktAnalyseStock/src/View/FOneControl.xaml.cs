@@ -7,7 +7,6 @@ using System.Windows.Controls.Primitives;
 using TORREBEX.WPF.Core;
 using PRIVIRIO.Mkt.AnalyseStock.ViewModel;
 using COM.Interface;
-using Alnonex.Framework.SDK.H5Common;
 using COM.Model;
 using Alnonex.Framework.SDK.H5Service;
 using TORREBEX.WPF.Controls;
@@ -61,7 +60,7 @@ namespace PRIVIRIO.Mkt.AnalyseStock.View
         public FOneControl()
         {
             InitializeComponent();
-
+            ViewModel = new FOneViewModel();
         }
         #endregion
 
@@ -253,7 +252,7 @@ namespace PRIVIRIO.Mkt.AnalyseStock.View
                         this.DataGridScrollView.ScrollToEnd();
                     // HorizontalScroll加载失败
                     else
-                        this.TryInitalOutScroll();
+                        this.InitalOutHorizontalScroll();
                 }
             }
         }
@@ -292,7 +291,7 @@ namespace PRIVIRIO.Mkt.AnalyseStock.View
                         this.DataGridScrollView.ScrollToEnd();
                     // HorizontalScroll加载失败
                     else
-                        this.TryInitalOutScroll();
+                        this.InitalOutHorizontalScroll();
                 }
             }
         }

@@ -4,5 +4,9 @@ namespace COM.Model
 {
     public partial class MarketKey
     {
+        /// <summary>Market code (XCSM).</summary>
+        public string Market { get; set; }
+        /// <summary>Product code.</summary>
+        public string InstrumentID { get; set; }
     }
 }
