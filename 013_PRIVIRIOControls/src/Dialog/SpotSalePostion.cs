@@ -1,10 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using TORREBEX.Cache;
 using TORREBEX.WPF.Controls;
-using TORREBEX.WPF.Style;
-using Privirio.SpotSale.CtrlContent.Manager;
-using Privirio.SpotSale.CtrlContent.View;
 
 namespace PRIVIRIO.Controls.Dialog
 {
