@@ -1,10 +1,7 @@
-using TORREBEX.Cache;
 using TORREBEX.Communication;
 using TORREBEX.WPF.Controls;
-using TORREBEX.WPF.Style;
 using Privirio.Trade.HangT2;
 using COM.Model;
-using DB.Service;
 using COM.TradeCore;
 
 namespace PRIVIRIO.Controls.Dialog.View

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Windows;
 using TORREBEX.WPF.Controls;
 using COM.Layout;
-using COM.Model.Dialog;
 
 namespace PRIVIRIO.Controls.Dialog.View
 {
