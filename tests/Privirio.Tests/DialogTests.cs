@@ -1,5 +1,6 @@
 extern alias fw;
 using COM.Model;
+using COM.XmlOperate;
 using DB.Database;
 using PRIVIRIO.Controls.Dialog;
 using Xunit;
@@ -20,6 +21,21 @@ namespace Privirio.Tests
             Assert.Equal(123.45m, detail.UpLimitPrice);
             Assert.Equal(2m, detail.OpenFeeFixing);
             Assert.Equal(0.05m, detail.OpenFeeRatio);
+        }
+
+        [Fact]
+        public void OrderSettingsSavedAreReadBackFromTheSettingsFile()
+        {
+            XmlGrobal.OrdRansactPath = Path.Combine(Path.GetTempPath(), "DialogTests-OrdRansact.xml");
+            var settings = new SysSetViewModel { IsShowNotice = true };
+            settings.SaveOrdRansact();
+            settings.SaveToXml();
+
+            SysSetViewModel.isShowNotice = false;
+            new SysSetViewModel();
+
+            Assert.True(SysSetViewModel.isShowNotice);
+            Assert.Contains("Contnuous_IsShowNotice", File.ReadAllText(XmlGrobal.OrdRansactPath));
         }
     }
 }

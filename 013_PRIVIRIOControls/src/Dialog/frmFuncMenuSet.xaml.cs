@@ -10,7 +10,6 @@ using COM.XmlOperate;
 using TORREBEX.WPF.Controls;
 using System.Windows.Media;
 using TORREBEX.Tools;
-using COM.Layout.Module.A1.Message;
 
 namespace PRIVIRIO.Controls.Dialog
 {

@@ -17,6 +17,7 @@ namespace PRIVIRIO.Controls.Dialog.ViewModel
         /// derived dialog.
         /// </summary>
         public abstract bool CheckInput();
+        public abstract void SwitchCalcView(System.Windows.Visibility visibility);
 
         /// <summary>
         /// All bool options start as false until ReadConfig or a caller sets them.
