@@ -1,11 +1,7 @@
-using Alnonex.Framework.Services;
 using System.Windows;
-using PRIVIRIO.Controls.Controls.Helper;
 using COM.TradeCore;
 using TORREBEX.Communication;
 using COM.T2;
-using TORREBEX.WPF.Services;
-using PRIVIRIO.Controls.Controls;
 using COM.Model;
 
 namespace PRIVIRIO.Controls.Dialog.Model

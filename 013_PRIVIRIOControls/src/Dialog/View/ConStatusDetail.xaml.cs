@@ -2,22 +2,9 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using H5SDK.Connection;
-using H5SDK.Connection.Interface;
-using Com.QuantDo.Quant;
-using Com.Alnonex.Network;
-using TORREBEX.WPF.Framework;
 using TORREBEX.WPF.Controls;
-using TORREBEX.Database;
-using Com.H5.Web.Upgrade;
-using COMM;
 using COM;
-using COM.H5;
-using COM.Resource;
-using VersionDefinition = Com.H5.Web.Upgrade.VersionDefinition;
 using COM.T2;
-using Com.H5.Web.Core;
-using PRIVIRIO.Common;
-using COM.H5.DiagnoseDataPackage;
 
 
 namespace PRIVIRIO.Controls.Dialog.View
@@ -92,10 +79,15 @@ namespace PRIVIRIO.Controls.Dialog.View
         /// </summary>
         private void ConStatusDetail_Loaded(object sender, RoutedEventArgs e)
         {
+            txtT2Status.Text = T2Status;
+            txtH5Status.Text = H5Status;
+            txtVersion.Text = VersionStatus;
+            txtExeFullPath.Text = AppDomain.CurrentDomain.BaseDirectory;
         }
 
         private void btnBrowsePath_Click(object sender, RoutedEventArgs e)
         {
+            System.Diagnostics.Process.Start(AppDomain.CurrentDomain.BaseDirectory);
         }
         /// <summary>
         /// Null until a handler subscribes; raise it through a null check.
@@ -109,7 +101,7 @@ namespace PRIVIRIO.Controls.Dialog.View
         private System.Action jg;
         private void btnOK_Click(object sender, RoutedEventArgs e)
         {
-            
+            this.Close();
         }
       
         #endregion
