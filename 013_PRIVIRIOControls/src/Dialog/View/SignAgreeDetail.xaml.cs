@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using Alnonex.Framework.H5Common;
 using TORREBEX.Tools;
 using TORREBEX.WPF.WebBrowser;
-using TORREBEX.WPF.WebBrowser.Base;
 
 namespace PRIVIRIO.Controls.Dialog.View
 {

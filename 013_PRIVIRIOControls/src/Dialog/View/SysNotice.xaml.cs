@@ -1,6 +1,4 @@
-using COM.Interface.Command;
 using COM.Layout;
-using COM.TradeCore.Task;
 using PRIVIRIO.MobileTrading.Controller;
 using TORREBEX.Communication;
 using System;
@@ -130,10 +128,7 @@ namespace PRIVIRIO.Controls.Dialog.View
 			// is already closing by then.
 			storyboard.FillBehavior = FillBehavior.Stop;
 			Storyboard.SetTarget(doubleAnimation, this);
-			Storyboard.SetTargetProperty(doubleAnimation, new PropertyPath(Window.HeightProperty, new object[]
-			{
-
-			}));
+			Storyboard.SetTargetProperty(doubleAnimation, new PropertyPath(Window.HeightProperty));
 			storyboard.Children.Add(doubleAnimation);
 			storyboard.Completed += new EventHandler(this.Ani_Completed);
 			storyboard.Begin(this);

@@ -5,7 +5,7 @@ namespace TORREBEX.WPF.WebBrowser
     /// <summary>
     /// 浏览器控件
     /// </summary>
-    public class HsWebBrowser : System.Windows.Controls.ContentControl, IDisposable
+    public partial class HsWebBrowser : System.Windows.Controls.ContentControl, IDisposable
     {
         private IWpfWebBrowser browser;
 
