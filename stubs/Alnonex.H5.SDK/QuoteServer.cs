@@ -11,7 +11,7 @@
 //   snapshot tag number as text; 102: 0 ascending, 1 descending), 6001 trend, 6002/6003 K-lines,
 //   6004/6005 trades, 6007 five-day trend.
 // Prices are integers times the price scale; periods (20044) 1 tick, 2/3/4/5/6 = 1/5/15/30/60
-// minutes, 7 day, 8 week, 9 month; direction (20046) 1 from the first, 2 from the latest; date 0 =
+// minutes, 7 day, 8 week, 9 month, 10 year; direction (20046) 1 from the first, 2 from the latest; date 0 =
 // latest day. An unknown function, market or instrument code answers with the SDK's error number
 // and text in head items 19 and 20.
 using System;
@@ -635,6 +635,7 @@ namespace Alnonex.H5.SDK
                     case 7: return Group(Trades, t => 0);
                     case 8: return Group(Trades, t => -Week(t.Date));
                     case 9: return Group(Trades, t => -(t.Date / 100));
+                    case 10: return Group(Trades, t => -(t.Date / 10000));
                     default: return Group(Trades, t => t.Time);
                 }
             }

@@ -3,6 +3,9 @@ using System.Windows;
 using H5SDK.Connection;
 using Alnonex.Framework.H5Common;
 using System.Collections;
+using System.Linq;
+using Alnonex.Framework.H5Service;
+using COM.QuotationDataBase;
 
 namespace PRIVIRIO.Controls.BaseClass
 {
@@ -52,6 +55,23 @@ namespace PRIVIRIO.Controls.BaseClass
                     // Removes the first stored row once per matching row the server reported.
                     sqlData.DeleteFirstData(baseName, tableName, new ArrayList());
                 }
+            }
+        }
+        #endregion
+
+        #region 保存K线数据到本地库
+        /// <summary>
+        /// 保存K线数据到本地库（库名为代码，表名为代码加周期）
+        /// </summary>
+        protected const int SAVE_KLINE_COUNT = 1000;
+
+        public void SaveKLineData(Peroid klineType, string prodCode, string hqTypeCode)
+        {
+            int marketNo = H5CommonData.MicMarketNoDic[hqTypeCode.Split('.').First()];
+            KLine kline = H5ServiceCaller.GetKline(marketNo, prodCode, klineType, Kmode.UnDResumtion, SAVE_KLINE_COUNT, SearchDirection.BACK);
+            if (kline != null && kline.kList != null)
+            {
+                OprateDataBase.Instance.ReloadTable<Kentity>(kline.kList, prodCode, prodCode + klineType);
             }
         }
         #endregion

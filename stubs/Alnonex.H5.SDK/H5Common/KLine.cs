@@ -21,6 +21,9 @@ namespace Alnonex.Framework.H5Common
         SIX = day, SEVEN = week, EIGHT = month, NINE = 10,
         MIN = minutes1, MINFIVE = minutes5, MINFIFTEEN = minutes15, MINTHRITY = minutes30, HOUR = minutes60,
         DAY = day, WEEK = week, MONTH = month,
+        // as the local quote cache (013) names them; the tenth period is the year
+        ONEMINLINE = minutes1, FIVEMINLINE = minutes5, FIFTEENMINLINE = minutes15, THIRTYMINLINE = minutes30, HOURLINE = minutes60,
+        DAYLINE = day, WEEKLINE = week, MONTHLINE = month, YEARLINE = NINE,
     }
 
     public enum Kmode
@@ -28,6 +31,7 @@ namespace Alnonex.Framework.H5Common
         direct = 0,
         reinstatement = 1,
         reinvestment = 2,
+        UnDResumtion = direct,
     }
 
     public enum SearchDirection
