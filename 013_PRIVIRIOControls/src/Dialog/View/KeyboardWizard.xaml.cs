@@ -3,20 +3,15 @@ using System.Timers;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Controls;
-using COM.QuotationDataBase;
 using COM.Interface;
-using Alnonex.Message;
-using COM.MsgServicePack;
 using COM.ClientServicePack;
 using PRIVIRIO.Controls.Dialog.ViewModel;
 using TORREBEX.Tools.Entity;
 using DB.Database;
-using TORREBEX.Tools.Net;
 using System.Windows.Threading;
 using TORREBEX.WPF.Controls;
 using System.Windows.Controls.Primitives;
 using System.ComponentModel;
-using Privirio.Continuous.T2;
 
 namespace PRIVIRIO.Controls.Dialog.View
 {
@@ -43,9 +38,12 @@ namespace PRIVIRIO.Controls.Dialog.View
         /// Any flag other than 0 turns on ShowPortfolioStock; the callback argument is accepted but
         /// not stored or invoked here.
         /// </summary>
+        private Action stockcallBack;
+
         public KeyboardWizard(int flag=0, Action stockcallBack = null)
         {
             InitializeComponent();
+            this.stockcallBack = stockcallBack;
             KeyboardViewModel viewModel = new ViewModel.KeyboardViewModel();
             if (flag == 0)
             {
@@ -97,14 +95,41 @@ namespace PRIVIRIO.Controls.Dialog.View
 
         private void WinKeyboard_Loaded(object sender, RoutedEventArgs e)
         {
+            tb_strStock.Focus();
         }
 
         private void lb_stockList_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
+            SelectStock();
         }
 
         private void WinKeyboard_PreviewKeyDown(object sender, KeyEventArgs e)
         {
+            if (e.Key == Key.Enter)
+            {
+                SelectStock();
+            }
+            else if (e.Key == Key.Escape)
+            {
+                this.Hide();
+            }
+        }
+
+        /// <summary>
+        /// 选中商品作为当前行情商品，回调后隐藏
+        /// </summary>
+        private void SelectStock()
+        {
+            if (ViewModel.SelectedStock == null)
+            {
+                return;
+            }
+            Database.QuoteStock = ViewModel.SelectedStock;
+            if (stockcallBack != null)
+            {
+                stockcallBack();
+            }
+            this.Hide();
         }
 
         private void WinKeyboard_PreviewMouseUp(object sender, MouseButtonEventArgs e)
