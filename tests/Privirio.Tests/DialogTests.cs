@@ -1,5 +1,9 @@
 extern alias fw;
+using System.Xml.Linq;
+using Alnonex.Framework.H5Common;
 using COM.Model;
+using COM.QuotationDataBase;
+using PRIVIRIO.Controls.BaseClass;
 using COM.XmlOperate;
 using DB.Database;
 using PRIVIRIO.Controls.Dialog;
@@ -36,6 +40,34 @@ namespace Privirio.Tests
 
             Assert.True(SysSetViewModel.isShowNotice);
             Assert.Contains("Contnuous_IsShowNotice", File.ReadAllText(XmlGrobal.OrdRansactPath));
+        }
+    }
+
+    /// <summary>Runs after the parallel tests; logs in to the quote server unless they already did.</summary>
+    [CollectionDefinition("dialog-quote", DisableParallelization = true)]
+    public class DialogQuoteCollection : ICollectionFixture<DialogQuoteCollection>
+    {
+        public DialogQuoteCollection()
+        {
+            if (!Alnonex.Service.H5Sdk.QuoteService.connectStatic)
+                new QuoteServiceFixture();
+        }
+    }
+
+    [Collection("dialog-quote")]
+    public class DialogCacheTests
+    {
+        [Fact]
+        public void LocalCacheKeepsTheKlinesTheQuoteServerAnswers()
+        {
+            OprateDataBase.Instance.Folder = Path.Combine(Path.GetTempPath(), "DialogTests-cache");
+
+            new KLineBase().SaveKLineData(Peroid.DAYLINE, "600001", "XCSM.GDS");
+
+            var table = XElement.Load(Path.Combine(OprateDataBase.Instance.Folder, "600001.db")).Elements("Table")
+                .Single(t => (string)t.Attribute("Name") == "600001" + Peroid.DAYLINE);
+            Assert.NotEmpty(table.Elements("Row"));
+            Assert.All(table.Elements("Row"), r => Assert.True(decimal.Parse((string)r.Attribute("closePx")) > 0));
         }
     }
 }
