@@ -1,0 +1,27 @@
+// Stand-in for the framework's global dictionaries (COM.XmlOperate.XmlGrobal): the order
+// settings flags by section, read from config\OrdRansact.xml beside the program
+// (<OrdRansact><Section Name="…"><Item Key="…" Value="True|False"/></Section></OrdRansact>);
+// XMLOperate.SaveTemParam (XMLOperate.Dlg.cs) writes them back.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+
+namespace COM.XmlOperate
+{
+    public static partial class XmlGrobal
+    {
+        public static string OrdRansactPath { get; set; } = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config", "OrdRansact.xml");
+
+        public static Dictionary<string, Dictionary<string, bool>> OrdRansact { get; } = LoadOrdRansact();
+
+        private static Dictionary<string, Dictionary<string, bool>> LoadOrdRansact()
+        {
+            if (!File.Exists(OrdRansactPath))
+                return new Dictionary<string, Dictionary<string, bool>>();
+            return XDocument.Load(OrdRansactPath).Root.Elements("Section").ToDictionary(
+                s => (string)s.Attribute("Name"), s => s.Elements("Item").ToDictionary(i => (string)i.Attribute("Key"), i => (bool)i.Attribute("Value")));
+        }
+    }
+}
