@@ -28,6 +28,8 @@ namespace Privirio.SpotSale.ViewModelBase
 
       public int Amount{ get; set; }
 
+      public bool IsLinkHq { get; set; }
+
       /// <summary>
       /// If the quote service accepts the stock, the link is marked live; otherwise the code is
       /// resolved again through OnCodeChange.
@@ -200,6 +202,15 @@ namespace Privirio.SpotSale.ViewModelBase
             return true;
         }
 
+
+        public DataGridViewModelBase()
+        {
+            queryCmd = new UserCommand(Query);
+        }
+
+        protected List<Order> Datas = new List<Order>();
+
+        public TORREBEX.WPF.Controls.HsDataGrid Grid { get; set; }
 
         private UserCommand queryCmd;
 
