@@ -8,7 +8,7 @@ namespace Privirio.SpotSale.Pickup.Model
     /// or a refresh is raised elsewhere. Unset strings stay null, and unset amounts read as zero,
     /// not as missing.
     /// </summary>
-    public class AssetModel : ViewModelBase
+    public class AssetModel : TORREBEX.WPF.Core.ViewModelBase
     {
         #region 字段&属性
 
@@ -405,6 +405,21 @@ namespace Privirio.SpotSale.Pickup.Model
 
             set;
         }
+
+        /// <summary>
+        /// 当前余额、可用资金、总资产 (资产查询)
+        /// </summary>
+        public decimal CurBalance { get; set; }
+        public decimal AvailableFunds { get; set; }
+        public decimal TotalAsset { get; set; }
+        /// <summary>
+        /// 扩展字段1-5
+        /// </summary>
+        public string ExtraStr1 { get; set; }
+        public string ExtraStr2 { get; set; }
+        public string ExtraStr3 { get; set; }
+        public string ExtraStr4 { get; set; }
+        public string ExtraStr5 { get; set; }
 
         #endregion
     }

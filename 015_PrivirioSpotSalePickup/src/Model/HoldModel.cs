@@ -125,6 +125,30 @@ namespace Privirio.SpotSale.Pickup.Model
             }
         }
 
+        /// <summary>
+        /// 冻结数量、浮动盈亏合计
+        /// </summary>
+        private int freezeAmount;
+        public int FreezeAmount
+        {
+            get { return freezeAmount; }
+            set
+            {
+                freezeAmount = value;
+                NotifyPropertyChanged("FreezeAmount");
+            }
+        }
+
+        private decimal incomeBalance;
+        public decimal IncomeBalance
+        {
+            get { return incomeBalance; }
+            set
+            {
+                incomeBalance = value;
+                NotifyPropertyChanged("IncomeBalance");
+            }
+        }
         #endregion
 
         #region 构造函数
@@ -394,6 +418,52 @@ namespace Privirio.SpotSale.Pickup.Model
             {
                 extraStr5 = value;
                 NotifyPropertyChanged("ExtraStr5");
+            }
+        }
+        /// <summary>
+        /// 商品类型、冻结数量、浮动盈亏、合同号
+        /// </summary>
+        private string prodType;
+        public string ProdType
+        {
+            get { return prodType; }
+            set
+            {
+                prodType = value;
+                NotifyPropertyChanged("ProdType");
+            }
+        }
+
+        private int freezeAmount;
+        public int FreezeAmount
+        {
+            get { return freezeAmount; }
+            set
+            {
+                freezeAmount = value;
+                NotifyPropertyChanged("FreezeAmount");
+            }
+        }
+
+        private decimal incomeBalance;
+        public decimal IncomeBalance
+        {
+            get { return incomeBalance; }
+            set
+            {
+                incomeBalance = value;
+                NotifyPropertyChanged("IncomeBalance");
+            }
+        }
+
+        private string contractNo;
+        public string ContractNo
+        {
+            get { return contractNo; }
+            set
+            {
+                contractNo = value;
+                NotifyPropertyChanged("ContractNo");
             }
         }
         #endregion

@@ -6,7 +6,7 @@ namespace Privirio.SpotSale.Pickup.Model
     /// <summary>
     /// 提货申请
     /// </summary>
-    internal class LuckModel : ViewModelBase
+    internal class LuckModel : TORREBEX.WPF.Core.ViewModelBase
     {
         /// <summary>
         /// 序号

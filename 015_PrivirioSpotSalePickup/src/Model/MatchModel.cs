@@ -6,7 +6,7 @@ namespace Privirio.SpotSale.Pickup.Model
     /// <summary>
     /// 提货申请搓合申报的汇总情况
     /// </summary>
-    internal class MatchModel : ViewModelBase
+    internal class MatchModel : TORREBEX.WPF.Core.ViewModelBase
     {
         /// <summary>
         /// 序号

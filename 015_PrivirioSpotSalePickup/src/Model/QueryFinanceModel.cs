@@ -6,7 +6,7 @@ namespace Privirio.SpotSale.Pickup.Model
     /// <summary>
     /// 按天数查询资金列表
     /// </summary>
-    internal class QueryFinanceModel : ViewModelBase
+    internal class QueryFinanceModel : TORREBEX.WPF.Core.ViewModelBase
     {
         /// <summary>
         /// 序号

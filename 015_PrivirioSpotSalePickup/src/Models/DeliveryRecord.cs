@@ -9,7 +9,7 @@ namespace Privirio.SpotSale.Pickup.Models
 	/// tracking; the other properties are plain fields, so a grid bound to them will not refresh
 	/// when they are set after binding.
 	/// </summary>
-	internal class DeliveryRecord : ViewModelBase
+	internal class DeliveryRecord : TORREBEX.WPF.Core.ViewModelBase
 	{
 		private string _marketId;
 

@@ -10,7 +10,7 @@ using TORREBEX.Communication;
 using COM.Model;
 using COM.TradeCore;
 using COM.XmlOperate;
-using Privirio.SpotSale.T2;
+using Galriro.SpotSale.T2;
 
 
 namespace Privirio.SpotSale.Pickup.ViewModel

@@ -1,4 +1,4 @@
-// ViewModelBase members the spot-sale view-model bases (008) call: a message to the bound view.
+// ViewModelBase members the spot-sale view-model bases (008) and their row models (015) call: a message to the bound view, a change notice.
 using System;
 
 namespace TORREBEX.WPF.Core
@@ -11,6 +11,12 @@ namespace TORREBEX.WPF.Core
         protected void OnEvtSendMsg2UI(string msg, object sender, object args)
         {
             EvtSendMsg2UI?.Invoke(msg, sender, args);
+        }
+
+        /// <summary>Announces that the named property changed (the row models' form).</summary>
+        public void Refresh(string propertyName)
+        {
+            OnPropertyChanged(propertyName);
         }
     }
 }
