@@ -48,6 +48,22 @@ namespace Privirio.Trade.HangT2
 
 		public const string DgvTransfer = "dgvHangTransferMall";
 
+		/// <summary>
+		/// Settings name of the answer's output fields (as 015 names it for the spot-sale queries), and
+		/// the transfer answer's fields: account, exchange, goods code, status, quantity.
+		/// </summary>
+		public const string LabOutParams = "T2OutPara";
+
+		public const string EI_CACODE = "EI_CACODE";
+
+		public const string EI_EXCH = "EI_EXCH";
+
+		public const string EI_STCD = "EI_STCD";
+
+		public const string EI_STNM = "EI_STNM";
+
+		public const string EI_QTTY = "EI_QTTY";
+
 		public const string DgvCancelOrder = "dgvHangCancelOrder";
 
 		public const string DgvHold = "dgvHangHold";

@@ -466,6 +466,107 @@ namespace Privirio.SpotSale.Pickup.Model
                 NotifyPropertyChanged("ContractNo");
             }
         }
+        /// <summary>
+        /// 提货持仓 (016 DeliveryRTQueryViewModel): 商品代码、名称、期初数量、可卖、可提货、现价、浮动盈亏、盈亏比例、股东代码
+        /// </summary>
+        private string stockCode;
+        public string StockCode
+        {
+            get { return stockCode; }
+            set
+            {
+                stockCode = value;
+                NotifyPropertyChanged("StockCode");
+            }
+        }
+
+        private string stockName;
+        public string StockName
+        {
+            get { return stockName; }
+            set
+            {
+                stockName = value;
+                NotifyPropertyChanged("StockName");
+            }
+        }
+
+        private int initAmount;
+        public int InitAmount
+        {
+            get { return initAmount; }
+            set
+            {
+                initAmount = value;
+                NotifyPropertyChanged("InitAmount");
+            }
+        }
+
+        private int enableSellAmount;
+        public int EnableSellAmount
+        {
+            get { return enableSellAmount; }
+            set
+            {
+                enableSellAmount = value;
+                NotifyPropertyChanged("EnableSellAmount");
+            }
+        }
+
+        private int enableDeliveAmount;
+        public int EnableDeliveAmount
+        {
+            get { return enableDeliveAmount; }
+            set
+            {
+                enableDeliveAmount = value;
+                NotifyPropertyChanged("EnableDeliveAmount");
+            }
+        }
+
+        private decimal currentPrice;
+        public decimal CurrentPrice
+        {
+            get { return currentPrice; }
+            set
+            {
+                currentPrice = value;
+                NotifyPropertyChanged("CurrentPrice");
+            }
+        }
+
+        private decimal floatValue;
+        public decimal FloatValue
+        {
+            get { return floatValue; }
+            set
+            {
+                floatValue = value;
+                NotifyPropertyChanged("FloatValue");
+            }
+        }
+
+        private decimal floatRate;
+        public decimal FloatRate
+        {
+            get { return floatRate; }
+            set
+            {
+                floatRate = value;
+                NotifyPropertyChanged("FloatRate");
+            }
+        }
+
+        private string shareholderCode;
+        public string ShareholderCode
+        {
+            get { return shareholderCode; }
+            set
+            {
+                shareholderCode = value;
+                NotifyPropertyChanged("ShareholderCode");
+            }
+        }
         #endregion
     }
 

@@ -7,7 +7,7 @@ using System.Windows;
 namespace Privirio.Trade.Query.ViewModel
 {
     using Privirio.SpotSale.Pickup.Model;
-    using Privirio.SpotSale.T2;
+    using Galriro.SpotSale.T2;
     using Privirio.SpotSale.ViewModelBase;
     using Privirio.Trade.Query.Model;
     using COM.Interface;

@@ -326,7 +326,7 @@ namespace Privirio.Trade.Query.ViewModel
         /// <summary>
         /// 统计头部的对象
         /// </summary>
-        public ObservableCollection<TodayDealSumModel> LstSummery
+        public ObservableCollection<Privirio.SpotSale.Pickup.Model.TodayDealSumModel> LstSummery
         {
             get
             {
@@ -334,8 +334,8 @@ namespace Privirio.Trade.Query.ViewModel
                 // without checking.
                 if(_lstsummery==null)
                 {
-                    _lstsummery = new ObservableCollection<TodayDealSumModel>();
-                    _lstsummery.Add(new TodayDealSumModel { DealBalance = 0, DealAmount = 0 });
+                    _lstsummery = new ObservableCollection<Privirio.SpotSale.Pickup.Model.TodayDealSumModel>();
+                    _lstsummery.Add(new Privirio.SpotSale.Pickup.Model.TodayDealSumModel { DealBalance = 0, DealAmount = 0 });
                 }
 
                 return _lstsummery;
@@ -377,7 +377,7 @@ namespace Privirio.Trade.Query.ViewModel
 
         #region 字段
 
-        private ObservableCollection<TodayDealSumModel> _lstsummery;
+        private ObservableCollection<Privirio.SpotSale.Pickup.Model.TodayDealSumModel> _lstsummery;
         private Dictionary<string, string> ouputDic;
 
         #endregion

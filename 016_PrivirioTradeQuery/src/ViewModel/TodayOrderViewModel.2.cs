@@ -1,7 +1,6 @@
 namespace Privirio.Trade.Query.ViewModel
 {
     using COM.Interface;
-    using COM.Interface.TradeSP;
     using COM.Model;
     using COM.T2;
     using COM.XmlOperate;

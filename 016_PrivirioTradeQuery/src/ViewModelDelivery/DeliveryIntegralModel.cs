@@ -1,6 +1,5 @@
 using COM.T2;
 using Privirio.Trade.Query.Model;
-using Privirio.Trade.Query.View;
 using Privirio.SpotSale.ViewModelBase;
 using TORREBEX.Communication;
 using COM.XmlOperate;
@@ -12,7 +11,6 @@ using System.Windows;
 using Privirio.Trade.HangT2;
 using COM.Model;
 using COM.Interface;
-using COM.ModelBase;
 
 namespace Privirio.Trade.Query.ViewModelDelivery
 {
@@ -264,7 +262,7 @@ namespace Privirio.Trade.Query.ViewModelDelivery
                 {
                     idx++;
                     DeliveryIntegralRecordModel deliveryModel = new DeliveryIntegralRecordModel();
-                    deliveryModel.no = idx;
+                    deliveryModel.Number = idx;
                     deliveryModel.StockCode = FormatterHelper.GetColStringValue(dt, dr, dic["StockCode"]);
                     deliveryModel.StockName = FormatterHelper.GetColStringValue(dt, dr, dic["StockName"]);
                     deliveryModel.Integral = FormatterHelper.GetColDecimalValue(dt, dr, dic["Integral"]);

@@ -2,8 +2,6 @@ using COM.Interface;
 using COM.Model;
 using COM.T2;
 using COM.XmlOperate;
-using Galriro.Trade.Query;
-using Galriro.Trade.Query.T2CMD;
 using Privirio.SpotSale.ViewModelBase;
 using Privirio.Trade.HangT2;
 using TORREBEX.Communication;

@@ -1,0 +1,16 @@
+// Stand-in for the framework's business-area keys (COM.XmlOperate.enumBizType) that pick the
+// display-text set; the members the spot-sale query pages (015, 016) name.
+namespace COM.XmlOperate
+{
+    public enum enumBizType
+    {
+        query,
+        TradeQuery,
+        TradeType,
+        TodayOrderSend,
+        HangSP,
+        EnumDealSource,
+        EnumOpearteType,
+        资金查询
+    }
+}
