@@ -18,7 +18,7 @@ namespace Privirio.Trade.Query.Model
         /// <summary>
         /// 委托日期
         /// </summary>
-        public string OrderDate { get; set; }
+        public System.DateTime OrderDate { get; set; }
 
         /// <summary>
         /// 委托状态
@@ -59,5 +59,15 @@ namespace Privirio.Trade.Query.Model
         /// 委托属性
         /// </summary>
         public string EntrustProp { get; set; }
+
+        /// <summary>
+        /// 序号、买卖方向、撤单时间、撤单数量、交易账户、市场 (历史委托查询)
+        /// </summary>
+        public int Index { get; set; }
+        public string EntrustBs { get; set; }
+        public string RevokeTime { get; set; }
+        public int RevokeAmount { get; set; }
+        public string TradeAccount { get; set; }
+        public string MarketID { get; set; }
     }
 }

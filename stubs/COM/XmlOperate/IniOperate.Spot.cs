@@ -1,5 +1,10 @@
 // IniOperate members the spot-sale query pages (015, 016) call: a display text of a business
-// area; the stand-in keeps one text set (DisplaySetting.ini) for every area.
+// area (the stand-in keeps one text set, DisplaySetting.ini, for every area), the texts of a
+// section as a list, and a text out of such a list (the key itself when it has none).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
 namespace COM.XmlOperate
 {
     public static partial class IniOperate
@@ -7,6 +12,18 @@ namespace COM.XmlOperate
         public static string GetDisplaySetting(string section, string key, enumBizType bizType)
         {
             return GetDisplaySetting(section, key);
+        }
+
+        public static List<Tuple<string, string>> GetSectionList(string section)
+        {
+            GetDisplaySetting(section, string.Empty);
+            return texts.Where(t => t.Key.StartsWith(section + "/")).Select(t => Tuple.Create(t.Key.Substring(section.Length + 1), t.Value)).ToList();
+        }
+
+        public static string GetContentStr(List<Tuple<string, string>> list, string key)
+        {
+            var item = list?.FirstOrDefault(t => t.Item1 == key);
+            return item != null ? item.Item2 : key;
         }
     }
 }

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Controls;
 using Galriro.SpotSale.T2;
 using COM.XmlOperate;
-using Privirio.SpotSale.CtrlContent;
+using Privirio.Trade.Query.ViewModel;
 
 namespace Privirio.SpotSale.Pickup.View
 {
@@ -15,7 +15,7 @@ namespace Privirio.SpotSale.Pickup.View
         /// Only the parameterless constructor assigns this, so it stays null when the page is built
         /// around a caller-supplied view model.
         /// </summary>
-        readonly QueryHistoryOrderViewModel _CVm = null;
+        readonly HistoryOrderViewModel _CVm = null;
         public PgQueryHistoryOrder()
         {
             InitializeComponent();
@@ -24,7 +24,7 @@ namespace Privirio.SpotSale.Pickup.View
             // depends on the DataContext.
             DisplayDatgrid();
             FillContent();
-            _CVm = new QueryHistoryOrderViewModel();
+            _CVm = new HistoryOrderViewModel();
             DataContext = _CVm;
 
             // The buy/sell filter offers exactly these two entries. Each code serves as the item
