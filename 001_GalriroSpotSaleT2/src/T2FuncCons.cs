@@ -73,6 +73,16 @@ namespace Galriro.SpotSale.T2
         public const string DgLuck = "dgvSpotSaleZhongQian";
 
         /// <summary>
+        /// Output-settings name of a query answer (the name 015 passes as "T2OutPara"), the
+        /// display-setting sections of plain texts and of faults, and the separator put between
+        /// a caption and its text (016 TodayOrderViewModel).
+        /// </summary>
+        public const string Table = "T2OutPara";
+        public const string 普通类 = "普通类";
+        public const string Fault = "Fault";
+        public const string Colon = "：";
+
+        /// <summary>
         /// Unlike the request codes in the function region, this code is a compile-time constant
         /// rather than a configuration read. Changing it requires rebuilding every assembly that
         /// uses it, because C# copies const values into the callers.

@@ -7,6 +7,12 @@ namespace Privirio.Trade.HangCtrl
     public static partial class HangSettings
     {
         public static bool IsUseKeyboard { get; set; }
+
+        /// <summary>Ask for confirmation, with the order's details, before an order or cancel is sent.</summary>
+        public static bool SumbitEntrustInfo { get; set; } = true;
+
+        /// <summary>Query the list again after an order or cancel.</summary>
+        public static bool IsRefresh { get; set; } = true;
     }
 
     /// <summary>

@@ -108,6 +108,11 @@ namespace Privirio.Trade.Query.Model
         /// 成交数量
         /// </summary>
         public int DealAmount { get; set; }
+
+        /// <summary>
+        /// 撤单数量合计
+        /// </summary>
+        public int RevokeAmount { get; set; }
     }
 
     /// <summary>
@@ -132,7 +137,7 @@ namespace Privirio.Trade.Query.Model
         /// <summary> 
         /// 委托编号 
         /// </summary>
-        public int OrderNo { get; set; }
+        public string OrderNo { get; set; }
 
         /// <summary> 
         /// 委托时间 
@@ -178,6 +183,16 @@ namespace Privirio.Trade.Query.Model
         /// 冻结金额 
         /// </summary>
         public decimal FrozenBalance { get; set; }
+
+        /// <summary>
+        /// 序号、撤单时间、买卖方向、撤单数量、市场、委托编号 (当日委托查询)
+        /// </summary>
+        public int Index { get; set; }
+        public string WithdrawTime { get; set; }
+        public string EntrustBs { get; set; }
+        public int RevokeAmount { get; set; }
+        public string MarketId { get; set; }
+        public string EntrustNO { get; set; }
     }
 
     /// <summary>

@@ -52,12 +52,12 @@ namespace Privirio.Trade.Query.ViewModel
         {
             // The export writes the rows currently loaded, including pages added by GetMore, not
             // the full server result.
-            return ExcelHelper.GetExprotLst(Galriro.SpotSale.T2.T2FuncCons.QueryTodayOrder, COM.T2.T2FuncCons.Table, this.m_TodayEntrust, file, out result);
+            return ExcelHelper.GetExprotLst(Galriro.SpotSale.T2.T2FuncCons.QueryTodayOrder, Galriro.SpotSale.T2.T2FuncCons.Table, this.m_TodayEntrust, file, out result);
         }
 
         public string GetUseFor()
         {
-            return IniOperate.GetDisplaySetting(COM.T2.T2FuncCons.普通类, "当日委托", (enumBizType) PrivirioConfig.BizType);
+            return IniOperate.GetDisplaySetting(Galriro.SpotSale.T2.T2FuncCons.普通类, "当日委托", (enumBizType) PrivirioConfig.BizType);
         }
 
         public override bool CanExport()
@@ -240,7 +240,7 @@ namespace Privirio.Trade.Query.ViewModel
             // and reused for every later page.
             if (m_tagdic == null)
             {
-            	m_tagdic = FormatterHelper.GetT2OutParaDic(Galriro.SpotSale.T2.T2FuncCons.QueryTodayOrder, COM.T2.T2FuncCons.Table, new List<string>
+            	m_tagdic = FormatterHelper.GetT2OutParaDic(Galriro.SpotSale.T2.T2FuncCons.QueryTodayOrder, Galriro.SpotSale.T2.T2FuncCons.Table, new List<string>
                 {
                     COM.T2.T2FuncFeild.FundAccount, 
                     COM.T2.T2FuncFeild.EWTH, 
@@ -462,9 +462,9 @@ namespace Privirio.Trade.Query.ViewModel
                 // The retries have no depth limit while the user keeps agreeing.
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
-                    string strFault = IniOperate.GetDisplaySetting(COM.T2.T2FuncCons.Fault, "Please_Define_Keyword1", (enumBizType)PrivirioConfig.BizType);
-                    if (MessageBoxResult.Yes == HsMessageBox.Show(Application.Current.MainWindow, strFault + COM.T2.T2FuncCons.Colon + ErrorInfo + COM.T2.T2FuncCons.Colon +
-                        IniOperate.GetDisplaySetting(COM.T2.T2FuncCons.Fault, "Please_Define_Keyword2", (enumBizType)PrivirioConfig.BizType)
+                    string strFault = IniOperate.GetDisplaySetting(Galriro.SpotSale.T2.T2FuncCons.Fault, "Please_Define_Keyword1", (enumBizType)PrivirioConfig.BizType);
+                    if (MessageBoxResult.Yes == HsMessageBox.Show(Application.Current.MainWindow, strFault + Galriro.SpotSale.T2.T2FuncCons.Colon + ErrorInfo + Galriro.SpotSale.T2.T2FuncCons.Colon +
+                        IniOperate.GetDisplaySetting(Galriro.SpotSale.T2.T2FuncCons.Fault, "Please_Define_Keyword2", (enumBizType)PrivirioConfig.BizType)
                         , PrivirioConfig.MsgInfo, MessageBoxButton.YesNo))
                     {
                         bReQuery = true;
@@ -482,7 +482,7 @@ namespace Privirio.Trade.Query.ViewModel
             // server put in ErrorInfo is appended to it.
             Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
-                    HsMessageBox.Show(Application.Current.MainWindow, IniOperate.GetDisplaySetting(COM.T2.T2FuncCons.Fault, "查询已完成", (enumBizType)PrivirioConfig.BizType) + COM.T2.T2FuncCons.Colon + ErrorInfo,
+                    HsMessageBox.Show(Application.Current.MainWindow, IniOperate.GetDisplaySetting(Galriro.SpotSale.T2.T2FuncCons.Fault, "查询已完成", (enumBizType)PrivirioConfig.BizType) + Galriro.SpotSale.T2.T2FuncCons.Colon + ErrorInfo,
                         PrivirioConfig.MsgInfo, MessageBoxButton.OK);
                 }));
             // When enabled, the refresh re-queries from the first page and recomputes the totals.
