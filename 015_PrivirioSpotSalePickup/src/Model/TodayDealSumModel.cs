@@ -9,6 +9,15 @@ namespace Privirio.SpotSale.Pickup.Model
     public class TodayDealSumModel : TORREBEX.WPF.Core.ViewModelBase
     {
         /// <summary>
+        /// 成交金额合计 under the name 016's today's-deal list uses; the same value as DealMoney.
+        /// </summary>
+        public decimal DealBalance
+        {
+            get { return DealMoney; }
+            set { DealMoney = value; }
+        }
+
+        /// <summary>
         /// 成交金额
         /// </summary>
         private decimal dealMoney;

@@ -90,5 +90,14 @@ namespace Privirio.Trade.Query.Model
         /// 交易盈亏
         /// </summary>
         public decimal TradeProfit { get; set; }
+
+        /// <summary>
+        /// 商品代码、名称、成交金额、对手方名称与编号 (成交单导出)
+        /// </summary>
+        public string ProdCode { get; set; }
+        public string ProdName { get; set; }
+        public decimal DealMoney { get; set; }
+        public string oppUserName { get; set; }
+        public string oppUserId { get; set; }
     }
 }

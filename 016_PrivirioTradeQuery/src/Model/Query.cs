@@ -11,7 +11,7 @@ namespace Privirio.Trade.Query.Model
         /// <summary>
         /// 委托编号
         /// </summary>
-        public int OrderNo { get; set; }
+        public string OrderNo { get; set; }
 
         /// <summary>
         /// 交易账户
@@ -56,7 +56,7 @@ namespace Privirio.Trade.Query.Model
         /// <summary> 
         /// 成交编号
         /// </summary>
-        public int DealNo { get; set; }
+        public string DealNo { get; set; }
 
         /// <summary>
         /// 成交金额
@@ -92,6 +92,14 @@ namespace Privirio.Trade.Query.Model
         /// 行颜色
         /// </summary>
         public Brush RowForeground { get; set; }
+
+        /// <summary>
+        /// 序号、市场、对手方名称与编号 (当日成交查询)
+        /// </summary>
+        public int Index { get; set; }
+        public string MarketID { get; set; }
+        public string OppUserName { get; set; }
+        public string OppUserId { get; set; }
     }
 
     /// <summary>

@@ -11,6 +11,7 @@ namespace COM.XmlOperate
         HangSP,
         EnumDealSource,
         EnumOpearteType,
-        资金查询
+        资金查询,
+        业务套餐
     }
 }
