@@ -281,5 +281,33 @@ namespace Privirio.SpotSale.Pickup.Model
                 if (extraStr5 != value) { extraStr5 = value; OnPropertyChanged("ExtraStr5"); }
             }
         }
+
+        /// <summary>
+        /// 当日委托查询 (TodayOrderViewModel) 的名称: 委托价格、数量、状态即 OrderPrice、OrderAmount、OrderStatus;
+        /// 另有买卖方向、合同号、撤单数量、委托编号
+        /// </summary>
+        public decimal EntrustPrice
+        {
+            get { return OrderPrice; }
+            set { OrderPrice = value; }
+        }
+
+        public int EntrustAmount
+        {
+            get { return OrderAmount; }
+            set { OrderAmount = value; }
+        }
+
+        public string EntrustStatus
+        {
+            get { return OrderStatus; }
+            set { OrderStatus = value; }
+        }
+
+        public string EntrustBs { get; set; }
+        public string ContractNo { get; set; }
+        public int RevokeAmount { get; set; }
+        public int EntrustNo { get; set; }
+        public string StrEntrustNo { get; set; }
     }
 }

@@ -42,5 +42,28 @@ namespace Privirio.SpotSale.Pickup.Model
                 }
             }
         }
+
+        /// <summary>
+        /// 总委托数量 under the name the today's-order list sets (OrderAmount), and the cancelled total
+        /// </summary>
+        public int EntrustAmount
+        {
+            get { return OrderAmount; }
+            set { OrderAmount = value; }
+        }
+
+        private int revokeAmount;
+        public int RevokeAmount
+        {
+            get { return revokeAmount; }
+            set
+            {
+                if (revokeAmount != value)
+                {
+                    revokeAmount = value;
+                    OnPropertyChanged("RevokeAmount");
+                }
+            }
+        }
     }
 }
