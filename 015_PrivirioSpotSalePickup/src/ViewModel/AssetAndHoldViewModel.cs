@@ -12,22 +12,6 @@ namespace Privirio.SpotSale.Pickup.ViewModel
 
     using TORREBEX.Communication;
 
-    /// <summary>
-    /// Identifies which statement tab is meant: the daily statement or the monthly statement.
-    /// </summary>
-    public enum StatementTabID
-    {
-        /// <summary>
-        /// 資金对账单
-        /// </summary>
-        DailyStatement,
-
-        /// <summary>
-        /// 月结单
-        /// </summary>
-        MonthlyStatement
-    }
-
     public class AssetAndHoldViewModel : DataGridViewModelBase
     {
         #region 构造续和静态加载

@@ -11,7 +11,6 @@ using System.Windows;
 using COM.T2;
 using COM.XmlOperate;
 using TORREBEX.Communication;
-using Privirio.SpotSale.Pickup.T2BIZ;
 using PRIVIRIO.Controls.Dialog.View;
 
 namespace Privirio.SpotSale.Pickup.ViewModel
