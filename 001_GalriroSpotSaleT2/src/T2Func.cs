@@ -191,6 +191,15 @@ namespace Galriro.SpotSale.T2
         }
 
         /// <summary>
+        /// 查询资金明细
+        /// </summary>
+        public static bool QueryFundsDetail(string startDate, string endDate, string prodCode, OnReceivedDataTableDelegate callback, int postionInt = 0)
+        {
+            return Query(T2FuncCons.QueryFundsDetail, "查询资金明细", callback, postionInt,
+                "begin_date", startDate, "end_date", endDate, "prod_code", prodCode);
+        }
+
+        /// <summary>
         /// 查询结算单
         /// </summary>
         public static bool QueryStatement(string startDate, string endDate, OnReceivedDataTableDelegate callback)

@@ -109,8 +109,8 @@ namespace Privirio.SpotSale.Pickup.ViewModel
             {
                 StartDate = EndDate.AddDays(-1);
             }
-            // Kept so RefreshCurrent and GetMore repeat the same code; obj must not be null.
-            lastQueryCode = obj.ToString();
+            // Kept so RefreshCurrent and GetMore repeat the same code; null (Refresh) means every code.
+            lastQueryCode = Convert.ToString(obj);
 
             QueryLuck(lastQueryCode, StartDate.ToString("yyyyMMdd"), EndDate.ToString("yyyyMMdd"));
         }
