@@ -467,7 +467,8 @@ namespace Privirio.SpotSale.Pickup.Model
             }
         }
         /// <summary>
-        /// 提货持仓 (016 DeliveryRTQueryViewModel): 商品代码、名称、期初数量、可卖、可提货、现价、浮动盈亏、盈亏比例、股东代码
+        /// 挂牌持仓 (016 HangAssetAndHoldViewModel): 商品类型、代码、名称、期初数量、可卖、冻结、不可卖、可提货、现价 (文本)、
+        /// 浮动盈亏、盈亏比例、股东代码
         /// </summary>
         private string stockCode;
         public string StockCode
@@ -524,8 +525,8 @@ namespace Privirio.SpotSale.Pickup.Model
             }
         }
 
-        private decimal currentPrice;
-        public decimal CurrentPrice
+        private string currentPrice;
+        public string CurrentPrice
         {
             get { return currentPrice; }
             set
@@ -565,6 +566,39 @@ namespace Privirio.SpotSale.Pickup.Model
             {
                 shareholderCode = value;
                 NotifyPropertyChanged("ShareholderCode");
+            }
+        }
+
+        private string stockType;
+        public string StockType
+        {
+            get { return stockType; }
+            set
+            {
+                stockType = value;
+                NotifyPropertyChanged("StockType");
+            }
+        }
+
+        private int frozenAmount;
+        public int FrozenAmount
+        {
+            get { return frozenAmount; }
+            set
+            {
+                frozenAmount = value;
+                NotifyPropertyChanged("FrozenAmount");
+            }
+        }
+
+        private int notSellAmount;
+        public int NotSellAmount
+        {
+            get { return notSellAmount; }
+            set
+            {
+                notSellAmount = value;
+                NotifyPropertyChanged("NotSellAmount");
             }
         }
         #endregion

@@ -19,6 +19,12 @@ namespace Privirio.Trade.Query.ViewModel
     public class HangAssetAndHoldViewModel : DataGridViewModelBase, COM.Interface.IExport2FileWithName, COM.Interface.IExport2File
     {
         /// <summary>
+        /// Settings names of the hold and asset answers' fields and export columns.
+        /// </summary>
+        private const string HoldExcelList = "HoldExcelList";
+        private const string AssetExcelList = "AssetExcelList";
+
+        /// <summary>
         /// Single shared instance created on first use by GetHoldVm; the creation check is not
         /// locked, so it assumes calls from one thread.
         /// </summary>
