@@ -467,7 +467,7 @@ namespace Privirio.SpotSale.Pickup.Model
             }
         }
         /// <summary>
-        /// 挂牌持仓 (016 HangAssetAndHoldViewModel): 商品类型、代码、名称、期初数量、可卖、冻结、不可卖、可提货、现价 (文本)、
+        /// 挂牌持仓 (016 HangAssetAndHoldViewModel): 商品类型、代码、名称、期初数量、可卖、冻结、不可卖、现价 (文本)、
         /// 浮动盈亏、盈亏比例、股东代码
         /// </summary>
         private string stockCode;
@@ -511,17 +511,6 @@ namespace Privirio.SpotSale.Pickup.Model
             {
                 enableSellAmount = value;
                 NotifyPropertyChanged("EnableSellAmount");
-            }
-        }
-
-        private int enableDeliveAmount;
-        public int EnableDeliveAmount
-        {
-            get { return enableDeliveAmount; }
-            set
-            {
-                enableDeliveAmount = value;
-                NotifyPropertyChanged("EnableDeliveAmount");
             }
         }
 
