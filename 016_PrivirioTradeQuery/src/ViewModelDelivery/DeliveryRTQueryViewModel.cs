@@ -1,4 +1,3 @@
-using Privirio.SpotSale.Pickup.Model;
 using Privirio.Trade.Query.Model;
 using Privirio.SpotSale.ViewModelBase;
 using System.Collections.ObjectModel;
