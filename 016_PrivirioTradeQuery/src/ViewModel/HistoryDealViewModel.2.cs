@@ -1,5 +1,6 @@
 using COM.Interface;
 using COM.Model;
+using COM.Superclass;
 using COM.T2;
 using COM.XmlOperate;
 using Galriro.SpotSale.T2;
