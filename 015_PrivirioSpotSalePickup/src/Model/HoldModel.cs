@@ -125,6 +125,30 @@ namespace Privirio.SpotSale.Pickup.Model
             }
         }
 
+        /// <summary>
+        /// 冻结数量、浮动盈亏合计
+        /// </summary>
+        private int freezeAmount;
+        public int FreezeAmount
+        {
+            get { return freezeAmount; }
+            set
+            {
+                freezeAmount = value;
+                NotifyPropertyChanged("FreezeAmount");
+            }
+        }
+
+        private decimal incomeBalance;
+        public decimal IncomeBalance
+        {
+            get { return incomeBalance; }
+            set
+            {
+                incomeBalance = value;
+                NotifyPropertyChanged("IncomeBalance");
+            }
+        }
         #endregion
 
         #region 构造函数
@@ -394,6 +418,176 @@ namespace Privirio.SpotSale.Pickup.Model
             {
                 extraStr5 = value;
                 NotifyPropertyChanged("ExtraStr5");
+            }
+        }
+        /// <summary>
+        /// 商品类型、冻结数量、浮动盈亏、合同号
+        /// </summary>
+        private string prodType;
+        public string ProdType
+        {
+            get { return prodType; }
+            set
+            {
+                prodType = value;
+                NotifyPropertyChanged("ProdType");
+            }
+        }
+
+        private int freezeAmount;
+        public int FreezeAmount
+        {
+            get { return freezeAmount; }
+            set
+            {
+                freezeAmount = value;
+                NotifyPropertyChanged("FreezeAmount");
+            }
+        }
+
+        private decimal incomeBalance;
+        public decimal IncomeBalance
+        {
+            get { return incomeBalance; }
+            set
+            {
+                incomeBalance = value;
+                NotifyPropertyChanged("IncomeBalance");
+            }
+        }
+
+        private string contractNo;
+        public string ContractNo
+        {
+            get { return contractNo; }
+            set
+            {
+                contractNo = value;
+                NotifyPropertyChanged("ContractNo");
+            }
+        }
+        /// <summary>
+        /// 挂牌持仓 (016 HangAssetAndHoldViewModel): 商品类型、代码、名称、期初数量、可卖、冻结、不可卖、现价 (文本)、
+        /// 浮动盈亏、盈亏比例、股东代码
+        /// </summary>
+        private string stockCode;
+        public string StockCode
+        {
+            get { return stockCode; }
+            set
+            {
+                stockCode = value;
+                NotifyPropertyChanged("StockCode");
+            }
+        }
+
+        private string stockName;
+        public string StockName
+        {
+            get { return stockName; }
+            set
+            {
+                stockName = value;
+                NotifyPropertyChanged("StockName");
+            }
+        }
+
+        private int initAmount;
+        public int InitAmount
+        {
+            get { return initAmount; }
+            set
+            {
+                initAmount = value;
+                NotifyPropertyChanged("InitAmount");
+            }
+        }
+
+        private int enableSellAmount;
+        public int EnableSellAmount
+        {
+            get { return enableSellAmount; }
+            set
+            {
+                enableSellAmount = value;
+                NotifyPropertyChanged("EnableSellAmount");
+            }
+        }
+
+        private string currentPrice;
+        public string CurrentPrice
+        {
+            get { return currentPrice; }
+            set
+            {
+                currentPrice = value;
+                NotifyPropertyChanged("CurrentPrice");
+            }
+        }
+
+        private decimal floatValue;
+        public decimal FloatValue
+        {
+            get { return floatValue; }
+            set
+            {
+                floatValue = value;
+                NotifyPropertyChanged("FloatValue");
+            }
+        }
+
+        private decimal floatRate;
+        public decimal FloatRate
+        {
+            get { return floatRate; }
+            set
+            {
+                floatRate = value;
+                NotifyPropertyChanged("FloatRate");
+            }
+        }
+
+        private string shareholderCode;
+        public string ShareholderCode
+        {
+            get { return shareholderCode; }
+            set
+            {
+                shareholderCode = value;
+                NotifyPropertyChanged("ShareholderCode");
+            }
+        }
+
+        private string stockType;
+        public string StockType
+        {
+            get { return stockType; }
+            set
+            {
+                stockType = value;
+                NotifyPropertyChanged("StockType");
+            }
+        }
+
+        private int frozenAmount;
+        public int FrozenAmount
+        {
+            get { return frozenAmount; }
+            set
+            {
+                frozenAmount = value;
+                NotifyPropertyChanged("FrozenAmount");
+            }
+        }
+
+        private int notSellAmount;
+        public int NotSellAmount
+        {
+            get { return notSellAmount; }
+            set
+            {
+                notSellAmount = value;
+                NotifyPropertyChanged("NotSellAmount");
             }
         }
         #endregion

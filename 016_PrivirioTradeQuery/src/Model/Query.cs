@@ -11,7 +11,7 @@ namespace Privirio.Trade.Query.Model
         /// <summary>
         /// 委托编号
         /// </summary>
-        public int OrderNo { get; set; }
+        public string OrderNo { get; set; }
 
         /// <summary>
         /// 交易账户
@@ -56,7 +56,7 @@ namespace Privirio.Trade.Query.Model
         /// <summary> 
         /// 成交编号
         /// </summary>
-        public int DealNo { get; set; }
+        public string DealNo { get; set; }
 
         /// <summary>
         /// 成交金额
@@ -92,6 +92,14 @@ namespace Privirio.Trade.Query.Model
         /// 行颜色
         /// </summary>
         public Brush RowForeground { get; set; }
+
+        /// <summary>
+        /// 序号、市场、对手方名称与编号 (当日成交查询)
+        /// </summary>
+        public int Index { get; set; }
+        public string MarketID { get; set; }
+        public string OppUserName { get; set; }
+        public string OppUserId { get; set; }
     }
 
     /// <summary>
@@ -108,6 +116,11 @@ namespace Privirio.Trade.Query.Model
         /// 成交数量
         /// </summary>
         public int DealAmount { get; set; }
+
+        /// <summary>
+        /// 撤单数量合计
+        /// </summary>
+        public int RevokeAmount { get; set; }
     }
 
     /// <summary>
@@ -132,7 +145,7 @@ namespace Privirio.Trade.Query.Model
         /// <summary> 
         /// 委托编号 
         /// </summary>
-        public int OrderNo { get; set; }
+        public string OrderNo { get; set; }
 
         /// <summary> 
         /// 委托时间 
@@ -178,6 +191,16 @@ namespace Privirio.Trade.Query.Model
         /// 冻结金额 
         /// </summary>
         public decimal FrozenBalance { get; set; }
+
+        /// <summary>
+        /// 序号、撤单时间、买卖方向、撤单数量、市场、委托编号 (当日委托查询)
+        /// </summary>
+        public int Index { get; set; }
+        public string WithdrawTime { get; set; }
+        public string EntrustBs { get; set; }
+        public int RevokeAmount { get; set; }
+        public string MarketId { get; set; }
+        public string EntrustNO { get; set; }
     }
 
     /// <summary>

@@ -1,8 +1,11 @@
-// Stand-in for the framework's interface (COM.Interface.ITradeFunc) of a trading page's view model
-// that the host refreshes; members as their callers use them.
+// Stand-in for the framework's page interface (COM.Interface.ITradeFunc): the host loads, unloads
+// and refreshes a query page's view model through it.
 namespace COM.Interface
 {
     public partial interface ITradeFunc
     {
+        void LoadPage();
+        void UnLoadPage();
+        void Refresh();
     }
 }
