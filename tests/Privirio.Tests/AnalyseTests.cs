@@ -8,7 +8,8 @@ using Xunit;
 
 namespace Privirio.Tests
 {
-    public class AnalyseTests : IClassFixture<QuoteServiceFixture>
+    [Collection("quote")]
+    public class AnalyseTests
     {
         [Fact]
         public void PriceVolumeTableGroupsTheQuotedStocksTicksByPrice()

@@ -11,6 +11,7 @@ using Xunit;
 
 namespace Privirio.Tests
 {
+    [Collection("session")]
     public class ControlsTests
     {
         private static List<EntrustInfo> Levels(params decimal[] prices)

@@ -11,6 +11,7 @@ using Xunit;
 
 namespace Privirio.Tests
 {
+    [Collection("quote")]
     public class DialogTests
     {
         [Fact]
@@ -43,18 +44,7 @@ namespace Privirio.Tests
         }
     }
 
-    /// <summary>Runs after the parallel tests; logs in to the quote server unless they already did.</summary>
-    [CollectionDefinition("dialog-quote", DisableParallelization = true)]
-    public class DialogQuoteCollection : ICollectionFixture<DialogQuoteCollection>
-    {
-        public DialogQuoteCollection()
-        {
-            if (!Alnonex.Service.H5Sdk.QuoteService.connectStatic)
-                new QuoteServiceFixture();
-        }
-    }
-
-    [Collection("dialog-quote")]
+    [Collection("quote")]
     public class DialogCacheTests
     {
         [Fact]

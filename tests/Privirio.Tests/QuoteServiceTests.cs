@@ -27,7 +27,14 @@ namespace Privirio.Tests
         }
     }
 
-    public class QuoteServiceTests : IClassFixture<QuoteServiceFixture>
+    /// <summary>The tests on the one quote login (and on the quoted product) run one at a time.</summary>
+    [CollectionDefinition("quote")]
+    public class QuoteCollection : ICollectionFixture<QuoteServiceFixture>
+    {
+    }
+
+    [Collection("quote")]
+    public class QuoteServiceTests
     {
         private readonly QuoteServiceFixture fixture;
 

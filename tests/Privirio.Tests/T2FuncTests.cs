@@ -8,6 +8,8 @@ using Xunit;
 namespace Privirio.Tests
 {
     /// <summary>The T2 request layers (001, 007, 021) against the trading server stand-in.</summary>
+    /// <remarks>In the "session" collection: the tests that set the session account run one at a time.</remarks>
+    [Collection("session")]
     public class T2FuncTests
     {
         public T2FuncTests()
