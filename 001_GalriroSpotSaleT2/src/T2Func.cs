@@ -215,6 +215,24 @@ namespace Galriro.SpotSale.T2
             return Send(T2FuncCons.MonthlyStatement, "查询月结算单", callback, "fund_account", GlobalData.Account, "begin_date", startMonth, "end_date", endMonth);
         }
 
+        /// <summary>
+        /// 查询配股 (可认购的配售)
+        /// </summary>
+        public static bool QueryConfirmAddition(string code, string shareholderAccount, string marketId, OnReceivedDataTableDelegate callback)
+        {
+            return Send(T2FuncCons.QueryConfirmAddition, "查询配股", callback, "fund_account", GlobalData.Account,
+                "prod_code", code, "shareholder_account", shareholderAccount, "market_id", marketId);
+        }
+
+        /// <summary>
+        /// 确认配股 (认购一笔配售), 应答为该账号的配售
+        /// </summary>
+        public static bool SubmitRation(string shareholderAccount, string code, string marketId, string serialNo, string operatorNo, OnReceivedDataTableDelegate callback)
+        {
+            return Send(T2FuncCons.SubmitRation, "确认配股", callback, "fund_account", GlobalData.Account,
+                "shareholder_account", shareholderAccount, "prod_code", code, "market_id", marketId, "serial_no", serialNo, "operator_no", operatorNo);
+        }
+
         #endregion
 
         #region 发送

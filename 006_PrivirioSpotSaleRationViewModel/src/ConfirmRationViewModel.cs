@@ -1,6 +1,3 @@
-using Privirio.SpotSale.CtrlContent.Behavior;
-using Privirio.SpotSale.CtrlContent.Behavior.Country;
-using Privirio.SpotSale.CtrlContent.Controls;
 using Privirio.SpotSale.Ration.Model;
 using TORREBEX.Communication;
 using TORREBEX.WPF.Controls;
@@ -11,9 +8,7 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using System.Windows;
-using InjectPropertyValue.Model;
-using TORREBEX.Data;
-using COM.ExternalLinkConfig;
+using Global = InjectPropertyValue.Global;
 using DB.Database;
 using Privirio.SpotSale.ViewModelBase;
 using COM.T2;
@@ -23,7 +18,7 @@ using COM.Model;
 
 namespace Privirio.SpotSale.Ration.ViewModel
 {
-    class ConfirmRationViewModel : SpotSaleBase, ITradeFunc, IExport2File,ITradeViewModelSet
+    public partial class ConfirmRationViewModel : SpotSaleBase, ITradeFunc, IExport2File,ITradeViewModelSet
     {
         #region 属性
         public List<TradeAccountModel> LstTradeAccount
@@ -70,7 +65,7 @@ namespace Privirio.SpotSale.Ration.ViewModel
                 }
                 return lstHold; 
             }
-            set { lstHold = value; }
+            set { lstHold = value; OnPropertyChanged("LstHold"); }
         }
         //搜索框输入商品代码
         string searchCode = string.Empty;
@@ -92,7 +87,7 @@ namespace Privirio.SpotSale.Ration.ViewModel
             get { 
                 return selectAccount; 
             }
-            set { selectAccount = value; }
+            set { selectAccount = value; onSelectAccountChange?.Invoke(value); }
         }
         string marketId;
         public string MaketId
@@ -102,7 +97,7 @@ namespace Privirio.SpotSale.Ration.ViewModel
                 return marketId; 
             }
             set 
-            { marketId = value;  }
+            { marketId = value; onMarketIdChange?.Invoke(value); }
         }
         string rationNo;
         public string RationNo
@@ -197,6 +192,7 @@ namespace Privirio.SpotSale.Ration.ViewModel
                         ReqReserve4 = model.ReqReserve4,
                         Operator = Global.G_UserInfo.UserNo
                     });
+                    param.Send(Callback);
                 }
             }
         }
@@ -225,12 +221,14 @@ namespace Privirio.SpotSale.Ration.ViewModel
                 SoftType = Global.G_SpecialConfigure.SoftType,
                 ProductCode = Global.G_SpecialConfigure.ProductCode
             });
+            ecif.Send(Callback);
         }
         private void Callback(IT2ESBMessage esbmsg, DataTable dataTable)
         {
             // The list is replaced only on success, so a failed query keeps the current rows.
             if (esbmsg.IsSuccess == true)
             {
+                m_tbInfo = dataTable;
                 LstHold = DealDt(dataTable);
             }
 
@@ -332,6 +330,7 @@ namespace Privirio.SpotSale.Ration.ViewModel
                 MarketId = MaketId,
                 Operator = Global.G_UserInfo.UserNo
             });
+            ecif.Send(Callback);
         }
         /// <summary>
         /// 处理信息展示界面数据，并返回已确认数据源

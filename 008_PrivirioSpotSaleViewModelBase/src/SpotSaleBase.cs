@@ -8,7 +8,7 @@ using System.Data;
 
 namespace Privirio.SpotSale.ViewModelBase
 {
-    public class SpotSaleBase:TORREBEX.WPF.Core.ViewModelBase
+    public partial class SpotSaleBase:TORREBEX.WPF.Core.ViewModelBase
     {
 
       protected  Stock tradeStock;

@@ -32,6 +32,9 @@ namespace TORREBEX.Communication
         /// <summary>错误信息</summary>
         string ErrorInfo { get; }
 
+        /// <summary>应答的提示: 错误信息 (成功时为空)</summary>
+        string Result { get; }
+
         /// <summary>添加请求字段</summary>
         void AddParamValue(string name, object value);
 

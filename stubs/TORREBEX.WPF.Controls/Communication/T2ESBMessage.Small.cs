@@ -1,0 +1,7 @@
+namespace TORREBEX.Communication
+{
+    public partial class T2ESBMessage
+    {
+        public string Result => ErrorInfo;
+    }
+}
