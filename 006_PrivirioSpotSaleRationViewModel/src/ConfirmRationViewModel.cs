@@ -133,8 +133,8 @@ namespace Privirio.SpotSale.Ration.ViewModel
         {
             queryCmd = new UserCommand(QueryRationEntrust);
             confirmCmd = new UserCommand(ConfirmRationEntrust);
-            // These handlers run when the base class raises its change events: the row, account,
-            // market and code changes.
+            // These handlers run on the row, account and market changes (SelectedRation, SelectAccount
+            // and MaketId raise them) and on the code change.
             onChange += SetInfo;
             onSelectAccountChange += OnSelectAccountChange;
             onMarketIdChange += OnMarketIdChange;
