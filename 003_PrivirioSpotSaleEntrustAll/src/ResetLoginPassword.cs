@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using COM.LayOut.Interface;
 
 namespace Privirio.SpotSale.EntrustAll
 {

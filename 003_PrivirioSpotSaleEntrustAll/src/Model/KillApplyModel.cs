@@ -6,7 +6,7 @@ namespace Privirio.SpotSale.EntrustAll.Model
     /// <summary>
     /// 撤销方案委托数据类
     /// </summary>
-    internal class KillApplyModel : ViewModelBase
+    internal class KillApplyModel : TORREBEX.WPF.Core.ViewModelBase
     {
         #region Fields
         /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Media;
 using TORREBEX.WPF.Core;
-using Privirio.SpotSale.CtrlContent.Helper;
 
 namespace Privirio.SpotSale.EntrustAll.Model
 {
@@ -10,7 +9,7 @@ namespace Privirio.SpotSale.EntrustAll.Model
     /// base SetValue with a backing field; every other value here is a plain auto-property, so
     /// changing one after binding passes through nothing in the base class.
     /// </summary>
-    internal class KillOrderModel : ViewModelBase
+    internal class KillOrderModel : TORREBEX.WPF.Core.ViewModelBase
     {
         /// <summary>
         /// 行前景色

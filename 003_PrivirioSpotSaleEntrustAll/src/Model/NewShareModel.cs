@@ -9,7 +9,7 @@ namespace Privirio.SpotSale.EntrustAll.Model
     /// Row record for a new share issue open for subscription; ToString gives a readable one-line
     /// summary of it.
     /// </summary>
-    class NewShareModel : ViewModelBase
+    class NewShareModel : TORREBEX.WPF.Core.ViewModelBase
     {
         /// <summary>
         /// 序号

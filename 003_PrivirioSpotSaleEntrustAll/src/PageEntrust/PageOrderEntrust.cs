@@ -3,6 +3,7 @@ using COM.XmlOperate;
 using PRIVIRIO.Controls.BizHelper;
 using COM.Model;
 using Pm83Dv7TBRi9hDo2Tv;
+using Privirio.Trade.HangCtrl;
 
 namespace PageEntrust
 {

@@ -12,6 +12,8 @@ namespace COM.XmlOperate
         EnumDealSource,
         EnumOpearteType,
         资金查询,
-        业务套餐
+        业务套餐,
+        tip,
+        error
     }
 }
