@@ -1,14 +1,9 @@
-using COM.Attribute;
 using COM.Communication;
 using COM.Interface;
 using COM.Model;
 using COM.TradeCore;
-using COM.XmlBase;
-using Privirio.SpotSale.Pickup.Config;
-using Privirio.SpotSale.Pickup.Utility;
+using Privirio.SpotSale.Pickup.Model;
 using Privirio.SpotSale.Pickup.ViewModel;
-using Privirio.SpotSale.Share.User;
-using TORREBEX.Log;
 using TORREBEX.WPF.Core;
 using Alnonex.Framework.H5Common;
 using System.Timers;
@@ -34,7 +29,7 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
         {
             spotBuy = new BuyBase();
             spotSell = new SellBase();
-            vmHold = new AssetAndHoldViewModel();
+            vmHold = AssetAndHoldViewModel.GetHoldVm();
         }
 
         public void ActFinshTrade()
@@ -107,10 +102,10 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
        /// </summary>
        public void DgDoubleClick(object obj)
        {
-           if (obj is HoldStock)
+           if (obj is HoldModel)
            {
-               var ss = obj as HoldStock;
-               SpotSell.UpdataStock(ss.StockCode, false);
+               var ss = obj as HoldModel;
+               SpotSell.UpdataStock(ss.ProdCode, false);
            }
        }
         /// <summary>

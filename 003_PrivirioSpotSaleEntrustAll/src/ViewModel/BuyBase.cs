@@ -1,13 +1,11 @@
 using COM.Communication;
 using COM.Interface;
 using COM.Model;
+using Galriro.SpotSale.T2;
+using Privirio.Trade.HangCtrl;
 using COM.TradeCore;
-using COM.XmlBase;
 using COM.XmlOperate;
-using Privirio.SpotSale.Pickup.Utility;
 using Privirio.SpotSale.Pickup.ViewModel;
-using Privirio.SpotSale.Share.User;
-using TORREBEX.Log;
 using System.Windows;
 
 namespace Privirio.SpotSale.EntrustAll.ViewModel
@@ -31,12 +29,12 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
         }
 
         /// <summary>
-        /// The out result is always assigned, here to an empty string.
+        /// 以当前账号、商品、价格和数量下买单 (委托属性取 TradeSettings.PriceType)
         /// </summary>
         public override bool SendEntrust(out string result)
         {
-            result = "";
-            return true;
+            return T2Func.SubmitEntrust(GlobalData.Account, this.CurrentStockCode, this.Amount, this.Price,
+                TradeSettings.PriceType.Remarks, string.Empty, "1", out result);
         }
     }
 }

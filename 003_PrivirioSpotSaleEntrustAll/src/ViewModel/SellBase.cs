@@ -2,13 +2,11 @@ using TORREBEX.WPF.Core;
 using COM.Communication;
 using COM.Interface;
 using COM.Model;
+using Galriro.SpotSale.T2;
+using Privirio.Trade.HangCtrl;
 using COM.TradeCore;
-using COM.XmlBase;
 using COM.XmlOperate;
-using Privirio.SpotSale.CtrlContent.ViewModel;
-using Privirio.SpotSale.Pickup.Utility;
 using Privirio.SpotSale.Pickup.ViewModel;
-using Privirio.SpotSale.Share.User;
 using System.Windows;
 
 namespace Privirio.SpotSale.EntrustAll.ViewModel
@@ -41,12 +39,12 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
         }
 
         /// <summary>
-        /// result is always set, as an out parameter, and an empty string is returned with success.
+        /// 以当前账号、商品、价格和数量下卖单 (委托属性取 TradeSettings.PriceType)
         /// </summary>
         public override bool SendEntrust(out string result)
         {
-            result = "";
-            return true;
+            return T2Func.SubmitEntrust(GlobalData.Account, this.CurrentStockCode, this.Amount, this.Price,
+                TradeSettings.PriceType.Remarks, string.Empty, "2", out result);
         }
     }
 }

@@ -4,6 +4,7 @@ namespace COM.Model
 {
     public enum EntrustParaType
     {
+        买入,
         Price,
         Amount
     }
