@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 
-using PRIVIRIO.Controls.Core;
 using TORREBEX.WPF.Controls;
 namespace Privirio.SpotSale.EntrustAll.Ctrls
 {

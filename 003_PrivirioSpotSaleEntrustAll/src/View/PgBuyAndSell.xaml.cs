@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Input;
-using COMTradeCore.TradePage;
 using PRIVIRIO.Controls;
 using Privirio.SpotSale.EntrustAll.Model;
 using Privirio.SpotSale.EntrustAll.ViewModel;
@@ -9,17 +9,10 @@ using TORREBEX.WPF.Controls;
 using COM.Layout;
 using COM.Model;
 using COM.TradeCore;
-using COM.WorkOrderCenter.Commands;
 
-using COM.Model.Query;
 using COM.T2;
 using COM.XmlOperate;
-using Privirio.SpotSale.Commands;
-using Privirio.SpotSale.T2;
 using COM.Interface;
-using COM.Interface.TradeSP;
-using Privirio.SpotSale.Pickup;
-using Privirio.SpotSale.Pickup.Command;
 using DB.Database;
 
 namespace Privirio.SpotSale.EntrustAll.View
@@ -34,12 +27,17 @@ namespace Privirio.SpotSale.EntrustAll.View
         #endregion
         #region 初始化
         /// <summary>
-        /// Builds the buy and sell panels, the quote panel and the holdings grid from the XAML; the
-        /// view model field starts null and is only declared here.
+        /// Builds the buy and sell panels, the quote panel and the holdings grid from the XAML and
+        /// joins them to the view model.
         /// </summary>
         public PgBuyAndSell()
         {
             InitializeComponent();
+            vm = new BuyAndSellViewModel();
+            InitBuyContent();
+            InitSellContent();
+            ctrlPostion.PriceClick += vm.DealClick;
+            dgHold.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("LstHold") { Source = vm.VMHold });
         }
         #endregion
         #region 交易相关操作
@@ -49,17 +47,34 @@ namespace Privirio.SpotSale.EntrustAll.View
         /// </summary>
         private void TxtSellPrice_KeyDown(object sender, KeyEventArgs e)
         {
-            
+            // a typed price is kept: quotes no longer move it
+            vm.SetIsLatest(false);
         }
         private void TxtPrice_KeyDown(object sender, KeyEventArgs e)
         {
-            
+            vm.SetIsLatest(false);
         }
         private void InitBuyContent()
         {
+            svBuy.DataContext = vm.SpotBuy;
+            Bind(txtCode, TextBox.TextProperty, "CurrentStockCode");
+            Bind(txtPrice, TextBox.TextProperty, "Price");
+            Bind(txtAmount, TextBox.TextProperty, "Amount");
+            btnSubmit.Content = "买入";
+            btnSubmit.Command = vm.SpotBuy.SubmitCmd;
         }
         private void InitSellContent()
         {
+            svSell.DataContext = vm.SpotSell;
+            Bind(txtSellCode, TextBox.TextProperty, "CurrentStockCode");
+            Bind(txtSellPrice, TextBox.TextProperty, "Price");
+            Bind(txtSellAmount, TextBox.TextProperty, "Amount");
+            btnSellSubmit.Content = "卖出";
+            btnSellSubmit.Command = vm.SpotSell.SubmitCmd;
+        }
+        private static void Bind(FrameworkElement box, DependencyProperty property, string path)
+        {
+            box.SetBinding(property, new Binding(path) { Mode = BindingMode.TwoWay });
         }
         /// <summary>
         /// Double-clicking a holdings row lands here; the grid spans all three columns beneath both
@@ -67,8 +82,7 @@ namespace Privirio.SpotSale.EntrustAll.View
         /// </summary>
         private void dgHold_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-           
-
+            vm.DgDoubleClick(dgHold.SelectedItem);
         }
         #endregion
         #region DataGrid操作
@@ -79,6 +93,7 @@ namespace Privirio.SpotSale.EntrustAll.View
         /// </summary>
         private void LoadRow_SetIndex(object sender, DataGridRowEventArgs e)
         {
+            e.Row.Header = e.Row.GetIndex() + 1;
         }
         #endregion
         #region 事件响应相关
@@ -95,7 +110,8 @@ namespace Privirio.SpotSale.EntrustAll.View
         }
         private void Page_Loaded(object sender, RoutedEventArgs e)
         {
-      
+            vm.LoadPage();
+            vm.VMHold.RefreshHold();
         }
         #region 接口
         /// <summary>
@@ -103,6 +119,7 @@ namespace Privirio.SpotSale.EntrustAll.View
         /// </summary>
         public void Update()
         {
+            vm.Update();
         }
 
         /// <summary>
@@ -110,7 +127,7 @@ namespace Privirio.SpotSale.EntrustAll.View
         /// </summary>
         public void SetFocus(bool buyOrSell)
         {
-     
+            (buyOrSell ? txtCode : txtSellCode).Focus();
         }
         
         #endregion
@@ -134,10 +151,12 @@ namespace Privirio.SpotSale.EntrustAll.View
         //买入价格累减
         private void txtPrice_ValueDecremented(object sender, NumericUpDownChangedRoutedEventArgs args)
         {
+            vm.SetIsLatest(false);
         }
         //买入价格累加
         private void txtPrice_ValueIncremented(object sender, NumericUpDownChangedRoutedEventArgs args)
         {
+            vm.SetIsLatest(false);
         }
         #endregion
     }
