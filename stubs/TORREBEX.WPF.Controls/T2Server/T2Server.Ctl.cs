@@ -51,8 +51,13 @@ namespace TORREBEX.Communication
                 case "agreement_release":
                     rows = Mark(req, "1", "2", "没有可解除的协议书");
                     break;
+                default:
+                    RunE3(f, req, ref rows);  // ops of T2Server.E3.cs
+                    break;
             }
         }
+
+        partial void RunE3(XElement f, Row req, ref IEnumerable<Row> rows);
 
         private IEnumerable<Row> Agreements(Row req, string status)
         {
