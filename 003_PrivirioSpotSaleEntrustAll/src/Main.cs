@@ -36,7 +36,8 @@ namespace Privirio.SpotSale.EntrustAll
             AddField(formPanel, "数量", new HsTextBox { MinWidth = 80 }, TextBox.TextProperty, "Amount");
             formPanel.Children.Add(new HsButton { Content = "委托", Command = form.SubmitCmd, Margin = new Thickness(4) });
 
-            var grid = new HsDataGrid { ItemsSource = orders.LstTodayEntrust, IsReadOnly = true };
+            var grid = new HsDataGrid { IsReadOnly = true };
+            grid.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("LstTodayEntrust") { Source = orders });
             orders.Grid = grid;
             var cancel = new HsButton { Content = "撤单", Margin = new Thickness(4), HorizontalAlignment = HorizontalAlignment.Left };
             cancel.Click += (s, e) => orders.CancelOrder(grid.SelectedItem as TodayEntrustModel);
