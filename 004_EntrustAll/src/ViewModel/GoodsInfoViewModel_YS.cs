@@ -1,4 +1,3 @@
-using Privirio.SpotSale.Pickup.TradeModel;
 using System.Collections.ObjectModel;
 
 namespace EntrustAll.ViewModel

@@ -17,6 +17,7 @@ using System.Windows.Controls;
 using Galriro.SpotSale.T2;
 using Privirio.Trade.HangCtrl;
 using Privirio.Trade.HangT2;
+using T2FuncCons = Galriro.SpotSale.T2.T2FuncCons;
 using TORREBEX.WPF.Core;
 
 namespace EntrustAll.ViewModel

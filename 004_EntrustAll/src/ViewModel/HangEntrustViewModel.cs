@@ -10,12 +10,13 @@ using Galriro.SpotSale.T2;
 using Privirio.SpotSale.Pickup.Model;
 using Privirio.SpotSale.Pickup.View;
 using Privirio.SpotSale.Pickup.ViewModel;
-using Privirio.SpotSale.ViewModelBase.Tool;
 using Privirio.Trade.Query.Model;
 using Privirio.Trade.Query.ViewModel;
+using TodayOrderViewModel = Privirio.Trade.Query.ViewModel.TodayOrderViewModel;
 using Alnonex.Framework.H5Common;
 using Alnonex.Framework.H5Service;
 using H5SDK.Connection;
+using Alnonex.Service.H5Sdk;
 using TORREBEX.Communication;
 using TORREBEX.WPF.Controls;
 using TORREBEX.WPF.Core;
@@ -30,9 +31,6 @@ using System.Windows;
 using System.Data;
 using Privirio.Trade.HangCtrl;
 
-using Privirio.Trade.HangCtrl.HangConfig.ConfigDataAccess;
-using Privirio.Trade.HangCtrl.HangConfig.ConfigDataAccess.ViewModel;
-using Privirio.Trade.HangCtrl.HangConfig.ConfigDataAccess.Model;
 
 
 namespace EntrustAll.ViewModel
@@ -321,6 +319,8 @@ namespace EntrustAll.ViewModel
         /// <summary>
         /// 更新价格Label
         /// </summary>
+        protected void UpdatePirce(SpotData stock) { UpdatePirce(stock, false); }
+
         protected void UpdatePirce(SpotData stock, bool isFirst)
         {
             UcfContext.LogInfo("五档分笔排查：UpdatePirce:time="
@@ -1023,6 +1023,11 @@ namespace EntrustAll.ViewModel
         #endregion
 
         #region 配置项方法
+        protected override void SendEntrust()
+        {
+            SingleTradeCore.SendSingleEntrust(this);
+        }
+
         public override bool IsClearData()
         {
             return HangSettings.IsClear || HangSettings.IsClearAmount;
@@ -1291,7 +1296,7 @@ namespace EntrustAll.ViewModel
                 }
                 StockCode = holdmodel.StockCode;
                 StockName = holdmodel.StockName;
-                Price = holdmodel.CurrentPrice;
+                Price = Convert.ToDecimal(holdmodel.CurrentPrice);
             }
             // Quote linkage works on its own, whether or not price linkage is on.
             if (HangSettings.IsLinkHq)

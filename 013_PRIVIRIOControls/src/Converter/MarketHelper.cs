@@ -5,7 +5,7 @@ namespace PRIVIRIO.Controls.Converter
     /// <summary>
     /// Helpers of the quote converters.
     /// </summary>
-    public static class MarketHelper
+    public static partial class MarketHelper
     {
         /// <summary>
         /// Brush for a price compared to the previous close: the application brush named by

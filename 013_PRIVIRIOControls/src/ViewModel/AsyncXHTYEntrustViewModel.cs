@@ -7,7 +7,7 @@ namespace PRIVIRIO.Controls.ViewModel
     /// <summary>
     /// Requires a trading account before the shared input checks run.
     /// </summary>
-    public class AsyncXHTYEntrustViewModel : AsyncExEntrustViewModel
+    public partial class AsyncXHTYEntrustViewModel : AsyncExEntrustViewModel
     {
         private bool focusAccount;
         public bool FocusAccount { get {return focusAccount; } set { focusAccount = value; OnPropertyChanged("FocusAccount"); } }

@@ -211,7 +211,7 @@ namespace PRIVIRIO.Controls.ViewModel
             ViewModelFocus vmFocus = new ViewModelFocus("FocusAmount");
             SetFoucs(vmFocus);
         }
-        protected void SetPriceFocus()
+        public void SetPriceFocus()
         {
             ViewModelFocus vmFocus = new ViewModelFocus("FocusPrice");
             SetFoucs(vmFocus);

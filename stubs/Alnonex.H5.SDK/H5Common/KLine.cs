@@ -40,6 +40,7 @@ namespace Alnonex.Framework.H5Common
         BACK = 2,
         TO_FORWARD = FORWARD,
         TO_BACK = BACK,
+        Desc = BACK,
     }
 
     public partial class KLine

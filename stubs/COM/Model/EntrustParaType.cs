@@ -5,6 +5,8 @@ namespace COM.Model
     public enum EntrustParaType
     {
         Price,
-        Amount
+        Amount,
+        price = Price,
+        amount = Amount
     }
 }

@@ -12,6 +12,11 @@ namespace COM.XmlOperate
         EnumDealSource,
         EnumOpearteType,
         资金查询,
-        业务套餐
+        业务套餐,
+        Hang,
+        Spot,
+        Sell,
+        Entrust,
+        T2
     }
 }

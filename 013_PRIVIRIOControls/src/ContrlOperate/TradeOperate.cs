@@ -1,0 +1,35 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using PRIVIRIO.Controls.Dialog.View;
+
+namespace PRIVIRIO.Controls.ContrlOperate
+{
+    /// <summary>
+    /// Order screens' code box helpers.
+    /// </summary>
+    public static class TradeOperate
+    {
+        /// <summary>
+        /// A letter or digit typed in the code box opens the keyboard wizard with that character
+        /// (after text) as its search; the product picked there becomes the quote stock and callBack runs.
+        /// </summary>
+        public static void ShowKeyboardWizard(TextBox txtCode, Key key, Action callBack, string text, int flag)
+        {
+            string ch = null;
+            if (key >= Key.A && key <= Key.Z)
+                ch = key.ToString();
+            else if (key >= Key.D0 && key <= Key.D9)
+                ch = ((int)(key - Key.D0)).ToString();
+            else if (key >= Key.NumPad0 && key <= Key.NumPad9)
+                ch = ((int)(key - Key.NumPad0)).ToString();
+            if (ch == null)
+                return;
+            var wizard = new KeyboardWizard(flag, callBack) { Owner = Window.GetWindow(txtCode) };
+            wizard.ViewModel.StrStock = text + ch;
+            wizard.ViewModel.filterDatas();
+            wizard.Show();
+        }
+    }
+}
