@@ -55,6 +55,8 @@ namespace H5SDK.Connection
             stock.Date = data.dataTimeStamp;
             stock.UpLimitPrice = data.uppx;
             stock.DecLimitPrice = data.downpx;
+            stock.BuyOnePic = data.bidInfos != null && data.bidInfos.Count > 0 ? data.bidInfos[0].Price : 0;
+            stock.SellOnePic = data.offerInfos != null && data.offerInfos.Count > 0 ? data.offerInfos[0].Price : 0;
         }
 
         /// <summary>Offer levels into the sell list, best offer last (bottom).</summary>

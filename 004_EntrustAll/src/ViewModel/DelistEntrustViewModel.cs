@@ -54,6 +54,8 @@ namespace EntrustAll.ViewModel
         /// Ordering stays enabled only while the side being traded has size: a buy needs buysize, a
         /// sell needs sellsize; no quote disables it.
         /// </summary>
+        void UpdatePirce(SpotData stock) { UpdatePirce(stock, false); }
+
         void UpdatePirce(SpotData stock, bool isHis)
         {
             if (m_isBuy)

@@ -6,10 +6,8 @@ using PRIVIRIO.Controls.BizHelper;
 using Privirio.Trade.HangCtrl;
 using Privirio.Trade.HangT2;
 using H5SDK;
-using H5SDK.Connection.RequestData;
 using TORREBEX.WPF.Controls;
 using TORREBEX.WPF.Core;
-using Alnonex.Framework.H5Common.Util;
 using System;
 using System.Linq;
 using System.Threading;
@@ -70,7 +68,7 @@ namespace EntrustAll.ViewModel
                     }
                     else
                     {
-                        sMsg = IniOperate.GetDisplaySetting("PreSell", "EntrustOK", enumBizType.spotsale);
+                        sMsg = IniOperate.GetDisplaySetting("PreSell", "EntrustFail", enumBizType.spotsale);
                     }
                     MsgHelper.ShowMsg(string.Format("{0}\r\n{1}", sMsg,result));
                 }
@@ -115,7 +113,7 @@ namespace EntrustAll.ViewModel
         /// </summary>
         public override string GetMsg()
         {           
-            return string.Format(BizHelper.PriceHelper.LinkString(IniOperate.GetDisplaySetting("PreSell", "SubmitMultyEntrustInfo", enumBizType.spotsale), IniOperate.GetDisplaySetting("PreSell", "ConfirmEntrust", enumBizType.spotsale)), selectCounter);
+            return string.Format(PriceHelper.LinkString(IniOperate.GetDisplaySetting("PreSell", "SubmitMultyEntrustInfo", enumBizType.spotsale), IniOperate.GetDisplaySetting("PreSell", "ConfirmEntrust", enumBizType.spotsale)), selectCounter);
         }
 
         /// <summary>

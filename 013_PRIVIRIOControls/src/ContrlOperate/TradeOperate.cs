@@ -15,7 +15,7 @@ namespace PRIVIRIO.Controls.ContrlOperate
         /// A letter or digit typed in the code box opens the keyboard wizard with that character
         /// (after text) as its search; the product picked there becomes the quote stock and callBack runs.
         /// </summary>
-        public static void ShowKeyboardWizard(TextBox txtCode, Key key, Action callBack, string text, int flag)
+        public static void ShowKeyboardWizard(TextBox txtCode, Key key, Action callBack, string text = "", int flag = 1)
         {
             string ch = null;
             if (key >= Key.A && key <= Key.Z)

@@ -20,7 +20,7 @@ namespace COM.XmlOperate
         }
 
         /// <summary>Fills the grid's columns from the layout of gridName for function funcId.</summary>
-        public static void DisplayDatagrid(ObservableCollection<DataGridColumn> columns, string gridName, int funcId)
+        public static void DisplayDatagrid(this ObservableCollection<DataGridColumn> columns, string gridName, int funcId)
         {
             columns.Clear();
             foreach (var c in Config.ReadConfigFile(Config.QueryGridSettingPath(), funcId, gridName).OrderBy(c => c.DisplayIndex))

@@ -17,6 +17,11 @@ namespace COM.XmlOperate
         Spot,
         Sell,
         Entrust,
-        T2
+        T2,
+        pickup,
+        SpotSale,
+        spotsale,
+        SpotSale_Hang,
+        SpotSale_Delist
     }
 }
