@@ -8,7 +8,6 @@ using COM.Model;
 using TORREBEX.Communication;
 using System.Data;
 using Galriro.SpotSale.T2;
-using COM.TradeCore.TradeDataDictionary;
 using TORREBEX.Tools.Log;
 
 

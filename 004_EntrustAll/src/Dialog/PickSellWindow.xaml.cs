@@ -27,12 +27,12 @@ namespace PRIVIRIO.Controls.Dialog
         PickBuyViewModel viewModel;
         private Stock CurStock;
 
-        ConvertFormat cvtPrice;
+        ConvertFormatLite cvtPrice;
         private SolidColorBrush bground;
         public PickBuy()
         {
             CurStock = new Stock();
-            cvtPrice = new ConvertFormat();
+            cvtPrice = new ConvertFormatLite();
             InitializeComponent();
             // A negative X means no position has been saved yet, so the window is centered on its
             // owner.

@@ -38,7 +38,7 @@ namespace EntrustAll.ViewModel
     /// <summary>
     /// 快速委托界面
     /// </summary>
-    internal class HangEntrustViewModel : AsyncXHTYEntrustViewModel, ITradeFunc, IExport2FileWithName, IExport2File, ITradeViewModelSet, IUpdataUC, IExTradeFunc, IHandle<TransactionInfo>
+    public class HangEntrustViewModel : AsyncXHTYEntrustViewModel, ITradeFunc, IExport2FileWithName, IExport2File, ITradeViewModelSet, IUpdataUC, IExTradeFunc, IHandle<TransactionInfo>
     {
         #region 构造函数
 
