@@ -31,7 +31,7 @@ namespace PRIVIRIO.Controls.ViewModel
         public string StockCode
         {
             get { return stockCode; }
-            set { stockCode = value; OnPropertyChanged("StockCode"); }
+            set { bool changed = stockCode != value; stockCode = value; OnPropertyChanged("StockCode"); if (changed) OnStockCodeChange(value); }
         }
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace PRIVIRIO.Controls.ViewModel
         public decimal Price
         {
             get { return price; }
-            set { price = value; OnPropertyChanged("Price"); }
+            set { bool changed = price != value; price = value; OnPropertyChanged("Price"); if (changed) OnPriceChange(value); }
         }
 
         /// <summary>
@@ -58,7 +58,7 @@ namespace PRIVIRIO.Controls.ViewModel
         public int Amount
         {
             get { return amount; }
-            set { amount = value; OnPropertyChanged("Amount"); }
+            set { bool changed = amount != value; amount = value; OnPropertyChanged("Amount"); if (changed) OnAmountChange(value); }
         }
 
         /// <summary>

@@ -1,0 +1,54 @@
+using COM.Model;
+using COM.TradeCore;
+using DB.Database;
+using EntrustAll.ViewModel;
+using Xunit;
+
+namespace Privirio.Tests
+{
+    /// <summary>The pre-sale listing screens (004) against the trading server stand-in.</summary>
+    [Collection("session")]
+    public class EntrustAllTests
+    {
+        [Fact]
+        public void PreSaleGoodsListIsLoadedFromTheGoodsQuery()
+        {
+            GlobalData.GoodInfoFind_ys = false;
+            GoodsInfoViewModel_YS.GetGoodsInfoVm().RefreshCurrent();
+            Assert.True(SpinWait.SpinUntil(() => GlobalData.GoodInfoFind_ys, 5000));
+
+            GoodsInfo_ys tea = Assert.Single(GlobalData.goodInfoList_ys, g => g.GoodCode == "600001");
+            Assert.Equal(0.01m, tea.StepPrice);
+            Assert.Equal(11m, tea.UpPrice);
+        }
+
+        [Fact]
+        public void ListingBuyTakesTheMarketsAccountAndChecksCodeAndAmount()
+        {
+            GlobalData.TradeAccountList = new List<TradeAccountModel>
+            {
+                new TradeAccountModel { TradeAccount = "200001", MarketID = "2" },
+                new TradeAccountModel { TradeAccount = "100001", MarketID = "1" }
+            };
+            GlobalData.MarketDic[11115] = "1";
+            Database.CurMainMenuID = 11115;
+            var vm = new HangBuyViewModel();
+            Database.CurMainMenuID = 0;
+            Assert.Equal("100001", vm.TradeAccount);
+
+            // a code the loaded goods do not hold
+            string result = null;
+            vm.StockCode = "600001";
+            Assert.False(CheckInputCore.CheckXHTYInput(vm, vm, ref result));
+            Assert.Equal("商品代码不存在！", result);
+            Assert.True(vm.FocusCode);
+
+            vm.MaxAmount = 10;
+            vm.Amount = 11;
+            Assert.False(vm.CheckAmount(ref result));
+            Assert.Equal("委托数量不能大于最大可委托数量[10]！", result);
+            vm.Amount = 10;
+            Assert.True(vm.CheckAmount(ref result));
+        }
+    }
+}
