@@ -1,5 +1,4 @@
 using COM.Model;
-using COM.TradeCore;
 using DB.Database;
 using EntrustAll.ViewModel;
 using Xunit;
@@ -37,11 +36,12 @@ namespace Privirio.Tests
             Assert.Equal("100001", vm.TradeAccount);
 
             // a code the loaded goods do not hold
-            string result = null;
             vm.StockCode = "600001";
-            Assert.False(CheckInputCore.CheckXHTYInput(vm, vm, ref result));
-            Assert.Equal("商品代码不存在！", result);
+            vm.SubmitTradeCmd.Execute(null);
+            Assert.Equal("商品代码不存在！", vm.StrCodeError);
             Assert.True(vm.FocusCode);
+
+            string result = null;
 
             vm.MaxAmount = 10;
             vm.Amount = 11;

@@ -1023,8 +1023,14 @@ namespace EntrustAll.ViewModel
         #endregion
 
         #region 配置项方法
-        protected override void SendEntrust()
+        protected override void SubmitTrade(object obj)
         {
+            string result = null;
+            if (!CheckInputCore.CheckXHTYInput(this, this, ref result))
+            {
+                ShowMsg(result);
+                return;
+            }
             SingleTradeCore.SendSingleEntrust(this);
         }
 
