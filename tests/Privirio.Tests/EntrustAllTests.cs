@@ -34,6 +34,7 @@ namespace Privirio.Tests
             var vm = new HangBuyViewModel();
             Database.CurMainMenuID = 0;
             Assert.Equal("100001", vm.TradeAccount);
+            Assert.StartsWith("委托方式：挂牌买入；商品代码：；", vm.GetMsg());
 
             // a code the loaded goods do not hold
             vm.StockCode = "600001";

@@ -20,10 +20,12 @@ namespace COM.XmlOperate
             return texts.Where(t => t.Key.StartsWith(section + "/")).Select(t => Tuple.Create(t.Key.Substring(section.Length + 1), t.Value)).ToList();
         }
 
-        /// <summary>Texts of a page part (a section) of a business area, as key/text pairs.</summary>
+        /// <summary>Texts of a page part (a section) of a business area, as key/text pairs: section
+        /// "area.part" where the area has its own, else "part".</summary>
         public static List<Tuple<string, string>> GetPagePartList(enumBizType bizType, string section)
         {
-            return GetSectionList(section);
+            var own = GetSectionList(bizType + "." + section);
+            return own.Count > 0 ? own : GetSectionList(section);
         }
 
         public static string GetContentStr(List<Tuple<string, string>> list, string key)
