@@ -1,9 +1,8 @@
-// Stand-in for the framework's page interface (COM.Interface.ITradeViewModelSet): whether the page
-// must query again when it is shown.
+// Stand-in for the trading client's page-view-model marker interface (COM.Interface.ITradeViewModelSet);
+// the pages' view models implement it, and nothing in the program calls a member of it.
 namespace COM.Interface
 {
     public partial interface ITradeViewModelSet
     {
-        void SetIsLatest(bool set);
     }
 }

@@ -6,6 +6,8 @@ namespace COM.Model
     {
         买入,
         Price,
-        Amount
+        Amount,
+        price = Price,
+        amount = Amount
     }
 }

@@ -14,6 +14,16 @@ namespace COM.XmlOperate
         资金查询,
         业务套餐,
         tip,
-        error
+        error,
+        Hang,
+        Spot,
+        Sell,
+        Entrust,
+        T2,
+        pickup,
+        SpotSale,
+        spotsale,
+        SpotSale_Hang,
+        SpotSale_Delist
     }
 }
