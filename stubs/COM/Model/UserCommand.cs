@@ -1,31 +1,15 @@
-// Stand-in for the framework's command (COM.Model.UserCommand): an ICommand that runs the given
-// action with the command parameter.
+// Stand-in for the framework's command (COM.Model.UserCommand): the platform's relay command that
+// runs the given action with the command parameter.
 using System;
-using System.Windows.Input;
+using TORREBEX.WPF.Core;
 
 namespace COM.Model
 {
-    public partial class UserCommand : ICommand
+    public partial class UserCommand : RelayCommand
     {
-        private readonly Action<object> execute;
-        private readonly Func<object, bool> canExecute;
-
         public UserCommand(Action<object> execute, Func<object, bool> canExecute = null)
+            : base(execute, canExecute)
         {
-            this.execute = execute;
-            this.canExecute = canExecute;
-        }
-
-        public event EventHandler CanExecuteChanged;
-
-        public bool CanExecute(object parameter)
-        {
-            return canExecute == null || canExecute(parameter);
-        }
-
-        public void Execute(object parameter)
-        {
-            execute(parameter);
         }
     }
 }
