@@ -1,6 +1,10 @@
+using System;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
+using COM.Layout;
+using COM.Model;
 
 namespace Privirio.SpotSale.Main
 {
@@ -34,9 +38,58 @@ namespace Privirio.SpotSale.Main
             }
         }
 
-        /// <summary>放入构建中已有的交易插件面板</summary>
+        /// <summary>放入构建中已有的交易插件面板 (现货 SpotSaleMain), 接上宿主调用</summary>
         private void AddPanels()
         {
+            spot = new SpotSaleMain();
+            spot.Mintrade = () => WindowState = WindowState.Minimized;
+            spot.MaxTrade = () =>
+            {
+                bool max = spot.GetTradeState() != LayoutOperation.TrendState.Max;
+                spot.SetTradeState(max ? LayoutOperation.TrendState.Max : LayoutOperation.TrendState.Common);
+                WindowState = max ? WindowState.Maximized : WindowState.Normal;
+            };
+            spotTab = new TabItem { Header = "现货交易", Content = spot };
+            tabs.Items.Add(spotTab);
+            tabs.SelectedItem = spotTab;
+            PageSwitch.PageNavigated += ShowLockPage;
+            btnLock.Visibility = Visibility.Visible;
+        }
+
+        private SpotSaleMain spot;
+        private TabItem spotTab;
+
+        /// <summary>F1–F9 go to the shown trading panel</summary>
+        protected override void OnPreviewKeyDown(KeyEventArgs e)
+        {
+            base.OnPreviewKeyDown(e);
+            if (spot != null && spotTab.IsSelected && e.Key >= Key.F1 && e.Key <= Key.F9)
+            {
+                spot.ExeShortKey(e.Key);
+                e.Handled = true;
+            }
+        }
+
+        private void BtnLock_Click(object sender, RoutedEventArgs e)
+        {
+            spot.Lock("手动锁定");
+        }
+
+        /// <summary>交易区导航到锁定页: 显示它, 解锁成功后换回面板并解锁交易</summary>
+        private void ShowLockPage(object page)
+        {
+            var lockPage = page as CtrlTradeLock;
+            if (lockPage == null)
+                return;
+            Action unlocked = null;
+            unlocked = () =>
+            {
+                lockPage.UnLockSucceed -= unlocked;
+                spotTab.Content = spot;
+                spot.UnLockTrade();
+            };
+            lockPage.UnLockSucceed += unlocked;
+            spotTab.Content = lockPage;
         }
     }
 }

@@ -4,10 +4,6 @@ using System.Linq;
 using System.Windows.Controls;
 using COM.Layout;
 using COM.Interface;
-using TORREBEX.WPF.Core.ViewModel;
-using XmlOperateNS;
-using HSU.XmlOperateNS;
-using ErrEventArgs = XmlOperateNS.ErrEventArgs;
 using TORREBEX.WPF.Core;
 using COM.XmlOperate;
 using System.Windows;
@@ -17,9 +13,7 @@ using System.Windows.Media;
 using PRIVIRIO.Controls.ViewModel;
 using TORREBEX.WPF.Controls;
 using PRIVIRIO.Controls.View;
-using HSU.Common;
 using System.Windows.Input;
-using XmlOperateNS.MoAdapter;
 using System.Threading.Tasks;
 
 namespace Privirio.SpotSale.Main
@@ -141,6 +135,7 @@ namespace Privirio.SpotSale.Main
             FramePage(0, "委托行情");
             this.dicMenu[0].Content = home;
             curPage = dicMenu[0];
+            frmSpotSaleContent.Content = curPage;
             curPageVm = home.ViewModel;
             currentId = 0;
             this.LoadTradePage(home.ViewModel);
@@ -462,9 +457,9 @@ namespace Privirio.SpotSale.Main
                 (vm as TradeDataOrderOrContract).RefreshCentalSource();
                 return;
             }
-            if (vm is IExport2File)
+            if (vm is ITradeFunc)
             {
-                (vm as IExport2File).DataRefresh();
+                (vm as ITradeFunc).Refresh();
                 return;
             }
             if (vm is QueryData)
@@ -516,7 +511,7 @@ namespace Privirio.SpotSale.Main
         {
             if (pageVm != null)
             {
-                pageVm.LoadUc();
+                pageVm.LoadPage();
                 // lstStop holds pages whose view models are unloaded. Loading removes curPage and
                 // unloading adds it, so it can list the same page more than once.
                 lstStop.Remove(curPage);
@@ -530,7 +525,7 @@ namespace Privirio.SpotSale.Main
         {
             if (pageVm != null)
             {
-                pageVm.UnLoadUc();
+                pageVm.UnLoadPage();
                 lstStop.Add(curPage);
             }
         }
@@ -546,6 +541,7 @@ namespace Privirio.SpotSale.Main
 
         private void InitScorllMenu()
         {
+            menu.ApplyTemplate();
             ((ScrollViewer)menu.Template.FindName("ScrollViewer", menu)).ScrollChanged += new ScrollChangedEventHandler(MenuScrollChange);
 
 
@@ -642,7 +638,7 @@ namespace Privirio.SpotSale.Main
                 Task.Factory.StartNew(() =>
                 {
                     string result;
-                    bool isOk = exporter.DataExport2File(path, out result);
+                    bool isOk = exporter.Export2Excel(path, out result);
                     Action act = () =>
                     {
                         switch (isOk)
@@ -745,7 +741,7 @@ namespace Privirio.SpotSale.Main
             }
 
             var changePage = btns[id].Tag;
-            SetCurrent(dicMenu[id]);
+            SetCurrent(dicMenu.ContainsKey(id) ? dicMenu[id] : null);
             // Id 100 has no menu slot of its own and is highlighted on menu button 8. Every other
             // id uses the button at the index equal to the id.
             ColorMenu((id == 100 ? 8 : id), int.Parse(changePage.ToString()));
