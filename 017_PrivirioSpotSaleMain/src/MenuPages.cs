@@ -1,16 +1,27 @@
+using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Navigation;
 using COM.Interface;
 
-// The trading panel's menu pages, under the names SpotSaleMain gives them. Their content was not
-// shipped with the panel, and GetNextPage, which creates them, is never called (the menu shows
-// FramePage's title pages); each holds only the members the panel calls.
+// The trading panel's menu pages, under the names SpotSaleMain gives them (GetNextPage creates them
+// and ClickbtnFrame puts them in their container pages). Their own content was not shipped with the
+// panel: pages 2, 4 and 6 show the existing view models/pages of 015/016; the others stay shells
+// holding only the members the panel calls.
 namespace Privirio.SpotSale.Main
 {
     /// <summary>A menu page; its refresh goes to the page's view model, when it has one.</summary>
     public class MenuPage : Page
     {
         public ITradeFunc ViewModel { get; set; }
+
+        /// <summary>A read-only grid bound to the view model's list.</summary>
+        protected static TORREBEX.WPF.Controls.HsDataGrid ListOf(object vm, string list)
+        {
+            var grid = new TORREBEX.WPF.Controls.HsDataGrid { IsReadOnly = true };
+            grid.SetBinding(ItemsControl.ItemsSourceProperty, new Binding(list) { Source = vm });
+            return grid;
+        }
 
         public void DataRefresh()
         {
@@ -40,11 +51,64 @@ namespace Privirio.SpotSale.Main
         public IExport2File content;
     }
 
-    namespace OrderBook { public class Main : MenuPage { } }
+    namespace OrderBook
+    {
+        /// <summary>进货订单: 当日委托 (015), 撤单撤选中的一笔.</summary>
+        public class Main : MenuPage, IMergeTradeRegion
+        {
+            private readonly TORREBEX.WPF.Controls.HsDataGrid grid;
+
+            public Main()
+            {
+                var orders = Pickup.ViewModel.TodayOrderViewModel.GetVm();
+                ViewModel = orders;
+                Content = grid = ListOf(orders, "LstTodayEntrust");
+            }
+
+            public IMergeTradeCode CodeControlBuy { get { return null; } }
+            public IMergeTradeCode CodeControlSell { get { return null; } }
+
+            public void BtnCanCelClicked(object sender, RoutedEventArgs e)
+            {
+                Pickup.ViewModel.TodayOrderViewModel.GetVm().CancelOrder(grid.SelectedItem as Pickup.Model.TodayEntrustModel);
+            }
+        }
+    }
     namespace OrderBookDetail { public class OrderBookDetailSpot : MenuPage { } }
-    namespace FundPage { public class Main : MenuPage { } }
+    namespace FundPage
+    {
+        /// <summary>资金管理: 资金与持仓 (015).</summary>
+        public class Main : MenuPage
+        {
+            public Main()
+            {
+                var vm = Pickup.ViewModel.AssetAndHoldViewModel.GetHoldVm();
+                ViewModel = vm;
+                vm.Refresh();
+                var panel = new DockPanel();
+                var asset = ListOf(vm, "LstAsset");
+                DockPanel.SetDock(asset, Dock.Top);
+                panel.Children.Add(asset);
+                panel.Children.Add(ListOf(vm, "LstHold"));
+                Content = panel;
+            }
+        }
+    }
     namespace ContractBookDetail { public class ContractBookDetailSpot : MenuPage { } }
-    namespace HistoryQuery { public class Main : TwoListPage { } }
+    namespace HistoryQuery
+    {
+        /// <summary>历史查询: 016 的历史委托页 (导出 order).</summary>
+        public class Main : TwoListPage
+        {
+            public Main()
+            {
+                var page = new Pickup.View.PgQueryHistoryOrder();
+                ViewModel = page.DataContext as ITradeFunc;
+                order = page.DataContext as IExport2File;
+                Content = new Frame { Content = page, NavigationUIVisibility = NavigationUIVisibility.Hidden };
+            }
+        }
+    }
     namespace LightweightTranfer { public class Main : TwoListPage { } }
     namespace DepositReport { public class Main : MenuPage { } }
     namespace LightWeightBond { public class DeliveryBond : MenuPage { } }

@@ -709,6 +709,7 @@ namespace Privirio.SpotSale.Main
                     }
                     break;
             }
+            var isNew = !dicMenu.ContainsKey(id);
             switch (id)
             {
                 case 2:
@@ -731,6 +732,13 @@ namespace Privirio.SpotSale.Main
                 case 100:
                     FramePage(id, "电子交割单");
                     break;
+            }
+            // A new container gets its content page (pages 3 and 5 load themselves below the title).
+            if (isNew && dicMenu.ContainsKey(id))
+            {
+                var next = GetNextPage(id);
+                if (id != 3 && id != 5)
+                    dicMenu[id].Content = next;
             }
 
             // Only ids 7 and 100 are recorded as business actions, and their values are cast
@@ -771,6 +779,10 @@ namespace Privirio.SpotSale.Main
             {
                 ClientInfoManger.ClearModuleActions(BusinessID.CANCEL);
                 ColorMenu(2, 2);
+                if (!dicMenu.ContainsKey(2))
+                    ClickbtnFrame(2);
+                if (!dicMenu.ContainsKey(2))
+                    return;
                 (dicMenu[2].Content as IMergeTradeRegion).BtnCanCelClicked(null, null);
             }
             this.SetCurrent(dicMenu[2]);
