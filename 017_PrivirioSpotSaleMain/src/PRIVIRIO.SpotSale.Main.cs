@@ -768,7 +768,8 @@ namespace Privirio.SpotSale.Main
         private void Btn_Cancel_Click(object sender, RoutedEventArgs e)
         {//撤单
             // Cancel always ends on page 2. From any other page it first resets cancel actions and
-            // recolours button 2, then triggers cancel on that page's content.
+            // recolours button 2, opens page 2 if it does not exist yet (an account that may not open
+            // it stops there), then triggers cancel on that page's content.
             int currentId = (int)curPage.Tag;
             if (currentId == 2)
             {
