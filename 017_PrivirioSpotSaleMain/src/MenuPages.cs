@@ -97,7 +97,7 @@ namespace Privirio.SpotSale.Main
     namespace ContractBookDetail { public class ContractBookDetailSpot : MenuPage { } }
     namespace HistoryQuery
     {
-        /// <summary>历史查询: 016 的历史委托页 (导出 order).</summary>
+        /// <summary>历史查询: 016 的历史委托页 (tab 0, 导出 order), 015 的历史成交 (tab 1, 导出 content).</summary>
         public class Main : TwoListPage
         {
             public Main()
@@ -105,7 +105,20 @@ namespace Privirio.SpotSale.Main
                 var page = new Pickup.View.PgQueryHistoryOrder();
                 ViewModel = page.DataContext as ITradeFunc;
                 order = page.DataContext as IExport2File;
-                Content = new Frame { Content = page, NavigationUIVisibility = NavigationUIVisibility.Hidden };
+                var deals = new Pickup.ViewModel.HistoryDealViewModel();
+                content = deals;
+                var tabs = new TabControl();
+                tabs.Items.Add(new TabItem { Header = "历史委托", Content = new Frame { Content = page, NavigationUIVisibility = NavigationUIVisibility.Hidden } });
+                tabs.Items.Add(new TabItem { Header = "历史成交", Content = ListOf(deals, "LstHistoryDeal") });
+                tabs.SelectionChanged += (s, e) =>
+                {
+                    if (e.Source != tabs)
+                        return;
+                    SelectIndex = tabs.SelectedIndex;
+                    ViewModel = SelectIndex == 0 ? (ITradeFunc)order : deals;
+                    ViewModel.Refresh();
+                };
+                Content = tabs;
             }
         }
     }

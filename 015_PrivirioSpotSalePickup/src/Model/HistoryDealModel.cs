@@ -6,7 +6,7 @@ namespace Privirio.SpotSale.Pickup.Model
     /// <summary>
     /// 历史持仓数据实体
     /// </summary>
-    class HistoryDealModel : ModelBase
+    public class HistoryDealModel : ModelBase
     {
         /// <summary>
         /// 交易所代码

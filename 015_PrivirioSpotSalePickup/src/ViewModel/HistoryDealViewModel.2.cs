@@ -18,7 +18,7 @@ namespace Privirio.SpotSale.Pickup.ViewModel
     /// <summary>
     /// 历史成交
     /// </summary>
-    class HistoryDealViewModel : Privirio.SpotSale.ViewModelBase.DatagridWithDateViewModel
+    public class HistoryDealViewModel : Privirio.SpotSale.ViewModelBase.DatagridWithDateViewModel
     {
         #region 属性
 
