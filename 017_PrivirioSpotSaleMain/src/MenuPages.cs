@@ -6,8 +6,8 @@ using COM.Interface;
 
 // The trading panel's menu pages, under the names SpotSaleMain gives them (GetNextPage creates them
 // and ClickbtnFrame puts them in their container pages). Their own content was not shipped with the
-// panel: pages 2, 4 and 6 show the existing view models/pages of 015/016; the others stay shells
-// holding only the members the panel calls.
+// panel: pages 2 to 6 show the existing view models/pages of 015/016; the others (7, 8, 100) stay
+// shells holding only the members the panel calls.
 namespace Privirio.SpotSale.Main
 {
     /// <summary>A menu page; its refresh goes to the page's view model, when it has one.</summary>
@@ -74,7 +74,19 @@ namespace Privirio.SpotSale.Main
             }
         }
     }
-    namespace OrderBookDetail { public class OrderBookDetailSpot : MenuPage { } }
+    namespace OrderBookDetail
+    {
+        /// <summary>报单详情: 当日委托 (015).</summary>
+        public class OrderBookDetailSpot : MenuPage
+        {
+            public OrderBookDetailSpot()
+            {
+                var orders = Pickup.ViewModel.TodayOrderViewModel.GetVm();
+                ViewModel = orders;
+                Content = ListOf(orders, "LstTodayEntrust");
+            }
+        }
+    }
     namespace FundPage
     {
         /// <summary>资金管理: 资金与持仓 (015).</summary>
@@ -94,7 +106,20 @@ namespace Privirio.SpotSale.Main
             }
         }
     }
-    namespace ContractBookDetail { public class ContractBookDetailSpot : MenuPage { } }
+    namespace ContractBookDetail
+    {
+        /// <summary>成交详情: 当日成交 (016).</summary>
+        public class ContractBookDetailSpot : MenuPage
+        {
+            public ContractBookDetailSpot()
+            {
+                var deals = Trade.Query.ViewModel.TodayDealViewModel.GetVm();
+                ViewModel = deals;
+                deals.Refresh();
+                Content = ListOf(deals, "LstTodayDeal");
+            }
+        }
+    }
     namespace HistoryQuery
     {
         /// <summary>历史查询: 016 的历史委托页 (tab 0, 导出 order), 015 的历史成交 (tab 1, 导出 content).</summary>
