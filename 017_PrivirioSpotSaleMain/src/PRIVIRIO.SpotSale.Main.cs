@@ -709,6 +709,7 @@ namespace Privirio.SpotSale.Main
                     }
                     break;
             }
+            var isNew = !dicMenu.ContainsKey(id);
             switch (id)
             {
                 case 2:
@@ -731,6 +732,13 @@ namespace Privirio.SpotSale.Main
                 case 100:
                     FramePage(id, "电子交割单");
                     break;
+            }
+            // A new container gets its content page (pages 3 and 5 load themselves below the title).
+            if (isNew && dicMenu.ContainsKey(id))
+            {
+                var next = GetNextPage(id);
+                if (id != 3 && id != 5)
+                    dicMenu[id].Content = next;
             }
 
             // Only ids 7 and 100 are recorded as business actions, and their values are cast
@@ -760,7 +768,8 @@ namespace Privirio.SpotSale.Main
         private void Btn_Cancel_Click(object sender, RoutedEventArgs e)
         {//撤单
             // Cancel always ends on page 2. From any other page it first resets cancel actions and
-            // recolours button 2, then triggers cancel on that page's content.
+            // recolours button 2, opens page 2 if it does not exist yet (an account that may not open
+            // it stops there), then triggers cancel on that page's content.
             int currentId = (int)curPage.Tag;
             if (currentId == 2)
             {
@@ -771,6 +780,10 @@ namespace Privirio.SpotSale.Main
             {
                 ClientInfoManger.ClearModuleActions(BusinessID.CANCEL);
                 ColorMenu(2, 2);
+                if (!dicMenu.ContainsKey(2))
+                    ClickbtnFrame(2);
+                if (!dicMenu.ContainsKey(2))
+                    return;
                 (dicMenu[2].Content as IMergeTradeRegion).BtnCanCelClicked(null, null);
             }
             this.SetCurrent(dicMenu[2]);
