@@ -38,7 +38,7 @@ namespace PRIVIRIO.Controls.View
         /// <summary>
         /// 构造函数
         /// </summary>
-        internal WndStockAgreement(List<AgreeModel> model, string showBtn)
+        public WndStockAgreement(List<AgreeModel> model, string showBtn)
         {
             // The list is shown as given; its mode comes from showBtn ("Agree" or "Release"), and
             // any other value keeps the collapsed buttons and default title.

@@ -160,7 +160,7 @@ namespace PRIVIRIO.Controls.View
     /// <summary>
     /// 协议书
     /// </summary>
-    class AgreeModel
+    public class AgreeModel
     {
         public string MarketID
         {

@@ -102,5 +102,24 @@ namespace PRIVIRIO.Controls.Dialog.Model
                 }
             }
         }
+
+        /// <summary>协议编号</summary>
+        public int Sign_Id { get; set; }
+        /// <summary>业务名称</summary>
+        public string Busin_Name { get; set; }
+        /// <summary>签约中心编号</summary>
+        public int Sign_Center_Id { get; set; }
+        /// <summary>签约机器</summary>
+        public string Sign_Machine { get; set; }
+        /// <summary>客户编号</summary>
+        public int Client_Id { get; set; }
+        /// <summary>签约日期 (yyyy-MM-dd)</summary>
+        public string Sign_Date { get; set; }
+        /// <summary>签约状态</summary>
+        public string Sign_State { get; set; }
+        /// <summary>签约状态名</summary>
+        public string Sign_State_Name { get; set; }
+        /// <summary>子协议数</summary>
+        public string Sub_Count { get; set; }
     }
 }

@@ -8,6 +8,8 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Threading.Tasks;
 using System.Data;
+using System.Linq;
+using PRIVIRIO.Controls.Dialog.DAL;
 
 namespace PRIVIRIO.Controls.Dialog.ViewModel
 {
@@ -52,6 +54,59 @@ namespace PRIVIRIO.Controls.Dialog.ViewModel
             LstSignQuery = new ObservableCollection<SignAgreeModel>();
             this.Visloading = Visibility.Collapsed;
 
+        }
+
+        /// <summary>
+        /// 代理标志的查询窗口
+        /// </summary>
+        public SignAgreeQueryViewModel(string agent_flag) : this()
+        {
+            this.agent_flag = agent_flag;
+        }
+
+        /// <summary>
+        /// 窗口表格的行 (SignAgreeInfo), 查询完成后换新
+        /// </summary>
+        public List<object> SignAgreeList
+        {
+            get { return this.signAgreeList; }
+            set
+            {
+                this.signAgreeList = value;
+                this.RaisePropertyChanged("SignAgreeList");
+            }
+        }
+
+        private List<object> signAgreeList = new List<object>();
+
+        /// <summary>
+        /// 表格按协议编号排序
+        /// </summary>
+        public static readonly System.Collections.IComparer comparer = Comparer<object>.Create((a, b) =>
+            ((SignAgreeModel)a).Sign_Id.CompareTo(((SignAgreeModel)b).Sign_Id));
+
+        /// <summary>
+        /// 查询协议 (busin_name 非空时只留业务名称含它的协议)
+        /// </summary>
+        public void Query(string busin_name)
+        {
+            this.buisnFilter = busin_name ?? string.Empty;
+            RefreshSignAgreeQuery();
+        }
+
+        private string buisnFilter = string.Empty;
+
+        /// <summary>
+        /// 签订勾选的协议 (逐条发送); 没有勾选时为 false
+        /// </summary>
+        public bool SignAgree()
+        {
+            var selected = SignAgreeList.Cast<SignAgreeInfo>().Where(i => i.IsSelected).ToList();
+            foreach (var item in selected)
+            {
+                SendSignProviderAgree(new List<string> { item.Sign_Id.ToString() }, new List<string> { item.Sign_Center_Id.ToString() });
+            }
+            return selected.Count > 0;
         }
 
         private object oq;
@@ -122,7 +177,7 @@ namespace PRIVIRIO.Controls.Dialog.ViewModel
             // Returns an empty list when the table has no rows, so the screen is cleared.
             foreach (System.Data.DataRow dr in dataTable.Rows)
             {
-                SignAgreeModel model = new SignAgreeModel();
+                SignAgreeModel model = new SignAgreeInfo();
                 model.Sign_Id = DataConvert.ToInt32(dr["sign_id"]);
                 model.Busin_Name = DataConvert.ToString(dr["busin_name"]);
                 model.Sign_Center_Id = DataConvert.ToInt32(dr["sign_center_id"]);
@@ -186,6 +241,7 @@ namespace PRIVIRIO.Controls.Dialog.ViewModel
                 dispatcher.BeginInvoke(new Action<SignAgreeModel>(this.LstSignQuery.Add), item);
                 
             }
+            dispatcher.BeginInvoke(new Action(() => SignAgreeList = LstSignQuery.Where(i => i.Busin_Name.Contains(buisnFilter)).Cast<object>().ToList()), null);
 
         }
     }

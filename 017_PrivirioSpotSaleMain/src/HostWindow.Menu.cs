@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using Alnonex.Service.H5Sdk;
+using COM.Model;
+using COM.T2;
+using COM.XmlOperate;
+using DB.Database;
+using H5SDK.Connection;
+using PRIVIRIO.Controls;
+using PRIVIRIO.Controls.Dialog;
+using PRIVIRIO.Controls.Dialog.View;
+using PRIVIRIO.Controls.View;
+using TORREBEX.Communication;
+
+namespace Privirio.SpotSale.Main
+{
+    /// <summary>
+    /// 宿主窗口的终端菜单: 打开终端打开过的 013 对话框 (自选股, 栏目, 功能菜单与快捷键, 协议书, 公告,
+    /// 行情服务器, 本地缓存, 连接状态, 商品详情) 和 003 的修改密码页
+    /// </summary>
+    public partial class HostWindow
+    {
+        /// <summary>行情栏目 (栏目设置对话框改的就是它, 会话内保持)</summary>
+        private readonly ConfigDatagrid quoteColumns = new ConfigDatagrid
+        {
+            LstCols = new[] { "代码", "名称", "最新价", "涨跌", "涨幅", "成交量", "成交额", "昨收" }
+                .Select((h, i) => new ConfigCol { Name = "col" + i, Header = h, Basic = i < 6, Vis = i < 6, Order = i < 6 ? i : -1, DefaultOrder = i < 6 ? i : -1 }).ToList()
+        };
+
+        private CustomSel customSel;
+
+        private void HostMenu_Click(object sender, RoutedEventArgs e)
+        {
+            Window dlg = null;
+            switch ((e.OriginalSource as MenuItem)?.Tag as string)
+            {
+                case "CustomSel":
+                    customSel = OptionalProvider.GetWindInstance(customSel);
+                    customSel.Activate();
+                    return;
+                case "QuotaSetting":
+                    dlg = new QuotaSetting(quoteColumns);
+                    break;
+                case "FuncMenuSet":
+                    dlg = new frmFuncMenuSet();
+                    break;
+                case "SysSetWind":
+                    dlg = new SysSetWind();
+                    break;
+                case "HotKey":
+                    dlg = new Window { Title = "热键", Width = 300, Height = 80, Content = new ucDefHotKey() };
+                    break;
+                case "Password":
+                    dlg = new Window { Title = "修改密码", Width = 420, Height = 260, Content = new Frame { Content = new Privirio.SpotSale.EntrustAll.ResetLoginPassword() } };
+                    break;
+                case "Agreement":
+                    dlg = new WndStockAgreement(new List<AgreeModel>(), "");
+                    break;
+                case "SysNotice":
+                    dlg = new SysNotice { NTitle = "系统公告", NContent = txtStatus.Text };
+                    break;
+                case "AccountNotice":
+                    dlg = new AccountNotice { Info = "用户 " + GlobalData.UserId + " 现货账户 " + HostSession.SpotAccount + " 连续交易账户 " + HostSession.ContinuousAccount };
+                    break;
+                case "ChangeServer":
+                    var change = new ChagneServer { Owner = this };
+                    change.ShowDialog();
+                    if (change.isChangeSuccess)
+                        HostServers.Change(change.changeH5Server);
+                    return;
+                case "AddServer":
+                    var add = new AddH5Server { Owner = this };
+                    add.ShowDialog();
+                    if (add.newSuccess)
+                        HostServers.Add(add.newH5Server);
+                    return;
+                case "Cache":
+                    dlg = new CacheOprateWnd();
+                    break;
+                case "ConStatus":
+                    dlg = new ConStatusDetail
+                    {
+                        T2Status = string.IsNullOrEmpty(GlobalData.Account) ? "未连接" : "已连接 (账户 " + GlobalData.Account + ")",
+                        H5Status = QuoteService.connectStatic ? "已连接" : "未连接",
+                        VersionStatus = typeof(HostWindow).Assembly.GetName().Version.ToString()
+                    };
+                    break;
+                case "StockDetail":
+                    HostServers.LoadGoodsInfo();
+                    if (Database.QuoteStock == null)
+                        Database.QuoteStock = Database.AllStockList?.FirstOrDefault();
+                    dlg = new StockDetail();
+                    break;
+                default:
+                    return;
+            }
+            dlg.Owner = this;
+            dlg.ShowDialog();
+        }
+    }
+
+    /// <summary>
+    /// 终端对行情服务器列表与商品合约资料的维护 (行情客户端读的 H5Server.xml; 商品详情读的 T2StockInfoList)
+    /// </summary>
+    public static class HostServers
+    {
+        /// <summary>添加一条行情线路 (地址与端口已在列表中则不重复), 存回服务器列表</summary>
+        public static void Add(H5Endpoint server)
+        {
+            List<H5Session> sessions = H5SdkConfigManager.GetH5Server();
+            H5Session session = sessions.FirstOrDefault();
+            if (session == null)
+                return;
+            session.Services = session.Services ?? new List<Service>();
+            if (!session.Services.Any(s => s.Ip == server.Address && s.Port == server.Port))
+                session.Services.Add(new Service { Ip = server.Address, Port = server.Port, Name = server.Name });
+            H5SdkConfigManager.SaveH5SessioList(sessions);
+        }
+
+        /// <summary>更换所用的行情服务器 (下次启动行情时连它), 并把它加入线路</summary>
+        public static void Change(H5Endpoint server)
+        {
+            List<H5Session> sessions = H5SdkConfigManager.GetH5Server();
+            if (sessions.Count == 0)
+                return;
+            sessions[0].Ip = server.Address;
+            sessions[0].Port = server.Port;
+            H5SdkConfigManager.SaveH5SessioList(sessions);
+            Add(server);
+        }
+
+        /// <summary>商品合约资料 (交易服务 330023) 放入 SnapShotCaches.T2StockInfoList (价格以分计)</summary>
+        public static void LoadGoodsInfo()
+        {
+            T2Exception ex = null;
+            string msg = null;
+            DataTable dt = T2Operate.SyncSendT2(330023, "商品信息查询", new List<string>(), new List<object>(), ref ex, ref msg);
+            if (dt == null)
+                return;
+            List<T2StockInfo> list = SnapShotCaches.Instance.T2StockInfoList;
+            list.Clear();
+            foreach (DataRow r in dt.Rows)
+            {
+                list.Add(new T2StockInfo
+                {
+                    StockCode = r["prod_code"].ToString(),
+                    StockName = r["prod_name"].ToString(),
+                    MarketId = r["market_id"].ToString(),
+                    MinLimitAmount = Convert.ToDecimal(r["min_limit_amount"]),
+                    PriceStep = Convert.ToDecimal(r["price_step"]),
+                    ExchangeUnit = Convert.ToDecimal(r["exchange_unit"]),
+                    UpLimitPrice = Convert.ToDecimal(r["up_price"]) * 100,
+                    DownLimitPrice = Convert.ToDecimal(r["down_price"]) * 100,
+                    OpenFeeRatio = Convert.ToDecimal(r["fee_rate"]),
+                    CloseCurrFeeRatio = Convert.ToDecimal(r["fee_rate"]),
+                    LongDeliveryFeeFixing = Convert.ToDecimal(r["delivery_fee"]) * 100,
+                    ShortDeliveryFeeFixing = Convert.ToDecimal(r["delivery_fee"]) * 100
+                });
+            }
+        }
+    }
+}
