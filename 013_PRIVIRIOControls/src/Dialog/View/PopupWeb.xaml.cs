@@ -4,8 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using TORREBEX.Communication;
 using TORREBEX.WPF.Controls;
-using TORREBEX.WPF.Step;
-using TORREBEX.WPF.Style;
 using TORREBEX.WPF.WebBrowser;
 using PRIVIRIO.Controls.Other;
 

@@ -7,7 +7,6 @@ using Alnonex.Framework.H5Common;
 using Alnonex.Framework.H5Service;
 using TORREBEX.Tools;
 using TORREBEX.WPF.WebBrowser;
-using TORREBEX.WPF.WebBrowser.Base;
 
 namespace PRIVIRIO.Controls.Dialog.View
 {

@@ -66,6 +66,15 @@ namespace PRIVIRIO.Controls.Dialog.ViewModel
             }
         }
 
+        /// <summary>
+        /// 选中的市场 (MARKETCONST 的市场编号; 未选为 0, 窗口按上海显示)
+        /// </summary>
+        public int SelectedMarketId
+        {
+            get { return GetValue(() => SelectedMarketId); }
+            set { SetValue(() => SelectedMarketId, value); }
+        }
+
         public BrowserMarketViewModel()
         {
             this.GetMarketMenuName();

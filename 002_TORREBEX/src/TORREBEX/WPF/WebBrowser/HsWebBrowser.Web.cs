@@ -1,0 +1,104 @@
+using System;
+using System.Linq;
+using System.Windows.Navigation;
+
+namespace TORREBEX.WPF.WebBrowser
+{
+    /// <summary>
+    /// 浏览器控件：网页对话框使用的加载、导航、脚本与文档完成事件（引擎只有 StartUrl：页面与脚本经它交给引擎）
+    /// </summary>
+    public partial class HsWebBrowser
+    {
+        /// <summary>
+        /// 文档加载完成事件（地址交给引擎后）
+        /// </summary>
+        public event EventHandler<NavigationEventArgs> DocumentCompleted;
+
+        /// <summary>
+        /// 加载地址；有引擎时为 true
+        /// </summary>
+        public bool LoadUrl(string url)
+        {
+            NavURL = url;
+            DocumentCompleted?.Invoke(this, null);
+            return browser != null;
+        }
+
+        /// <summary>
+        /// 导航到本地文件或地址
+        /// </summary>
+        public void Navigate(string url, bool newWindow)
+        {
+            LoadUrl(url);
+        }
+
+        public void Navigate(Uri url, bool newWindow)
+        {
+            LoadUrl(url.AbsoluteUri);
+        }
+
+        /// <summary>
+        /// 显示HTML文本
+        /// </summary>
+        public void NavigateToString(string html)
+        {
+            HsLoadHtml(html);
+            DocumentCompleted?.Invoke(this, null);
+        }
+
+        /// <summary>
+        /// 显示HTML文本（baseUrl 为页面的基地址，数据地址无基地址）
+        /// </summary>
+        public void LoadString(string html, string baseUrl)
+        {
+            NavigateToString(html);
+        }
+
+        /// <summary>
+        /// 在当前页面执行脚本（不改变地址）；无引擎时不执行
+        /// </summary>
+        public void EvaluateScript(string script, bool wait)
+        {
+            if (browser != null)
+            {
+                browser.StartUrl = "javascript:" + script;
+            }
+        }
+
+        /// <summary>
+        /// 当前页面文档
+        /// </summary>
+        public HsWebDocument Document
+        {
+            get { return new HsWebDocument(this); }
+        }
+    }
+
+    /// <summary>
+    /// 页面文档：调用页面中的脚本函数
+    /// </summary>
+    public class HsWebDocument
+    {
+        private readonly HsWebBrowser owner;
+
+        internal HsWebDocument(HsWebBrowser owner)
+        {
+            this.owner = owner;
+        }
+
+        public object InvokeScript(string function, object[] args)
+        {
+            string list = string.Join(",", (args ?? new object[0]).Select(a => "\"" + Convert.ToString(a).Replace("\\", "\\\\").Replace("\"", "\\\"") + "\""));
+            owner.EvaluateScript(function + "(" + list + ");", false);
+            return null;
+        }
+    }
+
+    /// <summary>
+    /// 资源加载前事件参数
+    /// </summary>
+    public class BeforeResourceLoadEventArgs : EventArgs
+    {
+        public string Url { get; set; }
+    }
+}
