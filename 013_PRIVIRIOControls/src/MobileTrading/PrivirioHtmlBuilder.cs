@@ -12,5 +12,13 @@ namespace PRIVIRIO.MobileTrading.Controller
         {
             return "<!DOCTYPE html><html><head><meta charset=\"utf-8\"/></head><body>" + content + "</body></html>";
         }
+
+        /// <summary>
+        /// 结算单页面：所选日期的结算单标题
+        /// </summary>
+        public static string CreateStatementHtml(string statement)
+        {
+            return CreateNoticeHtml("<h3>结算单 " + statement + "</h3>");
+        }
     }
 }

@@ -1,11 +1,8 @@
-using COM.Interface.Command;
 using COM.Layout;
 using COM.Model;
 using COM.T2;
 using COM.TradeCore;
-using COM.TradeCore.Task;
 using COM.XmlOperate;
-using PRIVIRIO.Controls.Dialog.Layout;
 using PRIVIRIO.MobileTrading.Controller;
 using TORREBEX.WPF.Controls;
 using System;

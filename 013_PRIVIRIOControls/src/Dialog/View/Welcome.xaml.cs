@@ -19,7 +19,6 @@ using System.Data;
 
 using COM.T2;
 using TORREBEX.Communication;
-using Alnonex.Framework.H5Common.Param;
 
 namespace PRIVIRIO.Controls.Dialog.View
 {
@@ -48,6 +47,8 @@ namespace PRIVIRIO.Controls.Dialog.View
 
             _titleList = newsList;
             _firstInfo = firstInfo;
+            // The notice details it asks for come back to its callback.
+            NotificationInfo.NoticeDetailCallback = GetNoticeDetailCallback;
             this.Closing+=new System.ComponentModel.CancelEventHandler(WelcomeInfo_Closing);
             this.Loaded += new RoutedEventHandler(WelcomeInfo_Loaded);
         }

@@ -1,0 +1,32 @@
+// Stand-in (stream I17) for the T2 message's row reader (IT2ESBMessage.GetJArray<T>): each row of the
+// answer as a T, its properties filled from the columns of the same name (any case).
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+
+namespace TORREBEX.Communication
+{
+    public static class T2ESBMessageRows
+    {
+        public static List<T> GetJArray<T>(this IT2ESBMessage message, DataTable table) where T : new()
+        {
+            var list = new List<T>();
+            if (table == null)
+                return list;
+            var props = typeof(T).GetProperties().Where(p => p.CanWrite && table.Columns.Contains(p.Name)).ToList();
+            foreach (DataRow row in table.Rows)
+            {
+                var item = new T();
+                foreach (var p in props)
+                {
+                    object v = row[p.Name];
+                    if (v != DBNull.Value)
+                        p.SetValue(item, Convert.ChangeType(v, Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType));
+                }
+                list.Add(item);
+            }
+            return list;
+        }
+    }
+}
