@@ -14,11 +14,9 @@ using TORREBEX.Tools;
 using Alnonex.Framework;
 using Alnonex.Framework.H5Common;
 using H5SDK;
-using ModulusFE.Controls;
 using PRIVIRIO.Models;
 using PRIVIRIO.Managers;
 using COM.Model;
-using Privirio.SpotSale.T2;
 
 namespace PRIVIRIO.Controls
 {
@@ -97,7 +95,15 @@ namespace PRIVIRIO.Controls
 
         bool InitStockList()
         {
-            return true;
+            // One rotating item per tradable product, showing its snapshot.
+            animationGrid.Children.Clear();
+            foreach (Stock stock in StockList.TradeStockList)
+            {
+                var item = new HomePageFooterControl(stock);
+                item.SetData(stock);
+                animationGrid.Children.Add(item);
+            }
+            return animationGrid.Children.Count > 0;
         }
 
         /// <summary>

@@ -20,7 +20,7 @@ namespace Privirio.SpotSale.Main
 {
     /// <summary>
     /// 宿主窗口的终端菜单: 打开终端打开过的 013 对话框 (自选股, 栏目, 功能菜单与快捷键, 协议书, 公告,
-    /// 行情服务器, 本地缓存, 连接状态, 商品详情) 和 003 的修改密码页
+    /// 行情服务器, 本地缓存, 连接状态, 商品详情) 和 003 的修改密码页; 状态栏的行情页脚
     /// </summary>
     public partial class HostWindow
     {
@@ -32,6 +32,19 @@ namespace Privirio.SpotSale.Main
         };
 
         private CustomSel customSel;
+
+        private bool footerStarted;
+
+        /// <summary>登录后 (菜单显示时) 启动状态栏的行情页脚: 各产品滚动, 当前行情产品的快照随其改变</summary>
+        private void HostMenu_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            if (!hostMenu.IsVisible || footerStarted)
+                return;
+            footerStarted = true;
+            footer.Init();
+            footer.SubScribeStock(Database.QuoteStock ?? Database.AllStockList?.FirstOrDefault());
+            Database.OnQuoteStockChangeEvent += (stock, args) => footer.SubScribeStock(stock);
+        }
 
         private void HostMenu_Click(object sender, RoutedEventArgs e)
         {

@@ -23,6 +23,8 @@ namespace Alnonex.Framework.H5Common
         unlistpasue,
         delisting,
         TRADE_STATUS_CONTINUOUS = normal,
+        TRADE_STATUS_SUSPENDED = halt,
+        TRADE_STATUS_CONTINUOUS_SCREENED = pasue,
     }
 
     public partial class SpotData

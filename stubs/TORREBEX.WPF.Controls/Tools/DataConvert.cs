@@ -1,5 +1,6 @@
 // Stand-in for the platform's value conversion helper (TORREBEX.Tools.DataConvert): a cell value
-// (DBNull, null, text or number) as text or as a whole number (0 when it is none).
+// (DBNull, null, text or number) as text or as a whole number (0 when it is none), or as a T
+// (the default given when it is none or does not convert).
 using System;
 
 namespace TORREBEX.Tools
@@ -15,6 +16,18 @@ namespace TORREBEX.Tools
         {
             decimal d;
             return decimal.TryParse(ToString(value), out d) ? (int)d : 0;
+        }
+
+        public static T ConvertTo<T>(this object value, T defaultValue)
+        {
+            try
+            {
+                return value == null || value == DBNull.Value ? defaultValue : (T)Convert.ChangeType(value, typeof(T));
+            }
+            catch (Exception)
+            {
+                return defaultValue;
+            }
         }
     }
 }
