@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using PRIVIRIO.Controls.Dialog.ViewModel;
 using TORREBEX.WPF.Controls;
-using COM.Model.Dialog;
 using COM.Layout;
 using Alnonex.Framework.H5Common;
 
@@ -65,6 +64,8 @@ namespace PRIVIRIO.Controls.Dialog.View
             // This must run first: it fills the shared name list and sets the per-user save path
             // that the save below writes to.
             initWelcomeFileName();
+            // Shows the newest unseen welcome page.
+            ContextBrowser.NavURL = WelcomeFilePath;
             // Records the newest page name as seen for this user, so the next login skips it;
             // Last() throws if the list is empty.
             HsCache.GetHsCache().SaveToDesktop(_welcomeFileSavePath, "welcomeFile.ini",
