@@ -6,7 +6,7 @@ using COM.Model;
 
 namespace PRIVIRIO.Controls.Dialog.Model
 {
-    public class TransItemModel : TORREBEX.WPF.Core.ViewModelBase
+    public partial class TransItemModel : TORREBEX.WPF.Core.ViewModelBase
     {
 
         // 证券
@@ -101,6 +101,7 @@ namespace PRIVIRIO.Controls.Dialog.Model
         public string StockName
         {
             get { return _prodName; }
+            set { _prodName = value; }
         }
 
         public string EntrustDirection
