@@ -71,10 +71,15 @@ namespace Privirio.SpotSale.Main
                     dlg = new Window { Title = "修改密码", Width = 420, Height = 260, Content = new Frame { Content = new Privirio.SpotSale.EntrustAll.ResetLoginPassword() } };
                     break;
                 case "Agreement":
-                    dlg = new WndStockAgreement(new List<AgreeModel>(), "");
-                    break;
+                    // 先查待签 (无则可解除) 的协议书, 再以其列表与模式打开协议书窗口
+                    new AgreeManger((list, mode) => Dispatcher.BeginInvoke(new Action(() =>
+                        new WndStockAgreement(list, mode) { Owner = this }.ShowDialog()))).QueryAgree();
+                    return;
                 case "SysNotice":
-                    dlg = new SysNotice { NTitle = "系统公告", NContent = txtStatus.Text };
+                    DataRow notice = HostServers.LatestNotice();
+                    if (notice == null)
+                        return;
+                    dlg = new SysNotice { NTitle = notice["notice_title"].ToString(), NContent = notice["notice_text"].ToString() };
                     break;
                 case "AccountNotice":
                     dlg = new AccountNotice { Info = "用户 " + GlobalData.UserId + " 现货账户 " + HostSession.SpotAccount + " 连续交易账户 " + HostSession.ContinuousAccount };
@@ -146,6 +151,15 @@ namespace Privirio.SpotSale.Main
             Add(server);
         }
 
+        /// <summary>最新的公告 (交易服务的公告, 331201); 没有时为 null</summary>
+        public static DataRow LatestNotice()
+        {
+            T2Exception ex = null;
+            string msg = null;
+            DataTable dt = T2Operate.SyncSendT2(COM.TradeCore.NotificationInfo.QueryNoticeDetailFunc, "公告查询", new List<string>(), new List<object>(), ref ex, ref msg);
+            return dt?.Rows.Cast<DataRow>().OrderByDescending(r => r["init_date"].ToString()).FirstOrDefault();
+        }
+
         /// <summary>商品合约资料 (交易服务 330023) 放入 SnapShotCaches.T2StockInfoList (价格以分计)</summary>
         public static void LoadGoodsInfo()
         {
@@ -154,6 +168,7 @@ namespace Privirio.SpotSale.Main
             DataTable dt = T2Operate.SyncSendT2(330023, "商品信息查询", new List<string>(), new List<object>(), ref ex, ref msg);
             if (dt == null)
                 return;
+            Func<DataRow, string, decimal> Dec = (r, c) => r[c] == DBNull.Value ? 0 : Convert.ToDecimal(r[c]);
             List<T2StockInfo> list = SnapShotCaches.Instance.T2StockInfoList;
             list.Clear();
             foreach (DataRow r in dt.Rows)
@@ -163,15 +178,15 @@ namespace Privirio.SpotSale.Main
                     StockCode = r["prod_code"].ToString(),
                     StockName = r["prod_name"].ToString(),
                     MarketId = r["market_id"].ToString(),
-                    MinLimitAmount = Convert.ToDecimal(r["min_limit_amount"]),
-                    PriceStep = Convert.ToDecimal(r["price_step"]),
-                    ExchangeUnit = Convert.ToDecimal(r["exchange_unit"]),
-                    UpLimitPrice = Convert.ToDecimal(r["up_price"]) * 100,
-                    DownLimitPrice = Convert.ToDecimal(r["down_price"]) * 100,
-                    OpenFeeRatio = Convert.ToDecimal(r["fee_rate"]),
-                    CloseCurrFeeRatio = Convert.ToDecimal(r["fee_rate"]),
-                    LongDeliveryFeeFixing = Convert.ToDecimal(r["delivery_fee"]) * 100,
-                    ShortDeliveryFeeFixing = Convert.ToDecimal(r["delivery_fee"]) * 100
+                    MinLimitAmount = Dec(r, "min_limit_amount"),
+                    PriceStep = Dec(r, "price_step"),
+                    ExchangeUnit = Dec(r, "exchange_unit"),
+                    UpLimitPrice = Dec(r, "up_price") * 100,
+                    DownLimitPrice = Dec(r, "down_price") * 100,
+                    OpenFeeRatio = Dec(r, "fee_rate"),
+                    CloseCurrFeeRatio = Dec(r, "fee_rate"),
+                    LongDeliveryFeeFixing = Dec(r, "delivery_fee") * 100,
+                    ShortDeliveryFeeFixing = Dec(r, "delivery_fee") * 100
                 });
             }
         }

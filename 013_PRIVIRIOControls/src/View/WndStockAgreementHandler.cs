@@ -12,7 +12,7 @@ namespace PRIVIRIO.Controls.View
     /// <summary>
     /// 协议书管理
     /// </summary>
-    class AgreeManger : ViewModelBase
+    public class AgreeManger : ViewModelBase
     {
         /// <summary>
         /// 查询到协议书的事件
@@ -21,7 +21,7 @@ namespace PRIVIRIO.Controls.View
         /// <summary>
         /// 构造函数
         /// </summary>
-        internal AgreeManger(Action<List<AgreeModel>, string> getagree)
+        public AgreeManger(Action<List<AgreeModel>, string> getagree)
         {
             // Called with the agreement list and the mode "Agree" or "Release".
             OnGetAgree = getagree;
@@ -31,7 +31,7 @@ namespace PRIVIRIO.Controls.View
         /// Looks for agreements still to sign first; if there are none, it falls back to agreements
         /// that can be released.
         /// </summary>
-        internal void QueryAgree()
+        public void QueryAgree()
         {
             List<string> key = new List<string> {
                 "trade_user_account",
