@@ -1,7 +1,8 @@
 // Stand-ins (stream I17) for members of the platform controls that 013's dialogs call:
 // HsDataGrid.RefreshDataSource (the rows shown again in the comparer's order) and HsDatePicker.HsText
 // (the picked date as yyyy-MM-dd text), HsButton.SelIndex (two-state button), HsWindow's busy lock and
-// thread helpers (InitLockGridDialogAsy/CloseLockGridDialog, InBackgroundThread, InvokeOnFrontground).
+// thread helpers (InitLockGridDialogAsy/CloseLockGridDialog, InBackgroundThread, InvokeOnFrontground),
+// HsPagination's TotalCount, 0-based PageIndex and SetCurChanged (its page change), DateTimeFormat3.
 using System;
 using System.Collections;
 using System.Windows.Data;
@@ -84,5 +85,32 @@ namespace TORREBEX.WPF.Controls
         {
             Dispatcher.Invoke(action, priority);
         }
+    }
+}
+
+namespace TORREBEX.WPF.Controls
+{
+    public partial class HsPagination
+    {
+        /// <summary>记录总数</summary>
+        public int TotalCount { get { return RecordCount; } set { RecordCount = value; } }
+
+        /// <summary>当前页 (从 0 起)</summary>
+        public int PageIndex { get { return CurrentPageIndex - 1; } set { CurrentPageIndex = value + 1; } }
+
+        /// <summary>换页</summary>
+        public event PageIndexChangedEventHandler SetCurChanged
+        {
+            add { PageIndexChanged += value; }
+            remove { PageIndexChanged -= value; }
+        }
+    }
+
+    /// <summary>日期时间的显示格式</summary>
+    public enum DateTimeFormat3
+    {
+        YYYYMMDD,
+        YYYYMMDDHHMMSS,
+        HHMMSS
     }
 }

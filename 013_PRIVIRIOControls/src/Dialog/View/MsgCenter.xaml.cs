@@ -3,11 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
 using System.Xml.Linq;
-using PRIVIRIO.Controls.Hyperlink;
-using PRIVIRIO.Controls.Utils;
-using TORREBEX.Cache.T2;
 using TORREBEX.Communication;
-using TORREBEX.Tools.FileHandler;
 using TORREBEX.WPF.Controls;
 using System.Linq;
 using System.Windows;
@@ -16,8 +12,6 @@ using COM.Consts;
 using COM.Model;
 using COM.T2;
 using COM.Tools;
-using PRIVIRIO.Controls.Control;
-using PRIVIRIO.Controls.CtrlContent;
 
 
 namespace PRIVIRIO.Controls.Dialog.View

@@ -66,6 +66,22 @@ namespace TORREBEX.WPF.WebBrowser
         }
 
         /// <summary>
+        /// 引擎的浏览器宿主 (开发者工具)
+        /// </summary>
+        public CefBrowserHost GetCefBrowserHost()
+        {
+            return new CefBrowserHost(browser);
+        }
+
+        /// <summary>
+        /// 引擎浏览器 (供页面脚本调用的对象)
+        /// </summary>
+        public CefWebBrowser GetCefWebBrowser()
+        {
+            return new CefWebBrowser(browser);
+        }
+
+        /// <summary>
         /// 当前页面文档
         /// </summary>
         public HsWebDocument Document
@@ -100,5 +116,53 @@ namespace TORREBEX.WPF.WebBrowser
     public class BeforeResourceLoadEventArgs : EventArgs
     {
         public string Url { get; set; }
+    }
+}
+
+namespace TORREBEX.WPF.WebBrowser
+{
+    /// <summary>
+    /// 引擎的浏览器宿主：开发者工具由引擎打开（无引擎时不打开）
+    /// </summary>
+    public class CefBrowserHost
+    {
+        private readonly IWpfWebBrowser engine;
+
+        internal CefBrowserHost(IWpfWebBrowser engine)
+        {
+            this.engine = engine;
+        }
+
+        public void ShowDevTools()
+        {
+            if (engine != null)
+            {
+                ((dynamic)engine).ShowDevTools();
+            }
+        }
+    }
+
+    /// <summary>
+    /// 引擎浏览器：登记供页面脚本调用的对象（按名保存，交给引擎）
+    /// </summary>
+    public class CefWebBrowser
+    {
+        private readonly IWpfWebBrowser engine;
+
+        public static System.Collections.Generic.Dictionary<string, object> JsObjects { get; } = new System.Collections.Generic.Dictionary<string, object>();
+
+        internal CefWebBrowser(IWpfWebBrowser engine)
+        {
+            this.engine = engine;
+        }
+
+        public void RegisterAsyncJsObject(string name, object obj)
+        {
+            JsObjects[name] = obj;
+            if (engine != null)
+            {
+                ((dynamic)engine).RegisterAsyncJsObject(name, obj);
+            }
+        }
     }
 }
