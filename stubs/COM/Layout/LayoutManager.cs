@@ -1,7 +1,6 @@
-// Stand-ins (stream I17) for the framework's desktop cache, plate layout and login user that 013's
+// Stand-ins (stream I17) for the framework's desktop cache and plate layout that 013's
 // welcome page (WelcomeInfo) uses: HsCache (key=value files under a folder), LayoutManager (the
-// system plates of Config/sys/SysConfigPlate.xml: <Plate Name Text>inner text</Plate>, nested),
-// LoginManager (the logged-in user from the session globals).
+// system plates of Config/sys/SysConfigPlate.xml: <Plate Name Text>inner text</Plate>, nested).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -71,28 +70,6 @@ namespace COM.Layout
                 InnerText = string.Concat(e.Nodes().OfType<XText>().Select(t => t.Value)).Trim(),
                 Plates = e.Elements("Plate").Select(ToPlate).ToList()
             };
-        }
-    }
-
-    public class LoginUser
-    {
-        public string BranchNo { get; set; }
-        public string Account { get; set; }
-    }
-
-    public class LoginManager
-    {
-        private static readonly LoginManager manager = new LoginManager();
-
-        public static LoginManager Instance()
-        {
-            return manager;
-        }
-
-        /// <summary>登录的用户 (营业部号: 用户编号)</summary>
-        public LoginUser LoginedUser
-        {
-            get { return new LoginUser { BranchNo = GlobalData.UserId ?? "", Account = GlobalData.Account ?? "" }; }
         }
     }
 }

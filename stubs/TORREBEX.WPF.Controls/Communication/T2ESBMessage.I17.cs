@@ -1,5 +1,6 @@
-// Stand-in (stream I17) for the T2 message's row reader (IT2ESBMessage.GetJArray<T>): each row of the
-// answer as a T, its properties filled from the columns of the same name (any case).
+// Stand-in (stream I17) for the T2 message's row readers: IT2ESBMessage.GetJArray<T> (each row of the
+// answer as a T, its properties filled from the columns of the same name, any case), GetFieldHead (the
+// answer's column names) and GetFieldItem (its rows as texts).
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -27,6 +28,18 @@ namespace TORREBEX.Communication
                 list.Add(item);
             }
             return list;
+        }
+
+        public static List<string> GetFieldHead(this IT2ESBMessage message)
+        {
+            DataTable table = message.GetDataTable(0);
+            return table == null ? new List<string>() : table.Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToList();
+        }
+
+        public static List<List<string>> GetFieldItem(this IT2ESBMessage message)
+        {
+            DataTable table = message.GetDataTable(0);
+            return table == null ? new List<List<string>>() : table.Rows.Cast<DataRow>().Select(r => r.ItemArray.Select(v => Convert.ToString(v)).ToList()).ToList();
         }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-ins (stream I17) for the platform's message box with its message list (MsgBox,
 // PopInformationList: each message with its image and the account it is about) and the numeric
-// editors DecimalUpDown/IntegerUpDown (a text box with a Value), as plain WPF.
+// editors DecimalUpDown/IntegerUpDown/DoubleUpDown (a text box with a Value), as plain WPF.
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
@@ -61,6 +61,15 @@ namespace TORREBEX.WPF.Controls
         {
             get { int i; return int.TryParse(Text, out i) ? i : (int?)null; }
             set { Text = value?.ToString(); }
+        }
+    }
+
+    public class DoubleUpDown : TextBox
+    {
+        public double Value
+        {
+            get { double d; return double.TryParse(Text, out d) ? d : 0; }
+            set { Text = value.ToString(); }
         }
     }
 }
