@@ -17,7 +17,7 @@ namespace Privirio.SpotSale.Main
     /// <summary>
     /// 终端的会话部分: 登录交易服务器, 设置插件读取的会话全局量, 启动行情客户端.
     /// </summary>
-    public static class HostSession
+    public static partial class HostSession
     {
         /// <summary>关联账户获取 (按用户列出其交易账户)</summary>
         public const int GetRelationAccount = 314586;
@@ -52,6 +52,8 @@ namespace Privirio.SpotSale.Main
             GlobalData.CurrentUser = new Operator { UserID = userId, Account = GlobalData.Account, RootUserAccount = GlobalData.Account };
             GlobalData.LoginMarkets = rows.Select(r => r["market_id"].ToString()).Distinct().Select(m => new LoginMarket { MarketID = m }).ToList();
             GlobalData.IpAddress = "127.0.0.1";
+            if (!FillSessionLists(userId, rows, out msg))
+                return false;
             UcfContext.LogInfo("登录成功: " + userId + " 账户 " + GlobalData.Account, null);
             msg = string.Empty;
             return true;

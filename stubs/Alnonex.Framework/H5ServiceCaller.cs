@@ -23,10 +23,10 @@ namespace Alnonex.Framework.H5Service
             return QuoteService.GetSpotQuote(new SpotSecu(prodCode, MicOf(marketNo)));
         }
 
-        /// <summary>Fills data.Transactions with the latest count ticks, amounts in lots.</summary>
+        /// <summary>Fills data.Transactions with count ticks of the latest day, the first ones (FORWARD) or the latest (BACK), amounts in lots.</summary>
         public static void SetLatestTick(SpotData data, SearchDirection direction, int sharesPerHand, int count)
         {
-            QuoteService.GetLatestTick(data, count, 0, sharesPerHand);
+            QuoteService.GetTickByDirection(data, 0, 0, direction, count, sharesPerHand);
         }
 
         public static void AddSpotSubOne(int marketNo, string prodCode, Action<SpotData> callback)

@@ -1,9 +1,12 @@
 // Stand-in for the H5 market-data server, in process behind ISession (no network). It listens on
-// this machine's loopback address (any port) and holds the markets and instruments seeded below
-// (the trading server stand-in's goods), one quote type a market. Each instrument's price series
-// is made at start (one trade a minute in the sessions 09:30-11:30 and 13:00-15:00 of the weekdays
-// of the last four weeks, then one trade now) and advanced by one trade every PushInterval ms,
-// when subscribers get snapshots (3001, after 4001) and trades (3003, after 4002). Everything
+// this machine's loopback address (any port) and quotes the one market of the trading server
+// stand-in (TORREBEX.Communication.T2Server): the markets seeded below, one quote type a market,
+// and as instruments the trading server's goods (market_id = the market number), with their limit
+// prices. Each instrument's past is made at start (one trade a minute in the sessions 09:30-11:30
+// and 13:00-15:00 of the weekdays of the last four weeks, a walk of -2..2 price steps that ends at
+// the goods' price); today's trades are the trading server's fills (direction 0 buy, 1 sell), and
+// the five levels are its open orders (empty levels are 0). Every PushInterval ms subscribers get
+// snapshots (3001, after 4001) and the new trades (3003, after 4002). Everything
 // else is computed from that series on request:
 //   1001 login (any non-empty user; pushes 1004 after it), 1004 server info, 2001 file (from the
 //   h5files folder beside the program), 2002 market info with price scale (tag 20024), 2003 code
@@ -23,6 +26,7 @@ using System.Net;
 using System.Text;
 using System.Threading;
 using Alnonex.Framework.H5Common;
+using TORREBEX.Communication;
 
 namespace Alnonex.H5.SDK
 {
@@ -32,7 +36,6 @@ namespace Alnonex.H5.SDK
         public static int PushInterval { get; set; } = 3000;
 
         internal const int Scale = 1000;
-        private const int Tick = 10;
         private const int AnswerPacket = 1, PushPacket = 4;
         private static readonly int[][] Sections = { new[] { 570, 690 }, new[] { 780, 900 } };
         // market code, market number, name, quote type code, quote type name
@@ -41,13 +44,10 @@ namespace Alnonex.H5.SDK
             new[] { "XCSM", "1", "现货挂牌市场", "GDS", "挂牌商品" },
             new[] { "XCTM", "2", "现货连续交易市场", "SPT", "连续现货" },
         };
-        // code, name, pinyin initials, market code, first price (times Scale)
-        private static readonly string[][] Seed =
+        // the keyboard wizard's pinyin initials of the goods names
+        private static readonly Dictionary<string, string> Pinyin = new Dictionary<string, string>
         {
-            new[] { "600001", "大红袍茶饼", "DHPCB", "XCSM", "10000" },
-            new[] { "600002", "普洱熟茶", "PESC", "XCSM", "20000" },
-            new[] { "600003", "云南勐海古树普洱茶饼二零一八年春茶珍藏版礼盒装", "YNMHGSPECB", "XCSM", "300000" },
-            new[] { "700001", "白银现货", "BYXH", "XCTM", "3000000" },
+            { "600001", "DHPCB" }, { "600002", "PESC" }, { "600003", "YNMHGSPECB" }, { "700001", "BYXH" },
         };
 
         private static readonly Lazy<QuoteServer> instance = new Lazy<QuoteServer>(() => new QuoteServer());
@@ -58,10 +58,21 @@ namespace Alnonex.H5.SDK
         private QuoteServer()
         {
             DateTime now = DateTime.Now;
-            foreach (var s in Seed)
+            foreach (var g in T2Server.Instance.MarketGoods())
             {
-                var inst = new Instrument { Code = s[0], Name = s[1], Pinyin = s[2], Mic = s[3], Type = CheckMic(s[3])[3], Rnd = new Random(int.Parse(s[0])) };
-                int price = int.Parse(s[4]);
+                var market = MarketSeed.FirstOrDefault(m => m[1] == g.MarketId);
+                if (market == null)
+                {
+                    continue;
+                }
+                string pinyin;
+                var inst = new Instrument
+                {
+                    Code = g.Code, Name = g.Name, Pinyin = Pinyin.TryGetValue(g.Code, out pinyin) ? pinyin : "", Mic = market[0], Type = market[3],
+                    Rnd = new Random(g.Code.Aggregate(0, (h, c) => h * 31 + c)), Step = Px(g.PriceStep), UpPx = Px(g.UpPrice), DownPx = Px(g.DownPrice),
+                    Unit = Math.Max(1, (long)g.ExchangeUnit)
+                };
+                var slots = new List<int[]>();
                 for (DateTime day = now.Date.AddDays(-28); day < now.Date; day = day.AddDays(1))
                 {
                     if (day.DayOfWeek == DayOfWeek.Saturday || day.DayOfWeek == DayOfWeek.Sunday)
@@ -72,11 +83,18 @@ namespace Alnonex.H5.SDK
                     {
                         for (int m = sec[0]; m < sec[1]; m++)
                         {
-                            price = inst.Trade(Date(day), (m / 60) * 10000 + (m % 60) * 100, price);
+                            slots.Add(new[] { Date(day), (m / 60) * 10000 + (m % 60) * 100 });
                         }
                     }
                 }
-                inst.Trade(Date(now), Time(now), price);
+                int price = Px(g.Price);
+                var past = new Trade[slots.Count];
+                for (int i = slots.Count - 1; i >= 0; i--)
+                {
+                    past[i] = inst.Walk(slots[i][0], slots[i][1], price);
+                    price = Math.Max(inst.DownPx, Math.Min(inst.UpPx, price + inst.Rnd.Next(-2, 3) * inst.Step));
+                }
+                inst.Trades.AddRange(past);
                 instruments.Add(inst);
             }
             timer = new Timer(OnTimer, null, PushInterval, Timeout.Infinite);
@@ -123,6 +141,7 @@ namespace Alnonex.H5.SDK
             {
                 try
                 {
+                    instruments.ForEach(Sync);
                     switch (request.FunctionID)
                     {
                         case 1001: Login(session, q); break;
@@ -420,38 +439,41 @@ namespace Alnonex.H5.SDK
 
         private void Snapshot(HsRecord r, Instrument inst)
         {
-            var day = inst.Trades.Where(t => t.Date == inst.Trades.Last().Date).ToList();
-            int pre = inst.PreClose(day[0].Date), last = day.Last().Price;
+            DateTime now = DateTime.Now;
+            var day = inst.Trades.Where(t => t.Date == Date(now)).ToList();
+            int pre = inst.PreClose(Date(now)), last = day.Count > 0 ? day.Last().Price : pre;
             long vol = day.Sum(t => t.Volume), turnover = day.Sum(t => t.Price * t.Volume);
-            r.Item(72).SetInt64(Instrument.Lot);
+            r.Item(72).SetInt64(inst.Unit);
             r.Item(48).SetString(inst.Code);
             r.Item(55).SetRawData(Encoding.UTF8.GetBytes(inst.Name));
             r.Item(167).SetString(inst.HqTypeCode);
             r.Item(10204).SetInt64(last);
-            r.Item(10018).SetInt64(day[0].Price);
-            r.Item(332).SetInt64(day.Max(t => t.Price));
-            r.Item(333).SetInt64(day.Min(t => t.Price));
-            r.Item(30).SetInt64(day.Last().Volume);
+            r.Item(10018).SetInt64(day.Count > 0 ? day[0].Price : last);
+            r.Item(332).SetInt64(day.Count > 0 ? day.Max(t => t.Price) : last);
+            r.Item(333).SetInt64(day.Count > 0 ? day.Min(t => t.Price) : last);
+            r.Item(30).SetInt64(day.Count > 0 ? day.Last().Volume : 0);
             r.Item(31).SetInt64(last);
             r.Item(140).SetInt64(pre);
             r.Item(20037).SetInt64(last - pre);
-            r.Item(20028).SetInt64(Instrument.Up(pre));
-            r.Item(20029).SetInt64(Instrument.Down(pre));
-            r.Item(50).SetInt64(turnover / vol);
+            r.Item(20028).SetInt64(inst.UpPx);
+            r.Item(20029).SetInt64(inst.DownPx);
+            r.Item(50).SetInt64(vol > 0 ? turnover / vol : last);
             r.Item(20033).SetInt64(day.Where(t => t.Direction == 1).Sum(t => t.Volume));
-            r.Item(20034).SetInt64(day.Where(t => t.Direction == 2).Sum(t => t.Volume));
+            r.Item(20034).SetInt64(day.Where(t => t.Direction == 0).Sum(t => t.Volume));
             r.Item(387).SetInt64(vol);
             r.Item(20150).SetInt64(turnover);
-            r.Item(10178).SetInt64(day.Last().Date * 1000000L + day.Last().Time);
+            r.Item(10178).SetInt64(day.Count > 0 ? day.Last().Date * 1000000L + day.Last().Time : Date(now) * 1000000L + Time(now));
             r.Item(20059).SetInt64(day.Select(t => t.Time / 100).Distinct().Count());
             r.Item(10135).SetString("交易");
+            var book = new[] { T2Server.Instance.Depth(inst.Code, "1", 5), T2Server.Instance.Depth(inst.Code, "2", 5) };
             for (int level = 1; level <= 5; level++)
             {
                 foreach (var side in new[] { 10068, 10069 })
                 {
                     var d = r.SetGroup(side).AddRecord();
-                    int px = last + (side == 10068 ? -level : level) * Tick;
-                    long amount = Instrument.Lot * (long)(inst.Rnd.Next(1, 50));
+                    var orders = book[side == 10068 ? 0 : 1];
+                    int px = level <= orders.Count ? Px(orders[level - 1].Key) : 0;
+                    long amount = level <= orders.Count ? (long)orders[level - 1].Value : 0;
                     d.Item(44).SetInt64(px);
                     d.Item(20067).SetInt64(px);
                     d.Item(39).SetInt64(amount);
@@ -476,11 +498,7 @@ namespace Alnonex.H5.SDK
         {
             lock (this)
             {
-                DateTime now = DateTime.Now;
-                foreach (var inst in instruments)
-                {
-                    inst.Trade(Date(now), Time(now), inst.Trades.Last().Price);
-                }
+                instruments.ForEach(Sync);
                 foreach (var link in links)
                 {
                     if (link.Value.Spot.Count > 0)
@@ -492,17 +510,21 @@ namespace Alnonex.H5.SDK
                         }
                         link.Key.Push(push);
                     }
-                    foreach (var inst in link.Value.Trans)
+                    foreach (var inst in link.Value.Trans.Where(x => x.Pushed < x.Trades.Count))
                     {
                         var push = new HsCommMessage(3, 3003, PushPacket);
                         var r = push.Body.SetGroup(20030).AddRecord();
                         r.Item(48).SetString(inst.Code);
                         r.Item(55).SetRawData(Encoding.UTF8.GetBytes(inst.Name));
                         r.Item(167).SetString(inst.HqTypeCode);
-                        AddTrade(r.SetGroup(20134), inst.Trades.Last());
+                        foreach (var t in inst.Trades.Skip(inst.Pushed))
+                        {
+                            AddTrade(r.SetGroup(20134), t);
+                        }
                         link.Key.Push(push);
                     }
                 }
+                instruments.ForEach(x => x.Pushed = x.Trades.Count);
             }
             timer.Change(PushInterval, Timeout.Infinite);
         }
@@ -549,6 +571,18 @@ namespace Alnonex.H5.SDK
             return inst;
         }
 
+        /// <summary>Today's new fills of the trading server, as trades.</summary>
+        private static void Sync(Instrument inst)
+        {
+            foreach (var f in T2Server.Instance.Tape(inst.Code, inst.Taken))
+            {
+                inst.Trades.Add(new Trade { Date = f.Date, Time = f.Time, Price = Px(f.Price), Volume = (long)f.Amount, Direction = f.Direction });
+                inst.Taken++;
+            }
+        }
+
+        private static int Px(decimal price) { return (int)Math.Round(price * Scale); }
+
         private static int Date(DateTime t) { return t.Year * 10000 + t.Month * 100 + t.Day; }
         private static int Time(DateTime t) { return t.Hour * 10000 + t.Minute * 100 + t.Second; }
 
@@ -582,27 +616,22 @@ namespace Alnonex.H5.SDK
             public const int Lot = 100;
             public string Code, Name, Pinyin, Mic, Type;
             public Random Rnd;
+            public int Step, UpPx, DownPx, Taken, Pushed;
+            public long Unit;
             public readonly List<Trade> Trades = new List<Trade>();
 
             public string HqTypeCode { get { return Mic + "." + Type; } }
 
-            /// <summary>A step of -2..2 ticks within 10% of the day's previous close.</summary>
-            public int Trade(int date, int time, int price)
+            /// <summary>A past trade at the price, of a random volume and direction (0 buy, 1 sell).</summary>
+            public Trade Walk(int date, int time, int price)
             {
-                int pre = PreClose(date);
-                price = Math.Max(Down(pre), Math.Min(Up(pre), price + Rnd.Next(-2, 3) * Tick));
-                Trades.Add(new Trade { Date = date, Time = time, Price = price, Volume = Lot * Rnd.Next(1, 10), Direction = Rnd.Next(1, 3) });
-                return price;
+                return new Trade { Date = date, Time = time, Price = price, Volume = Lot * Rnd.Next(1, 10), Direction = Rnd.Next(0, 2) };
             }
-
-            /// <summary>Price limits: 10% either side of the previous close, on the tick.</summary>
-            public static int Up(int pre) { return pre * 11 / 10 / Tick * Tick; }
-            public static int Down(int pre) { return (pre * 9 / 10 + Tick - 1) / Tick * Tick; }
 
             public int PreClose(int date)
             {
                 var before = Trades.LastOrDefault(t => t.Date < date);
-                return before.Volume > 0 ? before.Price : Trades.Count > 0 ? Trades[0].Price : int.Parse(Seed.First(s => s[0] == Code)[4]);
+                return before.Volume > 0 ? before.Price : Trades.Count > 0 ? Trades[0].Price : 0;
             }
 
             public List<int> Dates()

@@ -11,21 +11,21 @@ using Xunit;
 
 namespace Privirio.Tests
 {
-    [Collection("quote")]
+    [Collection("session")]
     public class DialogTests
     {
         [Fact]
         public void GoodsDetailScalesFixedAmountsDownAndRatiosUp()
         {
-            fw::H5SDK.Connection.SnapShotCaches.Instance.T2StockInfoList.Add(new T2StockInfo { StockCode = "DLG01", UpLimitPrice = 12345, OpenFeeFixing = 200, OpenFeeRatio = 0.0005m });
-            Database.QuoteStock = new Stock { ProdCode = "DLG01" };
+            Assert.True(Privirio.SpotSale.Main.HostSession.Login("u001", "123456", out string msg), msg);
+            Database.QuoteStock = new Stock { ProdCode = "600001" };
 
             var detail = new StockDetailViewModel().CurStock;
 
-            Assert.Equal("DLG01", detail.StockCode);
-            Assert.Equal(123.45m, detail.UpLimitPrice);
-            Assert.Equal(2m, detail.OpenFeeFixing);
-            Assert.Equal(0.05m, detail.OpenFeeRatio);
+            Assert.Equal("600001", detail.StockCode);
+            Assert.Equal((11m, 9m), (detail.UpLimitPrice, detail.DownLimitPrice));
+            Assert.Equal(2m, detail.LongDeliveryFeeFixing);
+            Assert.Equal(0.1m, detail.OpenFeeRatio);
         }
 
         [Fact]

@@ -28,7 +28,7 @@ namespace Privirio.Tests
             Assert.True(spotBuy.SendEntrust(out string buy), buy);
             var spotSell = new SellBase();
             spotSell.UpdataStock("600001", false);
-            spotSell.Price = 99m;
+            spotSell.Price = 10.50m;
             spotSell.Amount = 20;
             Assert.True(spotSell.SendEntrust(out string sell), sell);
 

@@ -24,16 +24,11 @@ namespace Privirio.Tests
         [Fact]
         public void ListingBuyTakesTheMarketsAccountAndChecksCodeAndAmount()
         {
-            GlobalData.TradeAccountList = new List<TradeAccountModel>
-            {
-                new TradeAccountModel { TradeAccount = "200001", MarketID = "2" },
-                new TradeAccountModel { TradeAccount = "100001", MarketID = "1" }
-            };
-            GlobalData.MarketDic[11115] = "1";
+            Assert.True(Privirio.SpotSale.Main.HostSession.Login("u001", "123456", out string msg), msg);
             Database.CurMainMenuID = 11115;
             var vm = new HangBuyViewModel();
             Database.CurMainMenuID = 0;
-            Assert.Equal("100001", vm.TradeAccount);
+            Assert.Equal(Privirio.SpotSale.Main.HostSession.SpotAccount, vm.TradeAccount);
             Assert.StartsWith("委托方式：挂牌买入；商品代码：；", vm.GetMsg());
 
             // a code the loaded goods do not hold

@@ -1,3 +1,4 @@
+extern alias fw;
 using System.Linq;
 using COM.Model;
 using Privirio.SpotSale.Main;
@@ -16,6 +17,12 @@ namespace Privirio.Tests
             Assert.Equal(("100001", "200001"), (HostSession.SpotAccount, HostSession.ContinuousAccount));
             Assert.Equal(("u001", "100001", "100001"), (GlobalData.UserId, GlobalData.Account, GlobalData.CurrentUser.Account));
             Assert.Equal(new[] { "1", "2" }, GlobalData.LoginMarkets.Select(m => m.MarketID).OrderBy(m => m));
+            // the lists the screens read: the user's accounts, the listing menu's market, goods, contracts, invoice details
+            Assert.Equal(3, GlobalData.TradeAccountList.Count);
+            Assert.Equal(HostSession.SpotAccount, GlobalData.GetMarketTradeAccount(GlobalData.MarketDic[11115])[0].TradeAccount);
+            Assert.Equal(0.01m, GlobalData.goodInfoList.Single(g => g.GoodsCode == "600001").MinimumSpread);
+            Assert.Equal(1100m, fw::H5SDK.Connection.SnapShotCaches.Instance.T2StockInfoList.Single(g => g.StockCode == "600001").UpLimitPrice);
+            Assert.Equal("张三商贸有限公司", GlobalData.UserBillInfo.Account);
 
             Assert.False(HostSession.Login("nobody", "123456", out msg));
             Assert.Equal("用户[nobody]没有交易账户", msg);

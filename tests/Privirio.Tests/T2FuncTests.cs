@@ -26,7 +26,7 @@ namespace Privirio.Tests
 
             DataRow order = Find(Ask(cb => T2Func.QueryTodayOrder("", cb)).Table, "entrust_no", EntrustNo(result));
             Assert.Equal("2", order["entrust_status"]);
-            Assert.Equal(frozen + 1900m, Funds("frozen_balance"));
+            Assert.Equal(frozen + 1900m * 1.001m, Funds("frozen_balance"));
         }
 
         [Fact]

@@ -1,6 +1,6 @@
-// Stand-in for the framework's configuration cache (CacheOfg): the trade accounts of a form are
-// the session's account (GlobalData.Account; the trading server stand-in answers its shareholder
-// account under the same number).
+// Stand-in for the framework's configuration cache (CacheOfg): under the key "TraderAccount" a
+// form's trade accounts are the user's accounts (GlobalData.TradeAccountList, which the host fills
+// at login) in the market of the session's account (GlobalData.Account), that pass the filter.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,10 +14,10 @@ namespace COM.Common
 
         public List<TradeAccountModel> GetTradeAccounts(string cacheGroup, string frmName, string key, Func<TradeAccountModel, bool> filter)
         {
-            var all = new List<TradeAccountModel>();
-            if (!string.IsNullOrEmpty(GlobalData.Account))
-                all.Add(new TradeAccountModel { FundAccount = GlobalData.Account, ShareholderAccount = GlobalData.Account });
-            return all.Where(filter).ToList();
+            if (key != "TraderAccount")
+                return new List<TradeAccountModel>();
+            string market = GlobalData.TradeAccountList.Where(a => a.FundAccount == GlobalData.Account).Select(a => a.MarketID).FirstOrDefault();
+            return GlobalData.TradeAccountList.Where(a => a.MarketID == market).Where(filter).ToList();
         }
     }
 }

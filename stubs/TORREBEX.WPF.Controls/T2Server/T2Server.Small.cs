@@ -28,6 +28,7 @@ namespace TORREBEX.Communication
             if (acc.D("current_balance") - acc.D("frozen_balance") < cost)
                 throw new T2Exception(1005, "可用资金不足");
             acc["current_balance"] = acc.D("current_balance") - cost;
+            Movement(acc, r.S("prod_code"), "配售认购", -cost, 0, acc.D("current_balance"));  // T2Server.Rules.cs
             Row h = Hold(acc.S("fund_account"), r.S("prod_code"), true);
             h["cost_price"] = Math.Round((h.D("current_amount") * h.D("cost_price") + cost) / (h.D("current_amount") + amount), 4);
             h["current_amount"] = h.D("current_amount") + amount;

@@ -3,7 +3,8 @@
 // application records (transfers, deliveries, locks, pledges …) in memory, seeded from
 // T2ServerData.xml beside it (copied to <output>/T2Server/). That file also lists the function
 // numbers it serves: <func no=".." op=".."/> with op one of
-//   entrust  place an order: a buy freezes price*amount of the enabled funds, a sell freezes the
+//   entrust  place an order that keeps the goods' rules (T2Server.Rules.cs): a buy freezes
+//            price*amount and its fee of the enabled funds, a sell freezes the
 //            amount of the holding; then it fills against resting orders of other accounts in
 //            the same goods book whose price crosses (best price, then oldest first) at the
 //            resting order's price; opp_entrust_no restricts the fill to that one order
@@ -12,7 +13,8 @@
 //   orders / deals / holds / funds / goods / accounts / records (kind=..)   queries
 //   max      enabled buy/sell amounts and fees for an account, goods and price
 //   apply    record an application of a kind (freeze="1": freezes the holding amount)
-//   revoke   revoke an open application of a kind (releases its freeze; a second is refused)
+//   revoke   revoke an open application of a kind (releases its freeze, or unlock_amount of it:
+//            the rest stays open; a second revoke of a closed one is refused)
 // A query keeps the rows whose fields equal the non-empty text request fields of the same name
 // (fields a row lacks, and those in ignore="..", are not used), book="1" keeps the open orders of
 // all accounts, today="1" keeps today's rows, begin_date/end_date give a
@@ -166,14 +168,16 @@ namespace TORREBEX.Communication
                 throw new T2Exception(1003, "委托数量必须大于0");
             if (price <= 0)
                 throw new T2Exception(1004, "委托价格必须大于0");
+            CheckRules(acc, g, price, amount);  // T2Server.Rules.cs
             string opp = req.S("opp_entrust_no");
             if (opp != "" && !tables["order"].Any(r => r.S("entrust_no") == opp && r.S("prod_code") == g.S("prod_code") && r.S("entrust_bs") != bs && Open(r)))
                 throw new T2Exception(1009, "对手委托[" + opp + "]不存在或已成交");
             if (bs == "1")
             {
-                if (acc.D("current_balance") - acc.D("frozen_balance") < price * amount)
+                decimal freeze = BuyFreeze(new Row { ["prod_code"] = g.S("prod_code"), ["entrust_price"] = price }, amount);
+                if (acc.D("current_balance") - acc.D("frozen_balance") < freeze)
                     throw new T2Exception(1005, "可用资金不足");
-                acc["frozen_balance"] = acc.D("frozen_balance") + price * amount;
+                acc["frozen_balance"] = acc.D("frozen_balance") + freeze;
             }
             else
             {
@@ -212,7 +216,7 @@ namespace TORREBEX.Communication
         {
             string code = buy.S("prod_code");
             Row buyer = Account(buy.S("fund_account")), seller = Account(sell.S("fund_account"));
-            buyer["frozen_balance"] = buyer.D("frozen_balance") - qty * buy.D("entrust_price");
+            buyer["frozen_balance"] = buyer.D("frozen_balance") - BuyFreeze(buy, qty);
             buyer["current_balance"] = buyer.D("current_balance") - qty * price;
             seller["current_balance"] = seller.D("current_balance") + qty * price;
             Row bh = Hold(buyer.S("fund_account"), code, true), sh = Hold(seller.S("fund_account"), code, false);
@@ -243,6 +247,7 @@ namespace TORREBEX.Communication
                     ["business_time"] = DateTime.Now.ToString("HHmmss"),
                 });
             }
+            Filled(buy, sell, qty, price);  // fees, fund movements, tape: T2Server.Rules.cs
         }
 
         private Row Cancel(Row req)
@@ -255,7 +260,10 @@ namespace TORREBEX.Communication
                 throw new T2Exception(1008, "委托[" + o.S("entrust_no") + "]已成交或已撤单，不能撤单");
             decimal rest = Rest(o);
             if (o.S("entrust_bs") == "1")
-                acc["frozen_balance"] = acc.D("frozen_balance") - rest * o.D("entrust_price");
+            {
+                acc["frozen_balance"] = acc.D("frozen_balance") - BuyFreeze(o, rest);
+                Movement(acc, o.S("prod_code"), "撤单解冻", 0, -BuyFreeze(o, rest), acc.D("current_balance"));
+            }
             else
             {
                 Row h = Hold(acc.S("fund_account"), o.S("prod_code"), false);
@@ -287,7 +295,7 @@ namespace TORREBEX.Communication
             decimal price = req.D("entrust_price") > 0 ? req.D("entrust_price") : g.D("price");
             decimal unit = Math.Max(1, g.D("exchange_unit")), amount = req.D("entrust_amount");
             decimal enableBalance = acc.D("current_balance") - acc.D("frozen_balance");
-            decimal buy = price > 0 ? Math.Floor(enableBalance / price / unit) * unit : 0;
+            decimal buy = price > 0 ? Math.Floor(enableBalance / (price * (1 + g.D("fee_rate"))) / unit) * unit : 0;
             Row h = Hold(acc.S("fund_account"), g.S("prod_code"), false);
             decimal sell = h == null ? 0 : h.D("current_amount") - h.D("frozen_amount");
             var r = new Row(g);
@@ -332,12 +340,16 @@ namespace TORREBEX.Communication
             Row rec = Filter(tables["record"], req).FirstOrDefault(r => r.S("kind") == kind && r.S("status") == "0");
             if (rec == null)
                 throw new T2Exception(1010, "申请记录不存在或已撤销");
+            decimal release = req.D("unlock_amount") > 0 ? req.D("unlock_amount") : rec.D("frozen_amount");
+            if (release > rec.D("frozen_amount") && rec.D("frozen_amount") > 0)
+                throw new T2Exception(1021, "解锁数量[" + release + "]大于锁定数量[" + rec.D("frozen_amount") + "]");
             if (rec.D("frozen_amount") > 0)
             {
                 Row h = Hold(rec.S("fund_account"), rec.S("prod_code"), false);
-                h["frozen_amount"] = h.D("frozen_amount") - rec.D("frozen_amount");
+                h["frozen_amount"] = h.D("frozen_amount") - release;
+                rec["frozen_amount"] = rec.D("frozen_amount") - release;
             }
-            rec["status"] = "1";
+            rec["status"] = rec.D("frozen_amount") > 0 ? "0" : "1";
             return rec;
         }
 
