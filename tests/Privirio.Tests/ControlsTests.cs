@@ -125,9 +125,7 @@ namespace Privirio.Tests
         [Fact]
         public void AgreementIsListedForSigningThenForReleaseOnceSigned()
         {
-            GlobalData.Account = "100001";
-            GlobalData.UserId = "u001";
-            GlobalData.LoginMarkets = new List<LoginMarket> { new LoginMarket { MarketID = "1" } };
+            Assert.True(Privirio.SpotSale.Main.HostSession.Login("u001", "123456", out string msg), msg);
             var answers = new BlockingCollection<(List<AgreeModel> List, string Mode)>();
             var manager = new AgreeManger((list, mode) => answers.Add((list, mode)));
 
@@ -138,7 +136,7 @@ namespace Privirio.Tests
 
             var signed = new BlockingCollection<System.Data.DataTable>();
             SendT2Msg.AsyncSendT2(305625, new List<string> { "user_account", "ip_address", "mac_address" },
-                new List<object> { "u001", "127.0.0.1", "00-00-00-00-00-00" }, (m, t) => signed.Add(t), "协议书", true);
+                new List<object> { "u001", GlobalData.IpAddress, GlobalData.MacAddress }, (m, t) => signed.Add(t), "协议书", true);
             Assert.True(signed.TryTake(out var table, 5000));
             Assert.Equal("A0001", table.Rows[0]["agreement_no"]);
 
