@@ -97,6 +97,8 @@ namespace PRIVIRIO.Controls.Dialog
         /// <summary>
         /// 收到行情，刷新五档
         /// </summary>
+        private void OnRecivedHq(SpotData data) { OnRecivedHq(data, true); }
+
         private void OnRecivedHq(SpotData data, bool refresh = true)
         {
             FivePostionViewModel.GetInstance().UpdataSellUI(data, PrivirioConfig.FivePostionCount);

@@ -202,6 +202,8 @@ namespace PRIVIRIO.Controls.Dialog
             }
         }
 
+        void Hq_ReciveCurStock(SpotData hq) { Hq_ReciveCurStock(hq, true); }
+
         void Hq_ReciveCurStock(SpotData hq, bool serverpush = true)
         {
 

@@ -61,6 +61,8 @@ namespace EntrustAll.View
             dgAsset.DataContext = vm.EntrustDg;
             dgDeal.DataContext = vm.VmDeal;
             dgOrder.DataContext = vm.VmOrder;
+            ListingJoin.Entry(txtCode, txtName, tradeaccount_cmb, txtPrice, txtAmount, txtBalanceValue, chkFollow, chkShowName, btnSubmit, vm.SubmitTradeCmd);
+            ListingJoin.Grids(lstBoxFunc, dgHold, dgSellerHold, dgOrder, dgAsset, dgDeal);
             // Removing the handler before adding it keeps TradeAccountChange from being attached
             // twice to the same view model.
             vm.tradeAcconutChange -= TradeAccountChange;

@@ -58,6 +58,8 @@ namespace EntrustAll.View
              this.dgAsset.DataContext = this.vm.EntrustDg;
              this.dgDeal.DataContext = this.vm.VmDeal;
              this.dgOrder.DataContext = this.vm.VmOrder;
+             ListingJoin.Entry(txtCode, txtName, tradeaccount_cmb, txtPrice, txtAmount, txtBalanceValue, chkFollow, chkShowName, btnSubmit, vm.SubmitTradeCmd);
+             ListingJoin.Grids(lstBoxFunc, dgHold, dgSellerHold, dgOrder, dgAsset, dgDeal);
              #endregion
 
              #region 公用事件

@@ -60,6 +60,8 @@ namespace EntrustAll.View
             // members.
             vm = new PreBuyViewModel();
             this.DataContext = vm;
+            ListingJoin.Entry(txtCode, txtName, cmbAccount, txtPrice, txtAmount, txtBalanceValue, chkFollow, chkShowName, btnSubmit, vm.CmdSubmitLocal);
+            ListingJoin.PreList(dgHold, vm.SubmitPreCmd, vm.SelectCmd, vm.CancelCmd);
             
             ctrlTime.PriceClick += vm.DealClick;
             ctrlTime.Close += new Action(UpdateTradeSetting);

@@ -44,6 +44,8 @@ namespace EntrustAll.View
 
             vm = new PreSellViewModel();
             DataContext = vm;
+            ListingJoin.Entry(txtCode, txtName, cmbAccount, txtPrice, txtAmount, txtBalanceValue, chkFollow, chkShowName, btnSubmit, vm.CmdSubmitLocal);
+            ListingJoin.PreList(dgHold, vm.SubmitPreCmd, vm.SelectCmd, vm.CancelCmd);
             // Clicking a price in either the time-sales or the five-level panel is routed to the
             // same view-model handler.
             ctrlTime.PriceClick += vm.DealClick;

@@ -39,5 +39,18 @@ namespace PRIVIRIO.Controls.Dialog
             {
             }
         }
+
+        /// <summary>Last position of the pick dialogs (PickSell, PickBuy); -1 until one has closed.</summary>
+        public static double X { get { return winLeft; } set { winLeft = value; } }
+
+        public static double Y { get { return winTop; } set { winTop = value; } }
+
+        public static double GetLeft() { return winLeft; }
+
+        public static double GetTop() { return winTop; }
+
+        public static void SetLeft(double left) { winLeft = left; }
+
+        public static void SetTop(double top) { winTop = top; }
     }
 }

@@ -13,7 +13,10 @@ namespace TORREBEX.WPF.Controls
         public static readonly RoutedEvent ValueChangedEvent = EventManager.RegisterRoutedEvent("ValueChanged",
             RoutingStrategy.Bubble, typeof(RoutedPropertyChangedEventHandler<decimal?>), typeof(HsNumericUpDown));
 
-        private decimal? value;
+        /// <summary>Value is a dependency property, so the pages' XAML can bind it (two-way by default).</summary>
+        public static readonly DependencyProperty ValueProperty = DependencyProperty.Register("Value", typeof(decimal?), typeof(HsNumericUpDown),
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
+                (d, e) => ((HsNumericUpDown)d).OnValueChanged((decimal?)e.OldValue, (decimal?)e.NewValue)));
 
         public event RoutedPropertyChangedEventHandler<decimal?> ValueChanged
         {
@@ -23,18 +26,17 @@ namespace TORREBEX.WPF.Controls
 
         public decimal? Value
         {
-            get { return value; }
-            set
-            {
-                if (this.value == value)
-                    return;
-                decimal? old = this.value;
-                this.value = value;
-                string text = value.HasValue ? value.Value.ToString() : string.Empty;
-                if (Text != text)
-                    Text = text;
-                RaiseEvent(new RoutedPropertyChangedEventArgs<decimal?>(old, value, ValueChangedEvent));
-            }
+            get { return (decimal?)GetValue(ValueProperty); }
+            set { SetValue(ValueProperty, value); }
+        }
+
+        private void OnValueChanged(decimal? old, decimal? value)
+        {
+            string text = value.HasValue ? value.Value.ToString() : string.Empty;
+            decimal number;
+            if (Text != text && !(decimal.TryParse(Text, out number) && number == value))
+                Text = text;
+            RaiseEvent(new RoutedPropertyChangedEventArgs<decimal?>(old, value, ValueChangedEvent));
         }
 
         protected override void OnTextChanged(TextChangedEventArgs e)

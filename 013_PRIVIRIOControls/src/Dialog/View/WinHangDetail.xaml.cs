@@ -6,18 +6,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using COM.Tools;
-using TORREBEX.WPF.Controls;
 using COM.Model;
-using PRIVIRIO.Controls.Operate;
 using PRIVIRIO.Controls.Dialog.Model;
 using PRIVIRIO.Controls.Dialog.ViewModel;
-using COM.SystemInteractive;
-using COM.Interface.Pojo;
-using TORREBEX.WPF.MVVM;
-using PRIVIRIO.Controls.Helper;
-using PRIVIRIO.Controls.Extension;
-using PRIVIRIO.Controls.SaleExchange.Model.Enum;
-using COM.login;
 using COM.TradeCore;
 
 namespace PRIVIRIO.Controls.Dialog.View
@@ -103,14 +94,15 @@ namespace PRIVIRIO.Controls.Dialog.View
             {
 
                 Thread.Sleep(500);
-                if (this.txtAmount.IsEnabled)
+                // IsEnabled is read on the UI thread too: a control cannot be read from this one
+                Dispatcher.Invoke(delegate()
                 {
-                    App.DispatcherInvoke(delegate()
+                    if (this.txtAmount.IsEnabled)
                     {
                         this.txtAmount.GetTextBox().Focus();
                         this.txtAmount.GetTextBox().SelectAll();
-                    });
-                }
+                    }
+                });
             });
             thread.Start();
         }

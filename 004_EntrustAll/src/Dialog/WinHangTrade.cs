@@ -9,7 +9,6 @@ using COM.TradeCore;
 using PRIVIRIO.Controls.Dialog.ViewModel;
 using COM.T2;
 using System.Windows.Threading;
-using TORREBEX.Tools.Format;
 using System.Windows.Controls.Primitives;
 using System.Data;
 using System.Linq;
@@ -17,17 +16,6 @@ using TORREBEX.Tools;
 using System.ComponentModel;
 using System.Timers;
 using System.Windows.Controls;
-using PRIVIRIO.Controls.BathTrade.ViewModel;
-using Com.Configuration;
-using Privirio.Client.BathTrade.UIElement;
-using Privirio.Client.BathTrade.Model;
-using Privirio.Client.BathTrade;
-using COM.XmlOperate.XmlOperator;
-using COM.Model.Model;
-using COM.MQ;
-using TORREBEX.Communication.Abstraction.IClient;
-using Privirio.Client.BathTrade.ViewModel;
-using COM.Configuration;
 using COM.XmlOperate;
 
 namespace PRIVIRIO.Controls.Dialog.View

@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Windows.Controls;
+using COM.Interface;
+using COM.Model;
+using COM.T2;
+using DB.Database;
+using EntrustAll.View;
+using Privirio.Trade.HangCtrl;
+using TORREBEX.Communication;
+
+namespace Privirio.SpotSale.Main
+{
+    /// <summary>
+    /// 终端的主菜单 11115 (挂牌交易) 的部分: 打开 004 的挂牌买入/卖出、预买/预卖和摘牌页. 像终端那样, 进入该菜单时设置
+    /// Database.CurMainMenuID 和菜单的市场 (GlobalData.MarketDic, 现货市场 1), 给出用户的交易账户 (GlobalData.TradeAccountList)
+    /// 并打开代码键盘向导 (HangSettings.IsUseKeyboard); 切换页时调用页面视图模型的 LoadPage/UnLoadPage.
+    /// </summary>
+    public partial class HostWindow
+    {
+        public const int ListingMenuID = 11115;
+
+        private TabItem listingTab;
+        private TabControl listingPages;
+        private ITradeFunc listingCurrent;
+
+        private void AddListingTab()
+        {
+            listingTab = new TabItem { Header = "挂牌交易" };
+            tabs.Items.Add(listingTab);
+            tabs.SelectionChanged += (s, e) =>
+            {
+                if (e.Source != tabs)
+                    return;
+                if (listingTab.IsSelected)
+                    OpenListingMenu();
+                else if (listingCurrent != null)
+                {
+                    listingCurrent.UnLoadPage();
+                    listingCurrent = null;
+                }
+            };
+        }
+
+        private void OpenListingMenu()
+        {
+            Database.CurMainMenuID = ListingMenuID;
+            GlobalData.MarketDic[ListingMenuID] = "1";
+            HangSettings.IsUseKeyboard = true;
+            if (GlobalData.TradeAccountList.Count == 0)
+                GlobalData.TradeAccountList = UserAccounts();
+            if (listingPages == null)
+            {
+                listingPages = new TabControl { TabStripPlacement = Dock.Bottom };
+                var pages = new List<Tuple<string, Func<Page>>>
+                {
+                    Tuple.Create("挂牌买入", (Func<Page>)(() => new PgEntrustBuy())),
+                    Tuple.Create("挂牌卖出", (Func<Page>)(() => new PgEntrustSell())),
+                    Tuple.Create("预买", (Func<Page>)(() => new PgPreBuy())),
+                    Tuple.Create("预卖", (Func<Page>)(() => new PgPreSell())),
+                    Tuple.Create("摘牌买入", (Func<Page>)(() => new PgPickBuy())),
+                    Tuple.Create("摘牌卖出", (Func<Page>)(() => new PgPickSell()))
+                };
+                foreach (var p in pages)
+                    listingPages.Items.Add(new TabItem { Header = p.Item1, Content = new Frame { Content = p.Item2(), NavigationUIVisibility = System.Windows.Navigation.NavigationUIVisibility.Hidden } });
+                listingPages.SelectionChanged += (s, e) => { if (e.Source == listingPages) LoadListingPage(); };
+                listingTab.Content = listingPages;
+                listingPages.SelectedIndex = 0;
+            }
+            LoadListingPage();
+        }
+
+        private void LoadListingPage()
+        {
+            if (listingCurrent != null)
+                listingCurrent.UnLoadPage();
+            var frame = ((TabItem)listingPages.SelectedItem).Content as Frame;
+            listingCurrent = ((Page)frame.Content).DataContext as ITradeFunc;
+            if (listingCurrent != null)
+                listingCurrent.LoadPage();
+        }
+
+        /// <summary>用户的交易账户 (关联账户获取)</summary>
+        private static List<TradeAccountModel> UserAccounts()
+        {
+            T2Exception ex = null;
+            string msg = string.Empty;
+            DataTable dt = T2Operate.SyncSendT2(HostSession.GetRelationAccount, "关联账户获取", new List<string> { "user_id" }, new List<object> { GlobalData.UserId }, ref ex, ref msg);
+            return dt == null ? new List<TradeAccountModel>() : dt.Rows.Cast<DataRow>().Select(r => new TradeAccountModel
+            {
+                TradeAccount = r["fund_account"].ToString(),
+                MarketID = r["market_id"].ToString(),
+                UserID = GlobalData.UserId,
+                UserCode = r["cust_cont"].ToString(),
+                AccountName = r["client_name"].ToString(),
+                ShowAccount = r["fund_account"].ToString()
+            }).ToList();
+        }
+    }
+}
