@@ -8,6 +8,7 @@ using COM.Model;
 using COM.T2;
 using DB.Database;
 using EntrustAll.View;
+using EntrustAll.ViewModel;
 using Privirio.Trade.HangCtrl;
 using TORREBEX.Communication;
 
@@ -15,7 +16,7 @@ namespace Privirio.SpotSale.Main
 {
     /// <summary>
     /// 终端的主菜单 11115 (挂牌交易) 的部分: 打开 004 的挂牌买入/卖出、预买/预卖和摘牌页. 像终端那样, 进入该菜单时设置
-    /// Database.CurMainMenuID 和菜单的市场 (GlobalData.MarketDic, 现货市场 1), 给出用户的交易账户 (GlobalData.TradeAccountList)
+    /// Database.CurMainMenuID 和菜单的市场 (GlobalData.MarketDic, 现货市场 1), 给出用户的交易账户 (GlobalData.TradeAccountList) 与挂牌商品,
     /// 并打开代码键盘向导 (HangSettings.IsUseKeyboard); 切换页时调用页面视图模型的 LoadPage/UnLoadPage.
     /// </summary>
     public partial class HostWindow
@@ -51,6 +52,9 @@ namespace Privirio.SpotSale.Main
             HangSettings.IsUseKeyboard = true;
             if (GlobalData.TradeAccountList.Count == 0)
                 GlobalData.TradeAccountList = UserAccounts();
+            // 市场的挂牌商品 (页面在行情初始化之后才建, 错过了它的刷新)
+            if (GlobalData.goodInfoList_ys.Count == 0)
+                GoodsInfoViewModel_YS.GetGoodsInfoVm().RefreshCurrent();
             if (listingPages == null)
             {
                 listingPages = new TabControl { TabStripPlacement = Dock.Bottom };
