@@ -69,9 +69,9 @@ namespace Privirio.SpotSale.Main
                 };
                 foreach (var p in pages)
                     listingPages.Items.Add(new TabItem { Header = p.Item1, Content = new Frame { Content = p.Item2(), NavigationUIVisibility = System.Windows.Navigation.NavigationUIVisibility.Hidden } });
+                listingPages.SelectedIndex = 0;
                 listingPages.SelectionChanged += (s, e) => { if (e.Source == listingPages) LoadListingPage(); };
                 listingTab.Content = listingPages;
-                listingPages.SelectedIndex = 0;
             }
             LoadListingPage();
         }

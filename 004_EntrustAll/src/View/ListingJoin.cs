@@ -21,8 +21,8 @@ namespace EntrustAll.View
             account.DisplayMemberPath = "TradeAccount";
             Bind(account, ItemsControl.ItemsSourceProperty, "LstAccount", BindingMode.OneWay);
             account.SetBinding(ComboBox.TextProperty, new Binding("TradeAccount") { Mode = BindingMode.OneWay });
-            Bind(price, TORREBEX.WPF.Controls.HsNumericUpDown.ValueProperty, "Price", BindingMode.TwoWay);
-            Bind(amount, TORREBEX.WPF.Controls.HsNumericUpDown.ValueProperty, "Amount", BindingMode.TwoWay);
+            Bind(price, TextBox.TextProperty, "Price", BindingMode.TwoWay);
+            Bind(amount, TextBox.TextProperty, "Amount", BindingMode.TwoWay);
             Bind(balance, TextBlock.TextProperty, "Fund", BindingMode.OneWay);
             Bind(follow, ToggleButton.IsCheckedProperty, "IsFollow", BindingMode.TwoWay);
             Bind(noName, ToggleButton.IsCheckedProperty, "IsNoName", BindingMode.TwoWay);
