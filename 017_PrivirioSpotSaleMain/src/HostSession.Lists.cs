@@ -34,6 +34,7 @@ namespace Privirio.SpotSale.Main
                 MarketID = r["market_id"].ToString(),
                 UserID = userId,
                 UserCode = r["cust_cont"].ToString(),
+                AccountName = r["client_name"].ToString(),
                 Prop = r["prop"].ToString(),
                 SettlementAccount = r["settlement_account"].ToString(),
                 ShowAccount = r["fund_account"].ToString()

@@ -1,22 +1,18 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
-using System.Linq;
 using System.Windows.Controls;
 using COM.Interface;
 using COM.Model;
-using COM.T2;
 using DB.Database;
 using EntrustAll.View;
 using EntrustAll.ViewModel;
 using Privirio.Trade.HangCtrl;
-using TORREBEX.Communication;
 
 namespace Privirio.SpotSale.Main
 {
     /// <summary>
     /// 终端的主菜单 11115 (挂牌交易) 的部分: 打开 004 的挂牌买入/卖出、预买/预卖和摘牌页. 像终端那样, 进入该菜单时设置
-    /// Database.CurMainMenuID 和菜单的市场 (GlobalData.MarketDic, 现货市场 1), 给出用户的交易账户 (GlobalData.TradeAccountList) 与挂牌商品,
+    /// Database.CurMainMenuID (菜单的市场 GlobalData.MarketDic 与交易账户在登录时已填写), 给出挂牌商品,
     /// 并打开代码键盘向导 (HangSettings.IsUseKeyboard); 切换页时调用页面视图模型的 LoadPage/UnLoadPage.
     /// </summary>
     public partial class HostWindow
@@ -48,10 +44,7 @@ namespace Privirio.SpotSale.Main
         private void OpenListingMenu()
         {
             Database.CurMainMenuID = ListingMenuID;
-            GlobalData.MarketDic[ListingMenuID] = "1";
             HangSettings.IsUseKeyboard = true;
-            if (GlobalData.TradeAccountList.Count == 0)
-                GlobalData.TradeAccountList = UserAccounts();
             // 市场的挂牌商品 (页面在行情初始化之后才建, 错过了它的刷新)
             if (GlobalData.goodInfoList_ys.Count == 0)
                 GoodsInfoViewModel_YS.GetGoodsInfoVm().RefreshCurrent();
@@ -84,23 +77,6 @@ namespace Privirio.SpotSale.Main
             listingCurrent = ((Page)frame.Content).DataContext as ITradeFunc;
             if (listingCurrent != null)
                 listingCurrent.LoadPage();
-        }
-
-        /// <summary>用户的交易账户 (关联账户获取)</summary>
-        private static List<TradeAccountModel> UserAccounts()
-        {
-            T2Exception ex = null;
-            string msg = string.Empty;
-            DataTable dt = T2Operate.SyncSendT2(HostSession.GetRelationAccount, "关联账户获取", new List<string> { "user_id" }, new List<object> { GlobalData.UserId }, ref ex, ref msg);
-            return dt == null ? new List<TradeAccountModel>() : dt.Rows.Cast<DataRow>().Select(r => new TradeAccountModel
-            {
-                TradeAccount = r["fund_account"].ToString(),
-                MarketID = r["market_id"].ToString(),
-                UserID = GlobalData.UserId,
-                UserCode = r["cust_cont"].ToString(),
-                AccountName = r["client_name"].ToString(),
-                ShowAccount = r["fund_account"].ToString()
-            }).ToList();
         }
     }
 }
