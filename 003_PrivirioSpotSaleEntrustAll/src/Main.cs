@@ -14,7 +14,7 @@ namespace Privirio.SpotSale.EntrustAll
     /// 委托行情首页 (现货主界面 017 的 0 号页): 上方买卖委托与五档行情、持仓 (PgBuyAndSell), 下方当日委托及撤单;
     /// ViewModel 与导出 (_entrustPage) 都是当日委托.
     /// </summary>
-    public class Main : Page, IMergeTradeRegion
+    public class Main : UserControl, IMergeTradeRegion
     {
         /// <summary>导出的委托列表</summary>
         public IExport2File _entrustPage;

@@ -11,7 +11,7 @@ using COM.Interface;
 namespace Privirio.SpotSale.Main
 {
     /// <summary>A menu page; its refresh goes to the page's view model, when it has one.</summary>
-    public class MenuPage : Page
+    public class MenuPage : UserControl
     {
         public ITradeFunc ViewModel { get; set; }
 
@@ -29,17 +29,26 @@ namespace Privirio.SpotSale.Main
                 ViewModel.Refresh();
         }
 
-        /// <summary>Shows this page below the title of the panel's container page.</summary>
+        /// <summary>刷新 of the order/deal detail and history pages</summary>
+        public void RefreshCentalSource()
+        {
+            DataRefresh();
+        }
+
+        /// <summary>Becomes the content of the panel's container page, below its title.</summary>
         public void LoadByPage(Page page)
         {
-            var grid = page.Content as Grid;
-            if (grid == null)
+            var title = page.Content as Grid;
+            if (title == null)
                 return;
-            var frame = new Frame { Content = this, NavigationUIVisibility = NavigationUIVisibility.Hidden };
-            grid.RowDefinitions.Add(new RowDefinition { Height = System.Windows.GridLength.Auto });
-            grid.RowDefinitions.Add(new RowDefinition());
-            Grid.SetRow(frame, 1);
-            grid.Children.Add(frame);
+            var body = (UIElement)Content;
+            Content = null;
+            page.Content = this;
+            var panel = new DockPanel();
+            DockPanel.SetDock(title, Dock.Top);
+            panel.Children.Add(title);
+            panel.Children.Add(body);
+            Content = panel;
         }
     }
 
@@ -77,7 +86,7 @@ namespace Privirio.SpotSale.Main
     namespace OrderBookDetail
     {
         /// <summary>报单详情: 当日委托 (015).</summary>
-        public class OrderBookDetailSpot : MenuPage
+        public class OrderBookDetailSpot : MenuPage, TradeDataOrderOrContract
         {
             public OrderBookDetailSpot()
             {
@@ -109,7 +118,7 @@ namespace Privirio.SpotSale.Main
     namespace ContractBookDetail
     {
         /// <summary>成交详情: 当日成交 (016).</summary>
-        public class ContractBookDetailSpot : MenuPage
+        public class ContractBookDetailSpot : MenuPage, TradeDataOrderOrContract
         {
             public ContractBookDetailSpot()
             {
@@ -123,7 +132,7 @@ namespace Privirio.SpotSale.Main
     namespace HistoryQuery
     {
         /// <summary>历史查询: 016 的历史委托页 (tab 0, 导出 order), 015 的历史成交 (tab 1, 导出 content).</summary>
-        public class Main : TwoListPage
+        public class Main : TwoListPage, QueryData
         {
             public Main()
             {
@@ -147,7 +156,7 @@ namespace Privirio.SpotSale.Main
             }
         }
     }
-    namespace LightweightTranfer { public class Main : TwoListPage { } }
-    namespace DepositReport { public class Main : MenuPage { } }
+    namespace LightweightTranfer { public class Main : TwoListPage, FromLightWeightTransferSend { } }
+    namespace DepositReport { public class Main : MenuPage, DepositReportDetail { } }
     namespace LightWeightBond { public class DeliveryBond : MenuPage { } }
 }

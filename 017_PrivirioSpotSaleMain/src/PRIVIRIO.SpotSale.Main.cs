@@ -337,7 +337,7 @@ namespace Privirio.SpotSale.Main
                     break;
             }
         }
-        private Page GetNextPage(int id)
+        private object GetNextPage(int id)
         {
             switch (id)
             {

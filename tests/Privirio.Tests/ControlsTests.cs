@@ -118,14 +118,14 @@ namespace Privirio.Tests
         public void LoginCaptchaFlagAndCodeComeFromTheTradingServer()
         {
             Assert.True(LoginBiz.IsShowCheckCode("100002"));
-            Assert.False(LoginBiz.IsShowCheckCode("100001"));
-            Assert.Matches("^[0-9]{4}$", LoginBiz.SynGetLoginCheckCode("100001"));
+            Assert.False(LoginBiz.IsShowCheckCode("S100001"));
+            Assert.Matches("^[0-9]{4}$", LoginBiz.SynGetLoginCheckCode("S100001"));
         }
 
         [Fact]
         public void AgreementIsListedForSigningThenForReleaseOnceSigned()
         {
-            GlobalData.Account = "100001";
+            GlobalData.Account = "S100001";
             GlobalData.UserId = "u001";
             GlobalData.LoginMarkets = new List<LoginMarket> { new LoginMarket { MarketID = "1" } };
             var answers = new BlockingCollection<(List<AgreeModel> List, string Mode)>();

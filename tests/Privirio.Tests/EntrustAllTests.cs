@@ -13,7 +13,7 @@ namespace Privirio.Tests
     {
         public EntrustAllTests()
         {
-            GlobalData.Account = "100001";
+            GlobalData.Account = "S100001";
             GlobalData.UserId = "u001";
         }
 

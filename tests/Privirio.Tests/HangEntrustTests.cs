@@ -27,13 +27,13 @@ namespace Privirio.Tests
             GlobalData.TradeAccountList = new List<TradeAccountModel>
             {
                 new TradeAccountModel { TradeAccount = "200001", MarketID = "2" },
-                new TradeAccountModel { TradeAccount = "100001", MarketID = "1" }
+                new TradeAccountModel { TradeAccount = "S100001", MarketID = "1" }
             };
             GlobalData.MarketDic[11115] = "1";
             Database.CurMainMenuID = 11115;
             var vm = new HangBuyViewModel();
             Database.CurMainMenuID = 0;
-            Assert.Equal("100001", vm.TradeAccount);
+            Assert.Equal("S100001", vm.TradeAccount);
             Assert.StartsWith("委托方式：挂牌买入；商品代码：；", vm.GetMsg());
 
             // a code the loaded goods do not hold

@@ -14,7 +14,7 @@ namespace Privirio.Tests
     {
         public RationTests()
         {
-            GlobalData.Account = "100001";
+            GlobalData.Account = "S100001";
             GlobalData.UserId = "u001";
         }
 
@@ -22,12 +22,12 @@ namespace Privirio.Tests
         public void ConfirmingARationPaysForItOnceAndMovesItIntoTheHolding()
         {
             // the requests as ConfirmRationViewModel builds them (query, then confirm of a row)
-            DataRow row = Assert.Single(Ask(new ECIF { ESBMethod = "queryRation", OtCode = "600003", Account = "100001", MarketId = "1" }).Table.Select());
+            DataRow row = Assert.Single(Ask(new ECIF { ESBMethod = "queryRation", OtCode = "600003", Account = "S100001", MarketId = "1" }).Table.Select());
             Assert.Equal(10m, row.Field<decimal>("useNum"));
             Assert.Equal(280m, row.Field<decimal>("nowPrice"));
             decimal balance = (decimal)Ask(T2Func.QueryFunds).Table.Rows[0]["current_balance"];
 
-            var confirm = new ECIF { ESBMethod = "updateRationInfo", OtCode = "600003", MarketId = "1", ShareholderAccount = "100001", ReqReserve4 = row.Field<string>("otName2") };
+            var confirm = new ECIF { ESBMethod = "updateRationInfo", OtCode = "600003", MarketId = "1", ShareholderAccount = "S100001", ReqReserve4 = row.Field<string>("otName2") };
             DataRow done = Assert.Single(Ask(confirm).Table.Select("code = '600003'"));
             Assert.Equal("10", done.Field<string>("entrustNum"));
             Assert.Equal(0m, done.Field<decimal>("useNum"));

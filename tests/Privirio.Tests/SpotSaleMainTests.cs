@@ -13,8 +13,8 @@ namespace Privirio.Tests
         public void LoginSetsTheSessionGlobalsFromTheUsersAccounts()
         {
             Assert.True(HostSession.Login("u001", "123456", out string msg), msg);
-            Assert.Equal(("100001", "200001"), (HostSession.SpotAccount, HostSession.ContinuousAccount));
-            Assert.Equal(("u001", "100001", "100001"), (GlobalData.UserId, GlobalData.Account, GlobalData.CurrentUser.Account));
+            Assert.Equal(("S100001", "200001"), (HostSession.SpotAccount, HostSession.ContinuousAccount));
+            Assert.Equal(("u001", "S100001", "S100001"), (GlobalData.UserId, GlobalData.Account, GlobalData.CurrentUser.Account));
             Assert.Equal(new[] { "1", "2" }, GlobalData.LoginMarkets.Select(m => m.MarketID).OrderBy(m => m));
 
             Assert.False(HostSession.Login("nobody", "123456", out msg));

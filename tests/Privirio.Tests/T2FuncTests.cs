@@ -14,7 +14,7 @@ namespace Privirio.Tests
     {
         public T2FuncTests()
         {
-            GlobalData.Account = "100001";
+            GlobalData.Account = "S100001";
             GlobalData.UserId = "u001";
         }
 
@@ -22,7 +22,7 @@ namespace Privirio.Tests
         public void OrderAppearsInTodayOrdersWithFundsFrozen()
         {
             decimal frozen = Funds("frozen_balance");
-            Assert.True(T2Func.SubmitEntrust("100001", "600002", 100, 19.00m, "0", "", "1", out string result), result);
+            Assert.True(T2Func.SubmitEntrust("S100001", "600002", 100, 19.00m, "0", "", "1", out string result), result);
 
             DataRow order = Find(Ask(cb => T2Func.QueryTodayOrder("", cb)).Table, "entrust_no", EntrustNo(result));
             Assert.Equal("2", order["entrust_status"]);
@@ -33,12 +33,12 @@ namespace Privirio.Tests
         public void CancelReleasesTheFreezeAndASecondCancelIsRefused()
         {
             decimal frozen = Funds("frozen_balance");
-            Assert.True(T2Func.SubmitEntrust("100001", "600002", 50, 19.50m, "0", "", "1", out string result), result);
+            Assert.True(T2Func.SubmitEntrust("S100001", "600002", 50, 19.50m, "0", "", "1", out string result), result);
             string no = EntrustNo(result);
 
-            Assert.True(T2Func.SubmitRevoke("100001", no, out result, "600002"), result);
+            Assert.True(T2Func.SubmitRevoke("S100001", no, out result, "600002"), result);
             Assert.Equal(frozen, Funds("frozen_balance"));
-            Assert.False(T2Func.SubmitRevoke("100001", no, out result, "600002"));
+            Assert.False(T2Func.SubmitRevoke("S100001", no, out result, "600002"));
             Assert.Contains("不能撤单", result);
         }
 
@@ -68,10 +68,10 @@ namespace Privirio.Tests
         [Fact]
         public void BadRequestsComeBackAsErrorsToShow()
         {
-            Assert.False(T2Func.SubmitEntrust("100001", "699999", 100, 10m, "0", "", "1", out string result));
+            Assert.False(T2Func.SubmitEntrust("S100001", "699999", 100, 10m, "0", "", "1", out string result));
             Assert.Contains("699999", result);
 
-            Assert.False(Privirio.Trade.HangT2.T2Func.SubmitHangEntrust("100001", "600001", 0, 10m, "2", "1", "1", "", "", out result, out int errorNo));
+            Assert.False(Privirio.Trade.HangT2.T2Func.SubmitHangEntrust("S100001", "600001", 0, 10m, "2", "1", "1", "", "", out result, out int errorNo));
             Assert.NotEqual(0, errorNo);
             Assert.Contains("数量", result);
         }

@@ -60,6 +60,7 @@ namespace Privirio.SpotSale.EntrustAll.View
             Bind(txtCode, TextBox.TextProperty, "CurrentStockCode");
             Bind(txtPrice, TextBox.TextProperty, "Price");
             Bind(txtAmount, TextBox.TextProperty, "Amount");
+            ShowValues(txtName, txtBalance, txtBalanceValue, txtCanAmount, "可买");
             btnSubmit.Content = "买入";
             btnSubmit.Command = vm.SpotBuy.SubmitCmd;
         }
@@ -69,8 +70,17 @@ namespace Privirio.SpotSale.EntrustAll.View
             Bind(txtSellCode, TextBox.TextProperty, "CurrentStockCode");
             Bind(txtSellPrice, TextBox.TextProperty, "Price");
             Bind(txtSellAmount, TextBox.TextProperty, "Amount");
+            ShowValues(txtSellName, txtSellBalance, txtSellBalanceValue, txtSellCanAmount, "可卖");
             btnSellSubmit.Content = "卖出";
             btnSellSubmit.Command = vm.SpotSell.SubmitCmd;
+        }
+        /// <summary>商品名称、可用资金与最大数量 (只读)</summary>
+        private static void ShowValues(TextBlock name, TextBlock balance, TextBlock balanceValue, TextBlock canAmount, string side)
+        {
+            name.SetBinding(TextBlock.TextProperty, new Binding("StockName"));
+            balance.Text = "可用资金";
+            balanceValue.SetBinding(TextBlock.TextProperty, new Binding("CanUseBalance"));
+            canAmount.SetBinding(TextBlock.TextProperty, new Binding("MaxAmount") { StringFormat = side + " {0}" });
         }
         private static void Bind(FrameworkElement box, DependencyProperty property, string path)
         {

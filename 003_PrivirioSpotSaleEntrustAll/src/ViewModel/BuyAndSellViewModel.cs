@@ -30,6 +30,18 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
             spotBuy = new BuyBase();
             spotSell = new SellBase();
             vmHold = AssetAndHoldViewModel.GetHoldVm();
+            PRIVIRIO.Controls.BizHelper.HQForTradeHelper.Instance.ReciveCurStock = RecivedHq;
+        }
+
+        /// <summary>
+        /// 跟随商品的行情到达: 记为当前订阅, 价格跟随 (Refresh), 五档显示
+        /// </summary>
+        private void RecivedHq(SpotData hq)
+        {
+            ZMQComm.dicLatestMarketSubscribed[hq.StockCode] = hq;
+            ZMQComm.CurrentMarketSubscribed = hq;
+            Refresh();
+            PRIVIRIO.Controls.ViewModel.FivePostionViewModel.GetInstance().UpdataUI(hq, PrivirioConfig.FivePostionCount);
         }
 
         public void ActFinshTrade()
@@ -158,6 +170,7 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
         {
             SpotBuy.Update(new Stock());
             SpotSell.Update(new Stock());   
+            SpotBuy.RefreshCurrent();
         }
 
         public bool CanExport()

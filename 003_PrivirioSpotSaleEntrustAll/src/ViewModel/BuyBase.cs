@@ -25,7 +25,7 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
 
         public override string GetMsg()
         {
-            return "委托成功！";
+            return string.Format("买入 {0}  价格 {1}  数量 {2}，确认委托？", CurrentStockCode, Price, Amount);
         }
 
         /// <summary>

@@ -35,8 +35,10 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
 
         public override string GetMsg()
         {
-            return "委托成功！";
+            return string.Format("卖出 {0}  价格 {1}  数量 {2}，确认委托？", CurrentStockCode, Price, Amount);
         }
+
+        protected override string MaxColumn { get { return "enable_sell"; } }
 
         /// <summary>
         /// 以当前账号、商品、价格和数量下卖单 (委托属性取 TradeSettings.PriceType)

@@ -21,6 +21,9 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
         private string currentStockCode;
         private decimal price;
         private decimal amount;
+        private string stockName;
+        private decimal canUseBalance;
+        private decimal maxAmount;
 
         protected SpotEntrustBase()
         {
@@ -30,6 +33,9 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
         public string CurrentStockCode { get { return currentStockCode; } set { currentStockCode = value; OnPropertyChanged("CurrentStockCode"); } }
         public decimal Price { get { return price; } set { price = value; OnPropertyChanged("Price"); } }
         public decimal Amount { get { return amount; } set { amount = value; OnPropertyChanged("Amount"); } }
+        public string StockName { get { return stockName; } set { stockName = value; OnPropertyChanged("StockName"); } }
+        public decimal CanUseBalance { get { return canUseBalance; } set { canUseBalance = value; OnPropertyChanged("CanUseBalance"); } }
+        public decimal MaxAmount { get { return maxAmount; } set { maxAmount = value; OnPropertyChanged("MaxAmount"); } }
         public SpotQuantitative QuantityMode { get; private set; }
         public bool IsBusy { get; private set; }
         public UserCommand SubmitCmd { get; private set; }
@@ -38,6 +44,24 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
         public virtual void UpdataStock(string code, bool isFirst)
         {
             CurrentStockCode = code;
+        }
+
+        /// <summary>可委托量答复中本侧的最大数量列</summary>
+        protected virtual string MaxColumn { get { return "enable_buy"; } }
+
+        /// <summary>查当前商品的名称、可用资金与最大可委托量 (330022)</summary>
+        public void QueryMax()
+        {
+            if (string.IsNullOrEmpty(CurrentStockCode))
+                return;
+            Galriro.SpotSale.T2.T2Func.GetMaxEntrust(GlobalData.Account, CurrentStockCode, Price, (m, t) =>
+            {
+                if (t == null || t.Rows.Count == 0)
+                    return;
+                StockName = t.Rows[0]["prod_name"].ToString();
+                CanUseBalance = Convert.ToDecimal(t.Rows[0]["enable_balance"]);
+                MaxAmount = Convert.ToDecimal(t.Rows[0][MaxColumn]);
+            }, "26");
         }
 
         /// <summary>设置数量按钮的用法</summary>

@@ -16,6 +16,18 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
     internal class TwoEntrustBase : SpotEntrustBase
     {
 
+        public TwoEntrustBase()
+        {
+            // 输入或选中的商品: 订阅其行情, 查名称、资金与最大数量; 价格变了再查最大数量
+            PropertyChanged += (s, e) =>
+            {
+                if (e.PropertyName == "CurrentStockCode")
+                    SubSelfHq();
+                if (e.PropertyName == "CurrentStockCode" || e.PropertyName == "Price")
+                    QueryMax();
+            };
+        }
+
         public event Action OnFinshTrade;
         private bool isFocus = false;
        
@@ -46,7 +58,9 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
 
         internal void SubSelfHq()
         {
-            
+            var stock = COM.Common.QuoteRpcHelper.GetInstance().GetStockByCode(this.CurrentStockCode);
+            if (stock != null)
+                PRIVIRIO.Controls.BizHelper.HQForTradeHelper.Instance.SetCurrentStock(stock, true);
         }
         internal void Updata(Stock value)
         {
@@ -57,16 +71,19 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
 
         public override void MsgHandle(Stock value, EventArgs args)
         {
-      
+            SubSelfHq();
         }
 
         internal void Refresh()
         {
            
         }
+        /// <summary>委托之后: 当日委托、资金持仓与本侧最大数量重查</summary>
         public override void RefreshCurrent()
         {
-           
+            TodayOrderViewModel.GetVm().Refresh();
+            AssetAndHoldViewModel.GetHoldVm().Refresh();
+            QueryMax();
         }
     }
 }

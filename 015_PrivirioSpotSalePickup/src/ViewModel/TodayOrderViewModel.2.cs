@@ -246,6 +246,14 @@ namespace Privirio.SpotSale.Pickup.ViewModel
         }
 
         /// <summary>
+        /// 页面加载时查询当日委托
+        /// </summary>
+        public override void LoadPage()
+        {
+            QueryOrder();
+        }
+
+        /// <summary>
         /// 刷新（当前交易客户）委托
         /// </summary>
         protected override void Query(object obj)

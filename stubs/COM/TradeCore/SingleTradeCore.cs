@@ -1,6 +1,6 @@
 // Stand-in for the trading core's single-order flow (COM.TradeCore.SingleTradeCore): asks for
 // confirmation with the sender's text, sends while marked busy, shows the result text and the
-// server's answer, then clears and queries again as the sender asks.
+// server's answer (a refused order only the server's answer), then clears and queries again as the sender asks.
 using System.Windows;
 using TORREBEX.WPF.Controls;
 
@@ -24,7 +24,7 @@ namespace COM.TradeCore
                 sender.SetBusy(false);
             }
             if (sender.IsShowResult())
-                HsMessageBox.Show(sender.GetResultStr() + (string.IsNullOrEmpty(result) ? "" : " " + result));
+                HsMessageBox.Show(ok ? sender.GetResultStr() + " " + result : "委托失败：" + result);
             if (ok && sender.IsClearData())
                 sender.ClearData();
             if (sender.IsRefresh())

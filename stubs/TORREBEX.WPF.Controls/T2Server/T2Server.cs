@@ -234,6 +234,7 @@ namespace TORREBEX.Communication
                     ["prod_code"] = code,
                     ["entrust_bs"] = o.S("entrust_bs"),
                     ["entrust_prop"] = o.S("entrust_prop"),
+                    ["entrust_time"] = o.S("entrust_time"),
                     ["entrust_price"] = o.D("entrust_price"),
                     ["entrust_amount"] = o.D("entrust_amount"),
                     ["business_price"] = price,

@@ -1,0 +1,93 @@
+using System.Collections.Generic;
+using System.Data;
+using System.Threading;
+using Alnonex.Framework.H5Common;
+using COM.Model;
+using DB.Database;
+using PRIVIRIO.Controls.BizHelper;
+using Privirio.SpotSale.EntrustAll.ViewModel;
+using Xunit;
+
+namespace Privirio.Tests
+{
+    /// <summary>The spot-sale panel's jobs (017 and the pages it shows) down to the two stand-in servers.</summary>
+    [Collection("session")]
+    public class SpotPanelTests
+    {
+        public SpotPanelTests()
+        {
+            GlobalData.Account = "S100001";
+            GlobalData.UserId = "u001";
+        }
+
+        private static void WaitFor(System.Func<bool> done)
+        {
+            for (int i = 0; i < 100 && !done(); i++)
+                Thread.Sleep(50);
+            Assert.True(done());
+        }
+
+        [Fact]
+        public void OrderSideShowsWhatItSendsAndTheGoodsNameBalanceAndMaxAmount()
+        {
+            var buy = new BuyBase { Price = 10m, Amount = 300 };
+            buy.CurrentStockCode = "600001";
+            WaitFor(() => buy.MaxAmount > 0);
+            Assert.False(string.IsNullOrEmpty(buy.StockName));
+            Assert.InRange(buy.MaxAmount, 1m, buy.CanUseBalance / 10m);
+            Assert.Contains("600001", buy.GetMsg());
+            Assert.Contains("300", buy.GetMsg());
+
+            var sell = new SellBase { Price = 99m, Amount = 1 };
+            sell.CurrentStockCode = "600001";
+            WaitFor(() => sell.MaxAmount > 0);
+            Assert.StartsWith("卖出 600001", sell.GetMsg());
+
+            // a refused order comes back false with the server's reason
+            buy.Amount = 100000000;
+            Assert.False(buy.SendEntrust(out string refused));
+            Assert.False(string.IsNullOrEmpty(refused));
+        }
+
+        [Fact]
+        public void TodaysDealsCarryTheEntrustTimeTheDealPageSortsOn()
+        {
+            Assert.True(Galriro.SpotSale.T2.T2Func.SubmitEntrust("100002", "600001", 10, 10m, "0", "", "2", out string sold), sold);
+            var buy = new BuyBase { Price = 10m, Amount = 10 };
+            buy.UpdataStock("600001", false);
+            Assert.True(buy.SendEntrust(out string result), result);
+
+            DataTable deals = null;
+            Assert.True(Privirio.Trade.HangT2.T2Func.QueryTodayDeal((m, t) => deals = t));
+            WaitFor(() => deals != null);
+            deals.DefaultView.Sort = "entrust_time DESC";
+            Assert.All(deals.DefaultView.ToTable().Rows.Cast<DataRow>(), r => Assert.Matches("^[0-9]{6}$", (string)r["entrust_time"]));
+        }
+    }
+
+    /// <summary>The home page's quote: the code of an order side is followed through 013's HQForTradeHelper.</summary>
+    [Collection("quote")]
+    public class SpotPanelQuoteTests
+    {
+        [Fact]
+        public void ChosenCodeIsSubscribedAndItsQuotesArrive()
+        {
+            Database.AllStockList = new List<Stock> { new Stock { StockCode = "600002", StockName = "N600002", HqTypeCode = "XCSM.GDS" } };
+            var quotes = new List<SpotData>();
+            HQForTradeHelper.Instance.ReciveCurStock = hq => { lock (quotes) quotes.Add(hq); };
+            var buy = new BuyBase();
+            buy.CurrentStockCode = "600002";
+            WaitFor(() => { lock (quotes) return quotes.Count >= 2; });
+            lock (quotes)
+                Assert.All(quotes, q => Assert.Equal("600002", q.StockCode));
+            Assert.Equal("600002", HQForTradeHelper.Instance.CurStock.StockCode);
+        }
+
+        private static void WaitFor(System.Func<bool> done)
+        {
+            for (int i = 0; i < 100 && !done(); i++)
+                Thread.Sleep(50);
+            Assert.True(done());
+        }
+    }
+}
