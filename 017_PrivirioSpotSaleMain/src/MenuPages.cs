@@ -6,7 +6,7 @@ using COM.Interface;
 
 // The trading panel's menu pages, under the names SpotSaleMain gives them (GetNextPage creates them
 // and ClickbtnFrame puts them in their container pages). Their own content was not shipped with the
-// panel: pages 2 to 6 show the existing view models/pages of 015/016; the others (7, 8, 100) stay
+// panel: pages 2 to 7 show the existing view models/pages of 015/016; the others (8, 100) stay
 // shells holding only the members the panel calls.
 namespace Privirio.SpotSale.Main
 {
@@ -156,7 +156,37 @@ namespace Privirio.SpotSale.Main
             }
         }
     }
-    namespace LightweightTranfer { public class Main : TwoListPage, FromLightWeightTransferSend { } }
+    namespace LightweightTranfer
+    {
+        /// <summary>电子交割单备案: 调入调出 (016, tab 0, 导出 order), 历史调拨流水 (016, tab 1, 导出 content).</summary>
+        public class Main : TwoListPage, FromLightWeightTransferSend
+        {
+            private readonly SpotSale.ViewModelBase.DataGridViewModelBase[] lists =
+                { new Trade.Query.ViewModel.TransferMallViewModel(), new Trade.Query.ViewModel.HistoryTransferViewModel() };
+
+            public Main()
+            {
+                order = lists[0];
+                content = lists[1];
+                var tabs = new TabControl();
+                tabs.Items.Add(new TabItem { Header = "电子交割单", Content = ListOf(lists[0], "LstData") });
+                tabs.Items.Add(new TabItem { Header = "流水明细", Content = ListOf(lists[1], "LstData") });
+                tabs.SelectionChanged += (s, e) =>
+                {
+                    if (e.Source != tabs)
+                        return;
+                    SelectIndex = tabs.SelectedIndex;
+                    ((FromLightWeightTransferSend)this).DataRefresh();
+                };
+                Content = tabs;
+            }
+
+            void FromLightWeightTransferSend.DataRefresh()
+            {
+                lists[SelectIndex].RefreshCurrent();
+            }
+        }
+    }
     namespace DepositReport { public class Main : MenuPage, DepositReportDetail { } }
     namespace LightWeightBond { public class DeliveryBond : MenuPage { } }
 }

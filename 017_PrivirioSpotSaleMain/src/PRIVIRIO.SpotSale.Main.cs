@@ -162,7 +162,7 @@ namespace Privirio.SpotSale.Main
                     Source = bitmap1
                 };
                 // Menu id 2 gets a 26×26 icon with a caption in a horizontal panel. Id 100 keeps
-                // its text name, and every other id shows only the 13×13 icon.
+                // its text name, and every other id shows the 13×13 icon before its name.
                 if (t == 2)
                 {
                     StackPanel menu = new StackPanel();
@@ -182,7 +182,7 @@ namespace Privirio.SpotSale.Main
                     btns[i].Content = menu;
                 }
                 else if(t!=100)
-                    btns[i].Content = image;
+                    btns[i].Content = new StackPanel { Orientation = System.Windows.Controls.Orientation.Horizontal, Children = { image, new TextBlock { Text = item1.NAME } } };
             }
         }
         #endregion 用户方法
@@ -196,7 +196,9 @@ namespace Privirio.SpotSale.Main
         {
             // F1–F3 act like the buy, sell and cancel buttons. F4–F9 press menu buttons 0, 1, 3,
             // 4, 5 and 7 by position, not by id, so reordering the XAML menu changes what each key
-            // opens.
+            // opens. A locked panel takes no keys.
+            if (isLocked)
+                return;
             switch (key)
             {
                 case Key.F1:
@@ -258,8 +260,13 @@ namespace Privirio.SpotSale.Main
         private void ColorMenu(int index, int tag)
         {
 
-            // An index of -1 returns early, after ColorBtn has been skipped too. SetCurrent uses
-            // this to reset without recolouring.
+            // The previously selected button gets its own colours back. An index of -1 returns
+            // after that, with ColorBtn skipped too: SetCurrent uses this to reset.
+            if (preBtn != null && brushBackground != null)
+            {
+                preBtn.Background = brushBackground;
+                preBtn.Foreground = brushForeground;
+            }
             if (index < 0 || index >= btns.Length)
                 return;
             preBtn = btns[index];
@@ -578,7 +585,7 @@ namespace Privirio.SpotSale.Main
             // classes silently turns export into a no-op through the default branch.
             switch (curPage.Content.GetType().ToString())
             {
-                case "Privirio.SpotSale.Main.EntrustAll.Main":
+                case "Privirio.SpotSale.EntrustAll.Main":
                     var exporter1 = (curPage.Content as EntrustAll.Main)._entrustPage;
                     AsyncExprotExcel(exporter1, "_entrustPage");
                     break;
@@ -675,8 +682,6 @@ namespace Privirio.SpotSale.Main
             btnSell.Visibility = Visibility.Visible;
             btnCancel.Visibility = Visibility.Visible;
             btnExort.Visibility = Visibility.Visible;
-            // Hold is shown and then hidden again, so after this method it is always hidden.
-            btnHold.Visibility = Visibility.Hidden;
             refreshAccountInfo();
         }
         /// <summary>
@@ -748,10 +753,10 @@ namespace Privirio.SpotSale.Main
                 ClientInfoManger.AddActions((BusinessID)id);
             }
 
-            var changePage = btns[id].Tag;
+            var changePage = id < btns.Length ? btns[id].Tag : id;
             SetCurrent(dicMenu.ContainsKey(id) ? dicMenu[id] : null);
-            // Id 100 has no menu slot of its own and is highlighted on menu button 8. Every other
-            // id uses the button at the index equal to the id.
+            // Id 100 has no menu slot of its own (index 8 is past the eight buttons, so only the
+            // previous highlight is reset). Every other id uses the button at the index equal to the id.
             ColorMenu((id == 100 ? 8 : id), int.Parse(changePage.ToString()));
 
         }

@@ -1,5 +1,7 @@
 using System;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Data;
 using Galriro.SpotSale.T2;
 using COM.XmlOperate;
 using Privirio.Trade.Query.ViewModel;
@@ -44,6 +46,23 @@ namespace Privirio.SpotSale.Pickup.View
             };
             _CVm.ListEntrustBs.Add(entrustBsModel);
             _CVm.ListEntrustBs.Add(entrustBsModel2);
+            Join();
+        }
+
+        /// <summary>
+        /// 查询条件、列表与查询/清空按钮 (XAML 中没有绑定)
+        /// </summary>
+        private void Join()
+        {
+            dtpStart.SetBinding(DatePicker.SelectedDateProperty, new Binding("StartDate"));
+            dtpEnd.SetBinding(DatePicker.SelectedDateProperty, new Binding("EndDate"));
+            tbProdCode.SetBinding(TextBox.TextProperty, new Binding("ProdCode"));
+            cmbEntrustBs.DisplayMemberPath = "EntrustBsName";
+            cmbEntrustBs.ItemsSource = _CVm.ListEntrustBs;
+            cmbEntrustBs.SetBinding(Selector.SelectedItemProperty, new Binding("SelectEntrustBs"));
+            btnQuery.Command = _CVm.QueryCmd;
+            btnClear.Click += btnClear_Click;
+            dgData.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("LstHistoryOrder"));
         }
 
 

@@ -68,6 +68,8 @@ namespace Privirio.Trade.Query.ViewModel
             // _visNormal is not set here, so it keeps the enum default, Visible, and the plain
             // list is the starting view.
             _prodCode = "";
+            EndDate = DateTime.Now.Date;
+            StartDate = EndDate.AddDays(-7);
             _visGatherOpDate = Visibility.Collapsed;
             _visGatherOp = Visibility.Collapsed;
             // Only buy and sell are offered as sides. A null selection means no side value is

@@ -16,8 +16,14 @@ namespace Privirio.Trade.Query.ViewModel
     /// <summary>
     /// 历史到账ViewModel
     /// </summary>
-    class HistoryTransferViewModel : DatagridWithDateViewModel,  IExport2FileWithName, IExport2File
+    public class HistoryTransferViewModel : DatagridWithDateViewModel,  IExport2FileWithName, IExport2File
     {
+        public HistoryTransferViewModel()
+        {
+            EndDate = DateTime.Now.Date;
+            StartDate = EndDate.AddDays(-7);
+        }
+
         #region 变量
 
         /// <summary>
