@@ -1,5 +1,6 @@
 // Stand-in for the web quote service (BizWeb.SpotService) the order screens follow one product
-// with: its snapshot and subscription, passed on to the market-data client (QuoteService).
+// with: its snapshot and subscription, passed on to the market-data client (QuoteService); nothing
+// while that client is not logged in.
 using System;
 using System.Collections.Generic;
 using Alnonex.Framework.H5Common;
@@ -24,11 +25,15 @@ namespace BizWeb
         /// <summary>Snapshot of the product code in market (a market or quote-type code).</summary>
         public static SpotData NinetyLevelTransactionInfo(string callBack, string code, string market)
         {
+            if (!QuoteService.connectStatic)
+                return null;
             return QuoteService.GetSpotQuote(new SpotSecu(code, H5CommonData.FormatMicString(market)));
         }
 
         public static void SubscribeNinetyLevelTransactionInfo(string callBack, string code, string market, CallBackHandler handler)
         {
+            if (!QuoteService.connectStatic)
+                return;
             Action<SpotData> action = d => handler(d);
             lock (subscribed)
                 subscribed[code + "|" + market] = action;

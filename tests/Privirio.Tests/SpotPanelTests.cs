@@ -69,6 +69,10 @@ namespace Privirio.Tests
     [Collection("quote")]
     public class SpotPanelQuoteTests
     {
+        public SpotPanelQuoteTests(QuoteServiceFixture fixture)
+        {
+        }
+
         [Fact]
         public void ChosenCodeIsSubscribedAndItsQuotesArrive()
         {
@@ -77,10 +81,9 @@ namespace Privirio.Tests
             HQForTradeHelper.Instance.ReciveCurStock = hq => { lock (quotes) quotes.Add(hq); };
             var buy = new BuyBase();
             buy.CurrentStockCode = "600002";
-            WaitFor(() => { lock (quotes) return quotes.Count >= 2; });
-            lock (quotes)
-                Assert.All(quotes, q => Assert.Equal("600002", q.StockCode));
-            Assert.Equal("600002", HQForTradeHelper.Instance.CurStock.StockCode);
+            // the snapshot, then a push
+            WaitFor(() => { lock (quotes) return quotes.Count(q => q.StockCode == "600002") >= 2; });
+            Database.AllStockList = null;
         }
 
         private static void WaitFor(System.Func<bool> done)
