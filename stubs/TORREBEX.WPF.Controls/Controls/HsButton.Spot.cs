@@ -1,6 +1,6 @@
 // Stand-in for the platform skin's button template (TORREBEX.WPF.Controls.HsButton): the content on a
-// border named "Border" in the button's own background, the template part the spot-sale panel's menu
-// looks up before it colours the selected button. A style of the program replaces it.
+// border named "Border" in the button's own (solid) background, the template part the spot-sale panel's
+// menu looks up before it colours the selected button.
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -9,7 +9,20 @@ namespace TORREBEX.WPF.Controls
 {
     public partial class HsButton
     {
-        static HsButton()
+        private static readonly ControlTemplate skin = Skin();
+        private static readonly SolidColorBrush skinBackground = Frozen(Color.FromRgb(0xDD, 0xDD, 0xDD));
+        private static readonly SolidColorBrush skinBorder = Frozen(Colors.Gray);
+
+        public HsButton()
+        {
+            Template = skin;
+            Background = skinBackground;
+            BorderBrush = skinBorder;
+            BorderThickness = new Thickness(1);
+            Padding = new Thickness(4, 2, 4, 2);
+        }
+
+        private static ControlTemplate Skin()
         {
             var border = new FrameworkElementFactory(typeof(Border), "Border");
             border.SetValue(Border.BackgroundProperty, new TemplateBindingExtension(BackgroundProperty));
@@ -20,14 +33,16 @@ namespace TORREBEX.WPF.Controls
             content.SetValue(HorizontalAlignmentProperty, HorizontalAlignment.Center);
             content.SetValue(VerticalAlignmentProperty, VerticalAlignment.Center);
             border.AppendChild(content);
-            var style = new Style(typeof(HsButton));
-            style.Setters.Add(new Setter(BackgroundProperty, new SolidColorBrush(Color.FromRgb(0xDD, 0xDD, 0xDD))));
-            style.Setters.Add(new Setter(ForegroundProperty, new SolidColorBrush(Colors.Black)));
-            style.Setters.Add(new Setter(BorderBrushProperty, new SolidColorBrush(Colors.Gray)));
-            style.Setters.Add(new Setter(BorderThicknessProperty, new Thickness(1)));
-            style.Setters.Add(new Setter(PaddingProperty, new Thickness(4, 2, 4, 2)));
-            style.Setters.Add(new Setter(TemplateProperty, new ControlTemplate(typeof(HsButton)) { VisualTree = border }));
-            StyleProperty.OverrideMetadata(typeof(HsButton), new FrameworkPropertyMetadata(style));
+            var template = new ControlTemplate(typeof(HsButton)) { VisualTree = border };
+            template.Seal();
+            return template;
+        }
+
+        private static SolidColorBrush Frozen(Color color)
+        {
+            var brush = new SolidColorBrush(color);
+            brush.Freeze();
+            return brush;
         }
     }
 }
