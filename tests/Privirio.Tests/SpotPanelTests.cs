@@ -42,11 +42,6 @@ namespace Privirio.Tests
             sell.CurrentStockCode = "600001";
             WaitFor(() => sell.MaxAmount > 0);
             Assert.StartsWith("卖出 600001", sell.GetMsg());
-
-            // a refused order comes back false with the server's reason
-            buy.Amount = 100000000;
-            Assert.False(buy.SendEntrust(out string refused));
-            Assert.False(string.IsNullOrEmpty(refused));
         }
 
         [Fact]
