@@ -12,14 +12,11 @@ namespace Privirio.Tests
     {
         private string failed;
 
+        private static string Spot => Privirio.SpotSale.Main.HostSession.SpotAccount;
+
         public ListingTests()
         {
-            GlobalData.Account = "100001";
-            GlobalData.TradeAccountList = new List<TradeAccountModel>
-            {
-                new TradeAccountModel { TradeAccount = "100001", MarketID = "1" },
-                new TradeAccountModel { TradeAccount = "200001", MarketID = "2" }
-            };
+            Assert.True(Privirio.SpotSale.Main.HostSession.Login("u001", "123456", out string msg), msg);
         }
 
         /// <remarks>The listing pages' view models (HangBuy/HangSellViewModel) take no price here: their price hook holds a WPF message box.</remarks>
@@ -27,7 +24,7 @@ namespace Privirio.Tests
         public void ListingSellAndBuyReachTheServerAndAreListedForPicking()
         {
             var window = Window("600001");
-            window.TradeHang.TradeAccount = "100001";
+            window.TradeHang.TradeAccount = Spot;
             window.TradeHang.HangPrice = 10.60m;
             window.TradeHang.HangAmount = 7;
             Assert.True(window.Hang("2", out string result), result);
@@ -36,11 +33,11 @@ namespace Privirio.Tests
             Assert.True(window.Hang("1", out result), result);
 
             DataTable list = HangList("600001");
-            DataRow listedSell = Assert.Single(list.Select("JYZH = '100001' AND WTJG = 10.60 AND MMLB = '2'"));
+            DataRow listedSell = Assert.Single(list.Select("JYZH = '" + Spot + "' AND WTJG = 10.60 AND MMLB = '2'"));
             Assert.Equal(7m, listedSell["SYSL"]);
             Assert.Equal("已挂牌", listedSell["GDZT"]);
             Assert.Equal("1" + listedSell["WTBH"], listedSell["CDBZ"]);
-            Assert.Single(list.Select("JYZH = '100001' AND WTJG = 9.10 AND MMLB = '1'"));
+            Assert.Single(list.Select("JYZH = '" + Spot + "' AND WTJG = 9.10 AND MMLB = '1'"));
         }
 
         [Fact]
@@ -52,7 +49,7 @@ namespace Privirio.Tests
             other.TradeHang.HangAmount = 20;
             Assert.True(other.Hang("2", out string result), result);
             var mine = Window("600002");
-            mine.TradeHang.TradeAccount = "100001";
+            mine.TradeHang.TradeAccount = Spot;
             mine.TradeHang.HangPrice = 19.90m;
             mine.TradeHang.HangAmount = 4;
             Assert.True(mine.Hang("1", out result), result);
@@ -60,11 +57,11 @@ namespace Privirio.Tests
             DataTable list = HangList("600002", mine);
             DataRow listing = Assert.Single(list.Select("JYZH = '100002' AND WTJG = 20.70"));
             var pick = new HangDetailViewModel(null, mine.GetHangTradeModel(listing), false, 0) { Amount = 5 };
-            Assert.Equal("100001", pick.TradeAccount);
+            Assert.Equal(Spot, pick.TradeAccount);
             Assert.True(pick.Submit(out result), result);
             Assert.Equal(15m, HangList("600002", mine).Select("JYZH = '100002' AND WTJG = 20.70")[0]["SYSL"]);
 
-            string own = (string)list.Select("JYZH = '100001' AND WTJG = 19.90")[0]["WTBH"];
+            string own = (string)list.Select("JYZH = '" + Spot + "' AND WTJG = 19.90")[0]["WTBH"];
             mine.DelistBatch(new[] { own, (string)listing["WTBH"] });
             list = HangList("600002", mine);
             Assert.Empty(list.Select("WTBH = '" + own + "'"));
