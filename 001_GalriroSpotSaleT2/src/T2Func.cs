@@ -140,12 +140,12 @@ namespace Galriro.SpotSale.T2
         }
 
         /// <summary>
-        /// 查询历史成交 (按商品、买卖方向)
+        /// 查询历史成交 (按商品、买卖方向; queryType 同查询历史委托)
         /// </summary>
-        public static bool QueryHistoryDeal(string startDate, string endDate, string prodCode, string entrustBs, OnReceivedDataTableDelegate callback, int postionInt = 0)
+        public static bool QueryHistoryDeal(string startDate, string endDate, string prodCode, string entrustBs, OnReceivedDataTableDelegate callback, int queryType)
         {
-            return Query(T2FuncCons.QueryHistoryDeal, "查询历史成交", callback, postionInt,
-                "begin_date", startDate, "end_date", endDate, "prod_code", prodCode, "entrust_bs", entrustBs);
+            return Query(T2FuncCons.QueryHistoryDeal, "查询历史成交", callback, 0,
+                "begin_date", startDate, "end_date", endDate, "prod_code", prodCode, "entrust_bs", entrustBs, "query_type", queryType);
         }
 
         /// <summary>

@@ -122,7 +122,7 @@ namespace Privirio.SpotSale.Main
     }
     namespace HistoryQuery
     {
-        /// <summary>历史查询: 016 的历史委托页 (tab 0, 导出 order), 015 的历史成交 (tab 1, 导出 content).</summary>
+        /// <summary>历史查询: 016 的历史委托页 (tab 0, 导出 order), 016 的历史成交 (tab 1, 导出 content).</summary>
         public class Main : TwoListPage
         {
             public Main()
@@ -130,11 +130,24 @@ namespace Privirio.SpotSale.Main
                 var page = new Pickup.View.PgQueryHistoryOrder();
                 ViewModel = page.DataContext as ITradeFunc;
                 order = page.DataContext as IExport2File;
-                var deals = new Pickup.ViewModel.HistoryDealViewModel();
+                var deals = new Privirio.Trade.Query.ViewModel.HistoryDealViewModel { EndDate = System.DateTime.Today, StartDate = System.DateTime.Today.AddDays(-7) };
                 content = deals;
+                // the conditions of 016's history deals: dates, code, side
+                var bar = new WrapPanel { DataContext = deals };
+                bar.Children.Add(Input(new DatePicker(), DatePicker.SelectedDateProperty, "StartDate"));
+                bar.Children.Add(Input(new DatePicker(), DatePicker.SelectedDateProperty, "EndDate"));
+                bar.Children.Add(Input(new TextBox { Width = 80 }, TextBox.TextProperty, "ProdCode"));
+                var side = Input(new ComboBox { Width = 60, DisplayMemberPath = "EntrustBsName" }, ComboBox.SelectedItemProperty, "SelectEntrustBs");
+                side.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("ListEntrustBs"));
+                bar.Children.Add(side);
+                bar.Children.Add(new Button { Content = "查询", Command = deals.QueryCmd });
+                var dealPanel = new DockPanel();
+                DockPanel.SetDock(bar, Dock.Top);
+                dealPanel.Children.Add(bar);
+                dealPanel.Children.Add(ListOf(deals, "LstHistoryDeal"));
                 var tabs = new TabControl();
                 tabs.Items.Add(new TabItem { Header = "历史委托", Content = new Frame { Content = page, NavigationUIVisibility = NavigationUIVisibility.Hidden } });
-                tabs.Items.Add(new TabItem { Header = "历史成交", Content = ListOf(deals, "LstHistoryDeal") });
+                tabs.Items.Add(new TabItem { Header = "历史成交", Content = dealPanel });
                 tabs.SelectionChanged += (s, e) =>
                 {
                     if (e.Source != tabs)
@@ -144,6 +157,12 @@ namespace Privirio.SpotSale.Main
                     ViewModel.Refresh();
                 };
                 Content = tabs;
+            }
+
+            private static T Input<T>(T control, DependencyProperty property, string path) where T : FrameworkElement
+            {
+                control.SetBinding(property, new Binding(path) { UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
+                return control;
             }
         }
     }

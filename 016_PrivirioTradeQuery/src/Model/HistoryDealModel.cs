@@ -20,7 +20,7 @@ namespace Privirio.Trade.Query.Model
         /// <summary>
         /// 成交号
         /// </summary>
-        public int DealNo { get; set; }
+        public string DealNo { get; set; }
         /// <summary>
         /// 成交时间
         /// </summary>
@@ -99,5 +99,20 @@ namespace Privirio.Trade.Query.Model
         public decimal DealMoney { get; set; }
         public string oppUserName { get; set; }
         public string oppUserId { get; set; }
+        /// <summary>
+        /// 序号、买卖方向、合同号、买方与卖方、委托号、市场与备用字段 (016 历史成交)
+        /// </summary>
+        public int Index { get; set; }
+        public string EntrustBs { get; set; }
+        public string ContractNo { get; set; }
+        public string BuyerId { get; set; }
+        public string SellId { get; set; }
+        public string EntrustNo { get; set; }
+        public string MarketID { get; set; }
+        public string ExtraStr1 { get; set; }
+        public string ExtraStr2 { get; set; }
+        public string ExtraStr3 { get; set; }
+        public string ExtraStr4 { get; set; }
+        public string ExtraStr5 { get; set; }
     }
 }

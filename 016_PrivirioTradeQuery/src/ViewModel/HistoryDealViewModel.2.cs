@@ -1,12 +1,12 @@
 using COM.Interface;
 using COM.Model;
-using COM.Superclass;
 using COM.T2;
 using COM.XmlOperate;
 using Galriro.SpotSale.T2;
 using Privirio.SpotSale.Pickup.Model;
 using Privirio.SpotSale.ViewModelBase;
 using Privirio.Trade.Query.Model;
+using HistoryDealModel = Privirio.Trade.Query.Model.HistoryDealModel;
 using TORREBEX.Communication;
 using TORREBEX.WPF.Controls;
 using TORREBEX.WPF.Core;

@@ -37,6 +37,12 @@ namespace COM.XmlOperate
             }
         }
 
+        /// <summary>The list whose grid is named by the number of its function (016 history deals).</summary>
+        public static bool GetExprotLst(int funcNo, int gridNo, IList list, string file, out string result)
+        {
+            return GetExprotLst(funcNo, gridNo.ToString(), list, file, out result);
+        }
+
         private static string Csv(string s)
         {
             s = s ?? string.Empty;

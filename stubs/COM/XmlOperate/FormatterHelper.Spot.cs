@@ -19,6 +19,12 @@ namespace COM.XmlOperate
             return dic;
         }
 
+        /// <summary>The same, for a grid named by the number of its function.</summary>
+        public static Dictionary<string, string> GetT2OutParaDic(int funcNo, int gridNo, List<string> fields)
+        {
+            return GetT2OutParaDic(funcNo, gridNo.ToString(), fields);
+        }
+
         /// <summary>The cell as text; "" when the table has no such column or the cell is empty.</summary>
         public static string GetColStringValue(DataTable dt, DataRow row, string col)
         {

@@ -231,6 +231,8 @@ namespace TORREBEX.Communication
                     ["entrust_no"] = o.S("entrust_no"),
                     ["fund_account"] = o.S("fund_account"),
                     ["opp_fund_account"] = (o == buy ? sell : buy).S("fund_account"),
+                    ["buyer_id"] = buy.S("fund_account"),
+                    ["seller_id"] = sell.S("fund_account"),
                     ["prod_code"] = code,
                     ["entrust_bs"] = o.S("entrust_bs"),
                     ["entrust_prop"] = o.S("entrust_prop"),
