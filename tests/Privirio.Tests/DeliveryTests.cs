@@ -1,6 +1,8 @@
 using System.Data;
 using COM.Model;
+using COM.T2;
 using COM.XmlOperate;
+using Privirio.Trade.Query.ViewModelDelivery;
 using TORREBEX.Communication;
 using Xunit;
 
@@ -15,6 +17,33 @@ namespace Privirio.Tests
         {
             GlobalData.Account = "100001";
             GlobalData.UserId = "u001";
+        }
+
+        [Fact]
+        public void PickupWithCodeAmountAndAddressShowsInTheDeliveryRecords()
+        {
+            var vm = new DeliveryRTViewModel { Code = "600001", Amount = 10, Phone = "13800000000", Address = "上海市浦东新区1号", Memo = "pickup-test" };
+            Assert.True(vm.Submit(out string result), result);
+
+            DataTable records = T2Operate.GetDtFromByteArray((byte[])Ask(cb => Privirio.Trade.HangT2.T2Func.QueryDeliveryRecord(cb)).Rows[0]["items"]);
+            DataRow record = Assert.Single(records.Select("Remark = 'pickup-test'"));
+            Assert.Equal("600001", record["StockCode"]);
+            Assert.Equal(10m, record["Amount"]);
+            Assert.Equal("上海市浦东新区1号", record["ReceiveAddress"]);
+            Assert.Equal("100001", record["fund_account"]);
+        }
+
+        [Fact]
+        public void PickupIsRefusedWithoutAddressOrBeyondTheHolding()
+        {
+            var vm = new DeliveryRTViewModel { Code = "600001", Amount = 10 };
+            Assert.False(vm.Submit(out string result));
+            Assert.Contains("地址", result);
+
+            vm.PickWayIndex = 1;
+            vm.Amount = 1000000;
+            Assert.False(vm.Submit(out result));
+            Assert.Contains("可用持仓不足", result);
         }
 
         [Fact]

@@ -514,6 +514,18 @@ namespace Privirio.SpotSale.Pickup.Model
             }
         }
 
+        private int enableDeliveAmount;
+        /// <summary>可提货数量 (016 提货持仓)</summary>
+        public int EnableDeliveAmount
+        {
+            get { return enableDeliveAmount; }
+            set
+            {
+                enableDeliveAmount = value;
+                NotifyPropertyChanged("EnableDeliveAmount");
+            }
+        }
+
         private string currentPrice;
         public string CurrentPrice
         {

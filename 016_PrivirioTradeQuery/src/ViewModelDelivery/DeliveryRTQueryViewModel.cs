@@ -1,4 +1,5 @@
 using Privirio.Trade.Query.Model;
+using Privirio.SpotSale.Pickup.Model;
 using Privirio.SpotSale.ViewModelBase;
 using System.Collections.ObjectModel;
 using Galriro.SpotSale.T2;
@@ -206,7 +207,7 @@ namespace Privirio.Trade.Query.ViewModelDelivery
                     holdModel.InitAmount = FormatterHelper.GetColIntValue(dt, dr, dic["InitAmount"]);
                     holdModel.EnableSellAmount = FormatterHelper.GetColIntValue(dt, dr, dic["EnableSellAmount"]);
                     holdModel.CostPrice = FormatterHelper.GetColDecimalValue(dt, dr, dic["CostPrice"]);
-                    holdModel.CurrentPrice = FormatterHelper.GetColDecimalValue(dt, dr, dic["CurrentPrice"]);
+                    holdModel.CurrentPrice = FormatterHelper.GetColDecimalValue(dt, dr, dic["CurrentPrice"]).ToString("0.000");
                     holdModel.MarketValue = FormatterHelper.GetColDecimalValue(dt, dr, dic["MarketValue"]);
                     holdModel.FloatValue = FormatterHelper.GetColDecimalValue(dt, dr, dic["FloatValue"]);
                     holdModel.FloatRate = FormatterHelper.GetColDecimalValue(dt, dr, dic["FloatRate"]);
