@@ -4,28 +4,16 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Privirio.SpotSale.Delivery.ViewModel;
 using COM;
-using Privirio.Controls;
-using Privirio.SpotSale.Delivery.MODEL;
-using Privirio.SpotSale.Delivery.WCF;
 using COM.Single;
-using HSTools.Excel;
 using System.Data.OleDb;
-using DataBase;
-using Privirio.ViewPublishConfig;
 using TORREBEX.WPF.Core;
 using TORREBEX.WPF.Controls;
 using COM.XmlOperate;
-using Privirio.SpotSale.Delivery.Model;
-using BaseLib;
 using COM.Model;
 using COM.T2;
-using COM.Controller;
 using COM.Interface;
-using Privirio.Trade.Query.CustomUC;
-using TORREBEX.WPF.MVVM;
 using Privirio.SpotSale.Pickup;
 using Privirio.SpotSale.Delivery.Ctrls;
-using Galriro.SpotSale.T2.ViewModel;
 
 namespace Privirio.SpotSale.Delivery.View
 {
@@ -48,6 +36,7 @@ namespace Privirio.SpotSale.Delivery.View
             // The view model takes the delivery panel itself, so the panel must already exist,
             // which is why InitializeComponent runs first.
             vm = new DeliveryViewModel(vmBase, this.partDelievery, pageName, bizType, isSp);
+            DataContext = vm;
             // The handler is attached before CreateDatagrid sets SelectedIndex to 0, so that first
             // selection also reaches the view model.
             this.partDelievery.cbxSelType.SelectionChanged += new SelectionChangedEventHandler(vm.cbxSelType_SelectionChanged);

@@ -2,15 +2,12 @@ using System.Windows;
 using System.Windows.Controls;
 
 using TORREBEX.Communication;
-using TORREBEX.Communication.OverlappedIO;
 
 using Privirio.Trade.Query.Model;
 using COM.TradeCore;
 using COM.XmlOperate;
-using COM.XmlOperate.Data;
 using COM.Model;
 using COM.Interface;
-using Privirio.Trade.DefaultValConfig;
 using Privirio.SpotSale.Pickup;
 
 namespace Privirio.Trade.Query.ViewModel

@@ -11,20 +11,18 @@ using DB.Database;
 using Privirio.SpotSale.Pickup;
 using Privirio.SpotSale.ViewModelBase;
 using Privirio.Trade.HangCtrl;
-using Privirio.Trade.Hq;
 using Privirio.Trade.Query.Common;
 using Privirio.Trade.Query.Model;
 using TORREBEX.Communication;
 using TORREBEX.Communication.T2;
 using TORREBEX.WPF.Controls;
-using TORREBEX.WPF.MVVM;
 
 namespace Privirio.Trade.Query.ViewModel
 {
     /// <summary>
     /// 现货托管 -- 交割单查询 主VM classV1.0.1.1
     /// </summary>
-    public class DeliveryViewModel : SpotSaleBase, ITradeFunc, IExport2FileWithName, IExport2File, ITradeSet, IDoubleClick,
+    public partial class DeliveryViewModel : SpotSaleBase, ITradeFunc, IExport2FileWithName, IExport2File, ITradeSet, IDoubleClick,
         ITradeViewModelSet, IUpdataUC, IExTradeFunc
 
     {
@@ -160,7 +158,7 @@ namespace Privirio.Trade.Query.ViewModel
         protected string m_amountStr;
         protected virtual void InitInfo()
         {
-            EntrustDg = new HangAssetAndHoldViewModel();
+            EntrustDg = HangAssetAndHoldViewModel.GetHoldVm();
             // IsKeepAccount follows the T2 online state. It decides both the action wording in
             // strInfo and which query path is used.
             IsKeepAccount = CheckT2Online.IsT2Online();
@@ -197,7 +195,11 @@ namespace Privirio.Trade.Query.ViewModel
         }
 
         public virtual void MouseDoubleClick(object obj)
-        { }
+        {
+            var hold = obj as Privirio.SpotSale.Pickup.Model.HoldModel;
+            if (hold != null)
+                SelectHold(hold);
+        }
 
         private void OnMarketIdChange(string value)
         {
@@ -211,7 +213,13 @@ namespace Privirio.Trade.Query.ViewModel
         /// <param name="obj"></param>
         protected virtual void SubmitDelivery(object obj)
         {
-
+            if (HoldInfo == null || SelectAccount == null)
+            {
+                MessageBoxX.Show("请选择持仓信息！");
+                return;
+            }
+            GetDeliveryGoodsInfo(HoldInfo.Code);
+            GetDeliveryAmount(HoldInfo.Code);
         }
 
         private void GetDeliveryAmount(string code)
