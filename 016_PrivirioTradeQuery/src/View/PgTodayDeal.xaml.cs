@@ -8,6 +8,7 @@ using System.Windows.Input;
 using Privirio.Trade.Query.Model;
 using System.Data;
 using PRIVIRIO.Controls;
+using PRIVIRIO.Controls.View;
 using TORREBEX.WPF.Controls;
 using System.Threading.Tasks;
 using COM.Interface;
@@ -45,7 +46,7 @@ namespace Privirio.Trade.Query.View
         {
             // Row number runs across pages: with page size 20 on page 3, the first row shows
             // 20*2+0+1 = 41. It assumes PageIndex starts at 1.
-            int index = dataPagination.PageSize.Value * (dataPagination.PageIndex - 1) + e.Row.GetIndex() + 1;
+            int index = dataPagination.PageSize * (dataPagination.PageIndex - 1) + e.Row.GetIndex() + 1;
             e.Row.Header = index.ToString();
         }
         
@@ -80,7 +81,7 @@ namespace Privirio.Trade.Query.View
 
         private void dataPagination_PageIndexChanged(DependencyObject o, PageIndexChangedEventArgs e)
         {
-            int pageSize = this.dataPagination.PageSize.Value;
+            int pageSize = this.dataPagination.PageSize;
             int pageNo = this.dataPagination.PageIndex;
 
             QueryTodayDeal(pageSize, pageNo);

@@ -6,11 +6,9 @@ using Privirio.Trade.Query.Model;
 using COM.TradeCore;
 using TORREBEX.Communication;
 using COM.Model;
-using Privirio.Trade.HangT2.HangT2Cotnroller;
 using Privirio.Trade.HangT2;
 using COM.TradeCore.Utilities;
 using System.Threading.Tasks;
-using TORREBEX.WPF.MVVM;
 using TORREBEX.WPF.Controls;
 
 namespace Privirio.Trade.Query.View
