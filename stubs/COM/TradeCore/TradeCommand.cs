@@ -1,8 +1,8 @@
 // Stand-in for the trading client's delivery queries over its trade core (COM.TradeCore.TradeCommand)
 // and the local result store they fill (DB.Database.DbManager): a query of a holder's goods goes to
 // the trading server stand-in's delivery information (function 10250057, the number 016's
-// delivery view model sends over ESB) and its answer is kept under "S" + the query type ("S07",
-// "S12616"), or under TradeCommand.Key for the trading-right query.
+// delivery view model sends over ESB); that answer carries the fields of the delivery ("S07"), unit
+// ("S12616") and trading-right (TradeCommand.Key) queries, and is kept under each of those names.
 using System.Collections.Generic;
 using System.Data;
 using TORREBEX.Communication;
@@ -26,7 +26,9 @@ namespace COM.TradeCore
                     new List<string> { "fund_account", "prod_code" }, new List<object> { stockHolderId, code });
                 if (dt == null || dt.Rows.Count == 0)
                     return new ExecResult { message = "商品[" + code + "]无交割信息" };
-                DB.Database.DbManager.GetInstance().GetCustomer().Put(queryType == null ? Key : "S" + queryType, dt);
+                // one answer carries the fields of every query: the store is refreshed under each name the client reads
+                foreach (string name in new[] { Key, "S07", "S12616" })
+                    DB.Database.DbManager.GetInstance().GetCustomer().Put(name, dt);
                 return new ExecResult { isSuccess = true };
             }
             catch (T2Exception e)
