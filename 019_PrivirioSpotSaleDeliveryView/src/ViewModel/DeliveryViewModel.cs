@@ -30,6 +30,7 @@ namespace Privirio.SpotSale.Delivery.ViewModel
             panel.dgvCustom.MouseDoubleClick += (s, e) => vmBase.MouseDoubleClick(panel.dgvCustom.SelectedItem);
             vmBase.EntrustDg.PropertyChanged += EntrustDg_PropertyChanged;
             UpdateTotal();
+            vmBase.EntrustDg.RefreshCurrent();
         }
 
         public string PageName { get; private set; }
