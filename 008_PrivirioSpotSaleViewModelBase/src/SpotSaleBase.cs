@@ -132,7 +132,7 @@ namespace Privirio.SpotSale.ViewModelBase
     }
 
 
-    public class DataGridViewModelBase : TORREBEX.WPF.Core.ViewModelBase, ITradeFunc, IExport2File, IExTradeFunc
+    public partial class DataGridViewModelBase : TORREBEX.WPF.Core.ViewModelBase, ITradeFunc, IExport2File, IExTradeFunc
     {
 
         protected virtual void Query(object obj)

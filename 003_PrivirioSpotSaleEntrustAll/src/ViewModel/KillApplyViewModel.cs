@@ -111,7 +111,29 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
         /// </summary>
         private ObservableCollection<KillApplyModel> DealDt(DataTable dt)
         {
-                return null;
+                var lst = new ObservableCollection<KillApplyModel>();
+                foreach (DataRow row in dt.Rows)
+                {
+                    decimal amount, price;
+                    decimal.TryParse(Convert.ToString(row["entrust_amount"]), out amount);
+                    decimal.TryParse(Convert.ToString(row["entrust_price"]), out price);
+                    lst.Add(new KillApplyModel
+                    {
+                        Index = lst.Count + 1,
+                        MarketId = Convert.ToString(row["market_id"]),
+                        ApplyNo = Convert.ToString(row["entrust_no"]),
+                        TradeAccount = Convert.ToString(row["fund_account"]),
+                        ProdCode = Convert.ToString(row["prod_code"]),
+                        ProdName = Convert.ToString(row["prod_name"]),
+                        ApplyDate = Convert.ToString(row["init_date"]),
+                        ApplyStatus = Convert.ToString(row["entrust_status"]),
+                        ApplyAmount = amount,
+                        ApplyMoney = amount * price,
+                        StartMatch = Convert.ToString(row["entrust_time"]),
+                        EndMatch = dt.Columns.Contains("withdraw_time") ? Convert.ToString(row["withdraw_time"]) : ""
+                    });
+                }
+                return lst;
         }
 
         #region 处理撤单数据

@@ -24,6 +24,7 @@ namespace COM.XmlOperate
         SpotSale,
         spotsale,
         SpotSale_Hang,
-        SpotSale_Delist
+        SpotSale_Delist,
+        XML
     }
 }
