@@ -6,7 +6,7 @@ namespace Privirio.SpotSale.EntrustAll.Model
     /// <summary>
     /// 融资融券数据
     /// </summary>
-    internal class FinanceModel : TORREBEX.WPF.Core.ViewModelBase
+    internal partial class FinanceModel : TORREBEX.WPF.Core.ViewModelBase
     {
         #region Fields
 

@@ -14,7 +14,6 @@ using Helper;
 using System.Windows;
 using COM.Model;
 using TORREBEX.Communication;
-using COM.Business;
 using TORREBEX.Framework;
 using COM.Utility;
 using COM.Control;
@@ -2630,7 +2629,7 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
 
         public void LoadPage()
         {
-            StockModuleSet stockModuleSet = DB.Database.GetDatabaseInstance().GetSetting("StockModule") as StockModuleSet;
+            StockModuleSet stockModuleSet = DB.Database.Database.GetDatabaseInstance().GetSetting("StockModule") as StockModuleSet;
 
             this.MenuVisibility = VisibileType.Hidden;
 
@@ -2719,6 +2718,7 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
 
         public void Update()
         {
+            SubscribeQuote();
         }
 
 
