@@ -133,6 +133,7 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
                 marketModels = labels.Select(o => o.marketId).Distinct().Select(o => new FinanceMarketModel { market_id = o, tick = ProdDecimalLen }).ToList();
                 userViewModel.ListLabel = new ObservableCollectionEx<Stock>(labels);
                 userViewModel.selectedLabel = labels.FirstOrDefault();
+                SubscribeQuote();
             };
             service.SetFunctionId(Privirio.Trade.T2.Enums.FunctionId.商品现货交易标签品种轮询查询服务);
             service.AddField("mobile_phone", userViewModel.UserCode);
@@ -141,9 +142,10 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
             service.RequestData((Privirio.DataBase.DBServiceConfig.LoadConfiguration(), "jrapi.commodityspotsocket"), AppContext.Context.memo.Remove(0, 5), "tradeserver");
         }
 
+        /// <summary>不是商品代码 (空或含数字以外的字符)</summary>
         private static bool DirtyString(string value)
         {
-            return string.IsNullOrWhiteSpace(value);
+            return string.IsNullOrWhiteSpace(value) || !value.All(char.IsDigit);
         }
 
         /// <summary>按价格小数位数四舍五入</summary>
@@ -159,11 +161,15 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
             return step <= 0 ? value : Math.Round(Math.Round(value / step) * step, int.Parse(decimalLen));
         }
 
-        /// <summary>订阅标签品种 (无标签时为行情品种) 的行情</summary>
+        /// <summary>订阅所选标签品种 (无标签时为行情品种) 的行情; 尚无市场时取该标签的市场</summary>
         private void SubscribeQuote()
         {
-            Stock label = counter > 0 && counter <= userViewModel.ListLabel.Count ? userViewModel.ListLabel[counter - 1] : null;
+            Stock label = counter > 0 && counter <= userViewModel.ListLabel.Count ? userViewModel.ListLabel[counter - 1] : userViewModel.ListLabel.FirstOrDefault();
             string code = label != null ? label.prodCode : DB.Database.Database.QuoteStock?.StockCode;
+            if (marketId == null && label != null)
+            {
+                marketId = label.marketId;
+            }
             Stock quote = DB.Database.Database.AllStockList?.FirstOrDefault(o => o.StockCode == code);
             if (quote == null)
             {

@@ -77,7 +77,7 @@ namespace COM.Model
 
         public string MarketId { get; set; }
 
-        /// <summary>取快照的价格</summary>
+        /// <summary>取快照的价格 (最高委托价 erelimit 为涨停价)</summary>
         public void UpdataFromSpotData(SpotData data)
         {
             prodCode = data.prodCode;
@@ -90,7 +90,10 @@ namespace COM.Model
             bid1 = Text(data.buypx);
             ask1 = sale1 = Text(data.sellpx);
             if (data.uppx > 0)
+            {
                 priceUp = Text(data.uppx - data.last);
+                erelimit = Text(data.uppx);
+            }
             if (data.downpx > 0)
                 priceDown = Text(data.last - data.downpx);
         }
