@@ -133,7 +133,6 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
                 marketModels = labels.Select(o => o.marketId).Distinct().Select(o => new FinanceMarketModel { market_id = o, tick = ProdDecimalLen }).ToList();
                 userViewModel.ListLabel = new ObservableCollectionEx<Stock>(labels);
                 userViewModel.selectedLabel = labels.FirstOrDefault();
-                SubscribeQuote();
             };
             service.SetFunctionId(Privirio.Trade.T2.Enums.FunctionId.商品现货交易标签品种轮询查询服务);
             service.AddField("mobile_phone", userViewModel.UserCode);
