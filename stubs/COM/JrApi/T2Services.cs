@@ -134,6 +134,10 @@ namespace Privirio.Trade.T2
                 {
                     msg.SetAnswer(e.ErrorNo, e.ErrorInfo, null);
                 }
+                catch (Exception e)
+                {
+                    msg.SetAnswer(-1, target.api + ": " + e.Message, null);
+                }
                 try
                 {
                     Callback?.Invoke(msg, msg.GetDataTable(0));

@@ -99,7 +99,7 @@ namespace Privirio.SpotSale.CtrlContent.MessageDialog
 
         public static void Show(string msg)
         {
-            QCom.ShowTip(msg);
+            System.Windows.MessageBox.Show(msg);
         }
     }
 }
