@@ -13,6 +13,7 @@ using Privirio.Trade.T2;
 using PRIVIRIO.Controls.BizHelper;
 using TORREBEX.Communication;
 using TORREBEX.Framework;
+using AppContext = COM.Business.AppContext;
 
 namespace Privirio.SpotSale.EntrustAll.ViewModel
 {

@@ -14,6 +14,7 @@ using Helper;
 using System.Windows;
 using COM.Model;
 using TORREBEX.Communication;
+using AppContext = COM.Business.AppContext;
 using TORREBEX.Framework;
 using COM.Utility;
 using COM.Control;

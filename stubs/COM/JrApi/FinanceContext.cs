@@ -1,6 +1,6 @@
 // Stand-ins for the financing-centre client framework that the spot financing page
 // (003 FinanceViewModel) reads beside its web service (see T2Services.cs): the session context
-// (Privirio.AppContext), the error queue shown to the user (Helper.AskQueue), product cache
+// (COM.Business.AppContext), the error queue shown to the user (Helper.AskQueue), product cache
 // (DataBase.CacheData: an entry per goods code, made with no lock limits on first use),
 // member type, log, message box, page-module settings and the quick-button dock event. Each is
 // the plainest working form of what that page calls.
@@ -10,7 +10,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using TORREBEX.WPF.Core;
 
-namespace Privirio
+namespace COM.Business
 {
     /// <summary>会话上下文</summary>
     public class AppContext
