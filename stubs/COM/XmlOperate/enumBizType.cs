@@ -25,6 +25,7 @@ namespace COM.XmlOperate
         spotsale,
         SpotSale_Hang,
         SpotSale_Delist,
-        叫买
+        叫买,
+        XML
     }
 }
