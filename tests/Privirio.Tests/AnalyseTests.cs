@@ -27,21 +27,21 @@ namespace Privirio.Tests
             Assert.All(rows, r => Assert.True(r.Ratio >= 10));
         }
     
-        /// <summary>Takes the ticks as the tick list (FOneControl) does.</summary>
-        private class TickList : IHandle<TransactionInfo>
+        /// <summary>Takes the quoted stock's key and its ticks as the tick list (FOneControl, a WPF control) does.</summary>
+        private class TickList : IHandle<MarketKey>, IHandle<TransactionInfo>
         {
             public readonly FOneViewModel Vm = new FOneViewModel();
+            public void MsgHandle(MarketKey value, string srcHandleID) { Vm.RequestTransactionInfo(value.InstrumentID); }
             public void MsgHandle(TransactionInfo value, string srcHandleID) { Vm.ModifyTransactionInfo(value); }
         }
 
         [Fact]
-        public void TickListGetsTheStocksTicksInTimeOrder()
+        public void ChoosingAStockGivesTheTickListItsTicksInTimeOrder()
         {
-            Database.QuoteStock = new Stock { ProdCode = "600002", ProdName = "G2", HqTypeCode = "XCSM.GDS", SharesPerHand = 1 };
             var list = new TickList();
             QuoteUtil.Regist(list, "AnalyseTests.TickList");
 
-            list.Vm.RequestTransactionInfo("600002");
+            Database.QuoteStock = new Stock { ProdCode = "600002", ProdName = "G2", HqTypeCode = "XCSM.GDS", SharesPerHand = 1 };
             QuoteUtil.RemoveHandleByParentHandleID("AnalyseTests");
 
             var ticks = list.Vm.TranscationDetails;

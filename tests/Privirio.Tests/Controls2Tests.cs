@@ -7,8 +7,17 @@ using Xunit;
 
 namespace Privirio.Tests
 {
-    public class Controls2Tests
+    /// <summary>In the "quote" collection: the tests there read the code list these replace for a while.</summary>
+    [Collection("quote")]
+    public class Controls2Tests : IDisposable
     {
+        private readonly List<Stock> all = Database.AllStockList;
+
+        public void Dispose()
+        {
+            Database.AllStockList = all;
+        }
+
         private static Stock S(string code, string market) => new Stock { StockCode = code, StockName = "N" + code, HqTypeCode = market + ".GDS" };
 
         [Fact]

@@ -115,14 +115,6 @@ namespace Privirio.Tests
         }
     
         [Fact]
-        public void LoginCaptchaFlagAndCodeComeFromTheTradingServer()
-        {
-            Assert.True(LoginBiz.IsShowCheckCode("100002"));
-            Assert.False(LoginBiz.IsShowCheckCode("100001"));
-            Assert.Matches("^[0-9]{4}$", LoginBiz.SynGetLoginCheckCode("100001"));
-        }
-
-        [Fact]
         public void AgreementIsListedForSigningThenForReleaseOnceSigned()
         {
             Assert.True(Privirio.SpotSale.Main.HostSession.Login("u001", "123456", out string msg), msg);

@@ -3,10 +3,11 @@ using System.Xml.Linq;
 using Alnonex.Framework.H5Common;
 using COM.Model;
 using COM.QuotationDataBase;
-using PRIVIRIO.Controls.BaseClass;
 using COM.XmlOperate;
 using DB.Database;
 using PRIVIRIO.Controls.Dialog;
+using PRIVIRIO.Controls.Dialog.ViewModel;
+using System.Runtime.CompilerServices;
 using Xunit;
 
 namespace Privirio.Tests
@@ -48,16 +49,28 @@ namespace Privirio.Tests
     public class DialogCacheTests
     {
         [Fact]
-        public void LocalCacheKeepsTheKlinesTheQuoteServerAnswers()
+        public void CacheDialogSavesTheCheckedStocksKlinesTrendAndTicks()
         {
-            OprateDataBase.Instance.Folder = Path.Combine(Path.GetTempPath(), "DialogTests-cache");
+            OprateDataBase.Instance.Folder = Path.Combine(Path.GetTempPath(), "DialogTests-cache-" + Guid.NewGuid().ToString("N"));
+            // the constructor lists the market's stocks, then fills the cached list on the WPF dispatcher, which is not here
+            var vm = (CacheOprateViewModel)RuntimeHelpers.GetUninitializedObject(typeof(CacheOprateViewModel));
+            Assert.ThrowsAny<Exception>(() => typeof(CacheOprateViewModel).GetConstructor(Type.EmptyTypes).Invoke(vm, null));
 
-            new KLineBase().SaveKLineData(Peroid.DAYLINE, "600001", "XCSM.GDS");
+            vm.AllStockNames.Single(s => s.Code == "600002").IsCheck = true;
+            vm.SaveSelectStocks();
 
-            var table = XElement.Load(Path.Combine(OprateDataBase.Instance.Folder, "600001.db")).Elements("Table")
-                .Single(t => (string)t.Attribute("Name") == "600001" + Peroid.DAYLINE);
-            Assert.NotEmpty(table.Elements("Row"));
-            Assert.All(table.Elements("Row"), r => Assert.True(decimal.Parse((string)r.Attribute("closePx")) > 0));
+            System.Func<string, string, XElement> table = (db, name) =>
+            {
+                string file = Path.Combine(OprateDataBase.Instance.Folder, db + ".db");
+                try { return XElement.Load(file).Elements("Table").SingleOrDefault(t => (string)t.Attribute("Name") == name); }
+                catch (IOException) { return null; } catch (System.Xml.XmlException) { return null; }
+            };
+            Assert.True(SpinWait.SpinUntil(() => vm.GetKlineModelList().All(p => table("600002", "600002" + p) != null)
+                && table("600002", "600002TRENDCHART") != null && table("FENBI_DEAL", "600002") != null, 10000));
+            Assert.NotEmpty(table("600002", "600002" + Peroid.DAYLINE).Elements("Row"));
+            Assert.NotEmpty(table("600002", "600002TRENDCHART").Elements("Row"));
+            Assert.NotEmpty(table("FENBI_DEAL", "600002").Elements("Row"));
+            Assert.Null(table("600001", "600001" + Peroid.DAYLINE));
         }
     }
 }

@@ -13,8 +13,7 @@ namespace Privirio.Tests
     {
         public EntrustAllTests()
         {
-            GlobalData.Account = "100001";
-            GlobalData.UserId = "u001";
+            Assert.True(Privirio.SpotSale.Main.HostSession.Login("u001", "123456", out string msg), msg);
         }
 
         [Fact]

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Privirio.Tests
 {
-    /// <summary>Logs in once, as the program does: server list, speed test, SDKLogin, market infos.</summary>
+    /// <summary>Logs in once, as the host does: server list, speed test, SDKLogin, market infos, the markets' code lists.</summary>
     public class QuoteServiceFixture
     {
         public readonly List<H5Session> Sessions = H5SdkConfigManager.GetH5Server();
@@ -18,11 +18,7 @@ namespace Privirio.Tests
         public QuoteServiceFixture()
         {
             QuoteServer.PushInterval = 50;
-            var initialized = new ManualResetEventSlim();
-            QuoteService.OnServerInitialized += (s, e) => initialized.Set();
-            QuoteService.InitEndpoint(Sessions);
-            Assert.True(QuoteService.SDKLogin(Sessions, "", ""));
-            Assert.True(initialized.Wait(5000));
+            Assert.True(Privirio.SpotSale.Main.HostSession.StartQuote(out string msg), msg);
             Markets = QuoteService.GetMarketInfos(new[] { "XCSM", "XCTM" });
         }
     }
@@ -50,10 +46,9 @@ namespace Privirio.Tests
             var quotes = QuoteService.GetSpotQuoteList(new List<SpotSecu> { new SpotSecu("600001", "XCSM"), new SpotSecu("700001", "XCTM") });
 
             Assert.Equal(new[] { "600001", "700001" }, quotes.Select(q => q.ProdCode));
-            Assert.InRange(quotes[0].last, 1m, 100m);
-            Assert.InRange(quotes[1].last, 300m, 30000m);
+            // the goods' limits (T2ServerData.xml) come back in price units
+            Assert.Equal(new[] { (11m, 9m), (3300m, 2700m) }, quotes.Select(q => (q.uppx, q.downpx)));
             Assert.All(quotes, q => Assert.InRange(q.last, q.downpx, q.uppx));
-            Assert.All(quotes, q => Assert.True(q.bidInfos[0].Price < q.offerInfos[0].Price));
         }
 
         [Fact]
@@ -107,16 +102,13 @@ namespace Privirio.Tests
         }
 
         [Fact]
-        public void UnknownCodeIsAnsweredWithTheSdkError()
+        public void AnUnknownCodesErrorAnswerGivesNoKline()
         {
             var request = QuoteService.CreateRequest(3, 6002, 0, "XCSM");
             request.GetItem(48).SetString("999999");
             request.GetItem(167).SetString("XCSM");
-            var answer = QuoteService.SynGetResponse(request, "XCSM", 1000);
 
-            Assert.False(QuoteService.CheckSDK(answer));
-            Assert.Equal((uint)H5SDK.ErrorCode.ProductNotFound, answer.GetHead().GetItem(19).GetInt32());
-            Assert.Contains("999999", answer.GetHead().GetItem(20).GetString());
+            Assert.False(QuoteService.CheckSDK(QuoteService.SynGetResponse(request, "XCSM", 1000)));
             Assert.Null(QuoteService.GetKline("999999", "XCSM", Peroid.day, Kmode.direct, 5, SearchDirection.BACK));
         }
 

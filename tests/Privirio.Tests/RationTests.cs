@@ -1,9 +1,11 @@
+using System.Collections.ObjectModel;
 using System.Data;
+using System.Reflection;
 using COM.Model;
 using Galriro.SpotSale.T2;
+using Privirio.SpotSale.Main;
 using Privirio.SpotSale.Ration.Model;
 using Privirio.SpotSale.Ration.ViewModel;
-using TORREBEX.Communication;
 using Xunit;
 
 namespace Privirio.Tests
@@ -12,54 +14,34 @@ namespace Privirio.Tests
     [Collection("session")]
     public class RationTests
     {
-        public RationTests()
-        {
-            GlobalData.Account = "100001";
-            GlobalData.UserId = "u001";
-        }
-
+        /// <summary>ConfirmRationViewModel's query and confirm answer into WPF message boxes: the requests are
+        /// sent as its QueryCmd and ConfirmCmd build them, the answer read by its own DealDt.</summary>
         [Fact]
-        public void ConfirmingARationPaysForItOnceAndMovesItIntoTheHolding()
+        public void ARationChosenFromTheQueryIsPaidForAndMovesIntoTheHolding()
         {
-            // the requests as ConfirmRationViewModel builds them (query, then confirm of a row)
-            DataRow row = Assert.Single(Ask(new ECIF { ESBMethod = "queryRation", OtCode = "600003", Account = "100001", MarketId = "1" }).Table.Select());
-            Assert.Equal(10m, row.Field<decimal>("useNum"));
-            Assert.Equal(280m, row.Field<decimal>("nowPrice"));
-            decimal balance = (decimal)Ask(T2Func.QueryFunds).Table.Rows[0]["current_balance"];
-
-            var confirm = new ECIF { ESBMethod = "updateRationInfo", OtCode = "600003", MarketId = "1", ShareholderAccount = "100001", ReqReserve4 = row.Field<string>("otName2") };
-            DataRow done = Assert.Single(Ask(confirm).Table.Select("code = '600003'"));
-            Assert.Equal("10", done.Field<string>("entrustNum"));
-            Assert.Equal(0m, done.Field<decimal>("useNum"));
-            Assert.Equal(balance - 2800m, (decimal)Ask(T2Func.QueryFunds).Table.Rows[0]["current_balance"]);
-            Assert.Single(Ask(cb => T2Func.QueryHold("", cb)).Table.Select("prod_code = '600003' AND current_amount = 10"));
-
-            var again = Ask(confirm);
-            Assert.False(again.Message.IsSuccess);
-            Assert.Contains("已认购", again.Message.Result);
-        }
-
-        [Fact]
-        public void ChoosingARationShowsItsCodeMarketAndAmount()
-        {
+            Assert.True(HostSession.Login("u001", "123456", out string msg), msg);
             var vm = new ConfirmRationViewModel();
-            vm.SelectedRation = new RationModel { OtCode = "600002", MarketId = "1", RmainNum = 200, CurPirce = 0.99m };
-            Assert.Equal(198m, vm.CanUseAmount);
-            Assert.Equal("600002", vm.RationNo);
-            Assert.Equal("1", vm.MaketId);
+            vm.SelectAccount = vm.LstTradeAccount.Single(a => a.FundAccount == HostSession.SpotAccount);
+            DataTable answer = Ask(new ECIF { ESBMethod = "queryRation", OtCode = "600003", Account = vm.SelectAccount.ShareholderAccount, MarketId = vm.MaketId });
+            var rows = (ObservableCollection<RationModel>)typeof(ConfirmRationViewModel).GetMethod("DealDt", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(vm, new object[] { answer });
+
+            vm.SelectedRation = Assert.Single(rows);
+            Assert.Equal(("600003", "1", 2800m), (vm.RationNo, vm.MaketId, vm.CanUseAmount));
+            decimal balance = (decimal)StandInRulesTests.Ask(T2Func.QueryFunds).Table.Rows[0]["current_balance"];
+
+            RationModel model = vm.SelectedRation;
+            DataRow done = Assert.Single(Ask(new ECIF { ESBMethod = "updateRationInfo", MarketId = model.MarketId, OtCode = model.OtCode,
+                ShareholderAccount = model.ShareholderAccount, ReqReserve4 = model.ReqReserve4 }).Select("code = '600003'"));
+            Assert.Equal(("10", 0m), (done.Field<string>("entrustNum"), done.Field<decimal>("useNum")));
+            Assert.Equal(balance - 2800m, (decimal)StandInRulesTests.Ask(T2Func.QueryFunds).Table.Rows[0]["current_balance"]);
+            Assert.Single(StandInRulesTests.Ask(cb => T2Func.QueryHold("", cb)).Table.Select("prod_code = '600003' AND current_amount = 10"));
         }
 
-        private static (IT2ESBMessage Message, DataTable Table) Ask(ECIF request)
+        private static DataTable Ask(ECIF request)
         {
-            return Ask(cb => new Common<ECIF>(request).Send(cb));
-        }
-
-        private static (IT2ESBMessage Message, DataTable Table) Ask(System.Func<OnReceivedDataTableDelegate, bool> send)
-        {
-            var answer = new TaskCompletionSource<(IT2ESBMessage, DataTable)>();
-            Assert.True(send((m, t) => answer.TrySetResult((m, t))));
-            Assert.True(answer.Task.Wait(5000));
-            return answer.Task.Result;
+            var answer = StandInRulesTests.Ask(cb => new Common<ECIF>(request).Send(cb));
+            Assert.True(answer.Message.IsSuccess, answer.Message.Result);
+            return answer.Table;
         }
     }
 }

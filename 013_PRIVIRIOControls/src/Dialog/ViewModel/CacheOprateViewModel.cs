@@ -20,7 +20,7 @@ namespace PRIVIRIO.Controls.Dialog.ViewModel
     /// View model for the cache dialog: lists stocks that have a local database file, queues
     /// checked stocks for download, and deletes the files of checked cached stocks.
     /// </summary>
-    internal class CacheOprateViewModel : KLineBase
+    public class CacheOprateViewModel : KLineBase
     {
         public static CacheOprateViewModel Intance
          { get; set; }
