@@ -71,6 +71,7 @@ namespace Privirio.Tests
             Assert.NotEmpty(table("600002", "600002TRENDCHART").Elements("Row"));
             Assert.NotEmpty(table("FENBI_DEAL", "600002").Elements("Row"));
             Assert.Null(table("600001", "600001" + Peroid.DAYLINE));
+            Directory.Delete(OprateDataBase.Instance.Folder, true);
         }
     }
 }
