@@ -71,14 +71,12 @@ namespace Privirio.Tests
         [Fact]
         public void ChosenCodeIsSubscribedAndItsQuotesArrive()
         {
-            Database.AllStockList = new List<Stock> { new Stock { StockCode = "600002", StockName = "N600002", HqTypeCode = "XCSM.GDS" } };
             var quotes = new List<SpotData>();
             HQForTradeHelper.Instance.ReciveCurStock = hq => { lock (quotes) quotes.Add(hq); };
             var buy = new BuyBase();
             buy.CurrentStockCode = "600002";
             // the snapshot, then a push
             WaitFor(() => { lock (quotes) return quotes.Count(q => q.StockCode == "600002") >= 2; });
-            Database.AllStockList = null;
         }
 
         private static void WaitFor(System.Func<bool> done)
