@@ -8,40 +8,17 @@ using TORREBEX.WPF.Controls;
 
 using COM.Interface;
 using COM.Model;
-using COM.Model.AnalyseStock;
 using PRIVIRIO.Mkt.AnalyseStock.ViewModel;
 using PRIVIRIO.Mkt.AnalyseStock.View;
-using PRIVIRIO.Mkt.AnalyseStock.Data;
 
 
 
 using COM.Layout;
-using COM.Layout.Switch;
 
 using DB.Database;
-using COM.Config;
 using COM.XmlOperate;
 
 
-using StockChartX.ADO.ChartAggregator;
-using StockChartX.ADO.Collections;
-using StockChartX.ADO.DataProviders;
-using StockChartX.ADO.Drawing;
-using StockChartX.ADO.Drawing.Annotations;
-using StockChartX.ADO.Filters;
-using StockChartX.ADO.Properties;
-using StockChartX.ADO.SchemeProviders;
-using StockChartX.ADO.Security;
-using StockChartX.ADO.Support;
-using StockChartX.ADO.Switchers;
-using StockChartX.ADO.Themes;
-using StockChartX.ADO.Utility;
-using StockChartX.ADO.Wireing;
-using COM.Model.QuoteStock;
-using PRIVIRIO.Mkt.AnalyseStock.SwitchItems;
-using PRIVIRIO.H5ServiceStub.Common;
-using COM.data;
-using PRIVIRIO.Mkt.AnalyseStock.Align;
 
 namespace PRIVIRIO.Mkt.AnalyseStock 
      

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
-using ModulusFE.Controls;
 using COM.Model;
 using Alnonex.Framework.H5Common;
 using PRIVIRIO.Controls.View;
@@ -19,7 +18,6 @@ using COM.Interface;
 using PRIVIRIO.Controls;
 using COM.Layout;
 using Alnonex.Framework.H5Service;
-using COM.QuotationDataBase.Model;
 
 namespace PRIVIRIO.Mkt.AnalyseStock
 {

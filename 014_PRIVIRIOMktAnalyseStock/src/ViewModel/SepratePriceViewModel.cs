@@ -12,7 +12,7 @@ namespace PRIVIRIO.Mkt.AnalyseStock.ViewModel
     /// <summary>
     /// 分价图视图模型
     /// </summary>
-    public class SepratePriceViewModel : ViewModelBase
+    public partial class SepratePriceViewModel : ViewModelBase
     {
         #region 成员
 

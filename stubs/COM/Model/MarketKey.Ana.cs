@@ -1,0 +1,15 @@
+// Quote key (COM.Model.MarketKey, see MarketKey.cs): the members the spread screen (014) reads.
+namespace COM.Model
+{
+    public partial class MarketKey
+    {
+        /// <summary>Product code, as InstrumentID.</summary>
+        public string Code { get { return InstrumentID; } set { InstrumentID = value; } }
+        /// <summary>Market number of the product.</summary>
+        public int MarketType { get; set; }
+        /// <summary>Channel the key came on (1101: first product of a pair, 1102: second).</summary>
+        public int ChannelType { get; set; }
+        /// <summary>Sender's mark (-3: navigation from above).</summary>
+        public int Stamp { get; set; }
+    }
+}
