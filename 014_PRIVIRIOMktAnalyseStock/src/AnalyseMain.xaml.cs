@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using Alnonex.Service.H5Sdk;
 
 
 using PRIVIRIO.Controls;
@@ -53,24 +54,45 @@ namespace PRIVIRIO.Mkt.AnalyseStock
 
           public AnalyseMain()
         {
+            // The analysis view models look their texts up in the application's resources.
+            var resources = new ResourceDictionary { Source = new Uri("pack://application:,,,/PRIVIRIO.Mkt.AnalyseStock;component/src/Themes/AnalyseResources.xaml") };
+            if (Application.Current != null && !Application.Current.Resources.Contains("Str_Optional"))
+                Application.Current.Resources.MergedDictionaries.Add(resources);
+
             // Must run before any named element such as quoPanel or quoColumn is used. Those
             // fields are null until then.
             InitializeComponent();
 
+            ViewModel = new AnalyseMainViewModel();
+            TabChartTime.Header = "分时";
+            TabKLine.Header = "K线";
+            TabBasicData.Header = "资料";
+            TabFOne.Header = "分笔";
+            TabPrice.Header = "分价";
+            ct_infomationForm.MaxActionClick += f10MaxActionClick;
         }
           #region 事件
           private void onQuoteStockChangeEvent(object sender, EventArgs e)//行情联动响应事件
           {
-             
+              Dispatcher.BeginInvoke(new Action(RefreshCurrentStock));
           }
           public void ServerInit_Success(object sender, EventArgs e)
           {
-              
+              Dispatcher.BeginInvoke(new Action(RefreshCurrentStock));
           }
         #endregion
         private void f10MaxActionClick(object sender, InfomationForm.MaxEventArgs e)
         {
-           
+            // The information page takes the quote panel's width while maximised.
+            if (e.IsMaxAction)
+            {
+                _quoColWidth = quoColumn.ActualWidth;
+                quoColumn.Width = new GridLength(0);
+            }
+            else
+            {
+                quoColumn.Width = _quoColWidth > 0 ? new GridLength(_quoColWidth) : GridLength.Auto;
+            }
         }
    
         #endregion
@@ -100,18 +122,19 @@ namespace PRIVIRIO.Mkt.AnalyseStock
 
         public void InitialInterface()
         {
-      
+            RegistEvent();
+            RefreshCurrentStock();
         }
 
 
         public void PanelChanged()
         {
-            
+            RefreshCurrentStock();
         }
 
         public void PanelSelectChanged()
         {
-         
+            listBoxSimpleMenuSelectionChanged();
         }
         #endregion
 
@@ -129,10 +152,12 @@ namespace PRIVIRIO.Mkt.AnalyseStock
         /// </summary>
         private void listBoxSimpleMenu_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            if (e.OriginalSource == listBoxSimpleMenu)
+                listBoxSimpleMenuSelectionChanged();
         }
         private void listBoxSimpleMenuSelectionChanged()
         {
- 
+            ViewModel.SelectedIndex = listBoxSimpleMenu.SelectedIndex;
         }
 
         #endregion
@@ -143,7 +168,16 @@ namespace PRIVIRIO.Mkt.AnalyseStock
         #region 外部数据接口测试代码
         public  void RefreshCurrentStock()
         {
-            
+            // Each page follows the quoted product (Database.QuoteStock); the tick list gets it
+            // through QuoteUtil on its own.
+            var stock = DB.Database.Database.QuoteStock;
+            if (stock == null || string.IsNullOrEmpty(stock.ProdCode))
+                return;
+            ViewModel.CurrentStock = stock;
+            ct_trendChart.ChangeStock(stock);
+            ct_KLineChart.ChangeStock(stock);
+            ct_infomationForm.LoadInfomation(stock);
+            ct_separatePrice.ViewModel.OnQuoteStockChanged(stock);
         }
         #endregion 
        
@@ -155,7 +189,7 @@ namespace PRIVIRIO.Mkt.AnalyseStock
         /// </summary>
         void AnalysePlugin_SizeChanged(object sender, SizeChangedEventArgs e)
         {
-          
+            ct_separatePrice.ViewModel.AnalysePlugin_SizeChanged();
         }
         /// <summary>
         /// Wired to Loaded in XAML. The named child controls exist by then, but the host may not
@@ -163,7 +197,8 @@ namespace PRIVIRIO.Mkt.AnalyseStock
         /// </summary>
         private void AnalysePlugin_Loaded(object sender, RoutedEventArgs e)
         {
-           
+            RegistEvent();
+            RefreshCurrentStock();
         }
 
   
@@ -207,6 +242,8 @@ namespace PRIVIRIO.Mkt.AnalyseStock
 
         public void ChangePlugin(int id)
         {
+            if (id >= 0 && id < listBoxSimpleMenu.Items.Count)
+                listBoxSimpleMenu.SelectedIndex = id;
         }
         #endregion
 
@@ -219,15 +256,22 @@ namespace PRIVIRIO.Mkt.AnalyseStock
         /// </summary>
         public void RegistEvent()
         {
+            CancelEvent();
+            DB.Database.Database.OnQuoteStockChangeEvent += onQuoteStockChangeEvent;
+            QuoteService.OnConnectSuccess += onConnectSuccess;
+            QuoteService.OnServerInitialized += ServerInit_Success;
         }
 
         public void CancelEvent()
         {            
+            DB.Database.Database.OnQuoteStockChangeEvent -= onQuoteStockChangeEvent;
+            QuoteService.OnConnectSuccess -= onConnectSuccess;
+            QuoteService.OnServerInitialized -= ServerInit_Success;
         }
 
         private void onConnectSuccess(object sender, EventArgs e)
         {
-
+            Dispatcher.BeginInvoke(new Action(RefreshCurrentStock));
         }
         #endregion
 
@@ -235,7 +279,7 @@ namespace PRIVIRIO.Mkt.AnalyseStock
 
         public void SetKLineAuthority(bool bShowKline)
         {
-           
+            TabKLine.Visibility = bShowKline ? Visibility.Visible : Visibility.Collapsed;
         }
 
         #endregion

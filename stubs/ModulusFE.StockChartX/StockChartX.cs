@@ -10,7 +10,7 @@ namespace ModulusFE
     public enum HQDataFormat { Data, KLine }
     public enum PriceReferenceEnum { PreClosePrice, OpenPrice }
     public enum TickPenCountFoucsStyleEnum { TickCountUseLeftTickCount, TickCountUseRightTickCount }
-    public enum ScaleAlignmentTypeEnum { SINGLE, DOUBLE }
+    public enum ScaleAlignmentTypeEnum { SINGLE, DOUBLE, Left, Right }
     public enum YAxisCoordinateType { Left, Right }
 
     public static class PanelIndex
@@ -33,7 +33,7 @@ namespace ModulusFE
         public BorderInfo borderInfo { get; } = new BorderInfo();
         public System.Windows.Media.Color BorderColor { get; set; }
         /// <summary>Panels by number, 1 (prices) to PanelCount.</summary>
-        public Dictionary<int, ChartPanel> Panels { get; } = new Dictionary<int, ChartPanel>();
+        public ChartPanelCollection Panels { get; } = new ChartPanelCollection();
         public int PanelCount { get { return Panels.Count; } }
         public List<DataSeries> DataSeriesList { get; } = new List<DataSeries>();
         public int HasIndicePanel { get; set; }

@@ -24,6 +24,8 @@ using System.Windows.Controls.Primitives;
 
 namespace PRIVIRIO.Mkt.AnalyseStock.ViewModel
 {
+    using Peroid = Alnonex.Framework.H5Common.Peroid;
+
     public partial class KLineViewModel : PRIVIRIO.Controls.BaseClass.KLineBase
     {
         public event InitialComplete initialComplete;

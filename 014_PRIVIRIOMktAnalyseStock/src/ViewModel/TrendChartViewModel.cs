@@ -22,13 +22,14 @@ using COM.QuotationDataBase;
 using System.Threading.Tasks;
 using PRIVIRIO.Controls.BaseClass;
 using MulteType = COM.Model.MulteType;
+using H5Common = Alnonex.Framework.H5Common;
 
 namespace PRIVIRIO.Mkt.AnalyseStock.ViewModel
 {
     /// <summary>
     /// 分时走势的业务类
     /// </summary>
-    public class TrendChartViewModel : KLineBase
+    public partial class TrendChartViewModel : KLineBase
     {
         #region 成员变量
         //添加软件初始化完成的委托
@@ -333,6 +334,10 @@ namespace PRIVIRIO.Mkt.AnalyseStock.ViewModel
             {
                 return;
             }
+            // one point a minute, in time order; the view draws it when told
+            StockTrendInfo = stockTrendInfo.GroupBy(t => t.date).Select(g => g.First()).OrderBy(t => t.date).ToList();
+            Notify("StockTrendInfo");
+            initialComplete?.Invoke(StockTrendInfo.Count > 0 ? 1 : 0);
         }
         #endregion
 

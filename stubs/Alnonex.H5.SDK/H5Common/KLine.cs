@@ -24,6 +24,9 @@ namespace Alnonex.Framework.H5Common
         // as the local quote cache (013) names them; the tenth period is the year
         ONEMINLINE = minutes1, FIVEMINLINE = minutes5, FIFTEENMINLINE = minutes15, THIRTYMINLINE = minutes30, HOURLINE = minutes60,
         DAYLINE = day, WEEKLINE = week, MONTHLINE = month, YEARLINE = NINE,
+        // as the analysis K-line view model (014) names them
+        Peroid1 = minutes1, Peroid5 = minutes5, Peroid15 = minutes15, Peroid30 = minutes30, Peroid60 = minutes60,
+        PeroidDay = day, PeroidWeek = week, PeroidMonth = month,
     }
 
     public enum Kmode
