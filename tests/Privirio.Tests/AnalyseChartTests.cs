@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Alnonex.Framework.H5Common;
+using Alnonex.Service.H5Sdk;
+using COM.Model;
+using DB.Database;
+using PRIVIRIO.Mkt.AnalyseStock.ViewModel;
+using Xunit;
+using AnalysePeroid = PRIVIRIO.Mkt.AnalyseStock.Peroid;
+using PeroidType = PRIVIRIO.Mkt.AnalyseStock.PeroidType;
+
+namespace Privirio.Tests
+{
+    /// <summary>
+    /// The analysis charts' WPF-free paths (the K-line and trend view models themselves read the
+    /// application's resources when created, so they cannot load here): the spread screen over
+    /// two products' daily history, the multi-chart period, the trend's points and its export.
+    /// </summary>
+    [Collection("quote")]
+    public class AnalyseChartTests
+    {
+        private static Stock Product(string code)
+        {
+            return new Stock { ProdCode = code, ProdName = "G" + code, HqTypeCode = "XCSM.GDS", SharesPerHand = 1 };
+        }
+
+        [Fact]
+        public void ChosenProductAndASecondOneGiveTheirDailyClosesAndSpreadByDate()
+        {
+            Database.AllStockList = new List<Stock> { Product("600001"), Product("600002") };
+            var vm = new SepratePriceViewModel();
+            string chosen = null;
+            vm.GetQuickHisDataCompleted += code => chosen = code;
+            Database.QuoteStock = Database.AllStockList[0];
+
+            vm.OnQuoteStockChanged(Database.QuoteStock);
+            Assert.Equal("600001", chosen);
+            Assert.NotEmpty(vm.SepratePriceCollection);
+
+            int market = Convert.ToInt32(vm.GetMarketProductionInfo("600001").Single().Market);
+            vm.SetSingStockToList(vm.DiffPriceOne, market, "600001");
+            vm.SetSingStockToList(vm.DiffPriceTwo, market, "600002");
+            vm.HisDay.ITag1 = market; vm.HisDay.Stamp1 = "600001";
+            vm.HisDay.ITag2 = market; vm.HisDay.Stamp2 = "600002";
+            vm.HisDay.Frequency = vm.TimeType; vm.HisDay.Adjustment = vm.Adjustment; vm.HisDay.End = vm.EndDate;
+            vm.GetEverydayHisData();
+            for (int i = 0; i < 100 && !vm.GetChartCurveDataCompleted; i++)
+                Thread.Sleep(50);
+
+            Assert.True(vm.GetChartCurveDataCompleted);
+            var one = vm.DiffPriceOne.QuotationList;
+            var two = vm.DiffPriceTwo.QuotationList.ToDictionary(q => q.Date);
+            var bars = QuoteService.GetKline("600001", "XCSM", Peroid.day, Kmode.direct, SepratePriceViewModel.HisDayCount, SearchDirection.BACK).kList;
+            Assert.Equal(bars.Select(k => k.closePx), one.Select(q => q.Close));
+            Assert.All(one, q => Assert.Equal(q.Close - two[q.Date].Close, q.Diff));
+        }
+
+        [Fact]
+        public void AbortedHistoryDownloadHandsNoResult()
+        {
+            var provider = new SepratePriceViewModel().HisProvider;
+            var first = provider.Start("GetHisData");
+            provider.AbordPackage(provider.GetPackage("GetHisData"));
+            var second = provider.Start("GetHisData");
+
+            Assert.False(provider.Finish(first));
+            Assert.Same(second, provider.GetPackage("GetHisData"));
+            Assert.True(provider.Finish(second));
+            Assert.Null(provider.GetPackage("GetHisData"));
+        }
+
+        [Fact]
+        public void MultiChartPeriodBecomesTheQuoteSdksPeriod()
+        {
+            Assert.Equal(Peroid.minutes1, (Peroid)new AnalysePeroid(1, PeroidType.MINUTE));
+            Assert.Equal(Peroid.minutes15, (Peroid)new AnalysePeroid(15, PeroidType.MINUTE));
+            Assert.Equal(Peroid.minutes60, (Peroid)new AnalysePeroid(60, PeroidType.MINUTE));
+            Assert.Equal(Peroid.day, (Peroid)new AnalysePeroid(1, PeroidType.DAILY));
+            Assert.Equal(Peroid.week, (Peroid)new AnalysePeroid(1, PeroidType.WEEKLY));
+            Assert.Equal(Peroid.month, (Peroid)new AnalysePeroid(1, PeroidType.MONTHLY));
+        }
+
+        [Fact]
+        public void TrendKeepsOnePointAMinuteAndExportsItAgainstThePreviousClose()
+        {
+            var day = QuoteService.SyncGetTrend("XCSM", "600001", 0, 0, 0, false);
+            Assert.NotEmpty(day);
+            Assert.Equal(day.Count, day.Concat(day).Distinct(new TrendComparer()).Count());
+
+            var export = new TrendExportObject();
+            export.CalculateTimeLineIndices(day.Select(t => new TrendInfo { date = t.tradeDate, close = t.hqPx, AvgPrice = t.avgPx, volume = t.businessAmount }).ToList());
+            var rows = export.Rows(1000);
+            Assert.Equal(day.Count, rows.Count);
+            Assert.Equal((day[0].hqPx - 10m).ToString(), rows[0].Split(',').Last());
+        }
+    }
+}
