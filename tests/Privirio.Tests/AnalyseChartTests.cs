@@ -53,7 +53,9 @@ namespace Privirio.Tests
             var one = vm.DiffPriceOne.QuotationList;
             var two = vm.DiffPriceTwo.QuotationList.ToDictionary(q => q.Date);
             var bars = QuoteService.GetKline("600001", "XCSM", Peroid.day, Kmode.direct, SepratePriceViewModel.HisDayCount, SearchDirection.BACK).kList;
-            Assert.Equal(bars.Select(k => k.closePx), one.Select(q => q.Close));
+            // the last bar is today's, which moves with every price push
+            Assert.Equal(bars.Select(k => k.date), one.Select(q => q.Date));
+            Assert.Equal(bars.Take(bars.Count - 1).Select(k => k.closePx), one.Take(one.Count - 1).Select(q => q.Close));
             Assert.All(one, q => Assert.Equal(q.Close - two[q.Date].Close, q.Diff));
         }
 
