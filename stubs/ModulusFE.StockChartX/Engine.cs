@@ -10,7 +10,7 @@ using System.Windows.Media;
 
 namespace ModulusFE
 {
-    public enum YGridStepType { Free, Actual }
+    public enum YGridStepType { Free, Actual, Line }
     public enum PriceStyleEnum { Price, Line }
     public enum ScrollerVisibilityEnum { Visible, Collapsed }
     public enum InfoPanelItemsOrientation { Vertical, Horizontal }

@@ -60,6 +60,22 @@ namespace Privirio.Tests
         }
 
         [Fact]
+        public void HistoryTrendOfADayIsThatDaysMinutesAgainstThePriorDaysClose()
+        {
+            var days = QuoteService.GetKline("600001", "XCSM", Peroid.day, Kmode.direct, 5, SearchDirection.BACK).kList;
+            var day = days[days.Count - 2];
+            var date = DateTime.ParseExact(day.date.ToString(), "yyyyMMdd", null);
+
+            var points = PRIVIRIO.Controls.Dialog.View.HistryTrendController.Instance.GetTrendInfos(date, Product("600001"));
+
+            var minutes = QuoteService.SyncGetTrend("XCSM", "600001", (uint)day.date, 0, 0, false);
+            Assert.NotEmpty(points);
+            Assert.Equal(minutes.Select(t => t.hqPx), points.Select(p => p.CurrentPrice));
+            Assert.All(points, p => Assert.Equal(days[days.Count - 3].closePx, p.PreviousClose));
+            Assert.All(points, p => Assert.Equal(date, p.Time.Date));
+        }
+
+        [Fact]
         public void AbortedHistoryDownloadHandsNoResult()
         {
             var provider = new SepratePriceViewModel().HisProvider;

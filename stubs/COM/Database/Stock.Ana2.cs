@@ -31,3 +31,14 @@ namespace COM.Model
         public uint day { get; set; }
     }
 }
+
+namespace COM.Model
+{
+    /// <summary>The limits and previous close under the history trend window's (013) names.</summary>
+    public partial class Stock
+    {
+        public decimal PriceLimitUp { get { return UpLimitPrice; } }
+        public decimal PriceLimitDown { get { return DecLimitPrice; } }
+        public decimal PreClosePrice { get { return PreclosePrice; } }
+    }
+}

@@ -2,7 +2,6 @@ using COM.Model;
 using Alnonex.Framework.H5Common;
 using ModulusFE;
 using ModulusFE.CSharp;
-using ModulusFE.CustomStyles;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,6 +15,8 @@ using System.Threading.Tasks;
 
 namespace PRIVIRIO.Controls.Dialog.View
 {
+    using VerticalAlignment = System.Windows.VerticalAlignment;
+
     /// <summary>
     /// HistryTrend.xaml 的交互逻辑
     /// </summary>
