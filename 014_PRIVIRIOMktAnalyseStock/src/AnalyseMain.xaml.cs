@@ -70,6 +70,7 @@ namespace PRIVIRIO.Mkt.AnalyseStock
             TabFOne.Header = "分笔";
             TabPrice.Header = "分价";
             ct_infomationForm.MaxActionClick += f10MaxActionClick;
+            PreviewKeyDown += AnalysePlugin_PreviewKeyDown;
         }
           #region 事件
           private void onQuoteStockChangeEvent(object sender, EventArgs e)//行情联动响应事件

@@ -109,7 +109,8 @@ namespace COM.AutoServer
             H5CommonData.MicMarketNoDic.TryGetValue(H5CommonData.FormatMicString(hqTypeCode ?? ""), out marketNo);
             KLine kline = H5ServiceCaller.GetKline(marketNo, prodCode, peroid, Kmode.direct, KLineCount, SearchDirection.BACK);
             if (kline != null && kline.kList != null)
-                LocalData.Reloads[peroid] = kline;
+                lock (LocalData.Reloads)
+                    LocalData.Reloads[peroid] = kline;
             return kline;
         }
     }
@@ -155,7 +156,8 @@ namespace COM.AutoServer
         public static KLine GetKLineReload(Peroid peroid)
         {
             KLine k;
-            return Reloads.TryGetValue(peroid, out k) ? k : null;
+            lock (Reloads)
+                return Reloads.TryGetValue(peroid, out k) ? k : null;
         }
 
         /// <summary>The arguments of a command "name?a=1&amp;b=2".</summary>
