@@ -79,7 +79,11 @@ namespace PRIVIRIO.Mkt.AnalyseStock
           }
           public void ServerInit_Success(object sender, EventArgs e)
           {
-              Dispatcher.BeginInvoke(new Action(RefreshCurrentStock));
+              Dispatcher.BeginInvoke(new Action(() =>
+              {
+                  IUV.Solution.GlobalEventControl.RaiseEvent(IUV.Solution.GlobalEventVars.QuotationInited, null);
+                  RefreshCurrentStock();
+              }));
           }
         #endregion
         private void f10MaxActionClick(object sender, InfomationForm.MaxEventArgs e)
