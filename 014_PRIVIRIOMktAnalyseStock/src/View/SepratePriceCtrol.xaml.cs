@@ -83,6 +83,8 @@ namespace PRIVIRIO.Mkt.AnalyseStock.View
 
         private void sepratePriceCtrl_Loaded(object sender, RoutedEventArgs e)
         {
+            // Set up once: a tab shows the screen again and again, and the columns below are removed.
+            this.Loaded -= new RoutedEventHandler(sepratePriceCtrl_Loaded);
             // Column indexes assume the grid's default layout; removing column 5 before column 3
             // keeps the second index valid.
             HsDataGridColumn priceTwo = this.dg_diffPriceTwo.Columns[1];
