@@ -1,8 +1,8 @@
 // Stand-in for the other quote SDK that the analysis K-line view model (014) calls
 // (COM.AutoServer: H5SdkService by gateway address, its K-line and push requests, the quotation
 // list paging, LocalData paths and cache): over the market-data client (010) and so the
-// market-data stand-in. A push request is answered to its handler on a worker thread; the
-// watchlist commands (addUrl/deleteUrl) are kept in the session's server-side groups.
+// market-data stand-in. A push request (initDataUrl, the watchlist's addUrl/deleteUrl) is handed
+// back to its handler on a worker thread, which does the work.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -29,9 +29,6 @@ namespace COM.AutoServer
     public class H5SdkService
     {
         private static readonly Dictionary<string, H5SdkService> instances = new Dictionary<string, H5SdkService>();
-
-        /// <summary>Watchlist groups on the quote server: group id to codes.</summary>
-        public static Dictionary<int, List<string>> ServerGroups { get; } = new Dictionary<int, List<string>>();
 
         /// <summary>The login of the market-data client (010); null until it is connected.</summary>
         public static H5LoginInfo LoginInfo
@@ -119,23 +116,6 @@ namespace COM.AutoServer
     {
         public void SendPushRequest(PushReqHandler handler, string command)
         {
-            string name = command.Split('?')[0];
-            if (name == "addUrl" || name == "deleteUrl")
-            {
-                var args = LocalData.ParseArgs(command);
-                int group = int.Parse(args["groupid"]);
-                // codes come as "market,code" pairs; the one-digit entries are the markets
-                var codes = args["stkcodes"].Split(',').Where(c => c.Length > 1).ToList();
-                lock (H5SdkService.ServerGroups)
-                {
-                    if (!H5SdkService.ServerGroups.ContainsKey(group))
-                        H5SdkService.ServerGroups[group] = new List<string>();
-                    if (name == "addUrl")
-                        H5SdkService.ServerGroups[group].AddRange(codes.Except(H5SdkService.ServerGroups[group]).ToList());
-                    else
-                        H5SdkService.ServerGroups[group].RemoveAll(codes.Contains);
-                }
-            }
             if (handler != null)
                 ThreadPool.QueueUserWorkItem(_ => handler(command));
         }
