@@ -53,6 +53,7 @@ namespace Privirio.SpotSale.Main
             tabs.Items.Add(spotTab);
             tabs.SelectedItem = spotTab;
             AddListingTab();
+            AddAnalysePanel();
             PageSwitch.PageNavigated += ShowLockPage;
             btnLock.Visibility = Visibility.Visible;
         }

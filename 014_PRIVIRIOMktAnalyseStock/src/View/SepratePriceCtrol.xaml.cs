@@ -6,19 +6,10 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Shapes;
 using System.Windows.Threading;
-using H5SdkService;
-using Alnonex.Framework.H5Common.Service;
-using Alnonex.Framework.MktCommon.Model;
-using Alnonex.Framework.MktCommon.Service;
-using PRIVIRIO.ViewModel.H5Compontent;
-using PRIVIRIO.ViewModel.H5Models;
-using PRIVIRIO.ViewModel.H5Compontent.Model;
 using TORREBEX.WPF.Core;
 using TORREBEX.WPF.Controls;
-using COM_QuotationDataBase;
 using System.Data.SqlClient;
 using PRIVIRIO.Mkt.AnalyseStock.ViewModel;
-using COM_MasterBasisInfo;
 using COM.Interface;
 using DB.Database;
 using COM.Model;
@@ -92,6 +83,8 @@ namespace PRIVIRIO.Mkt.AnalyseStock.View
 
         private void sepratePriceCtrl_Loaded(object sender, RoutedEventArgs e)
         {
+            // Set up once: a tab shows the screen again and again, and the columns below are removed.
+            this.Loaded -= new RoutedEventHandler(sepratePriceCtrl_Loaded);
             // Column indexes assume the grid's default layout; removing column 5 before column 3
             // keeps the second index valid.
             HsDataGridColumn priceTwo = this.dg_diffPriceTwo.Columns[1];
