@@ -12,10 +12,37 @@ namespace Privirio.Continuous.T2
 {
 	/// <summary>
 	/// T2业务服务类: 按 T2FuncCons 的功能号组包发送, 应答结果集交给回调或输出参数;
-	/// 提交失败时 result 为错误信息. 未带账号的请求用当前账号 GlobalData.Account.
+	/// 提交失败时 result 为错误信息. 未带账号的请求用连续交易账号 Account.
 	/// </summary>
 	public class T2Service
 	{
+		private static string account;
+		private static string accountUser;
+
+		/// <summary>
+		/// 连续交易账号 (市场 2): 会话账户表 GlobalData.TradeAccountList 中的, 否则用户关联账户 (314586) 中市场 2 的;
+		/// 都没有时为当前账号 GlobalData.Account
+		/// </summary>
+		public static string Account
+		{
+			get
+			{
+				TradeAccountModel model = GlobalData.GetMarketTradeAccount("2").FirstOrDefault(a => !string.IsNullOrEmpty(a.TradeAccount));
+				if (model != null)
+				{
+					return model.TradeAccount;
+				}
+				if (accountUser != GlobalData.UserId)
+				{
+					DataTable dt = Sync(T2FuncCons.GetRelationAccount, "关联账户获取", "user_id", GlobalData.UserId);
+					DataRow row = dt == null ? null : dt.Rows.Cast<DataRow>().FirstOrDefault(r => r["market_id"].ToString() == "2");
+					account = row == null ? null : row["fund_account"].ToString();
+					accountUser = GlobalData.UserId;
+				}
+				return account ?? GlobalData.Account;
+			}
+		}
+
 		/// <summary>
 		/// 关联账户获取
 		/// </summary>
@@ -43,7 +70,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool QueryAsset(string strSettlementAccount, OnReceivedDataTableDelegate callback)
 		{
-			return Send(T2FuncCons.QueryAsset, "客户资产查询", callback, "fund_account", GlobalData.Account, "settlement_account", strSettlementAccount);
+			return Send(T2FuncCons.QueryAsset, "客户资产查询", callback, "fund_account", Account, "settlement_account", strSettlementAccount);
 		}
 
 		/// <summary>
@@ -52,7 +79,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool QueryHold(OnReceivedDataTableDelegate callback)
 		{
-			return Send(T2FuncCons.QueryHold, "持仓查询", callback, "fund_account", GlobalData.Account);
+			return Send(T2FuncCons.QueryHold, "持仓查询", callback, "fund_account", Account);
 		}
 
 		/// <summary>
@@ -61,7 +88,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool QueryHold_HisAndToday(OnReceivedDataTableDelegate callback)
 		{
-			return Send(T2FuncCons.QueryHold_HisAndToday, "持仓查询", callback, "fund_account", GlobalData.Account);
+			return Send(T2FuncCons.QueryHold_HisAndToday, "持仓查询", callback, "fund_account", Account);
 		}
 
 		/// <summary>
@@ -72,7 +99,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool QueryHoldDetail(string holdbs, string goodsCode, OnReceivedDataTableDelegate callback)
 		{
-			return Send(T2FuncCons.QueryHoldDetail, "持仓明细查询", callback, "fund_account", GlobalData.Account, "hold_bs", holdbs, "prod_code", goodsCode);
+			return Send(T2FuncCons.QueryHoldDetail, "持仓明细查询", callback, "fund_account", Account, "hold_bs", holdbs, "prod_code", goodsCode);
 		}
 
 		/// <summary>
@@ -83,7 +110,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool QueryHoldLock(string holdbs, string goodsCode, OnReceivedDataTableDelegate callback)
 		{
-			return Send(T2FuncCons.QueryLock, "锁定持仓明细查询", callback, "fund_account", GlobalData.Account, "hold_bs", holdbs, "prod_code", goodsCode);
+			return Send(T2FuncCons.QueryLock, "锁定持仓明细查询", callback, "fund_account", Account, "hold_bs", holdbs, "prod_code", goodsCode);
 		}
 
 		/// <summary>
@@ -92,7 +119,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool QueryTodayOrder(OnReceivedDataTableDelegate callback, int action_in)
 		{
-			return Send(T2FuncCons.QueryTodayOrder, "当日委托查询", callback, "fund_account", GlobalData.Account, "action_in", action_in);
+			return Send(T2FuncCons.QueryTodayOrder, "当日委托查询", callback, "fund_account", Account, "action_in", action_in);
 		}
 
 		/// <summary>
@@ -101,7 +128,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool QueryTodayDeal(OnReceivedDataTableDelegate callback)
 		{
-			return Send(T2FuncCons.QueryTodayDeal, "当日成交查询", callback, "fund_account", GlobalData.Account);
+			return Send(T2FuncCons.QueryTodayDeal, "当日成交查询", callback, "fund_account", Account);
 		}
 
 		/// <summary>
@@ -120,7 +147,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool QueryTodayOrder(OnReceivedDataTableDelegate callback, int action_in, int entrust_bs, string goods_code)
 		{
-			return Send(T2FuncCons.QueryTodayOrder, "当日委托查询", callback, "fund_account", GlobalData.Account, "action_in", action_in,
+			return Send(T2FuncCons.QueryTodayOrder, "当日委托查询", callback, "fund_account", Account, "action_in", action_in,
 				"entrust_bs", entrust_bs > 0 ? entrust_bs.ToString() : "", "prod_code", goods_code);
 		}
 
@@ -130,7 +157,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool QueryQuotaInfo(OnReceivedDataTableDelegate callback)
 		{
-			return Send(T2FuncCons.QueryQuotaInfo, "额度/出入金查询", callback, "fund_account", GlobalData.Account);
+			return Send(T2FuncCons.QueryQuotaInfo, "额度/出入金查询", callback, "fund_account", Account);
 		}
 
 		/// <summary>
@@ -277,7 +304,7 @@ namespace Privirio.Continuous.T2
 		/// </summary>
 		public static bool LockPositionQuery(string lockedNo, OnReceivedDataTableDelegate callback)
 		{
-			return Send(T2FuncCons.QueryLock, "锁定查询", callback, "fund_account", GlobalData.Account, "serial_no", lockedNo);
+			return Send(T2FuncCons.QueryLock, "锁定查询", callback, "fund_account", Account, "serial_no", lockedNo);
 		}
 
 		/// <summary>
@@ -285,7 +312,7 @@ namespace Privirio.Continuous.T2
 		/// </summary>
 		public static bool UnLockQuery(string lockedNo, string lockedStatus, OnReceivedDataTableDelegate callback)
 		{
-			return Send(T2FuncCons.QueryUnLock, "解锁查询", callback, "fund_account", GlobalData.Account, "serial_no", lockedNo, "status", lockedStatus);
+			return Send(T2FuncCons.QueryUnLock, "解锁查询", callback, "fund_account", Account, "serial_no", lockedNo, "status", lockedStatus);
 		}
 
 		/// <summary>
@@ -294,7 +321,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool QueryHistoryDeal(int begin, int end, OnReceivedDataTableDelegate callback)
 		{
-			return Send(T2FuncCons.QueryHistoryDeal, "历史成交查询", callback, "fund_account", GlobalData.Account, "begin_date", begin, "end_date", end);
+			return Send(T2FuncCons.QueryHistoryDeal, "历史成交查询", callback, "fund_account", Account, "begin_date", begin, "end_date", end);
 		}
 
 		/// <summary>
@@ -303,7 +330,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool QueryHistoryDeal(OnReceivedDataTableDelegate callback)
 		{
-			return Send(T2FuncCons.QueryHistoryDeal, "历史成交查询", callback, "fund_account", GlobalData.Account);
+			return Send(T2FuncCons.QueryHistoryDeal, "历史成交查询", callback, "fund_account", Account);
 		}
 
 		/// <summary>
@@ -312,7 +339,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool QueryHistoryOrder(int begin, int end, OnReceivedDataTableDelegate callback)
 		{
-			return Send(T2FuncCons.QueryHistoryOrder, "历史委托查询", callback, "fund_account", GlobalData.Account, "begin_date", begin, "end_date", end);
+			return Send(T2FuncCons.QueryHistoryOrder, "历史委托查询", callback, "fund_account", Account, "begin_date", begin, "end_date", end);
 		}
 
 		/// <summary>
@@ -321,7 +348,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool GetGoosInfo(OnReceivedDataTableDelegate callback)
 		{
-			return Send(T2FuncCons.QueryGoodsInfo, "商品查询", callback, "fund_account", GlobalData.Account);
+			return Send(T2FuncCons.QueryGoodsInfo, "商品查询", callback, "fund_account", Account);
 		}
 
 		/// <summary>
@@ -330,7 +357,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool GetGoodsInfo(OnReceivedDataTableDelegate callback, string goods_code)
 		{
-			return Send(T2FuncCons.QueryGoodsInfo, "商品查询", callback, "fund_account", GlobalData.Account, "prod_code", goods_code);
+			return Send(T2FuncCons.QueryGoodsInfo, "商品查询", callback, "fund_account", Account, "prod_code", goods_code);
 		}
 		public static bool GetGoodsInfo2(string goods_code, out int result)
 		{
@@ -344,7 +371,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool ReceiptQuery(string varietyCode, OnReceivedDataTableDelegate callback)
 		{
-			return Send(T2FuncCons.ReceiptQuery, "提单查询", callback, "fund_account", GlobalData.Account, "variety_code", varietyCode);
+			return Send(T2FuncCons.ReceiptQuery, "提单查询", callback, "fund_account", Account, "variety_code", varietyCode);
 		}
 
 		/// <summary>
@@ -356,7 +383,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="receiptNo"></param>
 		public static bool SupportApply(string goodsCode, string holdDetailNo, decimal holdAmount, string receiptNo, out string result)
 		{
-			return Submit(T2FuncCons.SupportApply, "申请质押", out result, "fund_account", GlobalData.Account, "prod_code", goodsCode,
+			return Submit(T2FuncCons.SupportApply, "申请质押", out result, "fund_account", Account, "prod_code", goodsCode,
 				"hold_detail_no", holdDetailNo, "amount", holdAmount, "receipt_no", receiptNo) != null;
 		}
 
@@ -382,7 +409,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="mortgageNo"></param>
 		public static bool SupportRevoke(string mortgageNo, out string result)
 		{
-			return Submit(T2FuncCons.SupportRevoke, "撤销质押", out result, "fund_account", GlobalData.Account, "serial_no", mortgageNo) != null;
+			return Submit(T2FuncCons.SupportRevoke, "撤销质押", out result, "fund_account", Account, "serial_no", mortgageNo) != null;
 		}
 
 		/// <summary>
@@ -433,7 +460,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool WarehouseReceiptQuery(string stockType, OnReceivedDataTableDelegate callback)
 		{
-			return Send(T2FuncCons.WarehouseReceiptQuery, "库单查询", callback, "fund_account", GlobalData.Account, "stock_type", stockType);
+			return Send(T2FuncCons.WarehouseReceiptQuery, "库单查询", callback, "fund_account", Account, "stock_type", stockType);
 		}
 
 		/// <summary>
@@ -469,7 +496,7 @@ namespace Privirio.Continuous.T2
 		/// </summary>
 		public static bool synReportBanlanceQuery(out DataRow DataRow)
 		{
-			DataTable dt = Sync(T2FuncCons.ReportBanlanceQuery, "报单余额查询", "fund_account", GlobalData.Account);
+			DataTable dt = Sync(T2FuncCons.ReportBanlanceQuery, "报单余额查询", "fund_account", Account);
 			DataRow = dt != null && dt.Rows.Count > 0 ? dt.Rows[0] : null;
 			return DataRow != null;
 		}
@@ -500,7 +527,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="code"></param>
 		public static bool TransMarkInfoQuery(string code, string EntrustDirection, decimal price, decimal Amount, ref decimal swap_fee)
 		{
-			DataTable dt = Sync(T2FuncCons.TransMarkQuery, "转让标志查询", "fund_account", GlobalData.Account, "prod_code", code,
+			DataTable dt = Sync(T2FuncCons.TransMarkQuery, "转让标志查询", "fund_account", Account, "prod_code", code,
 				"entrust_bs", EntrustDirection, "entrust_price", price, "entrust_amount", Amount);
 			if (dt == null)
 			{
@@ -520,7 +547,7 @@ namespace Privirio.Continuous.T2
 
 		public static bool TransMarkInfoQuery1(string code, string EntrustDirection, decimal price, decimal Amount, SwapFeeMode callback)
 		{
-			return QuerySwapFee(code, EntrustDirection, price, Amount, GlobalData.Account, callback);
+			return QuerySwapFee(code, EntrustDirection, price, Amount, Account, callback);
 		}
 
 		/// <summary>
@@ -541,7 +568,7 @@ namespace Privirio.Continuous.T2
 		/// <param name="callback"></param>
 		public static bool EnableAmountQuery(string code, OnReceivedDataTableDelegate callback)
 		{
-			return Send(T2FuncCons.EnableAmountQuery, "可用数量查询", callback, "fund_account", GlobalData.Account, "prod_code", code);
+			return Send(T2FuncCons.EnableAmountQuery, "可用数量查询", callback, "fund_account", Account, "prod_code", code);
 		}
 
 		/// <summary>

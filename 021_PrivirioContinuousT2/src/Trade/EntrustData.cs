@@ -1,0 +1,28 @@
+using COM.Model;
+using Privirio.Continuous.T2;
+using TORREBEX.Communication;
+
+namespace DataBaseOperate
+{
+	/// <summary>
+	/// 委托数据请求: 当日委托 (TS100221) 与撤单 (TS30007), 经 T2Service 发往连续交易账号
+	/// </summary>
+	public static class EntrustData
+	{
+		/// <summary>
+		/// 当日委托查询; 应答交给 callback
+		/// </summary>
+		public static bool TS100221(string date, bool allUser, OnReceivedDataTableDelegate callback)
+		{
+			return T2Service.QueryTodayOrder(callback, 0);
+		}
+
+		/// <summary>
+		/// 撤单: 委托号为 bf1
+		/// </summary>
+		public static bool TS30007(EntrustInfoModel entrust, out string result)
+		{
+			return T2Service.RevokeEntrust(T2Service.Account, entrust.bf1, false, out result);
+		}
+	}
+}

@@ -1,0 +1,70 @@
+using System.Data;
+using COM.Model;
+using DataBaseOperate;
+using Privirio.Continuous.Config;
+using Privirio.Continuous.T2;
+using Privirio.Continuous.T2.Trade.Data;
+using TORREBEX.Communication;
+using Xunit;
+
+namespace Privirio.Tests
+{
+    /// <summary>Continuous trading (009/018/021): orders and queries through 021 against the trading stand-in.</summary>
+    [Collection("session")]
+    public class ContinuousTests
+    {
+        public ContinuousTests()
+        {
+            GlobalData.Account = "100001";
+            GlobalData.UserId = "u001";
+            GlobalData.TradeAccountList.Clear();
+        }
+
+        [Fact]
+        public void RequestsWithoutAccountUseTheContinuousAccount()
+        {
+            Assert.Equal("200001", T2Service.Account);
+            DataTable holds = Ask(T2Service.QueryHold).Table;
+            Assert.NotEmpty(holds.Rows);
+            Assert.All(holds.Rows.Cast<DataRow>(), r => Assert.Equal("200001", r["fund_account"]));
+
+            GlobalData.TradeAccountList.Add(new TradeAccountModel { MarketID = "2", TradeAccount = "200002" });
+            Assert.Equal("200002", T2Service.Account);
+        }
+
+        [Fact]
+        public void OrderReachesTheServerAndShowsInTheCancelList()
+        {
+            TradeUser user = AccountConfig.primaryUser;
+            JY2001MX answer = new JY2001Cls(user.Token).QueryEntrust(user.UserCode, user.MarketCode, "700001", "Buy", "Limit", 2990m, 5m);
+            Assert.Equal(EnumT2Status.Success, answer.entrustSystatus);
+            string no = answer.Info.Substring(answer.Info.IndexOf('：') + 1);
+
+            DataRow order = Assert.Single(Ask(cb => EntrustData.TS100221("", true, cb)).Table.Select("bf1 = '" + no + "'"));
+            Assert.Equal("200001", order["fund_account"]);
+            Assert.Equal("1", order["Entst_Bs"]);
+            Assert.Equal(2990m, order["Entst_Prc"]);
+            Assert.Equal(5m, order["Entst_Amt"]);
+
+            Assert.True(EntrustData.TS30007(new EntrustInfoModel { bf1 = no }, out string result), result);
+            Assert.False(EntrustData.TS30007(new EntrustInfoModel { bf1 = no }, out result));
+            Assert.Contains("不能撤单", result);
+        }
+
+        [Fact]
+        public void RefusedOrderComesBackWithTheServersText()
+        {
+            JY2001MX answer = new JY2001Cls("u001").QueryEntrust("200001", "2", "799999", "Sell", "Limit", 10m, 1m);
+            Assert.Equal(EnumT2Status.Fail, answer.entrustSystatus);
+            Assert.Contains("799999", answer.Info);
+        }
+
+        private static (IT2ESBMessage Message, DataTable Table) Ask(System.Func<OnReceivedDataTableDelegate, bool> send)
+        {
+            var answer = new TaskCompletionSource<(IT2ESBMessage, DataTable)>();
+            Assert.True(send((m, t) => answer.TrySetResult((m, t))));
+            Assert.True(answer.Task.Wait(5000));
+            return answer.Task.Result;
+        }
+    }
+}
