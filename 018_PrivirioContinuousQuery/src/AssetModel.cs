@@ -5,7 +5,7 @@ namespace Privirio.Continuous.Query
     /// <summary>
     /// 客户资金
     /// </summary>
-    public class AssetModel : ViewModelBase
+    public partial class AssetModel : ViewModelBase
     {
         /// <summary>
         /// 结算账户

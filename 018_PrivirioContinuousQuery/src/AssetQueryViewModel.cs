@@ -26,7 +26,7 @@ namespace Privirio.Continuous.Query
     /// LstAsset from the reply callback. It also rebuilds FundDataItems, the summary list of key
     /// balance items.
     /// </summary>
-    public class AssetQueryViewModel:QueryViewModelBase
+    public partial class AssetQueryViewModel:QueryViewModelBase
     {
         private static AssetQueryViewModel assetVm;
         private Dictionary<string, string> dicAsset;
@@ -40,7 +40,7 @@ namespace Privirio.Continuous.Query
 
         public static AssetQueryViewModel GetAssetVm()
         {
-            return null;
+            return assetVm ?? (assetVm = new AssetQueryViewModel());
         }
 
         /// <summary>

@@ -12,7 +12,7 @@ using TORREBEX.Communication;
 using COM.Model;
 using System.Threading.Tasks;
 using Privirio.Continuous.Home;
-using TORREBEX.WPF.Controls.Popwin;
+
 using Privirio.Controls;
 
 namespace Privirio.Continuous.Query
@@ -21,7 +21,7 @@ namespace Privirio.Continuous.Query
     /// View model for the trade records screen. It fills LstDeal and a role map keyed by order
     /// number. It also publishes a four-line trade summary to the main window.
     /// </summary>
-    public class DealQueryViewModel: QueryViewModelBase
+    public partial class DealQueryViewModel: QueryViewModelBase
     {
         #region 字段
         public static DealQueryViewModel dealQueryViewModel;
@@ -43,7 +43,7 @@ namespace Privirio.Continuous.Query
 
         public static DealQueryViewModel GetDealQueryVm()
         {
-            return null;
+            return dealQueryViewModel ?? (dealQueryViewModel = new DealQueryViewModel());
         }
 
         #endregion

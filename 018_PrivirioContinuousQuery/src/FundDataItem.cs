@@ -3,7 +3,7 @@ namespace Privirio.Continuous.Query
     /// <summary>
     /// 资金的一个属性数据
     /// </summary>
-    public class FundDataItem
+    public partial class FundDataItem
     {
         /// <summary>
         /// 标签

@@ -7,7 +7,7 @@ namespace Privirio.Continuous.Query
     /// value changed after the row is bound raises no change notice from here. Fill a row
     /// completely before it is shown.
     /// </summary>
-    public class HoldModel : ViewModelBase
+    public partial class HoldModel : ViewModelBase
     {
         private string _marketId;
         private string _tradeAccount;

@@ -13,7 +13,7 @@ using TORREBEX.WPF.UI;
 
 namespace Privirio.Continuous.Query
 {
-    public class HoldQueryViewModel : QueryViewModelBase
+    public partial class HoldQueryViewModel : QueryViewModelBase
     {
 
         /// <summary>
@@ -188,6 +188,7 @@ namespace Privirio.Continuous.Query
         /// </summary>
         private HoldQueryViewModel()
         {
+            Init();
         }
 
         /// <summary>

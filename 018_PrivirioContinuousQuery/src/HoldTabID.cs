@@ -6,6 +6,10 @@ namespace Privirio.Continuous.Query
     public enum HoldTabID
     {
         HoldTotal,
-        HoldDetail
+        HoldDetail,
+        Hold,
+        Detail,
+        Summery,
+        Asset
     }
 }

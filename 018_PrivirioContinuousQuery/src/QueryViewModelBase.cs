@@ -11,7 +11,7 @@ using TORREBEX.Communication;
 
 namespace Privirio.Continuous.Query
 {
-    public class QueryViewModelBase : ViewModelBase,ITradeFunc,IExport2File
+    public partial class QueryViewModelBase : ViewModelBase,ITradeFunc,IExport2File
     {
         #region Fields
 

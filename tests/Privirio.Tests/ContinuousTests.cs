@@ -2,6 +2,8 @@ using System.Data;
 using COM.Model;
 using DataBaseOperate;
 using Privirio.Continuous.Config;
+using Privirio.Continuous.Home;
+using Privirio.Continuous.Query;
 using Privirio.Continuous.T2;
 using Privirio.Continuous.T2.Trade.Data;
 using TORREBEX.Communication;
@@ -57,6 +59,34 @@ namespace Privirio.Tests
             JY2001MX answer = new JY2001Cls("u001").QueryEntrust("200001", "2", "799999", "Sell", "Limit", 10m, 1m);
             Assert.Equal(EnumT2Status.Fail, answer.entrustSystatus);
             Assert.Contains("799999", answer.Info);
+        }
+
+        [Fact]
+        public void DealQueryFillsFromTodaysDealsOfTheContinuousAccount()
+        {
+            GlobalData.TradeAccountList.Add(new TradeAccountModel { MarketID = "2", TradeAccount = "200001" });
+            Assert.True(T2Service.SubmitEntrust("200001", "700001", "0", "1", 3000m, 2m, null, "", out string result), result);
+            string no = result.Substring(result.IndexOf('：') + 1);
+
+            DataRow query = BalanceSheetQueryViewModel.GetBanlanceVm().GetBanlanceQueryData(null);
+            var dic = query.Table.Columns.Cast<DataColumn>().ToDictionary(c => c.ColumnName, c => query[c]);
+            DataTable deals = null;
+            Assert.NotEqual("", new ESBClient().SendSync(dic, (m, t) => deals = t));
+
+            DataRow deal = Assert.Single(deals.Select("Column1 = '" + no + "'"));
+            Assert.Equal("2", deal["Column11"].ToString());
+            Assert.Equal("1", deal["Column3"]);
+        }
+
+        [Fact]
+        public void HoldingRowsOfTheContinuousAccountFillTheHoldModel()
+        {
+            DataRow row = Ask(T2Service.QueryHold).Table.Select("prod_code = '700001'").Single();
+            var hold = new HoldModel(row);
+            Assert.Equal("200001", hold.TradeAccount);
+            Assert.Equal("700001", hold.prodCode);
+            Assert.Equal(row["current_amount"], hold.HoldAmount);
+            Assert.Equal(row["enable_amount"], hold.EnableAmount);
         }
 
         private static (IT2ESBMessage Message, DataTable Table) Ask(System.Func<OnReceivedDataTableDelegate, bool> send)

@@ -11,7 +11,7 @@ namespace TORREBEX.Communication
     public delegate void OnReceivedDataTableDelegate(IT2ESBMessage message, DataTable table);
 
     /// <summary>A T2 request and, once answered, its answer.</summary>
-    public interface IT2ESBMessage
+    public partial interface IT2ESBMessage
     {
         /// <summary>功能号</summary>
         int FunctionID { get; }
