@@ -1,17 +1,12 @@
 using System;
 using System.Collections.Generic;
 using COM.Model;
-using Common.Frameworks;
-using COM.Quote.Util;
-using COM.Quote;
 using Alnonex.Framework.H5Common;
 using H5SDK.Connection;
 using Privirio.Continuous.Query;
-using Privirio.Continuous.Trade;
 using System.Windows;
 using Alnonex.Framework.H5Service;
 using System.Collections.ObjectModel;
-using Privirio.Continuous.Support;
 using PRIVIRIO.Controls.Dialog;
 using System.Windows.Controls;
 using COM.Interface;
@@ -22,16 +17,12 @@ using Privirio.Continuous.T2;
 using TORREBEX.Communication;
 using System.Data;
 using Privirio.Continuous.T2.BizFacility;
-using Privirio.Continuous.Query.Common;
-using COM.Frames;
-using TORREBEX.WPF.Core.Commands;
 using System.Timers;
 using System.Threading.Tasks;
-using H5API;
 using System.Windows.Threading;
 namespace Privirio.Continuous.VMBase
 {
-    public class BuySellViewModel : TradeViewModelBase, ITradeFunc, ITradeEntrust
+    public partial class BuySellViewModel : TradeViewModelBase, ITradeFunc, ITradeEntrust
     {
         //查询部分
         private static HoldQueryViewModel holdQueryViewMode;
@@ -111,10 +102,10 @@ namespace Privirio.Continuous.VMBase
         /// </summary>
         private object pricelock = new object();
 
-        public COM.Interface.TabID CurrentTab { get; set; }
+        public TabID CurrentTab { get; set; }
 
 
-        public COM.Interface.TabHoldID CurrentHoldTab { get; set; }
+        public TabHoldID CurrentHoldTab { get; set; }
 
         public decimal MinimumExchangeAmount { get; set; }
         public decimal MinimumSpread { get; set; }
@@ -356,6 +347,7 @@ namespace Privirio.Continuous.VMBase
         static BuySellViewModel()
         {
             goodsinfo = new COM.Model.GoodsInfo();
+            InitQueryViewModels();
         }
         public BuySellViewModel()
             : base()
@@ -405,6 +397,7 @@ namespace Privirio.Continuous.VMBase
 
         protected override void OnCodeChange(string code)
         {
+            RefreshEnableAmount();
         }
 
 

@@ -7,7 +7,7 @@ namespace Privirio.Continuous.VMBase
     /// All three figures default to 0 until set, so listeners cannot tell an unset figure from a
     /// true zero.
     /// </summary>
-    public class FundInfoUpdateEventArgs : EventArgs
+    public partial class FundInfoUpdateEventArgs : EventArgs
     {
         private decimal canUseBalance;
 

@@ -28,7 +28,31 @@ namespace Privirio.Continuous.VMBase
         /// <summary>
         /// 资产
         /// </summary>
-        Asset=4
+        Asset=4,
+        /// <summary>
+        /// 固定收益
+        /// </summary>
+        固定收益,
+        /// <summary>
+        /// 七日回购
+        /// </summary>
+        七日回购,
+        /// <summary>
+        /// 资金拆借
+        /// </summary>
+        资金拆借,
+        /// <summary>
+        /// 查询
+        /// </summary>
+        query,
+        /// <summary>
+        /// 连续交易买入委托
+        /// </summary>
+        BTW_ContinuousEntrust,
+        /// <summary>
+        /// 连续交易卖出委托
+        /// </summary>
+        STW_ContinuousEntrust
     };
  
 }

@@ -21,7 +21,6 @@ using System.Data;
 using TORREBEX.WPF.Controls;
 using Alnonex.Framework.H5Common;
 using Privirio.Controls.Common;
-using H5SDK.Models;
 
 
 
@@ -32,7 +31,7 @@ namespace Privirio.Continuous.VMBase
     /// </summary>
     public partial class ucEntrustBase : UserControl
     {
-        private BuySellViewModel vm = null;
+        public BuySellViewModel vm = new BuySellViewModel();
 
         private System.Windows.Media.Brush btnAllBackgruoudBrush = null;
 
@@ -45,6 +44,7 @@ namespace Privirio.Continuous.VMBase
         public ucEntrustBase()
         {
             InitializeComponent();
+            Init();
         }
 
         private void InitDisplaySetting()

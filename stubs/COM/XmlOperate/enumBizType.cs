@@ -24,6 +24,9 @@ namespace COM.XmlOperate
         SpotSale,
         spotsale,
         SpotSale_Hang,
-        SpotSale_Delist
+        SpotSale_Delist,
+        ALL,
+        BUY,
+        SELL
     }
 }
