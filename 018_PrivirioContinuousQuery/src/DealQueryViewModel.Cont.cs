@@ -14,17 +14,20 @@ namespace Privirio.Continuous.Query
         public DataRow TmpDataRow { get; set; }
 
         /// <summary>
-        /// 成交汇总: 按买卖方向合计成交数量与金额
+        /// 成交汇总: 按买卖方向合计成交数量与金额 (排在成交行加入表格之后)
         /// </summary>
         private void SummaryDeal()
         {
-            var sums = LstDeal.Where(d => d.SuccessMoney != "--").GroupBy(d => d.BuySell).Select(g => new DealModel
+            AppEx.DispatcherInvokeAtLast(() =>
             {
-                BuySell = g.Key,
-                SuccessFlag = g.Sum(d => Dec(d.SuccessFlag)).ToString(CultureInfo.InvariantCulture),
-                SuccessMoney = g.Sum(d => Dec(d.SuccessMoney)).ToString(CultureInfo.InvariantCulture),
-            }).ToList();
-            AppEx.DispatcherInvokeAtLast(() => LstSummery = new ObservableCollection<DealModel>(sums));
+                LstSummery = new ObservableCollection<DealModel>(LstDeal.Where(d => d.SuccessMoney != "--").GroupBy(d => d.BuySell).Select(g => new DealModel
+                {
+                    BuySell = g.Key,
+                    SuccessFlag = g.Sum(d => Dec(d.SuccessFlag)).ToString(CultureInfo.InvariantCulture),
+                    SuccessMoney = g.Sum(d => Dec(d.SuccessMoney)).ToString(CultureInfo.InvariantCulture),
+                }));
+                Notify("LstSummery");
+            });
         }
 
         private static decimal Dec(string s)

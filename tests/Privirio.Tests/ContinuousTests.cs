@@ -64,7 +64,6 @@ namespace Privirio.Tests
         [Fact]
         public void DealQueryFillsFromTodaysDealsOfTheContinuousAccount()
         {
-            GlobalData.TradeAccountList.Add(new TradeAccountModel { MarketID = "2", TradeAccount = "200001" });
             Assert.True(T2Service.SubmitEntrust("200001", "700001", "0", "1", 3000m, 2m, null, "", out string result), result);
             string no = result.Substring(result.IndexOf('：') + 1);
 
