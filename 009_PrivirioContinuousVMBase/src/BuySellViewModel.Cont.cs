@@ -294,13 +294,15 @@ namespace Privirio.Continuous.VMBase
                 TransferableMoney = Convert.ToDecimal(row["enable_balance"]);
                 CanUseBalance = DetailBalance;
             }
+            System.Threading.SynchronizationContext caller = System.Threading.SynchronizationContext.Current ?? new System.Threading.SynchronizationContext();
             T2Service.QueryHold((msg, dt) =>
             {
                 DisPrice = dt == null ? 0 : dt.Rows.Cast<DataRow>().Sum(r => Convert.ToDecimal(r["float_value"]));
                 EventHandler<FundInfoUpdateEventArgs> handler = FundInfoUpdated;
                 if (handler != null)
                 {
-                    handler(this, new FundInfoUpdateEventArgs { NewBalance = DetailBalance, NewTransferable = TransferableMoney, NewMarketValueChange = DisPrice });
+                    // 在发起刷新的线程 (界面线程) 上通知
+                    caller.Post(_ => handler(this, new FundInfoUpdateEventArgs { NewBalance = DetailBalance, NewTransferable = TransferableMoney, NewMarketValueChange = DisPrice }), null);
                 }
             });
         }

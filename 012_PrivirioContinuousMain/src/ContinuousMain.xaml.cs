@@ -1,6 +1,5 @@
 using COM.Layout;
-using COM.Layout.Interface;
-using COM.Layout.LayoutOperation;
+using static COM.Layout.LayoutOperation;
 using COM.Model;
 using Privirio.Continuous.VMBase;
 using Privirio.SpotSale.Pickup;
@@ -17,20 +16,15 @@ using System.Windows.Media;
 using Privirio.Continuous.DealerApply;
 using Privirio.Continuous.Query;
 using Privirio.Continuous.Revoke;
-using Privirio.Continuous.Buy;
 using System.Resources;
 using System.Reflection;
 using PRIVIRIO.Controls.View;
 using System.Windows.Threading;
 using COM.Interface;
 using System.IO;
-using TORREBEX.WPF.Core.Common.ObjectParser;
 using COM.Controls;
-using COM.Controls.Operator;
-using COM.Controls.Trade;
 using COM.EventBus;
-using COM.EventBus.Events;
-using COM.EventBus.Publishers;
+using PRIVIRIO.Controls.Dialog.View;
 
 namespace Privirio.Continuous.Main
 {
@@ -262,7 +256,7 @@ namespace Privirio.Continuous.Main
                     }
                 }
             };   
-            foreach (string path in listPath)
+            foreach (string path in PluginMenu.Entries(listPath))
             {               
 
                 string strMenus;
@@ -284,10 +278,10 @@ namespace Privirio.Continuous.Main
                 Type types = assembly.GetType(path.Split('|')[1]);
                 object o1 = assembly.CreateInstance(path.Split('|')[1]);
 
-                // The dictionary key is the second dot-separated segment of the page type name.
-                // For example "A.REVOKE.PgX" gives the key "REVOKE". Two plug-ins whose types
-                // share that segment overwrite each other, and the later one in listPath wins.
-                dicMenuPage[path.Split('|')[1].Split('.')[1]] = (Page)o1;
+                // The dictionary key is the entry's third field (the menu key), else the second
+                // dot-separated segment of the page type name ("A.REVOKE.PgX" gives "REVOKE").
+                // A later entry with the same key wins.
+                dicMenuPage[PluginMenu.Key(path)] = (Page)o1;
 
                 o1 = null;
 
@@ -522,7 +516,7 @@ namespace Privirio.Continuous.Main
 
             // Buy and sell show a fresh GoodsInfo each time and do not update the page history
             // used by RefreshCur.
-            this.frmContinuousPage.Content = new COM.Controls.Operator.GoodsInfo();
+            this.frmContinuousPage.Content = PluginMenu.NewPage("Privirio.Continuous.Buy.PgBuy, Privirio.Continuous.Buy", "1");
         }
 
         //卖出
@@ -536,7 +530,7 @@ namespace Privirio.Continuous.Main
                 this.lastMenuItem = sender as HsButton;
             }
 
-            frmContinuousPage.Content = new GoodsInfo();
+            frmContinuousPage.Content = PluginMenu.NewPage("Privirio.Continuous.Sell.PgSell, Privirio.Continuous.Sell");
         }
 
         //撤单

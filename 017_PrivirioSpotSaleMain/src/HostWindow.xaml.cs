@@ -54,6 +54,7 @@ namespace Privirio.SpotSale.Main
             tabs.SelectedItem = spotTab;
             PageSwitch.PageNavigated += ShowLockPage;
             btnLock.Visibility = Visibility.Visible;
+            AddContinuousTab();
         }
 
         private SpotSaleMain spot;

@@ -19,7 +19,7 @@ using TORREBEX.WPF.Core;
 
 namespace Privirio.Continuous.Query
 {
-    public class RevokeQueryViewModel:QueryViewModelBase, ITradeEntrust
+    public partial class RevokeQueryViewModel:QueryViewModelBase, ITradeEntrust
     {
         #region 字段
         private Dictionary<string, string> dicEntrust = new Dictionary<string, string>();
@@ -281,6 +281,7 @@ namespace Privirio.Continuous.Query
             // Replaces the whole collection, so the previous list used for new-order marking is
             // the one shown before this refresh.
             entrustList = t.Result;
+            LstSummery = Summarize(entrustList);
             Notify("LstEntrust");
         }
         /// <summary>

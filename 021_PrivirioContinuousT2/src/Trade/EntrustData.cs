@@ -14,7 +14,9 @@ namespace DataBaseOperate
 		/// </summary>
 		public static bool TS100221(string date, bool allUser, OnReceivedDataTableDelegate callback)
 		{
-			return T2Service.QueryTodayOrder(callback, 0);
+			// 应答交回发起查询的线程 (界面线程), 列表在其上更新
+			System.Threading.SynchronizationContext caller = System.Threading.SynchronizationContext.Current;
+			return T2Service.QueryTodayOrder(caller == null ? callback : (m, t) => caller.Post(_ => callback(m, t), null), 0);
 		}
 
 		/// <summary>

@@ -1,0 +1,32 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Privirio.Continuous.Main
+{
+    /// <summary>
+    /// 插件菜单串: 每个插件的 GetMenuString 返回一项或多项 (以 ';' 分隔), 每项 "文件.dll|页面类型[|菜单键]"
+    /// </summary>
+    public static class PluginMenu
+    {
+        public static IEnumerable<string> Entries(IEnumerable<string> menuStrings)
+        {
+            return menuStrings.SelectMany(s => (s ?? string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+                .Select(e => e.Trim()).Where(e => e.Length > 0);
+        }
+
+        /// <summary>菜单键: 第三段, 没有时为页面类型名的第二段</summary>
+        public static string Key(string entry)
+        {
+            string[] fields = entry.Split('|');
+            return fields.Length > 2 ? fields[2] : fields[1].Split('.')[1];
+        }
+
+        /// <summary>按类型名 ("类型, 程序集") 创建页面; 类型不在时为 null (页框空白)</summary>
+        public static object NewPage(string typeName, params object[] args)
+        {
+            Type type = Type.GetType(typeName);
+            return type == null ? null : Activator.CreateInstance(type, args);
+        }
+    }
+}

@@ -1,0 +1,17 @@
+namespace Privirio.Continuous.DealerApply
+{
+    using System.Windows;
+
+    public partial class UcDeliveryBase
+    {
+        /// <summary>
+        /// 宿主的提交: 在面板清空 (提交按钮原有的重置) 之前运行
+        /// </summary>
+        public void SetSubmit(RoutedEventHandler submit)
+        {
+            this.btnSubmit.Click -= this.Btn_Reset_Click;
+            this.btnSubmit.Click += submit;
+            this.btnSubmit.Click += this.Btn_Reset_Click;
+        }
+    }
+}

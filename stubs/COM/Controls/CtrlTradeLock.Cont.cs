@@ -1,0 +1,75 @@
+// Stand-in for the lock page's dialog use (COM.Model.CtrlTradeLock) by the continuous panel (012):
+// shown modally with the lock message, closed (false) once the password is accepted or the
+// terminal unlocks; the identification hook runs after an accepted password.
+using System;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace COM.Model
+{
+    public partial class CtrlTradeLock
+    {
+        private Window dialog;
+
+        public string FirstPage { get; set; }
+        public string SecondPage { get; set; }
+
+        /// <summary>IPO on-screen keyboard icon of the lock screen.</summary>
+        public Image imgIPOKeyBoard { get; } = new Image();
+
+        public Identification ucIdentification { get; } = new Identification();
+
+        public Visibility HeaderVisibility { get; private set; } = Visibility.Visible;
+
+        public class Identification
+        {
+            /// <summary>Runs after the password was accepted.</summary>
+            public Action afterIdentification;
+        }
+
+        /// <summary>Shows the lock modally; false once unlocked.</summary>
+        public bool? ShowDialog()
+        {
+            Account = Account ?? GlobalData.Account;
+            RefreshAccountPassword();
+            dialog = new Window
+            {
+                Title = SecondPage ?? FirstPage,
+                Content = this,
+                Width = 320,
+                Height = 200,
+                WindowStartupLocation = WindowStartupLocation.CenterOwner,
+                Owner = Application.Current?.MainWindow
+            };
+            Action unlocked = () =>
+            {
+                UnLock();
+                ucIdentification.afterIdentification?.Invoke();
+            };
+            UnLockSucceed += unlocked;
+            try
+            {
+                return dialog.ShowDialog();
+            }
+            finally
+            {
+                UnLockSucceed -= unlocked;
+                dialog.Content = null;
+                dialog = null;
+            }
+        }
+
+        /// <summary>Closes the lock dialog (result false).</summary>
+        public void UnLock()
+        {
+            if (dialog != null && dialog.IsVisible)
+                dialog.DialogResult = false;
+        }
+
+        /// <summary>Shows or hides the lock button on the panel's header.</summary>
+        public void ShowOnHeader(Visibility visibility)
+        {
+            HeaderVisibility = visibility;
+        }
+    }
+}
