@@ -180,7 +180,7 @@ namespace Privirio.Continuous.Main
             info = myType.GetMethod("GetMenuString");
             o = _assembly.CreateInstance("Privirio.SpotSale.Pickup.PPage");
             // GetMenuString is invoked on a created instance with no arguments. Each plug-in must
-            // expose it on its PPage type and return the "file|type" string.
+            // expose it on its PPage type and return "file|type[|key]" entries, separated by ';'.
             string menuString = (string)info.Invoke(o, System.Reflection.BindingFlags.Default | System.Reflection.BindingFlags.Static, null, null, null);
 
             listPath.Add(menuString);
@@ -514,7 +514,7 @@ namespace Privirio.Continuous.Main
                 this.lastMenuItem = sender as HsButton;
             }
 
-            // Buy and sell show a fresh GoodsInfo each time and do not update the page history
+            // Buy and sell show a fresh order page each time and do not update the page history
             // used by RefreshCur.
             this.frmContinuousPage.Content = PluginMenu.NewPage("Privirio.Continuous.Buy.PgBuy, Privirio.Continuous.Buy", "1");
         }
