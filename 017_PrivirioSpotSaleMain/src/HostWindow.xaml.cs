@@ -56,6 +56,7 @@ namespace Privirio.SpotSale.Main
             AddAnalysePanel();
             PageSwitch.PageNavigated += ShowLockPage;
             btnLock.Visibility = Visibility.Visible;
+            AddContinuousTab();
         }
 
         private SpotSaleMain spot;

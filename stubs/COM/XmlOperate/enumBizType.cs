@@ -26,6 +26,9 @@ namespace COM.XmlOperate
         SpotSale_Hang,
         SpotSale_Delist,
         叫买,
-        XML
+        XML,
+        ALL,
+        BUY,
+        SELL
     }
 }
