@@ -52,8 +52,11 @@ namespace Privirio.SpotSale.Main
             spotTab = new TabItem { Header = "现货交易", Content = spot };
             tabs.Items.Add(spotTab);
             tabs.SelectedItem = spotTab;
+            AddListingTab();
+            AddAnalysePanel();
             PageSwitch.PageNavigated += ShowLockPage;
             btnLock.Visibility = Visibility.Visible;
+            AddContinuousTab();
         }
 
         private SpotSaleMain spot;

@@ -6,12 +6,12 @@ using COM.Interface;
 
 // The trading panel's menu pages, under the names SpotSaleMain gives them (GetNextPage creates them
 // and ClickbtnFrame puts them in their container pages). Their own content was not shipped with the
-// panel: pages 2 to 6 show the existing view models/pages of 015/016; the others (7, 8, 100) stay
+// panel: pages 2 to 7 show the existing view models/pages of 015/016; the others (8, 100) stay
 // shells holding only the members the panel calls.
 namespace Privirio.SpotSale.Main
 {
     /// <summary>A menu page; its refresh goes to the page's view model, when it has one.</summary>
-    public class MenuPage : Page
+    public class MenuPage : UserControl
     {
         public ITradeFunc ViewModel { get; set; }
 
@@ -29,17 +29,26 @@ namespace Privirio.SpotSale.Main
                 ViewModel.Refresh();
         }
 
-        /// <summary>Shows this page below the title of the panel's container page.</summary>
+        /// <summary>刷新 of the order/deal detail and history pages</summary>
+        public void RefreshCentalSource()
+        {
+            DataRefresh();
+        }
+
+        /// <summary>Becomes the content of the panel's container page, below its title.</summary>
         public void LoadByPage(Page page)
         {
-            var grid = page.Content as Grid;
-            if (grid == null)
+            var title = page.Content as Grid;
+            if (title == null)
                 return;
-            var frame = new Frame { Content = this, NavigationUIVisibility = NavigationUIVisibility.Hidden };
-            grid.RowDefinitions.Add(new RowDefinition { Height = System.Windows.GridLength.Auto });
-            grid.RowDefinitions.Add(new RowDefinition());
-            Grid.SetRow(frame, 1);
-            grid.Children.Add(frame);
+            var body = (UIElement)Content;
+            Content = null;
+            page.Content = this;
+            var panel = new DockPanel();
+            DockPanel.SetDock(title, Dock.Top);
+            panel.Children.Add(title);
+            panel.Children.Add(body);
+            Content = panel;
         }
     }
 
@@ -77,7 +86,7 @@ namespace Privirio.SpotSale.Main
     namespace OrderBookDetail
     {
         /// <summary>报单详情: 当日委托 (015).</summary>
-        public class OrderBookDetailSpot : MenuPage
+        public class OrderBookDetailSpot : MenuPage, TradeDataOrderOrContract
         {
             public OrderBookDetailSpot()
             {
@@ -109,7 +118,7 @@ namespace Privirio.SpotSale.Main
     namespace ContractBookDetail
     {
         /// <summary>成交详情: 当日成交 (016).</summary>
-        public class ContractBookDetailSpot : MenuPage
+        public class ContractBookDetailSpot : MenuPage, TradeDataOrderOrContract
         {
             public ContractBookDetailSpot()
             {
@@ -122,19 +131,32 @@ namespace Privirio.SpotSale.Main
     }
     namespace HistoryQuery
     {
-        /// <summary>历史查询: 016 的历史委托页 (tab 0, 导出 order), 015 的历史成交 (tab 1, 导出 content).</summary>
-        public class Main : TwoListPage
+        /// <summary>历史查询: 016 的历史委托页 (tab 0, 导出 order), 016 的历史成交 (tab 1, 导出 content).</summary>
+        public class Main : TwoListPage, QueryData
         {
             public Main()
             {
                 var page = new Pickup.View.PgQueryHistoryOrder();
                 ViewModel = page.DataContext as ITradeFunc;
                 order = page.DataContext as IExport2File;
-                var deals = new Pickup.ViewModel.HistoryDealViewModel();
+                var deals = new Privirio.Trade.Query.ViewModel.HistoryDealViewModel { EndDate = System.DateTime.Today, StartDate = System.DateTime.Today.AddDays(-7) };
                 content = deals;
+                // the conditions of 016's history deals: dates, code, side
+                var bar = new WrapPanel { DataContext = deals };
+                bar.Children.Add(Input(new DatePicker(), DatePicker.SelectedDateProperty, "StartDate"));
+                bar.Children.Add(Input(new DatePicker(), DatePicker.SelectedDateProperty, "EndDate"));
+                bar.Children.Add(Input(new TextBox { Width = 80 }, TextBox.TextProperty, "ProdCode"));
+                var side = Input(new ComboBox { Width = 60, DisplayMemberPath = "EntrustBsName" }, ComboBox.SelectedItemProperty, "SelectEntrustBs");
+                side.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("ListEntrustBs"));
+                bar.Children.Add(side);
+                bar.Children.Add(new Button { Content = "查询", Command = deals.QueryCmd });
+                var dealPanel = new DockPanel();
+                DockPanel.SetDock(bar, Dock.Top);
+                dealPanel.Children.Add(bar);
+                dealPanel.Children.Add(ListOf(deals, "LstHistoryDeal"));
                 var tabs = new TabControl();
                 tabs.Items.Add(new TabItem { Header = "历史委托", Content = new Frame { Content = page, NavigationUIVisibility = NavigationUIVisibility.Hidden } });
-                tabs.Items.Add(new TabItem { Header = "历史成交", Content = ListOf(deals, "LstHistoryDeal") });
+                tabs.Items.Add(new TabItem { Header = "历史成交", Content = dealPanel });
                 tabs.SelectionChanged += (s, e) =>
                 {
                     if (e.Source != tabs)
@@ -145,9 +167,45 @@ namespace Privirio.SpotSale.Main
                 };
                 Content = tabs;
             }
+
+            private static T Input<T>(T control, DependencyProperty property, string path) where T : FrameworkElement
+            {
+                control.SetBinding(property, new Binding(path) { UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
+                return control;
+            }
         }
     }
-    namespace LightweightTranfer { public class Main : TwoListPage { } }
-    namespace DepositReport { public class Main : MenuPage { } }
+    namespace LightweightTranfer
+    {
+        /// <summary>电子交割单备案: 调入调出 (016, tab 0, 导出 order), 历史调拨流水 (016, tab 1, 导出 content).</summary>
+        public class Main : TwoListPage, FromLightWeightTransferSend
+        {
+            private readonly SpotSale.ViewModelBase.DataGridViewModelBase[] lists =
+                { new Trade.Query.ViewModel.TransferMallViewModel(), new Trade.Query.ViewModel.HistoryTransferViewModel() };
+
+            public Main()
+            {
+                order = lists[0];
+                content = lists[1];
+                var tabs = new TabControl();
+                tabs.Items.Add(new TabItem { Header = "电子交割单", Content = ListOf(lists[0], "LstData") });
+                tabs.Items.Add(new TabItem { Header = "流水明细", Content = ListOf(lists[1], "LstData") });
+                tabs.SelectionChanged += (s, e) =>
+                {
+                    if (e.Source != tabs)
+                        return;
+                    SelectIndex = tabs.SelectedIndex;
+                    ((FromLightWeightTransferSend)this).DataRefresh();
+                };
+                Content = tabs;
+            }
+
+            void FromLightWeightTransferSend.DataRefresh()
+            {
+                lists[SelectIndex].RefreshCurrent();
+            }
+        }
+    }
+    namespace DepositReport { public class Main : MenuPage, DepositReportDetail { } }
     namespace LightWeightBond { public class DeliveryBond : MenuPage { } }
 }

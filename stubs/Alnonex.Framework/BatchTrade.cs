@@ -4,11 +4,13 @@
 // holdings 330002, funds 330004 kept as tables), the account's funds for the check (available funds,
 // fee ratio of the goods 330023 as FirstFund = 1 + ratio), its order sender (BatchOperationAsync:
 // one order 330018, "S" a sell, else a buy), the product list by code (Database.AllStockList), the
-// latest prices (TnacModuleDAO: the market-data client's snapshots), session currency and direction.
+// latest prices (TnacModuleDAO: the market-data client's snapshots), session currency and direction,
+// and the client's message box with its message list (MsgBox, PopInformationList), as WPF message boxes.
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Windows;
 using Alnonex.Framework.H5Common;
 using Alnonex.Service.H5Sdk;
 using COM.Model;
@@ -18,6 +20,44 @@ using TORREBEX.Communication;
 
 namespace PRIVIRIO.Controls.Dialog.Presenter
 {
+    public class PopInformationList : List<PopInformation>
+    {
+        public void Add(string msg, MessageBoxImage image, string title)
+        {
+            Add(new PopInformation { Message = msg, Image = image, Title = title });
+        }
+    }
+
+    public class PopInformation
+    {
+        public string Message { get; set; }
+        public MessageBoxImage Image { get; set; }
+        public string Title { get; set; }
+    }
+
+    public static class MsgBox
+    {
+        public static MessageBoxResult Show(string text)
+        {
+            return MessageBox.Show(text);
+        }
+
+        public static MessageBoxResult Show(string text, string caption, MessageBoxButton button)
+        {
+            return MessageBox.Show(text, caption, button);
+        }
+
+        public static MessageBoxResult Show(string text, MessageBoxButton button, MessageBoxImage image, MessageBoxResult defaultResult)
+        {
+            return MessageBox.Show(text, string.Empty, button, image, defaultResult);
+        }
+
+        public static MessageBoxResult Show(PopInformationList list, MessageBoxButton button, MessageBoxImage image, MessageBoxResult defaultResult, bool modal = true)
+        {
+            return Show(string.Join("\r\n", list.Select(i => "[" + i.Title + "] " + i.Message)), button, image, defaultResult);
+        }
+    }
+
     internal static class BatchT2
     {
         public static DataTable Query(int func, string name, string account)

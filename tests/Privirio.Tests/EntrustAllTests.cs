@@ -13,8 +13,7 @@ namespace Privirio.Tests
     {
         public EntrustAllTests()
         {
-            GlobalData.Account = "100001";
-            GlobalData.UserId = "u001";
+            Assert.True(Privirio.SpotSale.Main.HostSession.Login("u001", "123456", out string msg), msg);
         }
 
         [Fact]
@@ -28,7 +27,7 @@ namespace Privirio.Tests
             Assert.True(spotBuy.SendEntrust(out string buy), buy);
             var spotSell = new SellBase();
             spotSell.UpdataStock("600001", false);
-            spotSell.Price = 99m;
+            spotSell.Price = 10.50m;
             spotSell.Amount = 20;
             Assert.True(spotSell.SendEntrust(out string sell), sell);
 

@@ -14,7 +14,7 @@ using Helper;
 using System.Windows;
 using COM.Model;
 using TORREBEX.Communication;
-using COM.Business;
+using AppContext = COM.Business.AppContext;
 using TORREBEX.Framework;
 using COM.Utility;
 using COM.Control;
@@ -2630,7 +2630,7 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
 
         public void LoadPage()
         {
-            StockModuleSet stockModuleSet = DB.Database.GetDatabaseInstance().GetSetting("StockModule") as StockModuleSet;
+            StockModuleSet stockModuleSet = DB.Database.Database.GetDatabaseInstance().GetSetting("StockModule") as StockModuleSet;
 
             this.MenuVisibility = VisibileType.Hidden;
 
@@ -2719,6 +2719,7 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
 
         public void Update()
         {
+            SubscribeQuote();
         }
 
 

@@ -6,7 +6,8 @@
 // MAXBUY/LMT_QTY for the direction and LOW_QTY the goods' minimum), the account's enabled amount
 // (QutoHqBas.DirExists), the customer's base information (BaseInfo: session user and accounts), the
 // warning texts, the delist notice window and the trade settings. The advance-delivery calculator
-// (TPLJBJSQ) is not rebuilt: its answer has no options. Entrust model and enums in COM.Model.
+// (TPLJBJSQ) is not rebuilt: its answer has no options. The entrust model's direction and extended
+// content, and the enums, in COM.Model.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -20,13 +21,9 @@ using TORREBEX.Communication;
 
 namespace COM.Model
 {
-    /// <summary>一笔待确认的委托</summary>
-    public class EntrustInfoModel
+    /// <summary>一笔待确认的委托 (其余成员见 Model/EntrustInfoModel.cs)</summary>
+    public partial class EntrustInfoModel
     {
-        public string StockCode { get; set; }
-        public string StockName { get; set; }
-        public int EntrustAmount { get; set; }
-        public decimal EntrustPrice { get; set; }
         /// <summary>买卖 (PartType 的名称)</summary>
         public string TradeMethod { get; set; }
         public Dictionary<string, object> ExtendContent { get; set; } = new Dictionary<string, object>();

@@ -1,6 +1,7 @@
 // Stand-ins (stream I17) for the framework's small settings helpers that 013's statement window
 // calls: XmlConfig (items of one settings node in an XML file: <root><node><item name key value/>),
-// XTrace (a trace line), XmlOperator.GetLayout (the layout in use, ConfigEntity: its folder).
+// XTrace (a trace line), XmlOperator.GetLayout (the layout in use, ConfigEntity: its folder; the class
+// is ModuleReader.cs's).
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -50,7 +51,7 @@ namespace COM.XmlOperate
         public string LayoutPath { get; set; }
     }
 
-    public static class XmlOperator
+    public static partial class XmlOperator
     {
         public static ConfigEntity GetLayout()
         {

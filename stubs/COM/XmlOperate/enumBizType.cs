@@ -24,6 +24,11 @@ namespace COM.XmlOperate
         SpotSale,
         spotsale,
         SpotSale_Hang,
-        SpotSale_Delist
+        SpotSale_Delist,
+        叫买,
+        XML,
+        ALL,
+        BUY,
+        SELL
     }
 }

@@ -2,7 +2,7 @@
 // HsDataGrid.RefreshDataSource (the rows shown again in the comparer's order) and HsDatePicker.HsText
 // (the picked date as yyyy-MM-dd text), HsButton.SelIndex (two-state button), HsWindow's busy lock and
 // thread helpers (InitLockGridDialogAsy/CloseLockGridDialog, InBackgroundThread, InvokeOnFrontground),
-// HsPagination's TotalCount, 0-based PageIndex and SetCurChanged (its page change), DateTimeFormat3.
+// HsPagination's TotalCount and SetCurChanged (its page change), DateTimeFormat3.
 using System;
 using System.Collections;
 using System.Windows.Data;
@@ -94,9 +94,6 @@ namespace TORREBEX.WPF.Controls
     {
         /// <summary>记录总数</summary>
         public int TotalCount { get { return RecordCount; } set { RecordCount = value; } }
-
-        /// <summary>当前页 (从 0 起)</summary>
-        public int PageIndex { get { return CurrentPageIndex - 1; } set { CurrentPageIndex = value + 1; } }
 
         /// <summary>换页</summary>
         public event PageIndexChangedEventHandler SetCurChanged

@@ -19,7 +19,7 @@ namespace PRIVIRIO.Controls.Dialog.ViewModel
         public EntrustDetailViewModel(Window window, EntrustInfoModel model, string entrsutWay, bool isMulty = false, int totalAmount = 0)
             : this(model, entrsutWay, window.Close, isMulty, totalAmount)
         {
-            this.EntrustPrice = model.EntrustPrice;
+            this.EntrustPrice = System.Convert.ToDecimal(model.EntrustPrice);
         }
 
         /// <summary>委托价格</summary>

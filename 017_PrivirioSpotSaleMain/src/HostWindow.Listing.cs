@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Controls;
+using COM.Interface;
+using COM.Model;
+using DB.Database;
+using EntrustAll.View;
+using EntrustAll.ViewModel;
+using Privirio.Trade.HangCtrl;
+
+namespace Privirio.SpotSale.Main
+{
+    /// <summary>
+    /// 终端的主菜单 11115 (挂牌交易) 的部分: 打开 004 的挂牌买入/卖出、预买/预卖和摘牌页. 像终端那样, 进入该菜单时设置
+    /// Database.CurMainMenuID (菜单的市场 GlobalData.MarketDic 与交易账户在登录时已填写), 给出挂牌商品,
+    /// 并打开代码键盘向导 (HangSettings.IsUseKeyboard); 切换页时调用页面视图模型的 LoadPage/UnLoadPage.
+    /// </summary>
+    public partial class HostWindow
+    {
+        public const int ListingMenuID = 11115;
+
+        private TabItem listingTab;
+        private TabControl listingPages;
+        private ITradeFunc listingCurrent;
+
+        private void AddListingTab()
+        {
+            listingTab = new TabItem { Header = "挂牌交易" };
+            tabs.Items.Add(listingTab);
+            tabs.SelectionChanged += (s, e) =>
+            {
+                if (e.Source != tabs)
+                    return;
+                if (listingTab.IsSelected)
+                    OpenListingMenu();
+                else if (listingCurrent != null)
+                {
+                    listingCurrent.UnLoadPage();
+                    listingCurrent = null;
+                }
+            };
+        }
+
+        private void OpenListingMenu()
+        {
+            Database.CurMainMenuID = ListingMenuID;
+            HangSettings.IsUseKeyboard = true;
+            // 市场的挂牌商品 (页面在行情初始化之后才建, 错过了它的刷新)
+            if (GlobalData.goodInfoList_ys.Count == 0)
+                GoodsInfoViewModel_YS.GetGoodsInfoVm().RefreshCurrent();
+            if (listingPages == null)
+            {
+                listingPages = new TabControl { TabStripPlacement = Dock.Bottom };
+                var pages = new List<Tuple<string, Func<Page>>>
+                {
+                    Tuple.Create("挂牌买入", (Func<Page>)(() => new PgEntrustBuy())),
+                    Tuple.Create("挂牌卖出", (Func<Page>)(() => new PgEntrustSell())),
+                    Tuple.Create("预买", (Func<Page>)(() => new PgPreBuy())),
+                    Tuple.Create("预卖", (Func<Page>)(() => new PgPreSell())),
+                    Tuple.Create("摘牌买入", (Func<Page>)(() => new PgPickBuy())),
+                    Tuple.Create("摘牌卖出", (Func<Page>)(() => new PgPickSell()))
+                };
+                foreach (var p in pages)
+                    listingPages.Items.Add(new TabItem { Header = p.Item1, Content = new Frame { Content = p.Item2(), NavigationUIVisibility = System.Windows.Navigation.NavigationUIVisibility.Hidden } });
+                listingPages.SelectedIndex = 0;
+                listingPages.SelectionChanged += (s, e) => { if (e.Source == listingPages) LoadListingPage(); };
+                listingTab.Content = listingPages;
+            }
+            LoadListingPage();
+        }
+
+        private void LoadListingPage()
+        {
+            if (listingCurrent != null)
+                listingCurrent.UnLoadPage();
+            var frame = ((TabItem)listingPages.SelectedItem).Content as Frame;
+            listingCurrent = ((Page)frame.Content).DataContext as ITradeFunc;
+            if (listingCurrent != null)
+                listingCurrent.LoadPage();
+        }
+    }
+}
