@@ -154,11 +154,10 @@ namespace Privirio.Continuous.VMBase
             StockCode = hold.ProdCode;
             Amount = hold.EnableAmount;
             IsStockValid = true;
-            Notify("Amount");
         }
 
         /// <summary>
-        /// 下单: 账号框有账号时用它, 否则连续交易账号; 失败时提示放在 WarningTip
+        /// 下单 (连续交易账号); 应答 (委托号或错误信息) 放在 WarningTip, 失败时 WarningTipControl 为真
         /// </summary>
         public void EntrustOfBuySell(ComboBox account)
         {
@@ -171,11 +170,8 @@ namespace Privirio.Continuous.VMBase
                 StockAccount = account == null ? null : account.Text,
             };
             string result;
-            if (!DoEntrust(entrust, true, out result))
-            {
-                WarningTip = result;
-                WarningTipControl = true;
-            }
+            WarningTipControl = !DoEntrust(entrust, true, out result);
+            WarningTip = result;
             RefreshEnableAmount();
         }
 
@@ -197,7 +193,6 @@ namespace Privirio.Continuous.VMBase
                 return new VerifyResult { HResult = 1, ErrMsg = "无可委托数量" };
             }
             Amount = Math.Floor(MaxBuySellCounts * (decimal)fraction);
-            Notify("Amount");
             return new VerifyResult();
         }
 
@@ -214,7 +209,6 @@ namespace Privirio.Continuous.VMBase
             MaxBuySellCounts = 0;
             BuySellParam.ControlCodeText = string.Empty;
             Notify("Price");
-            Notify("Amount");
         }
 
         /// <summary>

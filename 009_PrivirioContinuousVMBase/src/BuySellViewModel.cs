@@ -70,7 +70,8 @@ namespace Privirio.Continuous.VMBase
 
         private COM.Model.Stock curStock;
 
-        public decimal Amount { get; set; }
+        private decimal amount;
+        public decimal Amount { get { return amount; } set { amount = value; Notify("Amount"); } }
         public decimal MinDeliveryAmount { get; set; }
         public int SplitNumber { get; set; }
         public decimal PriceIncrement { get; set; }
@@ -294,7 +295,7 @@ namespace Privirio.Continuous.VMBase
         }
         /// <summary>
         /// Places a single order for entrustModel and returns true only when the server reports
-        /// success; on a rejection, resultStr carries the server's message. isShowErrorDialog is
+        /// success; resultStr carries the server's answer (the order number, or the rejection). isShowErrorDialog is
         /// not read here.
         /// </summary>
         public bool DoEntrust(EntrustInfoModel entrustModel, bool isShowErrorDialog, out string resultStr)
@@ -321,6 +322,7 @@ namespace Privirio.Continuous.VMBase
                 return false;
             }
 
+            resultStr = jY200MX.Info;
             // The success prompt always reports a count of 1, because this path places one order.
             // Buy or sell wording follows EntrustDirection ("1" means buy), not the direction sent
             // in the request.

@@ -8,6 +8,7 @@ using TORREBEX.WPF.Controls;
 using Privirio.Continuous.VMBase;
 using Privirio.Continuous.Model;
 using Privirio.Continuous.Model.Query;
+using PRIVIRIO.Controls.Dialog.View;
 
 
 
@@ -27,7 +28,10 @@ namespace Privirio.Continuous.Sell
 
         public PgSell()
         {
+            vm = new BuySellViewModel();
             InitializeComponent();
+            DataContext = vm;
+            Init();
 
         }
 
@@ -440,6 +444,7 @@ namespace Privirio.Continuous.Sell
         /// </summary>
         private void numUPDPrice_ValueChanged(object sender, RoutedPropertyChangedEventArgs<Nullable<decimal>> e)
         {
+            vm.Price = numUPDPrice.Value ?? 0;
 
         }
         //全键盘快捷键功能

@@ -1,7 +1,8 @@
 // Stand-in members of the platform's editors (TORREBEX.WPF.Controls) that the continuous order
 // panel (009 ucEntrustBase) uses: the code box's product fields (type, name, market, web-stock
 // fields) and stepping through its code list, the account box's remark and popup, the number
-// box's step up/down and bounds, and finding a parent of a given type.
+// box's step up/down and bounds, and finding a parent of a given type; for the sell page (011) the
+// code box's lock state and whether buttons take Enter themselves.
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
@@ -21,6 +22,21 @@ namespace TORREBEX.WPF.Controls
         public string WebType { get; set; }
         public string WebName { get; set; }
         public string WebMarket { get; set; }
+
+        private bool isLocked;
+
+        /// <summary>锁定所选代码; 改变时发出 LockChanged</summary>
+        public bool IsLocked
+        {
+            get { return isLocked; }
+            set
+            {
+                if (isLocked == value)
+                    return;
+                isLocked = value;
+                RaiseEvent(new RoutedEventArgs(LockChangedEvent, this));
+            }
+        }
 
         /// <summary>上下键可选的代码</summary>
         public IList<string> StockCodes { get; set; } = new List<string>();
@@ -43,6 +59,12 @@ namespace TORREBEX.WPF.Controls
             int i = StockCodes.IndexOf(Text) + delta;
             Text = StockCodes[(i % StockCodes.Count + StockCodes.Count) % StockCodes.Count];
         }
+    }
+
+    public partial class HsButton
+    {
+        /// <summary>按钮自行响应回车 (否: 由所在面板处理)</summary>
+        public static bool EnterKeyEventEnabled { get; set; }
     }
 
     public partial class HsComboBox

@@ -105,11 +105,11 @@ namespace PRIVIRIO.Controls.Dialog.View
 
         private void WinKeyboard_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            if (e.Key == Key.Enter)
+            if (e.Key == System.Windows.Input.Key.Enter)
             {
                 SelectStock();
             }
-            else if (e.Key == Key.Escape)
+            else if (e.Key == System.Windows.Input.Key.Escape)
             {
                 this.Hide();
             }
