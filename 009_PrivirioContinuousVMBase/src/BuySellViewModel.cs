@@ -417,9 +417,12 @@ namespace Privirio.Continuous.VMBase
 
         protected override void InitTransactionAndFiveQuotation(COM.Model.Stock stock)
         {
+            PRIVIRIO.Controls.ViewModel.FivePostionViewModel.GetInstance().InitFivePostion();
         }
         protected override void updateTransactionAndFiveQuotation(SpotData stock, bool isFirst = false)
         {
+            latestPrice = stock.NewPrice;
+            PRIVIRIO.Controls.ViewModel.FivePostionViewModel.GetInstance().UpdataUI(stock);
         }
         #region 实现ICommand接口
         private void OnMarketIdChange(string value)

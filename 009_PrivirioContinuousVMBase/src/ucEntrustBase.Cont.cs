@@ -193,7 +193,7 @@ namespace Privirio.Continuous.VMBase
         }
 
         /// <summary>
-        /// 下单: 面板的代码、价格、数量经视图模型报出, 应答 (委托号或错误信息) 显示出来
+        /// 下单: 面板的代码、价格、数量经视图模型报出, 应答 (委托号或错误信息) 显示在面板下方 (错误另有提示框)
         /// </summary>
         private void RaisePresentEntrustEvent(EntrustInfoModel entrust, bool isShowErrorDialog)
         {
@@ -207,6 +207,10 @@ namespace Privirio.Continuous.VMBase
             if (!ok && isShowErrorDialog)
             {
                 WarningShow(result);
+            }
+            else
+            {
+                vm.WarningTip = result;
             }
             Action<EntrustInfoModel, bool, string> handler = PresentEntrust;
             if (handler != null)

@@ -18,7 +18,7 @@ namespace PRIVIRIO.Controls.ViewModel
     /// <summary>
     /// 五档行情类
     /// </summary>
-    public class FivePostionViewModel : ViewModelBase
+    public partial class FivePostionViewModel : ViewModelBase
     {
         /// <summary>
         /// This value is never read by the methods shown here.

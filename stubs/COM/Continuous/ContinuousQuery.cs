@@ -179,7 +179,7 @@ namespace TORREBEX.Communication
                 return string.Empty;
             string market = dic.ContainsKey(MarketField) ? Convert.ToString(dic[MarketField]) : "";
             var keys = new List<string> { "fund_account" };
-            var values = new List<object> { Account(market) };
+            var values = new List<object> { AccountOf(market) };
             foreach (var kv in dic.Where(k => k.Key != ServiceField))
             {
                 keys.Add(kv.Key);
@@ -199,7 +199,7 @@ namespace TORREBEX.Communication
         }
 
         /// <summary>会话账户表中该市场的账号, 否则用户关联账户 (314586) 中该市场的, 都没有时为 GlobalData.Account</summary>
-        private static string Account(string market)
+        public static string AccountOf(string market)
         {
             TradeAccountModel model = GlobalData.GetMarketTradeAccount(market).FirstOrDefault(a => !string.IsNullOrEmpty(a.TradeAccount));
             if (model != null)
