@@ -44,6 +44,7 @@ namespace Privirio.Continuous.Buy
         public PgBuy(string direction)
         {
             InitializeComponent();
+            Init();
 
             DataContext = this;
 
@@ -691,6 +692,7 @@ namespace Privirio.Continuous.Buy
         }
 
         public void RefreshInfo() {
+            RefreshHoldAndFunds();
         }
 
         public void RefreshInfoPreserveAmount()

@@ -4,7 +4,7 @@ using System.Data;
 namespace Privirio.Continuous.Query
 {
     /// <summary>
-    /// 持仓行: 由持仓应答的一行填出 (字段名见交易服务端应答), 以及汇总页的小写字段
+    /// 持仓行: 由持仓应答的一行填出 (字段名见交易服务端应答), 以及汇总页的小写字段和买入页的拼音字段
     /// </summary>
     public partial class HoldModel
     {
@@ -26,6 +26,41 @@ namespace Privirio.Continuous.Query
             LatestBalance = Number(row, "market_value");
             LockedFrozen = Number(row, "frozen_amount");
             holdsource = Text(row, "hold_source");
+            LastPrice = Number(row, "last_price");
+        }
+
+        /// <summary>
+        /// 现价
+        /// </summary>
+        public decimal LastPrice { get; set; }
+
+        /// <summary>
+        /// 现价 (买入页所读)
+        /// </summary>
+        public string XJ
+        {
+            get { return LastPrice.ToString(System.Globalization.CultureInfo.InvariantCulture); }
+        }
+
+        /// <summary>
+        /// 证券代码 (买入页所读)
+        /// </summary>
+        public string ZQDM
+        {
+            get { return ProdCode; }
+        }
+
+        public string StockCode
+        {
+            get { return ProdCode; }
+        }
+
+        /// <summary>
+        /// 可用余额 (可用数量, 买入页所读)
+        /// </summary>
+        public string KYYE
+        {
+            get { return EnableAmount.ToString(System.Globalization.CultureInfo.InvariantCulture); }
         }
 
         public string prodCode { get; set; }

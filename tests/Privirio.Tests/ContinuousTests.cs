@@ -4,6 +4,8 @@ using DataBaseOperate;
 using Privirio.Continuous.Config;
 using Privirio.Continuous.Home;
 using Privirio.Continuous.Query;
+using Privirio.Continuous.VMBase;
+using COM.XmlOperate;
 using Privirio.Continuous.T2;
 using Privirio.Continuous.T2.Trade.Data;
 using TORREBEX.Communication;
@@ -86,6 +88,18 @@ namespace Privirio.Tests
             Assert.Equal("700001", hold.prodCode);
             Assert.Equal(row["current_amount"], hold.HoldAmount);
             Assert.Equal(row["enable_amount"], hold.EnableAmount);
+        }
+
+        [Fact]
+        public void BuyAndSellPanelsDefaultToABuyAndASellBusinessType()
+        {
+            var area = new BusinessArea();
+            string buy = area.SortBSTypeName("市价", enumBizType.BUY)[0];
+            string sell = area.SortBSTypeName("市价", enumBizType.SELL)[0];
+
+            Assert.Equal(BuySellConfig.Buy, BusinessArea.BizIds[buy]);
+            Assert.Equal(BuySellConfig.Sell, BusinessArea.BizIds[sell]);
+            Assert.Equal(2, area.SortBSTypeName("市价", enumBizType.ALL).Count);
         }
 
         private static (IT2ESBMessage Message, DataTable Table) Ask(System.Func<OnReceivedDataTableDelegate, bool> send)
