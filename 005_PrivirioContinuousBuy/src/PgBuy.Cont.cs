@@ -24,8 +24,11 @@ namespace Privirio.Continuous.Buy
     {
         private void Init()
         {
-            cmbAccount.Items.Add(T2Service.Account);
-            cmbAccount.SelectedIndex = 0;
+            if (!string.IsNullOrEmpty(T2Service.Account))
+            {
+                cmbAccount.Items.Add(T2Service.Account);
+                cmbAccount.SelectedIndex = 0;
+            }
             ResetStockList();
             cmbStockCode.SelectionChanged += (s, e) => OnStockSelected();
             QueryHolder.Register(T2FuncCons.DgTodayRevokeOrder, dgvContinousRevoke);

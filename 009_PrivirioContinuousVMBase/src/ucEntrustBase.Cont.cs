@@ -230,7 +230,7 @@ namespace Privirio.Continuous.VMBase
                 return;
             }
             string account = T2Service.Account;
-            if (!cmbAccount.Items.Contains(account))
+            if (!string.IsNullOrEmpty(account) && !cmbAccount.Items.Contains(account))
             {
                 cmbAccount.Items.Add(account);
             }

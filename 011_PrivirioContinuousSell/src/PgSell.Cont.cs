@@ -16,8 +16,11 @@ namespace Privirio.Continuous.Sell
             instance = this;
             vm.TabPriceType = TabID.STW_ContinuousEntrust;
             vm.TabSelectedID = TabID.query;
-            cmbAccount.Items.Add(T2Service.Account);
-            cmbAccount.SelectedIndex = 0;
+            if (!string.IsNullOrEmpty(T2Service.Account))
+            {
+                cmbAccount.Items.Add(T2Service.Account);
+                cmbAccount.SelectedIndex = 0;
+            }
             cmbStockCode.TextChanged += (s, e) => vm.StockCode = cmbStockCode.Text.Trim();
             numUPDAmount.ValueChanged += (s, e) =>
             {

@@ -15,12 +15,17 @@ namespace Privirio.Tests
 {
     /// <summary>Continuous trading (009/018/021): orders and queries through 021 against the trading stand-in.</summary>
     [Collection("session")]
-    public class ContinuousTests
+    public class ContinuousTests : IDisposable
     {
         public ContinuousTests()
         {
             GlobalData.Account = "100001";
             GlobalData.UserId = "u001";
+            GlobalData.TradeAccountList.Clear();
+        }
+
+        public void Dispose()
+        {
             GlobalData.TradeAccountList.Clear();
         }
 
