@@ -85,6 +85,19 @@ namespace Privirio.Tests
         }
 
         [Fact]
+        public void AssetQueryGetsTheBalanceSheetOfTheContinuousAccount()
+        {
+            DataRow query = BLocalQuery.GetDataRow();
+            var dic = query.Table.Columns.Cast<DataColumn>().ToDictionary(c => c.ColumnName, c => query[c]);
+            DataTable sheet = null;
+            Assert.NotEqual("", new ESBClient().SendSync(dic, (m, t) => sheet = t));
+
+            DataRow funds = Assert.Single(Ask(cb => T2Service.QueryAsset("", cb)).Table.Rows.Cast<DataRow>());
+            Assert.Equal(funds["enable_balance"].ToString(), sheet.Select("sploantype = '1银行存款'").Single()["OfBalanceOfTustees"]);
+            Assert.Equal(funds["total_asset"].ToString(), sheet.Select("sploantype = '0净值'").Single()["OfBalanceOfTustees"]);
+        }
+
+        [Fact]
         public void HoldingRowsOfTheContinuousAccountFillTheHoldModel()
         {
             DataRow row = Ask(T2Service.QueryHold).Table.Select("prod_code = '700001'").Single();

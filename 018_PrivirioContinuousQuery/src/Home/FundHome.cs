@@ -22,6 +22,11 @@ namespace Privirio.Continuous.Home
 
     public static class ConfigDef
     {
+        /// <summary>
+        /// 资产负债表查询的业务代码 (交易服务端功能号)
+        /// </summary>
+        public const int BalanceSheetFunc = 306356;
+
         public static InternalParameter InternalPara { get; } = new InternalParameter();
 
         /// <summary>
@@ -43,7 +48,7 @@ namespace Privirio.Continuous.Home
     }
 
     /// <summary>
-    /// 本地查询条件: 资产查询 (客户资产, 连续交易市场, 当日)
+    /// 本地查询条件: 资产负债查询 (连续交易市场, 当日)
     /// </summary>
     public static class BLocalQuery
     {
@@ -54,7 +59,7 @@ namespace Privirio.Continuous.Home
             {
                 dt.Columns.Add(c);
             }
-            return dt.Rows.Add(T2FuncCons.QueryAsset.ToString(), "2", string.Empty, DateTime.Now.ToString("yyyyMMdd"), string.Empty, string.Empty, string.Empty, string.Empty);
+            return dt.Rows.Add(ConfigDef.BalanceSheetFunc.ToString(), "2", string.Empty, DateTime.Now.ToString("yyyyMMdd"), string.Empty, string.Empty, string.Empty, string.Empty);
         }
     }
 
