@@ -196,7 +196,7 @@ namespace Privirio.Continuous.Buy
         /// </summary>
         private object FindAncestor(DependencyObject from, string name)
         {
-            for (DependencyObject p = from; p != null; p = VisualTreeHelper.GetParent(p) ?? LogicalTreeHelper.GetParent(p))
+            for (DependencyObject p = from; p != null; p = TORREBEX.WPF.Controls.ParentFinder.Parent(p))
             {
                 FrameworkElement element = p as FrameworkElement;
                 object found = element == null ? null : element.FindName(name);

@@ -117,10 +117,16 @@ namespace TORREBEX.WPF.Controls
         /// <summary>最近的 T 类型的上级元素; 没有为 null</summary>
         public static T TryFindParent<T>(this DependencyObject child) where T : DependencyObject
         {
-            DependencyObject p = VisualTreeHelper.GetParent(child) ?? LogicalTreeHelper.GetParent(child);
+            DependencyObject p = Parent(child);
             while (p != null && !(p is T))
-                p = VisualTreeHelper.GetParent(p) ?? LogicalTreeHelper.GetParent(p);
+                p = Parent(p);
             return p as T;
+        }
+
+        /// <summary>可视树的上级, 没有时为逻辑树的上级</summary>
+        public static DependencyObject Parent(DependencyObject child)
+        {
+            return (child is Visual ? VisualTreeHelper.GetParent(child) : null) ?? LogicalTreeHelper.GetParent(child);
         }
     }
 }
