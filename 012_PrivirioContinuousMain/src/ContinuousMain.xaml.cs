@@ -16,6 +16,7 @@ using System.Windows.Media;
 using Privirio.Continuous.DealerApply;
 using Privirio.Continuous.Query;
 using Privirio.Continuous.Revoke;
+using Privirio.Continuous.Buy;
 using System.Resources;
 using System.Reflection;
 using PRIVIRIO.Controls.View;
@@ -516,7 +517,7 @@ namespace Privirio.Continuous.Main
 
             // Buy and sell show a fresh order page each time and do not update the page history
             // used by RefreshCur.
-            this.frmContinuousPage.Content = PluginMenu.NewPage("Privirio.Continuous.Buy.PgBuy, Privirio.Continuous.Buy", "1");
+            this.frmContinuousPage.Content = new PgBuy("1");
         }
 
         //卖出
@@ -530,7 +531,7 @@ namespace Privirio.Continuous.Main
                 this.lastMenuItem = sender as HsButton;
             }
 
-            frmContinuousPage.Content = PluginMenu.NewPage("Privirio.Continuous.Sell.PgSell, Privirio.Continuous.Sell");
+            frmContinuousPage.Content = new Privirio.Continuous.Sell.PgSell();
         }
 
         //撤单

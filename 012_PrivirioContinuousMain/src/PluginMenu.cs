@@ -21,12 +21,5 @@ namespace Privirio.Continuous.Main
             string[] fields = entry.Split('|');
             return fields.Length > 2 ? fields[2] : fields[1].Split('.')[1];
         }
-
-        /// <summary>按类型名 ("类型, 程序集") 创建页面; 类型不在时为 null (页框空白)</summary>
-        public static object NewPage(string typeName, params object[] args)
-        {
-            Type type = Type.GetType(typeName);
-            return type == null ? null : Activator.CreateInstance(type, args);
-        }
     }
 }
