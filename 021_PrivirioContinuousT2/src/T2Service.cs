@@ -16,30 +16,15 @@ namespace Privirio.Continuous.T2
 	/// </summary>
 	public class T2Service
 	{
-		private static string account;
-		private static string accountUser;
-
 		/// <summary>
-		/// 连续交易账号 (市场 2): 会话账户表 GlobalData.TradeAccountList 中的, 否则用户关联账户 (314586) 中市场 2 的;
-		/// 都没有时为当前账号 GlobalData.Account
+		/// 连续交易账号 (市场 2): 会话账户表 GlobalData.TradeAccountList 中的 (登录时填写); 没有时为当前账号 GlobalData.Account
 		/// </summary>
 		public static string Account
 		{
 			get
 			{
 				TradeAccountModel model = GlobalData.GetMarketTradeAccount("2").FirstOrDefault(a => !string.IsNullOrEmpty(a.TradeAccount));
-				if (model != null)
-				{
-					return model.TradeAccount;
-				}
-				if (accountUser != GlobalData.UserId)
-				{
-					DataTable dt = Sync(T2FuncCons.GetRelationAccount, "关联账户获取", "user_id", GlobalData.UserId);
-					DataRow row = dt == null ? null : dt.Rows.Cast<DataRow>().FirstOrDefault(r => r["market_id"].ToString() == "2");
-					account = row == null ? null : row["fund_account"].ToString();
-					accountUser = GlobalData.UserId;
-				}
-				return account ?? GlobalData.Account;
+				return model != null ? model.TradeAccount : GlobalData.Account;
 			}
 		}
 

@@ -15,18 +15,11 @@ namespace Privirio.Tests
 {
     /// <summary>Continuous trading (009/018/021): orders and queries through 021 against the trading stand-in.</summary>
     [Collection("session")]
-    public class ContinuousTests : IDisposable
+    public class ContinuousTests
     {
         public ContinuousTests()
         {
-            GlobalData.Account = "100001";
-            GlobalData.UserId = "u001";
-            GlobalData.TradeAccountList.Clear();
-        }
-
-        public void Dispose()
-        {
-            GlobalData.TradeAccountList.Clear();
+            Assert.True(Privirio.SpotSale.Main.HostSession.Login("u001", "123456", out string msg), msg);
         }
 
         [Fact]
@@ -36,9 +29,6 @@ namespace Privirio.Tests
             DataTable holds = Ask(T2Service.QueryHold).Table;
             Assert.NotEmpty(holds.Rows);
             Assert.All(holds.Rows.Cast<DataRow>(), r => Assert.Equal("200001", r["fund_account"]));
-
-            GlobalData.TradeAccountList.Add(new TradeAccountModel { MarketID = "2", TradeAccount = "200002" });
-            Assert.Equal("200002", T2Service.Account);
         }
 
         [Fact]

@@ -16,8 +16,7 @@ namespace Privirio.Tests
     {
         public SpotPanelTests()
         {
-            GlobalData.Account = "S100001";
-            GlobalData.UserId = "u001";
+            Assert.True(Privirio.SpotSale.Main.HostSession.Login("u001", "123456", out string msg), msg);
         }
 
         private static void WaitFor(System.Func<bool> done)
