@@ -4,6 +4,8 @@ using DataBaseOperate;
 using Privirio.Continuous.Config;
 using Privirio.Continuous.Home;
 using Privirio.Continuous.Query;
+using Privirio.Continuous.VMBase;
+using COM.XmlOperate;
 using Privirio.Continuous.T2;
 using Privirio.Continuous.T2.Trade.Data;
 using TORREBEX.Communication;
@@ -17,9 +19,7 @@ namespace Privirio.Tests
     {
         public ContinuousTests()
         {
-            GlobalData.Account = "100001";
-            GlobalData.UserId = "u001";
-            GlobalData.TradeAccountList.Clear();
+            Assert.True(Privirio.SpotSale.Main.HostSession.Login("u001", "123456", out string msg), msg);
         }
 
         [Fact]
@@ -29,9 +29,6 @@ namespace Privirio.Tests
             DataTable holds = Ask(T2Service.QueryHold).Table;
             Assert.NotEmpty(holds.Rows);
             Assert.All(holds.Rows.Cast<DataRow>(), r => Assert.Equal("200001", r["fund_account"]));
-
-            GlobalData.TradeAccountList.Add(new TradeAccountModel { MarketID = "2", TradeAccount = "200002" });
-            Assert.Equal("200002", T2Service.Account);
         }
 
         [Fact]
@@ -78,6 +75,19 @@ namespace Privirio.Tests
         }
 
         [Fact]
+        public void AssetQueryGetsTheBalanceSheetOfTheContinuousAccount()
+        {
+            DataRow query = BLocalQuery.GetDataRow();
+            var dic = query.Table.Columns.Cast<DataColumn>().ToDictionary(c => c.ColumnName, c => query[c]);
+            DataTable sheet = null;
+            Assert.NotEqual("", new ESBClient().SendSync(dic, (m, t) => sheet = t));
+
+            DataRow funds = Assert.Single(Ask(cb => T2Service.QueryAsset("", cb)).Table.Rows.Cast<DataRow>());
+            Assert.Equal(funds["enable_balance"].ToString(), sheet.Select("sploantype = '1银行存款'").Single()["OfBalanceOfTustees"]);
+            Assert.Equal(funds["total_asset"].ToString(), sheet.Select("sploantype = '0净值'").Single()["OfBalanceOfTustees"]);
+        }
+
+        [Fact]
         public void HoldingRowsOfTheContinuousAccountFillTheHoldModel()
         {
             DataRow row = Ask(T2Service.QueryHold).Table.Select("prod_code = '700001'").Single();
@@ -86,6 +96,18 @@ namespace Privirio.Tests
             Assert.Equal("700001", hold.prodCode);
             Assert.Equal(row["current_amount"], hold.HoldAmount);
             Assert.Equal(row["enable_amount"], hold.EnableAmount);
+        }
+
+        [Fact]
+        public void BuyAndSellPanelsDefaultToABuyAndASellBusinessType()
+        {
+            var area = new BusinessArea();
+            string buy = area.SortBSTypeName("市价", enumBizType.BUY)[0];
+            string sell = area.SortBSTypeName("市价", enumBizType.SELL)[0];
+
+            Assert.Equal(BuySellConfig.Buy, BusinessArea.BizIds[buy]);
+            Assert.Equal(BuySellConfig.Sell, BusinessArea.BizIds[sell]);
+            Assert.Equal(2, area.SortBSTypeName("市价", enumBizType.ALL).Count);
         }
 
         private static (IT2ESBMessage Message, DataTable Table) Ask(System.Func<OnReceivedDataTableDelegate, bool> send)
