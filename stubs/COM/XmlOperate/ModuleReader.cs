@@ -38,7 +38,7 @@ namespace COM.XmlOperate
         }
     }
 
-    public static class XmlOperator
+    public static partial class XmlOperator
     {
         public static ModuleInfo GetModuleInfoByPath(string path)
         {

@@ -43,7 +43,7 @@ using COM.TradeCore;
             this.StockName = model.StockName;
             this.m_isMulty = isMulty;
             this._action = action;
-            this.EntrustAmount = model.EntrustAmount;
+            this.EntrustAmount = Convert.ToInt32(model.EntrustAmount);
             // MaxAmount is still at its default here, because the quote replies that set it arrive
             // later through callbacks.
             RemainAmount = this.MaxAmount;
