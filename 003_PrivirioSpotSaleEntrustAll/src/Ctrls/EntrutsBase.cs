@@ -12,36 +12,16 @@ namespace Privirio.SpotSale.EntrustAll.Ctrls
     /// </summary>
     public class EntrutsBase : UserControl
     {
-        /// <summary>资金账户选择改变 ("Y" 已选, "N" 未选)</summary>
-        public event AccountSelectionChanged AccountChanged;
-
-        /// <summary>价格改变</summary>
-        public event PriceTextChanged PriceChanged;
-
-        /// <summary>价格按步长减少</summary>
-        public event PriceDecrementedDelegate PriceDecremented;
-
         public EntrutsBase()
         {
             var panel = new WrapPanel();
             var account = new ComboBox { MinWidth = 120, DisplayMemberPath = "capital_account" };
             account.SetBinding(ItemsControl.ItemsSourceProperty, "TradeAccount");
             account.SetBinding(System.Windows.Controls.Primitives.Selector.SelectedItemProperty, "SelectAccount");
-            account.SelectionChanged += (s, e) => AccountChanged?.Invoke(account.SelectedItem == null ? "N" : "Y");
             Add(panel, "资金账户", account);
             Add(panel, "品种", Bound(new TextBox { MinWidth = 80 }, TextBox.TextProperty, "ProdCode"));
             Add(panel, "名称", Bound(new TextBlock(), TextBlock.TextProperty, "ProdName"));
-            PriceBox = Bound(new HsNumericUpDown { MinWidth = 80 }, TextBox.TextProperty, "Price");
-            PriceBox.TextChanged += (s, e) =>
-            {
-                decimal price;
-                if (decimal.TryParse(PriceBox.Text, out price))
-                {
-                    PriceChanged?.Invoke(price);
-                }
-            };
-            PriceBox.ValueDecremented += (s, e) => PriceDecremented?.Invoke(s, e);
-            Add(panel, "价格", PriceBox);
+            Add(panel, "价格", Bound(new HsNumericUpDown { MinWidth = 80 }, TextBox.TextProperty, "Price"));
             panel.Children.Add(Button("买一", "QuickPriceCmd", "BUY1"));
             panel.Children.Add(Button("卖一", "QuickPriceCmd", "SELL1"));
             panel.Children.Add(Button("最新", "QuickPriceCmd", "NEW"));
@@ -58,9 +38,6 @@ namespace Privirio.SpotSale.EntrustAll.Ctrls
             panel.Children.Add(EreAlert);
             Content = panel;
         }
-
-        /// <summary>价格框</summary>
-        public HsNumericUpDown PriceBox { get; private set; }
 
         /// <summary>提前交割比例</summary>
         public TextBlock TiQian { get; private set; }
