@@ -22,9 +22,6 @@ namespace Privirio.SpotSale.Delivery.ViewModel
         {
             this.vmBase = vmBase;
             this.panel = panel;
-            PageName = pageName;
-            BizType = bizType;
-            IsSp = isSp;
             Records = new DeliveryRTQueryViewModelQuery();
             panel.DataContext = vmBase;
             panel.dgvCustom.MouseDoubleClick += (s, e) => vmBase.MouseDoubleClick(panel.dgvCustom.SelectedItem);
@@ -32,12 +29,6 @@ namespace Privirio.SpotSale.Delivery.ViewModel
             UpdateTotal();
             vmBase.EntrustDg.RefreshCurrent();
         }
-
-        public string PageName { get; private set; }
-
-        public enumBizType BizType { get; private set; }
-
-        public bool IsSp { get; private set; }
 
         /// <summary>提取记录 (007 QueryDeliveryRecord)</summary>
         public DeliveryRTQueryViewModelQuery Records { get; private set; }
