@@ -1,7 +1,6 @@
-using System.Windows;
 using System.Windows.Input;
 using IUV.Solution;
-using PRIVIRIO.Controls.Dialog.View;
+using PRIVIRIO.Controls.ContrlOperate;
 
 namespace PRIVIRIO.Mkt.AnalyseStock
 {
@@ -17,20 +16,8 @@ namespace PRIVIRIO.Mkt.AnalyseStock
             var key = e.Key == Key.System ? e.SystemKey : e.Key;
             KeyCommand.Execute((System.Windows.Forms.Keys)KeyInterop.VirtualKeyFromKey(key), ShareData.CpKeyNo);
 
-            string ch = null;
-            if (key >= Key.A && key <= Key.Z)
-                ch = key.ToString();
-            else if (key >= Key.D0 && key <= Key.D9)
-                ch = ((int)(key - Key.D0)).ToString();
-            else if (key >= Key.NumPad0 && key <= Key.NumPad9)
-                ch = ((int)(key - Key.NumPad0)).ToString();
-            if (ch == null || e.OriginalSource is System.Windows.Controls.TextBox)
-                return;
-            var wizard = new KeyboardWizard() { Owner = Window.GetWindow(this) };
-            wizard.ViewModel.StrStock = ch;
-            wizard.ViewModel.filterDatas();
-            wizard.Show();
-            e.Handled = true;
+            if (!(e.OriginalSource is System.Windows.Controls.TextBox) && TradeOperate.ShowKeyboardWizard(this, key, null, "", 0))
+                e.Handled = true;
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Input;
 using PRIVIRIO.Controls.Dialog.View;
 
@@ -12,10 +11,11 @@ namespace PRIVIRIO.Controls.ContrlOperate
     public static class TradeOperate
     {
         /// <summary>
-        /// A letter or digit typed in the code box opens the keyboard wizard with that character
+        /// A letter or digit typed in the code box (or another element) opens the keyboard wizard with that character
         /// (after text) as its search; the product picked there becomes the quote stock and callBack runs.
+        /// Returns whether the wizard opened.
         /// </summary>
-        public static void ShowKeyboardWizard(TextBox txtCode, Key key, Action callBack, string text = "", int flag = 1)
+        public static bool ShowKeyboardWizard(FrameworkElement txtCode, Key key, Action callBack, string text = "", int flag = 1)
         {
             string ch = null;
             if (key >= Key.A && key <= Key.Z)
@@ -25,11 +25,12 @@ namespace PRIVIRIO.Controls.ContrlOperate
             else if (key >= Key.NumPad0 && key <= Key.NumPad9)
                 ch = ((int)(key - Key.NumPad0)).ToString();
             if (ch == null)
-                return;
+                return false;
             var wizard = new KeyboardWizard(flag, callBack) { Owner = Window.GetWindow(txtCode) };
             wizard.ViewModel.StrStock = text + ch;
             wizard.ViewModel.filterDatas();
             wizard.Show();
+            return true;
         }
     }
 }
