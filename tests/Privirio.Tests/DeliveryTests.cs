@@ -61,10 +61,7 @@ namespace Privirio.Tests
 
         private static DataTable Ask(System.Func<OnReceivedDataTableDelegate, bool> send)
         {
-            var answer = new TaskCompletionSource<DataTable>();
-            Assert.True(send((m, t) => answer.TrySetResult(t)));
-            Assert.True(answer.Task.Wait(5000));
-            return answer.Task.Result;
+            return StandInRulesTests.Ask(send).Table;
         }
     }
 }

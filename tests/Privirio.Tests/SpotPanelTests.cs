@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Threading;
 using Alnonex.Framework.H5Common;
-using COM.Model;
 using DB.Database;
 using PRIVIRIO.Controls.BizHelper;
 using Privirio.SpotSale.EntrustAll.ViewModel;
@@ -16,11 +15,10 @@ namespace Privirio.Tests
     {
         public SpotPanelTests()
         {
-            GlobalData.Account = "S100001";
-            GlobalData.UserId = "u001";
+            Assert.True(Privirio.SpotSale.Main.HostSession.Login("u001", "123456", out string msg), msg);
         }
 
-        private static void WaitFor(System.Func<bool> done)
+        internal static void WaitFor(System.Func<bool> done)
         {
             for (int i = 0; i < 100 && !done(); i++)
                 Thread.Sleep(50);
@@ -76,14 +74,7 @@ namespace Privirio.Tests
             var buy = new BuyBase();
             buy.CurrentStockCode = "600002";
             // the snapshot, then a push
-            WaitFor(() => { lock (quotes) return quotes.Count(q => q.StockCode == "600002") >= 2; });
-        }
-
-        private static void WaitFor(System.Func<bool> done)
-        {
-            for (int i = 0; i < 100 && !done(); i++)
-                Thread.Sleep(50);
-            Assert.True(done());
+            SpotPanelTests.WaitFor(() => { lock (quotes) return quotes.Count(q => q.StockCode == "600002") >= 2; });
         }
     }
 }
