@@ -16,17 +16,23 @@ namespace EntrustAll.View
         public static void Entry(TextBox code, TextBlock name, ComboBox account, TextBox price, TextBox amount, TextBlock balance,
             ToggleButton follow, ToggleButton noName, ButtonBase submit, ICommand submitCommand)
         {
-            Bind(code, TextBox.TextProperty, "StockCode", BindingMode.TwoWay, UpdateSourceTrigger.PropertyChanged);
+            Pick(code, account, price, amount, balance);
             Bind(name, TextBlock.TextProperty, "StockName", BindingMode.OneWay);
+            Bind(follow, ToggleButton.IsCheckedProperty, "IsFollow", BindingMode.TwoWay);
+            Bind(noName, ToggleButton.IsCheckedProperty, "IsNoName", BindingMode.TwoWay);
+            submit.Command = submitCommand;
+        }
+
+        /// <summary>The inputs a pick page reads (code, account, price, amount) and its balance.</summary>
+        public static void Pick(TextBox code, ComboBox account, TextBox price, TextBox amount, TextBlock balance)
+        {
+            Bind(code, TextBox.TextProperty, "StockCode", BindingMode.TwoWay, UpdateSourceTrigger.PropertyChanged);
             account.DisplayMemberPath = "TradeAccount";
             Bind(account, ItemsControl.ItemsSourceProperty, "LstAccount", BindingMode.OneWay);
             account.SetBinding(ComboBox.TextProperty, new Binding("TradeAccount") { Mode = BindingMode.OneWay });
             Bind(price, TextBox.TextProperty, "Price", BindingMode.TwoWay);
             Bind(amount, TextBox.TextProperty, "Amount", BindingMode.TwoWay);
             Bind(balance, TextBlock.TextProperty, "Fund", BindingMode.OneWay);
-            Bind(follow, ToggleButton.IsCheckedProperty, "IsFollow", BindingMode.TwoWay);
-            Bind(noName, ToggleButton.IsCheckedProperty, "IsNoName", BindingMode.TwoWay);
-            submit.Command = submitCommand;
         }
 
         /// <summary>The function tabs choose the grid (DgIndex); each grid shows its list while its view model shows it.</summary>

@@ -73,6 +73,8 @@ namespace EntrustAll.View
             // DataContexts above are set; anything that reloads the XAML could overwrite that
             // setup, so keep this order in mind when moving either call.
             InitializeComponent();
+            txtBalanceValue.SetBinding(TextBlock.TextProperty, "Fund");
+            ListingJoin.Grids(lstBoxFunc, dgHold, dgSellerHold, dgOrder, dgAsset, dgDeal);
 
             //切换交易账户
             vm.tradeAcconutChange -= TradeAccountChange;

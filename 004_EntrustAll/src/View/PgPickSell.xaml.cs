@@ -71,6 +71,8 @@ namespace EntrustAll.View
             dgAsset.DataContext = vm.EntrustDg;
             dgDeal.DataContext = vm.VmDeal;
             dgOrder.DataContext = vm.VmOrder;
+            ListingJoin.Pick(txtCode, tradeaccount_cmb, txtPrice, txtAmount, txtBalanceValue);
+            ListingJoin.Grids(lstBoxFunc, dgHold, dgSellerHold, dgOrder, dgAsset, dgDeal);
             // Removing the handler before adding it keeps a single subscription, so one account
             // change never runs TradeAccountChange twice.
             vm.tradeAcconutChange -= TradeAccountChange;
