@@ -39,15 +39,16 @@ namespace PRIVIRIO.Controls.View
 
         private void Draw(int flag)
         {
+            Draw(chart, flag == 0 || vm.KLineData == null ? null : vm.KLineData.kList);
+        }
+
+        /// <summary>The bars' open, high, low, close and volume series into a chart (none: an empty chart).</summary>
+        public static void Draw(ModulusFE.StockChartX chart, System.Collections.Generic.List<Kentity> bars)
+        {
             chart.ClearSeries();
-            if (flag == 0 || vm.KLineData == null || vm.KLineData.kList == null)
+            for (int i = 0; bars != null && i < bars.Count; i++)
             {
-                chart.Update();
-                return;
-            }
-            for (int i = 0; i < vm.KLineData.kList.Count; i++)
-            {
-                Kentity k = vm.KLineData.kList[i];
+                Kentity k = bars[i];
                 chart.AddChartData(i);
                 chart.SetChartData(i, "Open", k.openPx);
                 chart.SetChartData(i, "High", k.highPx);

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Alnonex.Framework.H5Common;
 using COM.Model;
 using PRIVIRIO.Mkt.AnalyseStock.Model;
 using PRIVIRIO.Mkt.AnalyseStock.ViewModel;
@@ -43,22 +42,8 @@ namespace PRIVIRIO.Mkt.AnalyseStock.View
 
         private void Draw()
         {
-            chart.ClearSeries();
             var kline = ViewModel.StockKLineInfo;
-            if (kline != null && kline.kList != null)
-            {
-                for (int i = 0; i < kline.kList.Count; i++)
-                {
-                    Kentity k = kline.kList[i];
-                    chart.AddChartData(i);
-                    chart.SetChartData(i, "Open", k.openPx);
-                    chart.SetChartData(i, "High", k.highPx);
-                    chart.SetChartData(i, "Low", k.lowPx);
-                    chart.SetChartData(i, "Close", k.closePx);
-                    chart.SetChartData(i, "Volume", (decimal)k.businessAmount);
-                }
-            }
-            chart.Update();
+            PRIVIRIO.Controls.View.StockChartCtrl.Draw(chart, kline == null ? null : kline.kList);
         }
     }
 }
