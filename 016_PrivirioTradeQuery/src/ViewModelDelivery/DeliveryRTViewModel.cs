@@ -11,7 +11,7 @@ namespace Privirio.Trade.Query.ViewModelDelivery
 {
     /// <summary>
     /// 提货申请 (ViewDelivery/DeliveryRT): 商品、账号、数量、日期、送货 (电话、地址) 或自提、备注;
-    /// 可提货持仓为 DeliveryRTQueryViewModel, 提交为 T2Func.SubmitDelivery, 提货记录为 DeliveryRTQueryViewModelQuery
+    /// 可提货持仓为 DeliveryRTQueryViewModel, 提交为 T2Func.SubmitDelivery
     /// </summary>
     public class DeliveryRTViewModel : TORREBEX.WPF.Core.ViewModelBase
     {
@@ -22,9 +22,6 @@ namespace Privirio.Trade.Query.ViewModelDelivery
 
         /// <summary>可提货持仓 (页面加载时查询)</summary>
         public DeliveryRTQueryViewModel Holds { get; private set; }
-
-        /// <summary>提货记录</summary>
-        public DeliveryRTQueryViewModelQuery Records { get; private set; }
 
         private string code;
         /// <summary>商品代码; 改变时查询可用的交易账号</summary>
@@ -126,22 +123,16 @@ namespace Privirio.Trade.Query.ViewModelDelivery
             set { fee = value; OnPropertyChanged("Fee"); }
         }
 
-        /// <summary>页面加载: 查询可提货持仓与提货记录</summary>
+        /// <summary>页面加载: 查询可提货持仓</summary>
         public void LoadPage()
         {
             Holds = new DeliveryRTQueryViewModel();
-            Records = new DeliveryRTQueryViewModelQuery();
             OnPropertyChanged("Holds");
-            OnPropertyChanged("Records");
-            refreshLists = () =>
-            {
-                Holds.QueryLuck();
-                Records.QueryLuck();
-            };
+            refreshHolds = Holds.QueryLuck;
         }
 
-        /// <summary>提交成功后重查持仓与提货记录 (页面加载后)</summary>
-        private Action refreshLists;
+        /// <summary>提交成功后重查持仓 (页面加载后; 委托: 持仓视图模型带 WPF 类型, Submit 不直接引用它)</summary>
+        private Action refreshHolds;
 
         /// <summary>选中一条持仓: 带出商品、账号与可提货数量</summary>
         public void SelectHold(HoldModel hold)
@@ -153,7 +144,7 @@ namespace Privirio.Trade.Query.ViewModelDelivery
             AvailableAmount = hold.EnableDeliveAmount;
         }
 
-        /// <summary>提交提货申请; 成功后刷新持仓与提货记录</summary>
+        /// <summary>提交提货申请; 成功后刷新持仓 (页面加载后)</summary>
         public bool Submit(out string result)
         {
             if (string.IsNullOrWhiteSpace(Code))
@@ -170,8 +161,8 @@ namespace Privirio.Trade.Query.ViewModelDelivery
                     (PickWayIndex + 1).ToString(), PickWayIndex == 0 ? Address : "", pickWay, Phone, Memo, out result, out errorNo))
                     return false;
                 result = "提货申请已提交";
-                if (refreshLists != null)
-                    refreshLists();
+                if (refreshHolds != null)
+                    refreshHolds();
                 return true;
             }
             return false;
