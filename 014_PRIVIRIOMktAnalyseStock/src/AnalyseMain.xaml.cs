@@ -139,7 +139,7 @@ namespace PRIVIRIO.Mkt.AnalyseStock
 
         public void PanelSelectChanged()
         {
-            listBoxSimpleMenuSelectionChanged();
+         
         }
         #endregion
 
@@ -157,12 +157,10 @@ namespace PRIVIRIO.Mkt.AnalyseStock
         /// </summary>
         private void listBoxSimpleMenu_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (e.OriginalSource == listBoxSimpleMenu)
-                listBoxSimpleMenuSelectionChanged();
         }
         private void listBoxSimpleMenuSelectionChanged()
         {
-            ViewModel.SelectedIndex = listBoxSimpleMenu.SelectedIndex;
+ 
         }
 
         #endregion
@@ -178,7 +176,6 @@ namespace PRIVIRIO.Mkt.AnalyseStock
             var stock = DB.Database.Database.QuoteStock;
             if (stock == null || string.IsNullOrEmpty(stock.ProdCode))
                 return;
-            ViewModel.CurrentStock = stock;
             ct_trendChart.ChangeStock(stock);
             ct_KLineChart.ChangeStock(stock);
             ct_infomationForm.LoadInfomation(stock);

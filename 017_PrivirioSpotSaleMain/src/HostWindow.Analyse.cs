@@ -12,7 +12,7 @@ namespace Privirio.SpotSale.Main
 
         private void AddAnalysePanel()
         {
-            analyse = new AnalyseMain { viewModelName = "AnalyseMain", viewModelId = 14 };
+            analyse = new AnalyseMain();
             tabs.Items.Add(new TabItem { Header = "行情分析", Content = analyse });
             analyse.InitialInterface();
         }
