@@ -1,5 +1,5 @@
 // HsDataGrid members 019's delivery page calls: the columns of a named spot-sale grid layout (the
-// layout name is kept; the columns follow the bound rows) and a row number in each row header.
+// columns follow the bound rows: no layout file is read) and a row number in each row header.
 using System.Windows.Controls;
 
 namespace TORREBEX.WPF.Controls
@@ -8,12 +8,8 @@ namespace TORREBEX.WPF.Controls
     {
         private bool enableIndexColumn;
 
-        /// <summary>The grid layout the columns come from.</summary>
-        public string SpotSaleGridName { get; private set; }
-
         public void CreateSpotSaleColumns(string gridName)
         {
-            SpotSaleGridName = gridName;
             AutoGenerateColumns = true;
         }
 
