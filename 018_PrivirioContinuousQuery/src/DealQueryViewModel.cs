@@ -114,7 +114,7 @@ namespace Privirio.Continuous.Query
             // runs on the task.
             AppEx.DispatcherInvoke(delegate()
             {
-                    this.LstDeal = new ObservableCollection<DealModel>();
+                    this.LstDeal = this.LstDeal ?? new ObservableCollection<DealModel>();
 
                 List<Task<ObservableCollection<DealModel>>> lstTask=new List<Task<ObservableCollection<DealModel>>>();
                 

@@ -15,7 +15,7 @@ using System.Windows.Controls;
 
 namespace Privirio.Continuous.Query
 {
-	internal class DeliveryViewModel : QueryViewModelBase
+	internal partial class DeliveryViewModel : QueryViewModelBase
 	{
 		private Dictionary<string, string> dic;
 
@@ -172,7 +172,7 @@ namespace Privirio.Continuous.Query
 			{
 				// On error only the stack trace is shown and null is returned, so LstDelivery
 				// becomes null rather than empty.
-				PRIVIRIO.Controls.MessageBox.Show(ex.StackTrace);
+				MessageBox.Show(ex.StackTrace);
 				result = null;
 			}
 			return result;

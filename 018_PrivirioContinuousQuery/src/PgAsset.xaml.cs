@@ -14,12 +14,13 @@ namespace Privirio.Continuous.Query
         /// </summary>
         private AssetQueryViewModel vm;
 
-        /// <summary>
-        /// The view model field is never assigned here, so this page binds no data.
-        /// </summary>
         public PgAsset()
         {
             InitializeComponent();
+            vm = AssetQueryViewModel.GetAssetVm();
+            vm.LstAsset = vm.LstAsset ?? new System.Collections.ObjectModel.ObservableCollection<AssetModel>();
+            dgAsset.ItemsSource = vm.LstAsset;
+            vm.RefreshAsset();
         }
 
 

@@ -6,7 +6,7 @@ namespace Privirio.Continuous.Query
     /// One summary row per product. Like the position row, its setters raise no change notice, so
     /// set every value before the row is bound.
     /// </summary>
-    public class SummaryDealModel : ViewModelBase
+    public partial class SummaryDealModel : ViewModelBase
     {
         private string _goodsCode;
         private string _goodsName;

@@ -147,6 +147,7 @@ namespace TORREBEX.Communication
             IEnumerable<Row> more = null;
             RunMore(f, req, ref more);  // ops of other streams' partial files (T2Server.*.cs)
             RunSmall(f, req, ref more);  // T2Server.Small.cs
+            RunContinuousQuery(f, req, ref more);  // T2Server.ContinuousQuery.cs
             if (more != null)
                 return more;
             throw new T2Exception(-1, "功能号[" + (string)f.Attribute("no") + "]未配置处理");

@@ -1,0 +1,98 @@
+using System.Data;
+using COM.Model;
+using Privirio.Continuous.T2;
+using TORREBEX.Communication;
+using TORREBEX.Pub.DataAccess;
+using TORREBEX.WPF.Library;
+using Xunit;
+
+namespace Privirio.Tests
+{
+    /// <summary>Continuous trading queries (018): their request channels against the trading stand-in.</summary>
+    [Collection("session")]
+    public class ContinuousQueryTests
+    {
+        public ContinuousQueryTests()
+        {
+            GlobalData.Account = "100001";
+            GlobalData.UserId = "u001";
+            GlobalData.TradeAccountList.Clear();
+            GlobalData.TradeAccountList.Add(new TradeAccountModel { MarketID = "2", TradeAccount = "200001" });
+        }
+
+        [Fact]
+        public void DeliveryApplyShowsInTheDeliveryDetailQuery()
+        {
+            Assert.True(T2Service.SubmitDeliveryApply("200001", "700001", "R0001", "1", 3000m, 7m, "2", "0", "62220001", out string result), result);
+
+            var param = new Param { QueryNameCode = "Query_DeliveryDetail_Privirio.Continuous.Query" };
+            param.AddParam("700001");
+            IT2ESBMessage msg = null;
+            DataTable dt = null;
+            DataAccess.GetInstance().Query(param, (m, t) => { msg = m; dt = t; });
+
+            Assert.True(msg.IsSuccess);
+            DataRow row = dt.Select("REGS_CTRT_QNTY = 7").Single();
+            Assert.Equal("700001", row["CTRT_NO"]);
+            Assert.Equal("白银现货", row["REGS_SPEC"]);
+            // every column the delivery view model reads is in the answer
+            Assert.All(typeof(Privirio.Continuous.Query.DeliveryModel).GetProperties().Where(p => p.DeclaringType == typeof(Privirio.Continuous.Query.DeliveryModel)),
+                p => Assert.True(dt.Columns.Contains(p.Name), p.Name));
+        }
+
+        [Fact]
+        public void UnknownNamedQueryIsAnErrorAnswer()
+        {
+            IT2ESBMessage msg = null;
+            DataAccess.GetInstance().Query(new Param { QueryNameCode = "Query_None" }, (m, t) => msg = m);
+            Assert.False(msg.IsSuccess);
+        }
+
+        [Fact]
+        public void SummaryOfTodaysDealsComesTypedThroughTheEsbAgent()
+        {
+            // fills against the resting sell of 200002 at 3000
+            Assert.True(T2Service.SubmitEntrust("200001", "700001", "0", "1", 3100m, 3m, null, "", out string result), result);
+
+            var msg = new ESBMessage(MessageType.Request, (int)TService.TService_Query, (int)TQuery.QUERY_ORDER, (int)EPlatform.EP_EMS);
+            var st = new ServerTime();
+            st.MAP.Add("tradeAccount", TraderInfoModel.TradeAccount);
+            msg.servertimes.Add(st);
+            var answer = new TaskCompletionSource<DataTable>();
+            EClient.ESBAgent.AsyncCall((int)TService.TService_Query, "3001", msg, (m, t) => answer.TrySetResult(t));
+            Assert.True(answer.Task.Wait(5000));
+
+            DataRow row = answer.Task.Result.Select("GOODS_CODE = '700001'").Single();
+            Assert.Equal("200001", row["TRADE_ACCOUNT"]);
+            Assert.True(row.Field<int?>("BUSINESS_AMOUNT") >= 3);
+            Assert.Equal(3000m, row.Field<decimal>("NEW_PRICE"));
+            Assert.Equal(3000m, row.Field<decimal?>("ASK_PRICE"));
+            Assert.Equal(3300m, row.Field<decimal?>("LIMIT_UP"));
+        }
+
+        [Fact]
+        public void AmendCancelsTheOrderAndPlacesTheNewOne()
+        {
+            Assert.True(T2Service.SubmitEntrust("200001", "700001", "0", "1", 2800m, 4m, null, "", out string result), result);
+            string old = result.Substring(result.IndexOf('：') + 1);
+
+            var amend = new EntrustInfoModel { CancelNo = old, ProductA_CODE = "700001", TradeDirection = "0", EntrustPrice = "2810", EntrustAmount = "6" };
+            Assert.True(EntrustUfxManage.ConinuousEntrust(amend, 8), amend.ReportResult);
+            string now = amend.ReportResult.Substring(amend.ReportResult.IndexOf('：') + 1);
+
+            DataTable orders = TodayOrders();
+            Assert.Equal("6", orders.Select("bf1 = '" + old + "'").Single()["States"]);
+            DataRow placed = orders.Select("bf1 = '" + now + "'").Single();
+            Assert.Equal(2810m, placed["Entst_Prc"]);
+            Assert.Equal(6m, placed["Entst_Amt"]);
+        }
+
+        private static DataTable TodayOrders()
+        {
+            var answer = new TaskCompletionSource<DataTable>();
+            Assert.True(T2Service.QueryTodayOrder((m, t) => answer.TrySetResult(t), 0));
+            Assert.True(answer.Task.Wait(5000));
+            return answer.Task.Result;
+        }
+    }
+}
