@@ -11,9 +11,6 @@ using TORREBEX.Communication;
 using COM.Interface;
 using COM.Model;
 using DB.MSSQL;
-using COM.Resources;
-using COM.Log;
-using COM.Json;
 using COM.XmlOperate;
 using COM.T2;
 using COM.Msg;
@@ -26,7 +23,7 @@ namespace Privirio.Continuous.Query
     /// <summary>
     /// 功能说明：锁仓记录查询
     /// </summary>
-    public class LockRecordViewModel : QueryViewModelBase
+    public partial class LockRecordViewModel : QueryViewModelBase
     {
         private string mLockedNo; //锁仓指令号
         private string mLockedStatus; //锁仓状态
@@ -210,7 +207,7 @@ namespace Privirio.Continuous.Query
         private void CallbackLockListQuery(IT2ESBMessage esbmsg, DataTable dataTable)
         {
             //结果数据为空或失败
-            if (esbmsg.Result == 0 || null == dataTable || dataTable.Rows.Count == 0)
+            if (!esbmsg.IsSuccess || null == dataTable || dataTable.Rows.Count == 0)
             {
                 this.ListLock = new ObservableCollection<LockedHoldModel>();
                 this.ListUnLock = new ObservableCollection<UnLockedHoldModel>();
@@ -402,7 +399,7 @@ namespace Privirio.Continuous.Query
             ListUnLock = new ObservableCollection<UnLockedHoldModel>();
 
             //结果数据为空或失败
-            if (esbmsg.Result == 0 || null == dataTable || dataTable.Rows.Count == 0)
+            if (!esbmsg.IsSuccess || null == dataTable || dataTable.Rows.Count == 0)
             {
                 MessageShow.Message(esbmsg.Msg + "查询解锁记录失败:", MsgBoxButton.Error, "查询解锁记录失败:");
                 return;

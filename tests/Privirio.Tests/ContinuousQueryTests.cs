@@ -87,6 +87,48 @@ namespace Privirio.Tests
             Assert.Equal(6m, placed["Entst_Amt"]);
         }
 
+        [Fact]
+        public void LockAndPartUnlockChangeTheHoldingAndShowInTheRecords()
+        {
+            decimal enable = EnableAmount();
+            Assert.True(T2Service.LockPosition("200001", "700001", 10m, null, null, out string result), result);
+            Assert.Equal(enable - 10m, EnableAmount());
+
+            DataRow locked = Send(T2FuncCons.QueryLock, "fund_account", "200001").Select("nnot_release_namount = 10 AND slstate = '0'").Last();
+            string no = locked["smanager_code"].ToString();
+            Assert.Equal("700001", locked["scode"]);
+            Assert.Equal("1", locked["sside"]);
+
+            Assert.True(T2Service.UnLockPosition("200001", 4m, no, null, null, out result), result);
+            Assert.False(T2Service.UnLockPosition("200001", 7m, no, null, null, out result));
+            Assert.Contains("超过", result);
+            Assert.Equal(enable - 6m, EnableAmount());
+
+            locked = Send(T2FuncCons.QueryLock, "serial_no", no).Rows[0];
+            Assert.Equal("2", locked["slstate"]);
+            Assert.Equal(4m, locked["known_release_namount"]);
+            Assert.Equal(6m, locked["nnot_release_namount"]);
+            DataRow unlocked = Send(T2FuncCons.QueryUnLock, "lock_no", no).Rows.Cast<DataRow>().Single();
+            Assert.Equal(4m, unlocked["srequest_namount"]);
+            Assert.Equal("1", unlocked["srelease_state"]);
+
+            Assert.True(T2Service.UnLockPosition("200001", 0m, no, null, null, out result), result);
+            Assert.Equal("1", Send(T2FuncCons.QueryLock, "serial_no", no).Rows[0]["slstate"]);
+            Assert.Equal(enable, EnableAmount());
+        }
+
+        private static decimal EnableAmount()
+        {
+            return (decimal)Send(T2FuncCons.QueryHold, "prod_code", "700001").Rows[0]["enable_amount"];
+        }
+
+        private static DataTable Send(int funcNo, string field, string value)
+        {
+            IT2ESBMessage msg = ContinuousChannel.Send(funcNo, new Dictionary<string, object> { { field, value } }, out DataTable dt);
+            Assert.True(msg.IsSuccess, msg.ErrorInfo);
+            return dt;
+        }
+
         private static DataTable TodayOrders()
         {
             var answer = new TaskCompletionSource<DataTable>();

@@ -5,6 +5,13 @@
 //            none), today's first/highest/lowest/average deal price (each fill counted once; the
 //            average is also the settlement price), amount and turnover, the goods' holdings
 //            (OPEN_INTEREST), its price limits and NEW_PRICE less the first deal price (UPDOWN).
+//   lock     301550: a lock record (kind lock) of amount of the holding prod_code, frozen as an
+//            application is (see apply), confirmed at once; side 1, released_amount 0.
+//   unlock   301551: releases unlock_amount (all when 0) from the account's open locks, the one
+//            serial_no or those of prod_code when given, oldest first: their frozen holding
+//            comes free, released_amount grows, status becomes 2 (part) or 1 (all released).
+//            Each lock touched gets an unlock record (kind unlock, lock_no); they are the answer.
+//            No open lock, or more than is locked, is an error.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,8 +25,75 @@ namespace TORREBEX.Communication
 
         partial void RunContinuousQuery(XElement f, Row req, ref IEnumerable<Row> rows)
         {
-            if ((string)f.Attribute("op") != "summary")
-                return;
+            switch ((string)f.Attribute("op"))
+            {
+                case "summary":
+                    rows = Summary(req);
+                    break;
+                case "lock":
+                    rows = new[] { Lock(req) };
+                    break;
+                case "unlock":
+                    rows = Unlock(req);
+                    break;
+            }
+        }
+
+        private Row Lock(Row req)
+        {
+            Row rec = Apply(req, "lock", true);
+            string now = DateTime.Now.ToString("HHmmss");
+            rec["side"] = "1";
+            rec["released_amount"] = 0m;
+            rec["lock_type"] = "持仓锁定";
+            rec["apply_subsystem"] = rec["confirm_subsystem"] = "c";
+            rec["apply_oper"] = rec["confirm_oper"] = rec.S("fund_account");
+            rec["apply_event"] = "申请锁定";
+            rec["confirm_event"] = "锁定确认";
+            rec["confirm_time"] = now;
+            rec["remark"] = "";
+            return rec;
+        }
+
+        private List<Row> Unlock(Row req)
+        {
+            Row acc = Account(req.S("fund_account"));
+            var locks = tables["record"].Where(r => r.S("kind") == "lock" && r.S("fund_account") == acc.S("fund_account") && r.S("status") != "1"
+                && (req.S("serial_no") == "" || r.S("serial_no") == req.S("serial_no")) && (req.S("prod_code") == "" || r.S("prod_code") == req.S("prod_code"))).ToList();
+            decimal locked = locks.Sum(r => r.D("frozen_amount"));
+            decimal left = req.D("unlock_amount") > 0 ? req.D("unlock_amount") : locked;
+            if (locked <= 0)
+                throw new T2Exception(1016, "没有可解锁的锁定记录");
+            if (left > locked)
+                throw new T2Exception(1017, "解锁数量超过未解锁数量" + locked);
+            var done = new List<Row>();
+            foreach (Row r in locks.Where(r => r.D("frozen_amount") > 0))
+            {
+                decimal take = Math.Min(left, r.D("frozen_amount"));
+                if (take <= 0)
+                    break;
+                left -= take;
+                Row h = Hold(r.S("fund_account"), r.S("prod_code"), false);
+                h["frozen_amount"] = h.D("frozen_amount") - take;
+                r["frozen_amount"] = r.D("frozen_amount") - take;
+                r["released_amount"] = r.D("released_amount") + take;
+                r["status"] = r.D("frozen_amount") == 0 ? "1" : "2";
+                var un = new Row
+                {
+                    ["kind"] = "unlock", ["serial_no"] = (++lastNo).ToString(), ["lock_no"] = r.S("serial_no"), ["fund_account"] = r.S("fund_account"),
+                    ["prod_code"] = r.S("prod_code"), ["side"] = r.S("side"), ["amount"] = take, ["status"] = "1", ["priority"] = "2",
+                    ["apply_subsystem"] = "c", ["confirm_subsystem"] = "c", ["apply_oper"] = r.S("fund_account"), ["confirm_oper"] = r.S("fund_account"),
+                    ["apply_event"] = "申请解锁", ["confirm_event"] = "解锁确认", ["init_date"] = today, ["init_time"] = DateTime.Now.ToString("HHmmss"),
+                    ["confirm_time"] = DateTime.Now.ToString("HHmmss"), ["remark"] = "",
+                };
+                tables["record"].Add(un);
+                done.Add(new Row(un));
+            }
+            return done;
+        }
+
+        private List<Row> Summary(Row req)
+        {
             Row acc = Account(req.S("fund_account"));
             var list = new List<Row>();
             foreach (string code in tables["deal"].Where(d => d.S("fund_account") == acc.S("fund_account") && d.S("init_date") == today)
@@ -57,7 +131,7 @@ namespace TORREBEX.Communication
                     ["UPDOWN"] = g.D("price") - open,
                 });
             }
-            rows = list;
+            return list;
         }
     }
 }
