@@ -45,7 +45,7 @@ namespace Privirio.Continuous.Query
     /// <summary>
     /// 查询功能号与币种
     /// </summary>
-    public static class Define
+    public static partial class Define
     {
         public const int PID_QueryHold = T2FuncCons.QueryHold;
         public const int PID_HisHold = T2FuncCons.QueryHold_HisAndToday;

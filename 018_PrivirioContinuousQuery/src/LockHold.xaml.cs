@@ -223,7 +223,7 @@ namespace Privirio.Continuous.Query
 
             // The range is set before Value so the new quantity is not clamped by the previous
             // hold's maximum. The value defaults to the full lockable quantity.
-            numAmount.Maximum = Convert.ToDouble(num);
+            numAmount.Maximum = num;
             numAmount.Minimum = 0;
             if (num < 0)
             {
@@ -231,7 +231,7 @@ namespace Privirio.Continuous.Query
             }
             else
             {
-                numAmount.Value = Convert.ToDouble(num);
+                numAmount.Value = num;
             }
         }
         #endregion
@@ -687,13 +687,13 @@ namespace Privirio.Continuous.Query
                       
             // Value is assigned before Maximum and Minimum are changed, so it can be coerced by
             // the range left over from the previous selection.
-            numAmount.Value = Convert.ToDouble(lockSelectedItem.CanLockQty); 
+            numAmount.Value = lockSelectedItem.CanLockQty; 
 
             // For a lock record the allowed range is from its own CanLockQty up to three times
             // that. For example, CanLockQty 100 allows 100 to 300. A null CanLockQty gives a
             // maximum of 0.
-            numAmount.Maximum = Convert.ToDouble((lockSelectedItem.CanLockQty * 3).GetValueOrDefault());
-            numAmount.Minimum = Convert.ToDouble(lockSelectedItem.CanLockQty);
+            numAmount.Maximum = (lockSelectedItem.CanLockQty * 3).GetValueOrDefault();
+            numAmount.Minimum = lockSelectedItem.CanLockQty;
         }
 
         /// <summary>

@@ -15,7 +15,7 @@ namespace Privirio.Continuous.Query
     using System.Threading.Tasks;
     using System.Collections.Concurrent;
 
-    public class LockHoldViewModel : QueryViewModelBase
+    public partial class LockHoldViewModel : QueryViewModelBase
     {
         private string mLockedNo;
         private string mLockedStatus;

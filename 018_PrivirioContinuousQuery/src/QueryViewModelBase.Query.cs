@@ -23,5 +23,24 @@ namespace Privirio.Continuous.Query
         /// 页面按钮栏的按钮
         /// </summary>
         public ObservableCollection<ButtonInfoModel> ExButton { get; set; }
+
+        /// <summary>
+        /// 承载查询页的窗口
+        /// </summary>
+        public IQueryWindow Window { get; set; }
+    }
+
+    /// <summary>
+    /// 查询窗口: 关闭, 导出, 过滤, 按过滤条件返回
+    /// </summary>
+    public interface IQueryWindow
+    {
+        void Close();
+
+        void Export();
+
+        void Filter();
+
+        void Back(System.Collections.Generic.Dictionary<string, string> filter);
     }
 }

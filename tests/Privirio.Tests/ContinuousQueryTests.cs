@@ -1,5 +1,6 @@
 using System.Data;
 using COM.Model;
+using COM.TQ;
 using Privirio.Continuous.T2;
 using TORREBEX.Communication;
 using TORREBEX.Pub.DataAccess;
@@ -115,6 +116,38 @@ namespace Privirio.Tests
             Assert.True(T2Service.UnLockPosition("200001", 0m, no, null, null, out result), result);
             Assert.Equal("1", Send(T2FuncCons.QueryLock, "serial_no", no).Rows[0]["slstate"]);
             Assert.Equal(enable, EnableAmount());
+        }
+
+        [Fact]
+        public void HoldLockThroughTheLockUrlShowsInTheWorkersRows()
+        {
+            decimal before = Convert.ToDecimal(HoldWorkerRow()["H_NUM"]);
+            var input = new LockHoldInputModel { TradeAccount = "200001", GoodsCode = "700001", LockAmount = "5" };
+            TradeCommonProcessor.SendNoCallBack(new SingleMessage(T2Message.LockedHoldUrl, input), out string error);
+            Assert.Equal("", error);
+
+            DataRow hold = HoldWorkerRow();
+            Assert.Equal(before - 5m, Convert.ToDecimal(hold["H_NUM"]));
+            Assert.Equal("1", hold["H_COUNT"]);
+            DataTable locks = Worker("Privirio.Continuous.Query.LockPositionQueryWorker.dll", "200001", "", "", "");
+            Assert.Contains(locks.Rows.Cast<DataRow>(), r => (decimal)r["amount"] == 5m && r["status"].ToString() == "0");
+
+            input.LockAmount = (before + 1m).ToString();
+            TradeCommonProcessor.SendNoCallBack(new SingleMessage(T2Message.LockedHoldUrl, input), out error);
+            Assert.Contains("可用持仓不足", error);
+        }
+
+        private static DataRow HoldWorkerRow()
+        {
+            return Worker("Privirio.Continuous.Query.LockHoldQueryWorker.dll", "200001", "", "全部", "700001").Rows[0];
+        }
+
+        private static DataTable Worker(string worker, params object[] args)
+        {
+            var answer = new TaskCompletionSource<DataTable>();
+            BackgroundDispatcher.GetInstance().Push("", worker, args, (m, t) => answer.TrySetResult(t));
+            Assert.True(answer.Task.Wait(5000));
+            return answer.Task.Result;
         }
 
         private static decimal EnableAmount()

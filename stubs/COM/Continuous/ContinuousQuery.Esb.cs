@@ -64,14 +64,6 @@ namespace TORREBEX.Pub.DataAccess
 
 namespace TORREBEX.Communication
 {
-    public enum MessageType
-    {
-        Request,
-        Info,
-        Ask,
-        Error,
-    }
-
     /// <summary>Sends a request of the continuous-trading queries to the trading server.</summary>
     public static class ContinuousChannel
     {
@@ -85,11 +77,17 @@ namespace TORREBEX.Communication
             }
         }
 
-        /// <summary>Synchronous request; fund_account is the continuous account unless given.</summary>
+        /// <summary>Synchronous request; fund_account is the continuous account unless given (null: none is sent).</summary>
         public static IT2ESBMessage Send(int funcNo, IDictionary<string, object> fields, out DataTable table)
         {
-            var keys = new List<string> { "fund_account" };
-            var values = new List<object> { fields.ContainsKey("fund_account") && Convert.ToString(fields["fund_account"]) != "" ? fields["fund_account"] : Account };
+            var keys = new List<string>();
+            var values = new List<object>();
+            object account = fields.ContainsKey("fund_account") ? fields["fund_account"] : "";
+            if (account != null)
+            {
+                keys.Add("fund_account");
+                values.Add(Convert.ToString(account) != "" ? account : Account);
+            }
             foreach (var kv in fields.Where(f => f.Key != "fund_account"))
             {
                 keys.Add(kv.Key);

@@ -1,6 +1,6 @@
 // HsDataGrid, HsNumericUpDown and HsComboBox members the continuous-trading query pages (018) use:
 // an event when the grid is scrolled down to its last row (the pages then load the next page
-// of rows), the number box as text, selecting a combo box entry by its text.
+// of rows), the number box as text and its bounds, selecting a combo box entry by its text.
 using System.Windows;
 using System.Windows.Controls;
 
@@ -35,6 +35,12 @@ namespace TORREBEX.WPF.Controls
 {
     public partial class HsNumericUpDown
     {
+        /// <summary>Largest value the box takes (none: no bound).</summary>
+        public decimal? Maximum { get; set; }
+
+        /// <summary>Smallest value the box takes (none: no bound).</summary>
+        public decimal? Minimum { get; set; }
+
         /// <summary>The box's text (the order amend window reads and sets the number as text).</summary>
         public string Content
         {

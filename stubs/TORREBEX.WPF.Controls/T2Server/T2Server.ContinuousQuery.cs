@@ -43,6 +43,7 @@ namespace TORREBEX.Communication
         {
             Row rec = Apply(req, "lock", true);
             string now = DateTime.Now.ToString("HHmmss");
+            rec["amount"] = req.D("amount");
             rec["side"] = "1";
             rec["released_amount"] = 0m;
             rec["lock_type"] = "持仓锁定";
