@@ -15,9 +15,7 @@ using DB.Database;
 using PRIVIRIO.Controls;
 using TORREBEX.Communication;
 using TORREBEX.WPF.Core;
-using Privirio.Continuous.Query.ContinuousContract.ExportExcel;
 using Privirio.Continuous.Query.ContinuousContract.HoldDetail;
-using Privirio.Continuous.Report;
 using COM;
 
 namespace Privirio.Continuous.Query
@@ -405,7 +403,7 @@ namespace Privirio.Continuous.Query
         /// </summary>
         /// <param name="esbmsg"></param>
         /// <param name="dataTable"></param>
-        private void Callback(IT2ESBMessage esbmsg, DataTable dataTable)
+        protected override void Callback(IT2ESBMessage esbmsg, DataTable dataTable)
         {
             // The tag comes back in Header.AdditionalInfo. Receipt and support tags are checked
             // first, and anything else is treated as hold detail.

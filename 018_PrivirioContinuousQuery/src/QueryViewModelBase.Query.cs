@@ -1,11 +1,16 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Xml.Linq;
 using COM.Model;
+using TORREBEX.Communication;
 
 namespace Privirio.Continuous.Query
 {
     /// <summary>
-    /// 查询基类: 导出用的查询结果与按钮栏
+    /// 查询基类: 导出用的查询结果, 按钮栏, 命名查询服务
     /// </summary>
     public partial class QueryViewModelBase
     {
@@ -28,6 +33,70 @@ namespace Privirio.Continuous.Query
         /// 承载查询页的窗口
         /// </summary>
         public IQueryWindow Window { get; set; }
+
+        /// <summary>
+        /// 命名查询服务 (服务名最后一段 "shengshengHold_键") → 功能号. 质押 (支取) 列表无现成功能号, 用 021 号段中下一个空号 315198
+        /// </summary>
+        private static readonly Dictionary<string, int> services = new Dictionary<string, int>
+        {
+            { HoldDetailViewModelConst.QueryHoldDetailKey, 305636 },
+            { HoldDetailViewModelConst.QuerySupportListKey, 315198 },
+            { HoldDetailViewModelConst.QuerySupportKey, 315198 },
+            { HoldDetailViewModelConst.QueryReceiptKey, 304392 },
+        };
+
+        /// <summary>
+        /// 请求字段名 → 交易服务的字段名
+        /// </summary>
+        private static readonly Dictionary<string, string> serviceFields = new Dictionary<string, string>
+        {
+            { "ExchageId", "market_id" }, { "VarietyCode", "variety_code" },
+        };
+
+        /// <summary>
+        /// 查询进行中
+        /// </summary>
+        public bool IsLoading
+        {
+            get { return GetProperty(() => IsLoading); }
+            set { SetProperty(() => IsLoading, value); }
+        }
+
+        /// <summary>
+        /// 正在加载下一页
+        /// </summary>
+        public bool IsLoadNextPage { get; set; }
+
+        /// <summary>
+        /// 调用命名查询服务: 请求字段取自 xmlData, 应答 (消息头带回 key) 交给 Callback; async 时在后台线程
+        /// </summary>
+        protected void RunService(string serviceName, Dictionary<string, object> esbDic, string xmlData, bool async, string key)
+        {
+            string name = serviceName.Substring(serviceName.LastIndexOf('_') + 1);
+            var fields = XElement.Parse(xmlData).Elements().Where(e => e.Value != "")
+                .ToDictionary(e => serviceFields.ContainsKey(e.Name.LocalName) ? serviceFields[e.Name.LocalName] : e.Name.LocalName, e => (object)e.Value);
+            System.Action run = () =>
+            {
+                DataTable dt;
+                IT2ESBMessage msg = ContinuousChannel.Send(services[name], fields, out dt);
+                msg.Header.AdditionalInfo = key;
+                Callback(msg, dt);
+            };
+            if (async)
+                Task.Run(run);
+            else
+                run();
+        }
+
+        /// <summary>
+        /// 命名查询的应答: 记下结果表, 结束加载
+        /// </summary>
+        protected virtual void Callback(IT2ESBMessage esbmsg, DataTable dataTable)
+        {
+            ResSet = dataTable;
+            IsLoading = false;
+            OnRefreshFinished();
+        }
     }
 
     /// <summary>

@@ -4,7 +4,7 @@ using TORREBEX.WPF.Core;
 namespace Privirio.Continuous.Query
 {
     //仓单查询模型
-    public class ReceiptModel : ViewModelBase
+    public partial class ReceiptModel : ViewModelBase
     {
         public int Index { get; set; }//序号
 

@@ -1,6 +1,7 @@
 using System.Data;
 using COM.Model;
 using COM.TQ;
+using Privirio.Continuous.Query.ContinuousContract.HoldDetail;
 using Privirio.Continuous.T2;
 using TORREBEX.Communication;
 using TORREBEX.Pub.DataAccess;
@@ -135,6 +136,41 @@ namespace Privirio.Tests
             input.LockAmount = (before + 1m).ToString();
             TradeCommonProcessor.SendNoCallBack(new SingleMessage(T2Message.LockedHoldUrl, input), out error);
             Assert.Contains("可用持仓不足", error);
+        }
+
+        [Fact]
+        public void PledgeApplyAndRevokeChangeTheHoldingAndThePledgeList()
+        {
+            decimal enable = EnableAmount();
+            HoldResponse<HoldSupportModel> applied = HoldDetailHttpClient.PostApplyBatch(
+                new HoldBatchSupportRequest(new[] { new SupportItemRequest { goodsCode = "700001", holdDetailNo = "700001", holdAmount = 3m } }, "R0001"));
+            Assert.Equal(0, applied.Code);
+            Assert.Equal("700001 3", HoldSupportModel.BuildSuccessSummary(applied.Data));
+            Assert.Equal(enable - 3m, EnableAmount());
+
+            DataRow pledge = Send(315198, "prod_code", "700001").Select("SUPPORT_AMT = 3").Last();
+            Assert.Equal("R0001", pledge["RECEIPT_NO"]);
+            Assert.Equal(0m, pledge["HANDLE_AMT"]);
+            string no = pledge["BEF_JM_NO"].ToString();
+
+            Assert.Equal(0, HoldDetailHttpClient.PostRevoke(new HoldMortgageRequest("[\"" + no + "\"]", "u001", "127.0.0.1", "")).Code);
+            Assert.Equal(enable, EnableAmount());
+            Assert.DoesNotContain(Send(315198, "prod_code", "700001").Rows.Cast<DataRow>(), r => r["BEF_JM_NO"].ToString() == no);
+            HoldResponse<HoldSupportModel> again = HoldDetailHttpClient.PostRevoke(new HoldMortgageRequest("[\"" + no + "\"]", "u001", "127.0.0.1", ""));
+            Assert.Equal(-1, again.Code);
+            Assert.Contains("不存在", again.Msg);
+        }
+
+        [Fact]
+        public void HoldDetailRowsCarryTheColumnsTheHoldDetailPageReads()
+        {
+            DataTable dt = Send(305636, "prod_code", "700001");
+            foreach (string c in "HOLD_DETAIL_NO B_DATE RECEIPT_NO BEF_JM_NO TRANS_REASON_TYPE BIZ_DATE TRANS_AMT CLIENT_CODE CLIENT_NAME PROD_CODE PROD_NAME SUB_PROD_CODE BASIS_QTY UNIT_CODE BEF_JM_DAY IS_FUND_OCCUPATION HANDLE_AMT VARIETY_CODE VARIETY_NAME".Split(' '))
+                Assert.True(dt.Columns.Contains(c), c);
+            DataRow row = dt.Rows[0];
+            Assert.Equal("张三", row["CLIENT_NAME"]);
+            Assert.Equal("AG", row["VARIETY_CODE"]);
+            Assert.Equal(row["enable_amount"], row["TRANS_AMT"]);
         }
 
         private static DataRow HoldWorkerRow()

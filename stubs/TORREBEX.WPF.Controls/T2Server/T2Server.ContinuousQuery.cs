@@ -12,6 +12,10 @@
 //            comes free, released_amount grows, status becomes 2 (part) or 1 (all released).
 //            Each lock touched gets an unlock record (kind unlock, lock_no); they are the answer.
 //            No open lock, or more than is locked, is an error.
+//   detail   305636/315198/304392 (hold detail, pledges, receipts of the hold-detail page): the
+//            rows of table of= (hold, or records of kind=; open="1" keeps status 0) with the
+//            account's client_name and the goods' variety_code added, and every column named in
+//            cols= (text, empty) and zero= (numbers, 0) that a row lacks.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -36,7 +40,28 @@ namespace TORREBEX.Communication
                 case "unlock":
                     rows = Unlock(req);
                     break;
+                case "detail":
+                    rows = Detail(f, req);
+                    break;
             }
+        }
+
+        private List<Row> Detail(XElement f, Row req)
+        {
+            var list = Select((string)f.Attribute("of"), req, f).Where(r => (string)f.Attribute("open") != "1" || r.S("status") == "0").ToList();
+            foreach (Row r in list)
+            {
+                Row acc = tables["account"].FirstOrDefault(a => a.S("fund_account") == r.S("fund_account"));
+                Row g = tables["goods"].FirstOrDefault(x => x.S("prod_code") == r.S("prod_code"));
+                r["client_name"] = acc == null ? "" : acc.S("client_name");
+                if (!r.ContainsKey("variety_code"))
+                    r["variety_code"] = g == null ? "" : g.S("variety_code");
+                foreach (string c in ((string)f.Attribute("cols") ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Where(c => !r.ContainsKey(c)))
+                    r[c] = "";
+                foreach (string c in ((string)f.Attribute("zero") ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Where(c => !r.ContainsKey(c)))
+                    r[c] = 0m;
+            }
+            return list;
         }
 
         private Row Lock(Row req)
