@@ -24,7 +24,7 @@ namespace Privirio.Continuous.Query
     /// Screen model for the hold-detail page. Every back-end query is tagged with a fresh GUID, and
     /// the shared Callback uses that tag to decide which list the returned table fills.
     /// </summary>
-    public class HoldDetailViewModel : QueryViewModelBase
+    public partial class HoldDetailViewModel : QueryViewModelBase
     {
         /// <summary>
         /// Request tags of hold-detail queries. Callback never looks them up: any tag not found in

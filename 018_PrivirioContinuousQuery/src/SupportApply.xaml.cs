@@ -1,8 +1,4 @@
-using Privirio.Continuous.T2.CommonTable;
-using COMTable = TORREBEX.Communication.Data;
 using HSCFCom = TORREBEX.Communication;
-using TORREBEX.WPF.Core.WCF.CommunicationSvrAccess;
-using TORREBEX.WPF.Core.WCF.TcpCommunicateSvrAccess;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,7 +9,6 @@ using COM.Model;
 using Privirio.Continuous.T2.Com.ComModel;
 using System.Data;
 using Privirio.Continuous.T2.Com.ComBusmanage;
-using Privirio.Continuous.T2.Print;
 using Privirio.Continuous.T2.Com.ComEnum;
 using Privirio.Continuous.Query;
 

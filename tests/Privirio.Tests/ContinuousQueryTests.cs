@@ -2,6 +2,7 @@ using System.Data;
 using COM.Model;
 using COM.TQ;
 using Privirio.Continuous.Query.ContinuousContract.HoldDetail;
+using Privirio.Continuous.T2.Com.ComBusmanage;
 using Privirio.Continuous.T2;
 using TORREBEX.Communication;
 using TORREBEX.Pub.DataAccess;
@@ -159,6 +160,30 @@ namespace Privirio.Tests
             HoldResponse<HoldSupportModel> again = HoldDetailHttpClient.PostRevoke(new HoldMortgageRequest("[\"" + no + "\"]", "u001", "127.0.0.1", ""));
             Assert.Equal(-1, again.Code);
             Assert.Contains("不存在", again.Msg);
+        }
+
+        [Fact]
+        public void PledgeWithdrawThroughTheTeamWorkChannelRevokesTheSelectedPledges()
+        {
+            Assert.True(T2Service.SupportApply("700001", "700001", 2m, "R0001", out string result), result);
+            HoldDetailModel pledge = ComFunc.GetSupportApplyInfo("700001").Last();
+            Assert.Equal(2m, pledge.holdamount);
+            var selected = new List<HoldDetailModel> { pledge };
+
+            Assert.Equal(-1, Perform(COM.Func.ServiceName.Innerservice, selected, out TORREBEX.Communication.SendPackage receive));
+            Assert.Contains(pledge.accno, receive.ErrorInfo);
+            Assert.Equal(0, Perform(COM.Func.ServiceName.Topublicservice, selected, out receive));
+            Assert.Equal(0, Perform(COM.Func.ServiceName.Innerservice, selected, out receive));
+            Assert.DoesNotContain(ComFunc.GetSupportApplyInfo("700001"), p => p.accno == pledge.accno);
+            Assert.NotEqual(0, Perform(COM.Func.ServiceName.Topublicservice, selected, out receive));
+        }
+
+        private static int Perform(COM.Func.ServiceName service, List<HoldDetailModel> rows, out TORREBEX.Communication.SendPackage receive)
+        {
+            var send = new TORREBEX.Communication.SendPackage();
+            send.AddStruct("INRPINFO", 0, ComFunc.SetBusiSubIndexStruct(rows));
+            receive = new TORREBEX.Communication.SendPackage();
+            return TeamWorkAPI.getInstance().PerformeTradeEx((int)COM.MessageType.TMMessageTypeTradeInnerB, (int)service, (int)COM.TradeType.DealCuzstoCnclaim, ref send, ref receive);
         }
 
         [Fact]

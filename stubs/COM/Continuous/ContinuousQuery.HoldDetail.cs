@@ -2,7 +2,8 @@
 // model (018 HoldDetailViewModel) uses: the hold-detail/support/receipt row members of
 // COM.Model.HoldDetailModel (see ContinuousT2Models.cs), code-and-name pairs (CodeModel), the
 // session's exchange settings (BaseInfo) and the query-name prefix of the named services
-// (Current4Oracle; the services themselves are routed by the query view model base).
+// (Current4Oracle; the services themselves are routed by the query view model base), and the
+// freeze records' columns of the pledge withdraw page (018 SupportApply).
 using TORREBEX.Communication;
 
 namespace COM.Model
@@ -48,6 +49,25 @@ namespace COM.Model
         public string Date { get; set; }
         public string BillReasonType { get; set; }
         public CodeModel MemberCode { get; set; }
+
+        // 冻结记录 (支取申请页的列)
+        public bool isChecked { get; set; }
+        public int? cogntype { get; set; }
+        public int importflag { get; set; }
+        public int freezeunfrozenchildstatus { get; set; }
+        public string prodcode { get; set; }
+        public decimal holdamount { get; set; }
+        public string cusacct { get; set; }
+        public string accno { get; set; }
+        public string acctype { get; set; }
+        public string accseq { get; set; }
+        public string holdbrchno { get; set; }
+        public string holddate { get; set; }
+        public string holdtlrno { get; set; }
+        public string holdtransrefno { get; set; }
+        public string freezeunfrozenreason { get; set; }
+        public string remark { get; set; }
+        public string operatetime { get; set; }
 
         /// <summary>The goods of the hold (its product code).</summary>
         public CodeModel WarrantGoods

@@ -1,6 +1,6 @@
 // Members of the platform's message box (TORREBEX.WPF.Controls.HsMessageBox) that the
 // continuous-trading pages (018) use: a message of a kind (info, question, error, or an ESB
-// request's kind) and a view shown as a pop-in window (HsPopIn).
+// request's kind), a one-line prompt and a view shown as a pop-in window (HsPopIn).
 using System.Windows;
 using System.Windows.Controls;
 using TORREBEX.Communication;
@@ -32,6 +32,23 @@ namespace TORREBEX.WPF.Controls
         public static HsPopIn FromWindow(UserControl view, string title)
         {
             return new HsPopIn(view, title);
+        }
+    }
+
+    public static class HsPromptDialog
+    {
+        /// <summary>Asks for one line of text; null when cancelled.</summary>
+        public static string PromptSimple(string title, string message, string defaultValue, Window owner)
+        {
+            var box = new TextBox { Text = defaultValue ?? "", MinWidth = 200, Margin = new Thickness(0, 6, 0, 6) };
+            var ok = new Button { Content = "确定", IsDefault = true, Width = 70, HorizontalAlignment = HorizontalAlignment.Right };
+            var panel = new StackPanel { Margin = new Thickness(10) };
+            panel.Children.Add(new TextBlock { Text = message });
+            panel.Children.Add(box);
+            panel.Children.Add(ok);
+            var w = new Window { Title = title, Content = panel, Owner = owner, SizeToContent = SizeToContent.WidthAndHeight, WindowStartupLocation = WindowStartupLocation.CenterOwner };
+            ok.Click += (s, e) => w.DialogResult = true;
+            return w.ShowDialog() == true ? box.Text.Trim() : null;
         }
     }
 
