@@ -1,6 +1,7 @@
 using TORREBEX.WPF.Controls;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Markup;
@@ -42,51 +43,118 @@ namespace Privirio.Continuous.Query
         //点击全部按钮改变标识
         private bool isAllS = true;
 
-        /// <summary>
-        /// Neither marketId nor lockedNo is stored by the constructor.
-        /// </summary>
         public LockDetail(string marketId, string lockedNo)
         {
             // The DataContext is set before InitializeComponent so the grid ItemsSource bindings
             // resolve against the view model as soon as the XAML loads.
             base.DataContext = this.vm;
             this.InitializeComponent();
+            vm.MarketId = marketId;
+            vm.LockedNo = lockedNo;
+            tradeAccount = TORREBEX.Communication.ContinuousChannel.Account;
+            vm.LoadPage();
         }
 
         private void btnQuery_Click(object sender, RoutedEventArgs e)
         {
+            ClearPicked();
+            vm.Refresh();
         }
 
+        /// <summary>
+        /// 解锁所选明细: 数量为各明细解锁数量之和
+        /// </summary>
         private void btnConfirm_Click(object sender, RoutedEventArgs e)
         {
+            longUnLockPositionDetail = listLockDetailP.Select(kv => new COM.Model.LockedDetailModel { LockedDetailNo = vm.ListPurchaseLocked[kv.Key].Id, Amount = kv.Value }).ToList();
+            shortUnLockPositionDetail = listLockDetailS.Select(kv => new COM.Model.LockedDetailModel { LockedDetailNo = vm.ListSaleLocked[kv.Key].Id, Amount = kv.Value }).ToList();
+            if (purchaseAmount + saleAmount <= 0)
+            {
+                MessageBox.Show("请选择要解锁的明细");
+                return;
+            }
+            string msg;
+            bool ok = vm.UnLockHold(tradeAccount, purchaseAmount + saleAmount, vm.LockedNo, longUnLockPositionDetail, shortUnLockPositionDetail, out msg);
+            MessageBox.Show(msg);
+            if (ok)
+            {
+                ClearPicked();
+                vm.Refresh();
+            }
         }
 
         private void btnCancel_Click(object sender, RoutedEventArgs e)
         {
+            Close();
         }
 
         private void HsPurchaseCheckBox_Checked(object sender, RoutedEventArgs e)
         {
+            Pick(listLockDetailP, vm.ListPurchaseLocked, sender, true, true);
         }
 
         private void HsPurchaseCheckBox_Unchecked(object sender, RoutedEventArgs e)
         {
+            Pick(listLockDetailP, vm.ListPurchaseLocked, sender, false, true);
         }
 
         private void HsPurchaseNumericUpDown_ValueChanged(object sender, RoutedPropertyChangedEventArgs<decimal?> e)
         {
+            var row = (sender as FrameworkElement)?.DataContext as LockedHoldModel;
+            if (row == null)
+                return;
+            row.PurchaseNumber = e.NewValue;
+            Pick(listLockDetailP, vm.ListPurchaseLocked, sender, listLockDetailP.ContainsKey(vm.ListPurchaseLocked.IndexOf(row)), true);
         }
 
         private void HsSaleCheckBox_Checked(object sender, RoutedEventArgs e)
         {
+            Pick(listLockDetailS, vm.ListSaleLocked, sender, true, false);
         }
 
         private void HsSaleCheckBox_Unchecked(object sender, RoutedEventArgs e)
         {
+            Pick(listLockDetailS, vm.ListSaleLocked, sender, false, false);
         }
 
         private void HsSaleNumericUpDown_ValueChanged(object sender, RoutedPropertyChangedEventArgs<decimal?> e)
         {
+            var row = (sender as FrameworkElement)?.DataContext as LockedHoldModel;
+            if (row == null)
+                return;
+            row.SaleNumber = e.NewValue;
+            Pick(listLockDetailS, vm.ListSaleLocked, sender, listLockDetailS.ContainsKey(vm.ListSaleLocked.IndexOf(row)), false);
+        }
+
+        /// <summary>
+        /// 选中或取消一行明细 (键为行号), 数量为输入的解锁数量, 未输入时为该明细数量; 重算合计
+        /// </summary>
+        private void Pick(Dictionary<int, decimal> picked, IList<LockedHoldModel> rows, object sender, bool on, bool purchase)
+        {
+            var row = (sender as FrameworkElement)?.DataContext as LockedHoldModel;
+            int key = rows == null || row == null ? -1 : rows.IndexOf(row);
+            if (key < 0)
+                return;
+            if (on)
+                picked[key] = (purchase ? row.PurchaseNumber : row.SaleNumber) ?? row.Amount;
+            else
+                picked.Remove(key);
+            Sum();
+        }
+
+        private void Sum()
+        {
+            purchaseAmount = listLockDetailP.Values.Sum();
+            saleAmount = listLockDetailS.Values.Sum();
+            vm.PurchaseUnLockAmount = purchaseAmount;
+            vm.SaleUnLockAmount = saleAmount;
+        }
+
+        private void ClearPicked()
+        {
+            listLockDetailP.Clear();
+            listLockDetailS.Clear();
+            Sum();
         }
 
         /// <summary>
@@ -115,6 +183,7 @@ namespace Privirio.Continuous.Query
 
         private void window_Closed(object sender, EventArgs e)
         {
+            vm.UnLoadPage();
         }
 
         private void dgPurchaseLocked_HsDataGridScrollChanged(object sender, RoutedEventArgs e)
@@ -125,12 +194,27 @@ namespace Privirio.Continuous.Query
         {
         }
 
+        /// <summary>
+        /// 全选或全不选买权益明细 (交替)
+        /// </summary>
         private void btnAllP_Click(object sender, RoutedEventArgs e)
         {
+            PickAll(listLockDetailP, vm.ListPurchaseLocked, isAllP, true);
+            isAllP = !isAllP;
         }
 
         private void btnAllS_Click(object sender, RoutedEventArgs e)
         {
+            PickAll(listLockDetailS, vm.ListSaleLocked, isAllS, false);
+            isAllS = !isAllS;
+        }
+
+        private void PickAll(Dictionary<int, decimal> picked, IList<LockedHoldModel> rows, bool all, bool purchase)
+        {
+            picked.Clear();
+            for (int i = 0; all && rows != null && i < rows.Count; i++)
+                picked[i] = (purchase ? rows[i].PurchaseNumber : rows[i].SaleNumber) ?? rows[i].Amount;
+            Sum();
         }
     }
 }

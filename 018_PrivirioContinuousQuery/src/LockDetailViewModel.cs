@@ -14,7 +14,7 @@ using System.Linq;
 
 namespace Privirio.Continuous.Query
 {
-    public class LockDetailViewModel : QueryViewModelBase
+    public partial class LockDetailViewModel : QueryViewModelBase
     {
         private Dictionary<string, string> dicPurchaseLocked;
         private Dictionary<string, string> dicSaleLocked;

@@ -89,6 +89,32 @@ namespace Privirio.Continuous.Query
         }
 
         /// <summary>
+        /// 查询中的加载提示
+        /// </summary>
+        protected LoadingControl loadingControl = new LoadingControl();
+
+        public class LoadingControl
+        {
+            public bool IsBusy { get; set; }
+        }
+
+        /// <summary>
+        /// 发送 VT 查询 (系列号 seriesId 的字段在 t2Message 中), 应答在后台线程依次交给各回调
+        /// </summary>
+        protected void SendQueryT2ESBMessage(string seriesId, List<System.Action<IT2ESBMessage, DataTable>> callbacks, List<string> maintenanceNames,
+            Dictionary<string, Dictionary<string, string>> body, Dictionary<string, Dictionary<string, string>> t2Message)
+        {
+            loadingControl.IsBusy = true;
+            Task.Run(() =>
+            {
+                DataTable dt;
+                IT2ESBMessage msg = COM.T2Com.T2ESBCommunication.CreateInstance().Query(seriesId, t2Message, out dt);
+                foreach (System.Action<IT2ESBMessage, DataTable> callback in callbacks)
+                    callback(msg, dt);
+            });
+        }
+
+        /// <summary>
         /// 命名查询的应答: 记下结果表, 结束加载
         /// </summary>
         protected virtual void Callback(IT2ESBMessage esbmsg, DataTable dataTable)

@@ -211,6 +211,32 @@ namespace Privirio.Tests
             return answer.Task.Result;
         }
 
+        [Fact]
+        public void LockDetailRowsAndUnlockGoThroughTheVtLayer()
+        {
+            Assert.True(T2Service.LockPosition("200001", "700001", 8m, null, null, out string result), result);
+            string no = Send(T2FuncCons.QueryLock, "fund_account", "200001").Select("nnot_release_namount = 8").Last()["serial_no"].ToString();
+
+            DataRow detail = VtDetail(no);
+            Assert.Equal(8m, detail["VT478"]);
+            Assert.Equal("B", detail["VT477"]);
+            Assert.Equal(new DateTime(2099, 12, 31), detail["VT472"]);
+
+            var request = new Dictionary<string, string> { { "AccountType", "200001" }, { "LockedNo", no }, { "UnLockedAmount", "3" } };
+            Assert.True(new COM.T2Com.TradeManagerInMemory().SendUnlockquest("301551", request, null, null, out string msg), msg);
+            Assert.Equal(5m, VtDetail(no)["VT478"]);
+            request["UnLockedAmount"] = "6";
+            Assert.False(new COM.T2Com.TradeManagerInMemory().SendUnlockquest("301551", request, null, null, out msg));
+            Assert.Contains("超过", msg);
+        }
+
+        private static DataRow VtDetail(string lockedNo)
+        {
+            var message = new Dictionary<string, Dictionary<string, string>> { { "VT470", new Dictionary<string, string> { { "LockedNo", lockedNo } } } };
+            Assert.True(COM.T2Com.T2ESBCommunication.CreateInstance().Query("VT470", message, out DataTable dt).IsSuccess);
+            return dt.Rows.Cast<DataRow>().Single();
+        }
+
         private static decimal EnableAmount()
         {
             return (decimal)Send(T2FuncCons.QueryHold, "prod_code", "700001").Rows[0]["enable_amount"];

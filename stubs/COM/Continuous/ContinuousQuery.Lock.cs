@@ -15,8 +15,11 @@ using COM.Msg;
 namespace COM.Model
 {
     /// <summary>A lock of a holding (a lock record, a locked row of a hold, or a locked delivery detail).</summary>
-    public class LockedHoldModel
+    public partial class LockedHoldModel
     {
+        public int order { get; set; }
+        public decimal? PurchaseNumber { get; set; }
+        public decimal? SaleNumber { get; set; }
         public int Index { get; set; }
         public bool IsCanEdit { get; set; }
         public bool State { get; set; }
