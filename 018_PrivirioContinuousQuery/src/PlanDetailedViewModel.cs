@@ -18,7 +18,7 @@ namespace Privirio.Continuous.Query
     /// View model for one contract's open buy-side and sell-side holdings, with their margin and
     /// locked totals. One shared instance is obtained through GetPlanDetailedVm.
     /// </summary>
-    public class PlanDetailedViewModel : QueryViewModelBase
+    public partial class PlanDetailedViewModel : QueryViewModelBase
     {
         private Dictionary<string, string> dicPurchasePlan;
         private Dictionary<string, string> dicSalePlan;

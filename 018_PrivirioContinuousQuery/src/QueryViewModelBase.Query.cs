@@ -30,6 +30,13 @@ namespace Privirio.Continuous.Query
         public ObservableCollection<ButtonInfoModel> ExButton { get; set; }
 
         /// <summary>
+        /// 按钮栏各按钮的可见性 (键为按钮键)
+        /// </summary>
+        public Dictionary<string, System.Windows.Visibility> ExButtonVisibility { get; } = new Dictionary<string, System.Windows.Visibility>();
+
+        public Dictionary<string, System.Windows.Visibility> ButtonVisibility { get; } = new Dictionary<string, System.Windows.Visibility>();
+
+        /// <summary>
         /// 承载查询页的窗口
         /// </summary>
         public IQueryWindow Window { get; set; }

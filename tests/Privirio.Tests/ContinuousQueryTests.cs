@@ -57,20 +57,25 @@ namespace Privirio.Tests
             // fills against the resting sell of 200002 at 3000
             Assert.True(T2Service.SubmitEntrust("200001", "700001", "0", "1", 3100m, 3m, null, "", out string result), result);
 
-            var msg = new ESBMessage(MessageType.Request, (int)TService.TService_Query, (int)TQuery.QUERY_ORDER, (int)EPlatform.EP_EMS);
+            DataRow row = EsbAnswer(TQuery.QUERY_ORDER).Select("GOODS_CODE = '700001'").Single();
+            Assert.Equal("200001", row["TRADE_ACCOUNT"]);
+            Assert.True(row.Field<int?>("BUSINESS_AMOUNT") >= 3);
+            Assert.Equal(3000m, row.Field<decimal>("NEW_PRICE"));
+            Assert.Equal(0m, Convert.ToDecimal(EsbAnswer(TQuery.QUERY_HOLDDETAIL).Select("GOODS_CODE = '700001'").Single()["DIRECTION"]));
+            Assert.Equal(3000m, row.Field<decimal?>("ASK_PRICE"));
+            Assert.Equal(3300m, row.Field<decimal?>("LIMIT_UP"));
+        }
+
+        private static DataTable EsbAnswer(TQuery query)
+        {
+            var msg = new ESBMessage(MessageType.Request, (int)TService.TService_Query, (int)query, (int)EPlatform.EP_EMS);
             var st = new ServerTime();
             st.MAP.Add("tradeAccount", TraderInfoModel.TradeAccount);
             msg.servertimes.Add(st);
             var answer = new TaskCompletionSource<DataTable>();
             EClient.ESBAgent.AsyncCall((int)TService.TService_Query, "3001", msg, (m, t) => answer.TrySetResult(t));
             Assert.True(answer.Task.Wait(5000));
-
-            DataRow row = answer.Task.Result.Select("GOODS_CODE = '700001'").Single();
-            Assert.Equal("200001", row["TRADE_ACCOUNT"]);
-            Assert.True(row.Field<int?>("BUSINESS_AMOUNT") >= 3);
-            Assert.Equal(3000m, row.Field<decimal>("NEW_PRICE"));
-            Assert.Equal(3000m, row.Field<decimal?>("ASK_PRICE"));
-            Assert.Equal(3300m, row.Field<decimal?>("LIMIT_UP"));
+            return answer.Task.Result;
         }
 
         [Fact]

@@ -1,6 +1,6 @@
 // HsDataGrid, HsNumericUpDown and HsComboBox members the continuous-trading query pages (018) use:
 // an event when the grid is scrolled down to its last row (the pages then load the next page
-// of rows), the number box as text and its bounds, selecting a combo box entry by its text.
+// of rows), its row-count text and input flag, the number box as text and its bounds, selecting a combo box entry by its text.
 using System.Windows;
 using System.Windows.Controls;
 
@@ -15,6 +15,12 @@ namespace TORREBEX.WPF.Controls
         {
             EventManager.RegisterClassHandler(typeof(HsDataGrid), ScrollViewer.ScrollChangedEvent, new ScrollChangedEventHandler(OnScrollChanged));
         }
+
+        /// <summary>Text of the row count shown with the grid.</summary>
+        public string lineCount { get; set; }
+
+        /// <summary>The grid's input needs correcting (set when a check of the rows fails).</summary>
+        public bool IsInput { get; set; }
 
         /// <summary>The rows were scrolled down to the last one.</summary>
         public event RoutedEventHandler HsDataGridScrollChanged
