@@ -1,6 +1,7 @@
 // Stand-ins for the trading-client framework's other request channels that the continuous-trading
 // query view models (018) use, all routed to the trading server (UcfContext.T2) for the
-// continuous-trading account (market 2 of the session's account list, else the session account):
+// continuous-trading account (market 2 of the session's account list, else the user's related
+// account of market 2, else the session account):
 //   DataAccess (TORREBEX.Pub.DataAccess)  named server queries: the query name picks a function
 //        number and the names of its positional parameters from the catalogue below;
 //   the ESB agent (TORREBEX.WPF.Library: ESBMessage, ServerTime, EClient.ESBAgent)  the query id
@@ -67,13 +68,26 @@ namespace TORREBEX.Communication
     /// <summary>Sends a request of the continuous-trading queries to the trading server.</summary>
     public static class ContinuousChannel
     {
-        /// <summary>The continuous-trading account: market 2 of the session's accounts, else the session account.</summary>
+        private static string account, accountUser;
+
+        /// <summary>The continuous-trading account: market 2 of the session's accounts, else the user's related
+        /// account of market 2 (314586), else the session account (as 021's T2Service.Account).</summary>
         public static string Account
         {
             get
             {
-                TradeAccountModel a = GlobalData.GetMarketTradeAccount("2").FirstOrDefault();
-                return a != null ? a.TradeAccount : GlobalData.Account;
+                TradeAccountModel a = GlobalData.GetMarketTradeAccount("2").FirstOrDefault(x => !string.IsNullOrEmpty(x.TradeAccount));
+                if (a != null)
+                    return a.TradeAccount;
+                if (accountUser != GlobalData.UserId)
+                {
+                    DataTable dt;
+                    Send(314586, new Dictionary<string, object> { { "fund_account", null }, { "user_id", GlobalData.UserId } }, out dt);
+                    DataRow row = dt == null ? null : dt.Rows.Cast<DataRow>().FirstOrDefault(r => r["market_id"].ToString() == "2");
+                    account = row == null ? null : row["fund_account"].ToString();
+                    accountUser = GlobalData.UserId;
+                }
+                return account ?? GlobalData.Account;
             }
         }
 
