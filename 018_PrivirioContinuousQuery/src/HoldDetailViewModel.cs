@@ -15,9 +15,7 @@ using DB.Database;
 using PRIVIRIO.Controls;
 using TORREBEX.Communication;
 using TORREBEX.WPF.Core;
-using Privirio.Continuous.Query.ContinuousContract.ExportExcel;
 using Privirio.Continuous.Query.ContinuousContract.HoldDetail;
-using Privirio.Continuous.Report;
 using COM;
 
 namespace Privirio.Continuous.Query
@@ -26,7 +24,7 @@ namespace Privirio.Continuous.Query
     /// Screen model for the hold-detail page. Every back-end query is tagged with a fresh GUID, and
     /// the shared Callback uses that tag to decide which list the returned table fills.
     /// </summary>
-    public class HoldDetailViewModel : QueryViewModelBase
+    public partial class HoldDetailViewModel : QueryViewModelBase
     {
         /// <summary>
         /// Request tags of hold-detail queries. Callback never looks them up: any tag not found in
@@ -405,7 +403,7 @@ namespace Privirio.Continuous.Query
         /// </summary>
         /// <param name="esbmsg"></param>
         /// <param name="dataTable"></param>
-        private void Callback(IT2ESBMessage esbmsg, DataTable dataTable)
+        protected override void Callback(IT2ESBMessage esbmsg, DataTable dataTable)
         {
             // The tag comes back in Header.AdditionalInfo. Receipt and support tags are checked
             // first, and anything else is treated as hold detail.

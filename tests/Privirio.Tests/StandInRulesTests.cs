@@ -56,21 +56,6 @@ namespace Privirio.Tests
         }
 
         [Fact]
-        public void UnlockReleasesTheAmountAskedAndKeepsTheRestLocked()
-        {
-            GlobalData.Account = HostSession.ContinuousAccount;
-            decimal frozen = Held("frozen_amount");
-            Assert.True(T2Service.LockPosition(GlobalData.Account, "700001", 30m, null, null, out string result), result);
-
-            Assert.True(T2Service.UnLockPosition_new(GlobalData.Account, 10m, "700001", null, null, out result), result);
-            Assert.Equal(frozen + 20m, Held("frozen_amount"));
-            Assert.False(T2Service.UnLockPosition_new(GlobalData.Account, 25m, "700001", null, null, out result));
-            Assert.Contains("大于锁定数量[20]", result);
-            Assert.True(T2Service.UnLockPosition_new(GlobalData.Account, 20m, "700001", null, null, out result), result);
-            Assert.Equal(frozen, Held("frozen_amount"));
-        }
-
-        [Fact]
         public void RationPageOffersTheUsersAccountsOfTheSessionsMarket()
         {
             var accounts = new ConfirmRationViewModel().LstTradeAccount;
@@ -81,11 +66,6 @@ namespace Privirio.Tests
         private static decimal Funds()
         {
             return (decimal)Ask(T2Func.QueryFunds).Table.Rows[0]["current_balance"];
-        }
-
-        private static decimal Held(string field)
-        {
-            return (decimal)Assert.Single(Ask(T2Service.QueryHold).Table.Select("prod_code = '700001'"))[field];
         }
 
         internal static (IT2ESBMessage Message, DataTable Table) Ask(System.Func<OnReceivedDataTableDelegate, bool> send)

@@ -150,28 +150,6 @@ namespace COM.TradeCore
         public bool needDeposit { get; set; }
     }
 
-    public static class BaseInfo
-    {
-        public static FundInfos FundInfos { get; set; }
-
-        public static List<TradeAccountModel> LstTradeAccount
-        {
-            get { return GlobalData.TradeAccountList; }
-        }
-
-        public static string DEF_BRANCH_NO { get; set; } = string.Empty;
-
-        public static string CUST_ID
-        {
-            get { return GlobalData.UserId; }
-        }
-
-        public static string CUST_NAME
-        {
-            get { return GlobalData.UserId; }
-        }
-    }
-
     public class SbNodeCMD
     {
         public SbNodeCMD(OnReceivedDataTableDelegate callback, Dictionary<string, string> fields, int funcNo)

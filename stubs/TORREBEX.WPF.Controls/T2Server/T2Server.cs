@@ -13,8 +13,7 @@
 //   orders / deals / holds / funds / goods / accounts / records (kind=..)   queries
 //   max      enabled buy/sell amounts and fees for an account, goods and price
 //   apply    record an application of a kind (freeze="1": freezes the holding amount)
-//   revoke   revoke an open application of a kind (releases its freeze, or unlock_amount of it:
-//            the rest stays open; a second revoke of a closed one is refused)
+//   revoke   revoke an open application of a kind (releases its freeze; a second is refused)
 // A query keeps the rows whose fields equal the non-empty text request fields of the same name
 // (fields a row lacks, and those in ignore="..", are not used), book="1" keeps the open orders of
 // all accounts, today="1" keeps today's rows, begin_date/end_date give a
@@ -150,6 +149,7 @@ namespace TORREBEX.Communication
             RunMore(f, req, ref more);  // ops of other streams' partial files (T2Server.*.cs)
             RunSmall(f, req, ref more);  // T2Server.Small.cs
             RunContinuous(f, req, ref more);  // T2Server.Continuous.cs
+            RunContinuousQuery(f, req, ref more);  // T2Server.ContinuousQuery.cs
             if (more != null)
                 return more;
             throw new T2Exception(-1, "功能号[" + (string)f.Attribute("no") + "]未配置处理");
@@ -344,16 +344,12 @@ namespace TORREBEX.Communication
             Row rec = Filter(tables["record"], req).FirstOrDefault(r => r.S("kind") == kind && r.S("status") == "0");
             if (rec == null)
                 throw new T2Exception(1010, "申请记录不存在或已撤销");
-            decimal release = req.D("unlock_amount") > 0 ? req.D("unlock_amount") : rec.D("frozen_amount");
-            if (release > rec.D("frozen_amount") && rec.D("frozen_amount") > 0)
-                throw new T2Exception(1021, "解锁数量[" + release + "]大于锁定数量[" + rec.D("frozen_amount") + "]");
             if (rec.D("frozen_amount") > 0)
             {
                 Row h = Hold(rec.S("fund_account"), rec.S("prod_code"), false);
-                h["frozen_amount"] = h.D("frozen_amount") - release;
-                rec["frozen_amount"] = rec.D("frozen_amount") - release;
+                h["frozen_amount"] = h.D("frozen_amount") - rec.D("frozen_amount");
             }
-            rec["status"] = rec.D("frozen_amount") > 0 ? "0" : "1";
+            rec["status"] = "1";
             return rec;
         }
 
