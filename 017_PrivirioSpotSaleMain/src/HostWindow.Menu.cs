@@ -108,7 +108,6 @@ namespace Privirio.SpotSale.Main
                     };
                     break;
                 case "StockDetail":
-                    HostServers.LoadGoodsInfo();
                     if (Database.QuoteStock == null)
                         Database.QuoteStock = Database.AllStockList?.FirstOrDefault();
                     dlg = new StockDetail();
@@ -122,7 +121,7 @@ namespace Privirio.SpotSale.Main
     }
 
     /// <summary>
-    /// 终端对行情服务器列表与商品合约资料的维护 (行情客户端读的 H5Server.xml; 商品详情读的 T2StockInfoList)
+    /// 终端对行情服务器列表的维护 (行情客户端读的 H5Server.xml) 与公告
     /// </summary>
     public static class HostServers
     {
@@ -158,37 +157,6 @@ namespace Privirio.SpotSale.Main
             string msg = null;
             DataTable dt = T2Operate.SyncSendT2(COM.TradeCore.NotificationInfo.QueryNoticeDetailFunc, "公告查询", new List<string>(), new List<object>(), ref ex, ref msg);
             return dt?.Rows.Cast<DataRow>().OrderByDescending(r => r["init_date"].ToString()).FirstOrDefault();
-        }
-
-        /// <summary>商品合约资料 (交易服务 330023) 放入 SnapShotCaches.T2StockInfoList (价格以分计)</summary>
-        public static void LoadGoodsInfo()
-        {
-            T2Exception ex = null;
-            string msg = null;
-            DataTable dt = T2Operate.SyncSendT2(330023, "商品信息查询", new List<string>(), new List<object>(), ref ex, ref msg);
-            if (dt == null)
-                return;
-            Func<DataRow, string, decimal> Dec = (r, c) => r[c] == DBNull.Value ? 0 : Convert.ToDecimal(r[c]);
-            List<T2StockInfo> list = SnapShotCaches.Instance.T2StockInfoList;
-            list.Clear();
-            foreach (DataRow r in dt.Rows)
-            {
-                list.Add(new T2StockInfo
-                {
-                    StockCode = r["prod_code"].ToString(),
-                    StockName = r["prod_name"].ToString(),
-                    MarketId = r["market_id"].ToString(),
-                    MinLimitAmount = Dec(r, "min_limit_amount"),
-                    PriceStep = Dec(r, "price_step"),
-                    ExchangeUnit = Dec(r, "exchange_unit"),
-                    UpLimitPrice = Dec(r, "up_price") * 100,
-                    DownLimitPrice = Dec(r, "down_price") * 100,
-                    OpenFeeRatio = Dec(r, "fee_rate"),
-                    CloseCurrFeeRatio = Dec(r, "fee_rate"),
-                    LongDeliveryFeeFixing = Dec(r, "delivery_fee") * 100,
-                    ShortDeliveryFeeFixing = Dec(r, "delivery_fee") * 100
-                });
-            }
         }
     }
 }

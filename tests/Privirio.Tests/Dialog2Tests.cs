@@ -48,17 +48,6 @@ namespace Privirio.Tests
     public class Dialog2ServerTests
     {
         [Fact]
-        public void GoodsDetailShowsTheTradingServersGoodsRecordTheHostLoads()
-        {
-            HostServers.LoadGoodsInfo();
-            DB.Database.Database.QuoteStock = new Stock { ProdCode = "600002" };
-
-            var detail = new PRIVIRIO.Controls.Dialog.StockDetailViewModel().CurStock;
-
-            Assert.Equal(("普洱熟茶", 22m, 18m, 0.01m), (detail.StockName, detail.UpLimitPrice, detail.DownLimitPrice, detail.PriceStep));
-        }
-
-        [Fact]
         public void AddedServerJoinsTheListTheQuoteClientReadsOnce()
         {
             string file = Path.Combine(System.AppContext.BaseDirectory, PrivirioConfig.H5ServerPath);
