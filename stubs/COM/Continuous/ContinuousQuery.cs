@@ -16,7 +16,6 @@ using System.Text;
 using COM.Model;
 using TORREBEX.Communication;
 using TORREBEX.WPF.Core;
-using COM.T2;
 
 namespace COM.Const
 {
@@ -168,9 +167,6 @@ namespace TORREBEX.Communication
         /// <summary>业务代码 (功能号) 与市场的字段名</summary>
         public const string ServiceField = "yw_code", MarketField = "jys", SerialField = "jyls";
 
-        /// <summary>关联账户查询的功能号</summary>
-        private const int RelationAccountFunc = 314586;
-
         /// <summary>同步发送; 应答交给 callback, 返回流水号 (失败为空)</summary>
         public string SendSync(Dictionary<string, object> dic, OnReceivedDataTableDelegate callback)
         {
@@ -198,17 +194,11 @@ namespace TORREBEX.Communication
             return dt != null ? Convert.ToString(dic.ContainsKey(SerialField) ? dic[SerialField] : funcNo) : string.Empty;
         }
 
-        /// <summary>会话账户表中该市场的账号, 否则用户关联账户 (314586) 中该市场的, 都没有时为 GlobalData.Account</summary>
+        /// <summary>会话账户表 (登录时填写) 中该市场的账号, 没有时为 GlobalData.Account</summary>
         public static string AccountOf(string market)
         {
             TradeAccountModel model = GlobalData.GetMarketTradeAccount(market).FirstOrDefault(a => !string.IsNullOrEmpty(a.TradeAccount));
-            if (model != null)
-                return model.TradeAccount;
-            T2Exception ex = null;
-            string message = null;
-            DataTable dt = T2Operate.SyncSendT2(RelationAccountFunc, "关联账户获取", new List<string> { "user_id" }, new List<object> { GlobalData.UserId }, ref ex, ref message);
-            DataRow row = dt == null ? null : dt.Rows.Cast<DataRow>().FirstOrDefault(r => Convert.ToString(r["market_id"]) == market);
-            return row == null ? GlobalData.Account : Convert.ToString(row["fund_account"]);
+            return model != null ? model.TradeAccount : GlobalData.Account;
         }
     }
 }
