@@ -23,15 +23,6 @@ namespace Privirio.Tests
         }
 
         [Fact]
-        public void RequestsWithoutAccountUseTheContinuousAccount()
-        {
-            Assert.Equal("200001", T2Service.Account);
-            DataTable holds = Ask(T2Service.QueryHold).Table;
-            Assert.NotEmpty(holds.Rows);
-            Assert.All(holds.Rows.Cast<DataRow>(), r => Assert.Equal("200001", r["fund_account"]));
-        }
-
-        [Fact]
         public void OrderReachesTheServerAndShowsInTheCancelList()
         {
             TradeUser user = AccountConfig.primaryUser;
@@ -87,6 +78,7 @@ namespace Privirio.Tests
             Assert.Equal(funds["total_asset"].ToString(), sheet.Select("sploantype = '0净值'").Single()["OfBalanceOfTustees"]);
         }
 
+        /// <summary>A request that names no account goes for the continuous account: its holdings fill the HoldModel.</summary>
         [Fact]
         public void HoldingRowsOfTheContinuousAccountFillTheHoldModel()
         {
