@@ -19,8 +19,6 @@ namespace COM.Model
 
         public Identification ucIdentification { get; } = new Identification();
 
-        public Visibility HeaderVisibility { get; private set; } = Visibility.Visible;
-
         public class Identification
         {
             /// <summary>Runs after the password was accepted.</summary>
@@ -66,10 +64,9 @@ namespace COM.Model
                 dialog.DialogResult = false;
         }
 
-        /// <summary>Shows or hides the lock button on the panel's header.</summary>
+        /// <summary>Shows or hides the lock button on the panel's header (the stand-in lock has no header button).</summary>
         public void ShowOnHeader(Visibility visibility)
         {
-            HeaderVisibility = visibility;
         }
     }
 }
