@@ -4,7 +4,7 @@
 // products (H5SDKConn: the check goes to the trading server stand-in under its function number),
 // the order-direction codes, the parent panel that shows verify messages, the key simulator of
 // the keyboard wizard, the terminal's config file (config/SystemConfig.xml when present) and
-// ini reader (config/qstock.ini when present); and the quote fields of COM.Model.Stock under the
+// ini reader (no such ini here: the defaults); and the quote fields of COM.Model.Stock under the
 // panel's names.
 using System;
 using System.Collections.Generic;
@@ -205,20 +205,9 @@ namespace qstock_namespace
 {
     public class qstock
     {
-        /// <summary>config/qstock.ini 中 [section] 的 key, 没有时为 def</summary>
+        /// <summary>[section] 的 key: 本程序没有该终端的 ini, 为 def</summary>
         public string ReadIni(string section, string key, string def)
         {
-            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config", "qstock.ini");
-            if (!File.Exists(file))
-                return def;
-            string cur = null;
-            foreach (string line in File.ReadAllLines(file).Select(l => l.Trim()))
-            {
-                if (line.StartsWith("[") && line.EndsWith("]"))
-                    cur = line.Substring(1, line.Length - 2);
-                else if (cur == section && line.StartsWith(key + "="))
-                    return line.Substring(key.Length + 1);
-            }
             return def;
         }
     }
