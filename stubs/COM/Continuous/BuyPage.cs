@@ -1,5 +1,5 @@
 // Stand-ins for another terminal's framework (namespace COM) that the continuous buy page (005)
-// uses: display and trade settings (off unless set), the event channel (EventSender, to any
+// uses: display and trade settings (all off), the event channel (EventSender, to any
 // subscriber), the hot-key check (KeyConfig), product searches over DB.Database.Database's stock
 // list (StockListSearch, TransferSearchAlg), the position-follow notice (TransferFacade), clearing
 // helpers (commonMethod), the theme updater (a style resource of the element's type, when there is
@@ -26,17 +26,10 @@ namespace COM
     {
         public static DisplaySetting Instance { get; } = new DisplaySetting();
 
-        private readonly Dictionary<DispKey, bool> values = new Dictionary<DispKey, bool>();
-
+        /// <summary>显示选项: 都未开</summary>
         public bool Get(DispKey key)
         {
-            bool v;
-            return values.TryGetValue(key, out v) && v;
-        }
-
-        public void Set(DispKey key, bool value)
-        {
-            values[key] = value;
+            return false;
         }
     }
 
@@ -46,12 +39,10 @@ namespace COM
 
         public static TradeSetting Instance { get; } = new TradeSetting();
 
-        private readonly Dictionary<string, bool> values = new Dictionary<string, bool>();
-
+        /// <summary>交易设置: 都未设</summary>
         public bool? Get(string key)
         {
-            bool v;
-            return values.TryGetValue(key, out v) ? v : (bool?)null;
+            return null;
         }
     }
 
