@@ -1,7 +1,7 @@
 // Stand-ins for another terminal's framework (QingUe) that the continuous buy-and-sell page (022)
 // uses: texts and theme keys (Res; a key without a text comes back as itself), the integration,
 // user and permission settings (no integration, quick trade allowed, no credit trading), the page
-// layout and code channel (UIDataModel: keeps what it is given), the query tabs' data binding
+// layout and code channel (UIDataModel: the order panels; no size limit or code channel here), the query tabs' data binding
 // (DataGridServices: the grid's data id names a trading server query, answered for the session's
 // continuous account; rows keyed by the answer's field names) with its row-count request
 // (ConvertorService/srvProxy), and small helpers.
@@ -116,22 +116,14 @@ namespace COM.MessageCenter
         /// <summary>下单面板 (视图模型)</summary>
         public List<object> BuySellPanel { get; } = new List<object>();
 
-        /// <summary>页面的最小高度</summary>
-        public double MinHeight { get; private set; }
-
-        /// <summary>页面所用的代码</summary>
-        public List<string> Codes { get; } = new List<string>();
-
+        /// <summary>页面的最小高度 (本宿主不限制页面大小)</summary>
         public void NonRstricWidthAndHeight(double height)
         {
-            MinHeight = height;
         }
 
+        /// <summary>页面所用的代码 (交给终端的行情订阅; 本宿主的五档面板自行订阅)</summary>
         public void SendCode(bool replace, List<string> codes)
         {
-            if (replace)
-                Codes.Clear();
-            Codes.AddRange(codes.Distinct());
         }
     }
 }
