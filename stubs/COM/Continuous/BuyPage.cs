@@ -1,7 +1,7 @@
 // Stand-ins for another terminal's framework (namespace COM) that the continuous buy page (005)
-// uses: display and trade settings (all off), the event channel (EventSender, to any
-// subscriber), the hot-key check (KeyConfig), product searches over DB.Database.Database's stock
-// list (StockListSearch, TransferSearchAlg), the position-follow notice (TransferFacade), clearing
+// uses: display and trade settings (all off), the event channel (EventSender; no listener here),
+// the hot-key check (KeyConfig), product searches over DB.Database.Database's stock list
+// (StockListSearch, TransferSearchAlg), the position-follow notice (TransferFacade), clearing
 // helpers (commonMethod), the theme updater (a style resource of the element's type, when there is
 // one); the layout grid MyDataGrid with its columns (MyGrid.Column); Stock.dataModelUtilProxy.
 using System;
@@ -53,13 +53,9 @@ namespace COM
 
     public static class EventSender
     {
-        public static event Action<string> Sent;
-
+        /// <summary>发给终端的事件 (本宿主没有收听者)</summary>
         public static void Send(string name)
         {
-            Action<string> handler = Sent;
-            if (handler != null)
-                handler(name);
         }
     }
 
@@ -106,14 +102,9 @@ namespace COM
 
     public static class TransferFacade
     {
-        /// <summary>跟随持仓改变</summary>
-        public static event EventHandler RelPositionChanged;
-
+        /// <summary>跟随持仓改变 (通知终端; 本宿主没有收听者)</summary>
         public static void OnRelPositionChanged()
         {
-            EventHandler handler = RelPositionChanged;
-            if (handler != null)
-                handler(null, EventArgs.Empty);
         }
     }
 

@@ -1,6 +1,6 @@
 // Stand-ins for another terminal's order-panel framework that the continuous order panel
 // (009 ucEntrustBase) uses: its settings (SystemParame: display and order options, all off),
-// message-box icons, the command channel to the terminal and the server check of short-term
+// message-box icons, the command channel to the terminal (no listener here) and the server check of short-term
 // products (H5SDKConn: the check goes to the trading server stand-in under its function number),
 // the order-direction codes, the parent panel that shows verify messages, the key simulator of
 // the keyboard wizard, the terminal's config file (config/SystemConfig.xml when present) and
@@ -74,14 +74,9 @@ namespace Privirio.Controls.Common
 
     public static class H5SDKConn
     {
-        /// <summary>发给终端的命令 (功能键等)</summary>
-        public static event Action<string> CommandRaised;
-
+        /// <summary>发给终端的命令 (功能键等; 本宿主没有收听者)</summary>
         public static void RaisingCommandCallBack(string command)
         {
-            Action<string> handler = CommandRaised;
-            if (handler != null)
-                handler(command);
         }
 
         /// <summary>按功能号请求, 字段与值一一对应; 应答表放在数据集中 (出错时表中 error_info 为错误信息)</summary>
