@@ -1,8 +1,7 @@
 // Stand-in members of the platform's controls (TORREBEX.WPF.Controls) that the continuous buy page
 // (005) uses: the code and account boxes' item text and clearing, the grid's column-width notice,
-// header renaming and column-order store, and the number box's editing state.
+// header renaming and column-order save (no layout is kept here), and the number box's editing state.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Controls;
 using System.ComponentModel;
@@ -30,30 +29,16 @@ namespace TORREBEX.WPF.Controls
         }
     }
 
-    /// <summary>列的顺序 (保存后下次按此顺序显示)</summary>
+    /// <summary>列的顺序 (本宿主不保存布局)</summary>
     public class GridColumnSequence
     {
-        private readonly DataGrid grid;
-
-        public GridColumnSequence(DataGrid grid)
-        {
-            this.grid = grid;
-        }
-
-        /// <summary>已保存的列顺序 (列头)</summary>
-        public List<string> Sequence { get; } = new List<string>();
-
         public void SaveSequence()
         {
-            Sequence.Clear();
-            Sequence.AddRange(grid.Columns.OrderBy(c => c.DisplayIndex).Select(c => Convert.ToString(c.Header)));
         }
     }
 
     public partial class HsDataGrid
     {
-        private GridColumnSequence sequence;
-
         private EventHandler columnWidthChanged;
 
         /// <summary>某列的宽度改变</summary>
@@ -85,7 +70,7 @@ namespace TORREBEX.WPF.Controls
 
         public GridColumnSequence mgh
         {
-            get { return sequence ?? (sequence = new GridColumnSequence(this)); }
+            get { return new GridColumnSequence(); }
         }
 
         /// <summary>列头为 name 的列改名为 text</summary>
