@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Data;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Windows;
 using System.Windows.Input;
 using COM.Model;
@@ -218,19 +217,17 @@ namespace Privirio.Continuous.Query
     }
 
     /// <summary>
-    /// 持仓/资产列表导出为逗号分隔文件 (列为行的公开属性)
+    /// 持仓/资产列表导出 (框架的列表导出: 逗号分隔文件, 列为行的公开属性); 失败时抛出其原因
     /// </summary>
     public static class Excel4HoldQuery
     {
         public static void Export<T>(string file, IEnumerable<T> list)
         {
-            var props = typeof(T).GetProperties().Where(p => p.DeclaringType != typeof(TORREBEX.WPF.Core.ViewModelBase) && p.GetIndexParameters().Length == 0).ToList();
-            var sb = new StringBuilder(string.Join(",", props.Select(p => p.Name))).AppendLine();
-            foreach (T item in list)
+            string result;
+            if (!COM.XmlOperate.ExcelHelper.GetExprotLst(0, string.Empty, list.ToList(), file, out result))
             {
-                sb.AppendLine(string.Join(",", props.Select(p => Convert.ToString(p.GetValue(item)))));
+                throw new IOException(result);
             }
-            File.WriteAllText(file, sb.ToString(), Encoding.UTF8);
         }
     }
 
