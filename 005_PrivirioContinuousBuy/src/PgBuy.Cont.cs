@@ -35,7 +35,7 @@ namespace Privirio.Continuous.Buy
             QueryHolder.Register(T2FuncCons.DgTodayOrder, dgvContinousOrder);
             QueryHolder.Register(T2FuncCons.DgTodayDeal, dgvContinousQueryDeal);
             QueryHolder.Register(T2FuncCons.DgAsset, dgvContinousAssetQuery);
-            TradeApiFSM.BalanceUpdated += balance => Dispatcher.BeginInvoke(new Action(() => tblkExpandableFund.Text = balance.ToString("N2")));
+            TradeApiFSM.BalanceUpdated = balance => Dispatcher.BeginInvoke(new Action(() => tblkExpandableFund.Text = balance.ToString("N2")));
             RefreshInfo();
         }
 

@@ -90,9 +90,9 @@ namespace Privirio.Continuous.T2.Trade
 	public static class TradeApiFSM
 	{
 		/// <summary>
-		/// 可用资金 (连续交易账号)
+		/// 可用资金 (连续交易账号) 的显示: 最近打开的下单页 (如登记的表格)
 		/// </summary>
-		public static event Action<decimal> BalanceUpdated;
+		public static Action<decimal> BalanceUpdated;
 
 		/// <summary>
 		/// 资金查询: 应答放入资金表格, 可用资金通知 BalanceUpdated
