@@ -1,7 +1,7 @@
 // Stand-ins for another terminal's framework (namespace COM) that the continuous buy page (005)
-// uses: display and trade settings (off unless set), the event channel (EventSender, to any
-// subscriber), the hot-key check (KeyConfig), product searches over DB.Database.Database's stock
-// list (StockListSearch, TransferSearchAlg), the position-follow notice (TransferFacade), clearing
+// uses: display and trade settings (all off), the event channel (EventSender; no listener here),
+// the hot-key check (KeyConfig), product searches over DB.Database.Database's stock list
+// (StockListSearch, TransferSearchAlg), the position-follow notice (TransferFacade), clearing
 // helpers (commonMethod), the theme updater (a style resource of the element's type, when there is
 // one); the layout grid MyDataGrid with its columns (MyGrid.Column); Stock.dataModelUtilProxy.
 using System;
@@ -26,17 +26,10 @@ namespace COM
     {
         public static DisplaySetting Instance { get; } = new DisplaySetting();
 
-        private readonly Dictionary<DispKey, bool> values = new Dictionary<DispKey, bool>();
-
+        /// <summary>显示选项: 都未开</summary>
         public bool Get(DispKey key)
         {
-            bool v;
-            return values.TryGetValue(key, out v) && v;
-        }
-
-        public void Set(DispKey key, bool value)
-        {
-            values[key] = value;
+            return false;
         }
     }
 
@@ -46,12 +39,10 @@ namespace COM
 
         public static TradeSetting Instance { get; } = new TradeSetting();
 
-        private readonly Dictionary<string, bool> values = new Dictionary<string, bool>();
-
+        /// <summary>交易设置: 都未设</summary>
         public bool? Get(string key)
         {
-            bool v;
-            return values.TryGetValue(key, out v) ? v : (bool?)null;
+            return null;
         }
     }
 
@@ -62,13 +53,9 @@ namespace COM
 
     public static class EventSender
     {
-        public static event Action<string> Sent;
-
+        /// <summary>发给终端的事件 (本宿主没有收听者)</summary>
         public static void Send(string name)
         {
-            Action<string> handler = Sent;
-            if (handler != null)
-                handler(name);
         }
     }
 
@@ -115,14 +102,9 @@ namespace COM
 
     public static class TransferFacade
     {
-        /// <summary>跟随持仓改变</summary>
-        public static event EventHandler RelPositionChanged;
-
+        /// <summary>跟随持仓改变 (通知终端; 本宿主没有收听者)</summary>
         public static void OnRelPositionChanged()
         {
-            EventHandler handler = RelPositionChanged;
-            if (handler != null)
-                handler(null, EventArgs.Empty);
         }
     }
 

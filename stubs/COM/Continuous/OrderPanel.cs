@@ -1,10 +1,10 @@
 // Stand-ins for another terminal's order-panel framework that the continuous order panel
 // (009 ucEntrustBase) uses: its settings (SystemParame: display and order options, all off),
-// message-box icons, the command channel to the terminal and the server check of short-term
+// message-box icons, the command channel to the terminal (no listener here) and the server check of short-term
 // products (H5SDKConn: the check goes to the trading server stand-in under its function number),
 // the order-direction codes, the parent panel that shows verify messages, the key simulator of
 // the keyboard wizard, the terminal's config file (config/SystemConfig.xml when present) and
-// ini reader (config/qstock.ini when present); and the quote fields of COM.Model.Stock under the
+// ini reader (no such ini here: the defaults); and the quote fields of COM.Model.Stock under the
 // panel's names.
 using System;
 using System.Collections.Generic;
@@ -74,14 +74,9 @@ namespace Privirio.Controls.Common
 
     public static class H5SDKConn
     {
-        /// <summary>发给终端的命令 (功能键等)</summary>
-        public static event Action<string> CommandRaised;
-
+        /// <summary>发给终端的命令 (功能键等; 本宿主没有收听者)</summary>
         public static void RaisingCommandCallBack(string command)
         {
-            Action<string> handler = CommandRaised;
-            if (handler != null)
-                handler(command);
         }
 
         /// <summary>按功能号请求, 字段与值一一对应; 应答表放在数据集中 (出错时表中 error_info 为错误信息)</summary>
@@ -205,20 +200,9 @@ namespace qstock_namespace
 {
     public class qstock
     {
-        /// <summary>config/qstock.ini 中 [section] 的 key, 没有时为 def</summary>
+        /// <summary>[section] 的 key: 本程序没有该终端的 ini, 为 def</summary>
         public string ReadIni(string section, string key, string def)
         {
-            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config", "qstock.ini");
-            if (!File.Exists(file))
-                return def;
-            string cur = null;
-            foreach (string line in File.ReadAllLines(file).Select(l => l.Trim()))
-            {
-                if (line.StartsWith("[") && line.EndsWith("]"))
-                    cur = line.Substring(1, line.Length - 2);
-                else if (cur == section && line.StartsWith(key + "="))
-                    return line.Substring(key.Length + 1);
-            }
             return def;
         }
     }
