@@ -55,11 +55,6 @@ namespace Privirio.Continuous.DealerApply
         {
             string code = this.panel.cmbStockCode.Text.Trim();
             decimal amount = this.panel.txtAmount.Value ?? 0;
-            if (code.Length == 0 || amount <= 0)
-            {
-                MessageBox.Show("请输入商品代码和申报数量");
-                return;
-            }
             WarehouseReceiptModel receipt = this.panel.CmbWarehouseReceipt.SelectedItem as WarehouseReceiptModel;
             string result;
             T2Service.SubmitDeliveryApply(this.panel.cmbAccount.Text, code, receipt == null ? "" : receipt.WarehouseReceiptNo, "0", 0, amount,

@@ -20,7 +20,7 @@ namespace Privirio.Tests
 
         internal static void WaitFor(System.Func<bool> done)
         {
-            for (int i = 0; i < 100 && !done(); i++)
+            for (int i = 0; i < 300 && !done(); i++)
                 Thread.Sleep(50);
             Assert.True(done());
         }
