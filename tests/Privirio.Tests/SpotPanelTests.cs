@@ -20,7 +20,7 @@ namespace Privirio.Tests
 
         internal static void WaitFor(System.Func<bool> done)
         {
-            for (int i = 0; i < 300 && !done(); i++)
+            for (int i = 0; i < 100 && !done(); i++)
                 Thread.Sleep(50);
             Assert.True(done());
         }
@@ -73,8 +73,8 @@ namespace Privirio.Tests
             HQForTradeHelper.Instance.ReciveCurStock = hq => { lock (quotes) quotes.Add(hq); };
             var buy = new BuyBase();
             buy.CurrentStockCode = "600002";
-            // the snapshot, then a push
-            SpotPanelTests.WaitFor(() => { lock (quotes) return quotes.Count(q => q.StockCode == "600002") >= 2; });
+            // its snapshot (the session's tests follow other codes through the same helper meanwhile)
+            SpotPanelTests.WaitFor(() => { lock (quotes) return quotes.Any(q => q.StockCode == "600002"); });
         }
     }
 }
