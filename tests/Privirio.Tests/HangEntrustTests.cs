@@ -1,3 +1,4 @@
+extern alias fw;
 using COM.Model;
 using DB.Database;
 using EntrustAll.ViewModel;
@@ -27,6 +28,8 @@ namespace Privirio.Tests
             Assert.True(Privirio.SpotSale.Main.HostSession.Login("u001", "123456", out string msg), msg);
             Database.CurMainMenuID = 11115;
             var vm = new HangBuyViewModel();
+            // its quote-start handler runs on the WPF dispatcher, which is not here (the quote tests' login raises it)
+            fw::Alnonex.Framework.H5Service.H5ServiceCaller.OnServerInfoChanged -= vm.ServerInit_Success;
             Database.CurMainMenuID = 0;
             Assert.Equal(Privirio.SpotSale.Main.HostSession.SpotAccount, vm.TradeAccount);
             Assert.StartsWith("委托方式：挂牌买入；商品代码：；", vm.GetMsg());

@@ -1,3 +1,4 @@
+extern alias fw;
 using System.Data;
 using COM.Model;
 using EntrustAll.ViewModel;
@@ -73,6 +74,8 @@ namespace Privirio.Tests
         public void EmptyCodeAndZeroAmountShowTheChecksTexts()
         {
             var buy = new HangBuyViewModel();
+            // its quote-start handler runs on the WPF dispatcher, which is not here (the quote tests' login raises it)
+            fw::Alnonex.Framework.H5Service.H5ServiceCaller.OnServerInfoChanged -= buy.ServerInit_Success;
             buy.SubmitTradeCmd.Execute(null);
             Assert.Equal("股票代码不能为空！", buy.StrCodeError);
             string result = null;

@@ -7,6 +7,10 @@ using Alnonex.H5.SDK;
 using Alnonex.Service.H5Sdk;
 using Xunit;
 
+// the session's and the quote's tests share the program's singletons (the code HQForTradeHelper follows,
+// Database.QuoteStock): the two collections run one after the other
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Privirio.Tests
 {
     /// <summary>Logs in once, as the host does: server list, speed test, SDKLogin, market infos, the markets' code lists.</summary>
