@@ -2,7 +2,7 @@
 // (018 LockHold) uses, routed to the trading server for the continuous account:
 //   BackgroundDispatcher (COM.TQ)  runs a query worker in process: the worker DLL named by the
 //        caller is not loaded; its query is sent (see workers below) and its rows are handed to
-//        the callback as the worker shapes them (hold rows as H_* columns: the goods, its
+//        the callback (on the caller's synchronization context, when it has one) as the worker shapes them (hold rows as H_* columns: the goods, its
 //        available amount, side 1 = buyer's hold, lock code 1 when part of it is locked);
 //   SingleMessage/TradeCommonProcessor/T2Message  a request to a trading service URL; the lock
 //        URL is the lock function (301550);
@@ -43,10 +43,13 @@ namespace COM.TQ
             return instance;
         }
 
-        /// <summary>Runs the worker's query on a pool thread; the callback gets its rows.</summary>
+        /// <summary>Runs the worker's query on a pool thread; the callback gets its rows on the caller's
+        /// synchronization context (the UI thread) when it has one.</summary>
         public void Push(string directory, string worker, object[] args, CallbackHandler callback)
         {
             KeyValuePair<int, string[]> w = workers[worker];
+            System.Threading.SynchronizationContext caller = System.Threading.SynchronizationContext.Current;
+            CallbackHandler answer = caller == null ? callback : (m, t) => caller.Post(_ => callback(m, t), null);
             System.Threading.Tasks.Task.Run(() =>
             {
                 var fields = new Dictionary<string, object>();
@@ -54,7 +57,7 @@ namespace COM.TQ
                     fields[w.Value[i]] = Convert.ToString(args[i]) == "全部" ? "" : Convert.ToString(args[i]) ?? "";
                 DataTable dt;
                 IT2ESBMessage msg = ContinuousChannel.Send(w.Key, fields, out dt);
-                callback(msg, w.Key == 305635 ? HoldRows(dt) : dt);
+                answer(msg, w.Key == 305635 ? HoldRows(dt) : dt);
             });
         }
 
