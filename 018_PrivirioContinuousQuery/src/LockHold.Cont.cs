@@ -1,6 +1,10 @@
+using System;
+using System.Data;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
+using Privirio.Continuous.T2;
 using Privirio.Continuous.T2.Enum;
 
 namespace Privirio.Continuous.Query
@@ -28,6 +32,20 @@ namespace Privirio.Continuous.Query
             vm.HoldModelSelected = null;
             vm.LockedModelSelected = null;
             vm.FunctionalBlock = FunctionalBlockEnum.无;
+        }
+
+        /// <summary>
+        /// 查询可锁定采购额: 账号对该商品的采购额度 (额度查询), 记入可锁定额度、视图模型与显示
+        /// </summary>
+        private void QueryCanLockAmount(string goodsCode)
+        {
+            T2Service.QueryQuotaInfo((msg, dt) => Dispatcher.BeginInvoke(new Action(() =>
+            {
+                DataRow row = dt == null ? null : dt.Rows.Cast<DataRow>().FirstOrDefault(r => r["prod_code"].ToString() == goodsCode);
+                canLockAmount = row == null ? 0m : Convert.ToDecimal(row["purchase_quota"]);
+                vm.CanLockAmount = canLockAmount.ToString("0.00");
+                txbCanLockAmount.Text = vm.CanLockAmount;
+            })));
         }
 
         /// <summary>

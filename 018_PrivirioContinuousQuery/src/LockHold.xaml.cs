@@ -206,6 +206,7 @@ namespace Privirio.Continuous.Query
             }
 
             tbGoodsCode.Text = COM.XmlOperate.comDataConvert.Cstr(holdModel.GoodsCode);
+            QueryCanLockAmount(holdModel.GoodsCode);
 
             // A hold selection and a lock selection are mutually exclusive; picking one clears the
             // other.
@@ -591,6 +592,7 @@ namespace Privirio.Continuous.Query
                     HsMessageBox.Show("采购市场获取失败，请检查配置文件!", MessageType.Error);
                     return;
                 }
+                QueryCanLockAmount(tbGoodsCode.Text);
                 // Editing the purchase plan switches the lock side to buyer. This overrides any
                 // side set by an earlier hold or lock selection.
                 vm.LockFrom = LockFromOptionEnum.买方锁定备货量;

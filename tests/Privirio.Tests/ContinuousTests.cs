@@ -90,6 +90,15 @@ namespace Privirio.Tests
             Assert.Equal(row["enable_amount"], hold.EnableAmount);
         }
 
+        /// <summary>The hold lock page's purchase quota: the continuous account's enabled funds over the goods' price.</summary>
+        [Fact]
+        public void PurchaseQuotaIsTheEnabledFundsOverTheGoodsPrice()
+        {
+            DataRow quota = Ask(T2Service.QueryQuotaInfo).Table.Select("prod_code = '700001'").Single();
+            Assert.Equal("200001", quota["fund_account"]);
+            Assert.Equal(Math.Floor((decimal)quota["enable_balance"] / (decimal)quota["price"]), quota["purchase_quota"]);
+        }
+
         [Fact]
         public void BuyAndSellPanelsDefaultToABuyAndASellBusinessType()
         {

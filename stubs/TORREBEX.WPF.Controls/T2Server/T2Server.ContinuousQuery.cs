@@ -12,6 +12,9 @@
 //            comes free, released_amount grows, status becomes 2 (part) or 1 (all released).
 //            Each lock touched gets an unlock record (kind unlock, lock_no); they are the answer.
 //            No open lock, or more than is locked, is an error.
+//   quota    313742: the account's funds (as funds) once for each goods of its market (prod_code
+//            when given), with the goods' prod_code, prod_name and price and its purchase quota
+//            purchase_quota = the enabled funds / the goods' price, rounded down (0 at no price).
 //   detail   305636/315198/304392 (hold detail, pledges, receipts of the hold-detail page): the
 //            rows of table of= (hold, or records of kind=; open="1" keeps status 0) with the
 //            account's client_name and the goods' variety_code added, and every column named in
@@ -43,7 +46,21 @@ namespace TORREBEX.Communication
                 case "detail":
                     rows = Detail(f, req);
                     break;
+                case "quota":
+                    rows = Quota(req);
+                    break;
             }
+        }
+
+        private List<Row> Quota(Row req)
+        {
+            Row acc = Enrich("account", Account(req.S("fund_account")));
+            return tables["goods"].Where(g => g.S("market_id") == acc.S("market_id") && (req.S("prod_code") == "" || g.S("prod_code") == req.S("prod_code")))
+                .Select(g => new Row(acc)
+                {
+                    ["prod_code"] = g.S("prod_code"), ["prod_name"] = g.S("prod_name"), ["price"] = g.D("price"),
+                    ["purchase_quota"] = g.D("price") > 0 ? Math.Floor(acc.D("enable_balance") / g.D("price")) : 0m,
+                }).ToList();
         }
 
         private List<Row> Detail(XElement f, Row req)
