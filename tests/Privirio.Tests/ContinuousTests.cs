@@ -99,6 +99,16 @@ namespace Privirio.Tests
             Assert.Equal(Math.Floor((decimal)quota["enable_balance"] / (decimal)quota["price"]), quota["purchase_quota"]);
         }
 
+        /// <summary>A delivery apply (现货申购) without goods or amount is refused with the server's text.</summary>
+        [Fact]
+        public void DeliveryApplyWithoutGoodsOrAmountIsRefused()
+        {
+            Assert.False(T2Service.SubmitDeliveryApply("200001", "", "", "0", 0, 5m, "1", "0", "", out string result));
+            Assert.Contains("商品代码", result);
+            Assert.False(T2Service.SubmitDeliveryApply("200001", "700001", "", "0", 0, 0m, "1", "0", "", out result));
+            Assert.Contains("数量", result);
+        }
+
         [Fact]
         public void BuyAndSellPanelsDefaultToABuyAndASellBusinessType()
         {

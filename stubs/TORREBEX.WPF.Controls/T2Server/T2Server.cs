@@ -12,7 +12,8 @@
 //            a filled or cancelled order is refused
 //   orders / deals / holds / funds / goods / accounts / records (kind=..)   queries
 //   max      enabled buy/sell amounts and fees for an account, goods and price
-//   apply    record an application of a kind (freeze="1": freezes the holding amount)
+//   apply    record an application of a kind; one that names goods (prod_code) needs known goods and
+//            an amount above 0 (freeze="1": freezes the holding amount)
 //   revoke   revoke an open application of a kind (releases its freeze; a second is refused)
 // A query keeps the rows whose fields equal the non-empty text request fields of the same name
 // (fields a row lacks, and those in ignore="..", are not used), book="1" keeps the open orders of
@@ -317,13 +318,15 @@ namespace TORREBEX.Communication
         {
             Row acc = Account(req.S("fund_account"));
             var rec = new Row(req);
-            if (req.S("prod_code") != "")
-                rec["prod_name"] = Goods(req.S("prod_code")).S("prod_name");
-            if (freeze)
+            decimal amount = req.D("amount");
+            if (req.ContainsKey("prod_code"))
             {
-                decimal amount = req.D("amount");
+                rec["prod_name"] = Goods(req.S("prod_code")).S("prod_name");
                 if (amount <= 0)
                     throw new T2Exception(1003, "数量必须大于0");
+            }
+            if (freeze)
+            {
                 Row h = Hold(acc.S("fund_account"), req.S("prod_code"), false);
                 if (h == null || h.D("current_amount") - h.D("frozen_amount") < amount)
                     throw new T2Exception(1006, "可用持仓不足");
