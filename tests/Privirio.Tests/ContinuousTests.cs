@@ -63,6 +63,7 @@ namespace Privirio.Tests
             DataRow deal = Assert.Single(deals.Select("Column1 = '" + no + "'"));
             Assert.Equal("2", deal["Column11"].ToString());
             Assert.Equal("1", deal["Column3"]);
+            Assert.Equal("8", deal["Column7"]);
         }
 
         [Fact]

@@ -7,7 +7,8 @@
 //            price*amount and its fee of the enabled funds, a sell freezes the
 //            amount of the holding; then it fills against resting orders of other accounts in
 //            the same goods book whose price crosses (best price, then oldest first) at the
-//            resting order's price; opp_entrust_no restricts the fill to that one order
+//            resting order's price (a deal row for each side, with its order's state after the
+//            fill); opp_entrust_no restricts the fill to that one order
 //   cancel   cancel an open order (reported or part filled): releases what is still frozen;
 //            a filled or cancelled order is refused
 //   orders / deals / holds / funds / goods / accounts / records (kind=..)   queries
@@ -245,6 +246,7 @@ namespace TORREBEX.Communication
                     ["entrust_time"] = o.S("entrust_time"),
                     ["entrust_price"] = o.D("entrust_price"),
                     ["entrust_amount"] = o.D("entrust_amount"),
+                    ["entrust_status"] = o.S("entrust_status"),
                     ["business_price"] = price,
                     ["business_amount"] = qty,
                     ["business_balance"] = qty * price,
