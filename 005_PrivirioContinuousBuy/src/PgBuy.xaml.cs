@@ -317,6 +317,21 @@ namespace Privirio.Continuous.Buy
         /// </summary>
         public void RevokeSelectedEntrust()
         {
+            // 所在页签表格的选中委托, 经撤单查询所用的 T2Service 撤单
+            System.Data.DataRowView entrust = (tbCtrQuery.SelectedContent as DataGrid)?.SelectedItem as System.Data.DataRowView;
+            if (entrust == null)
+            {
+                return;
+            }
+            string result;
+            bool ok = T2Service.RevokeEntrust(Account, entrust["entrust_no"].ToString(), false, out result);
+            MessageBox.Show(result, ok ? "撤单成功" : "撤单失败", MessageBoxButton.OK, ok ? MessageBoxImage.Information : MessageBoxImage.Error);
+            if (ok)
+            {
+                RefreshInfo();
+                QueryHolder.GetQueryRevoke(1);
+                QueryHolder.GetQueryAsk();
+            }
         }
 
         /// <summary>
@@ -482,7 +497,7 @@ namespace Privirio.Continuous.Buy
 
         private void btnAmount5OfAll_Click(object sender, RoutedEventArgs e)
         {
-
+            btnAmountAll_Click(sender, e);
         }
 
         private void btnAmount5OfAll_GotFocus(object sender, RoutedEventArgs e)
@@ -619,6 +634,18 @@ namespace Privirio.Continuous.Buy
         }
 
         private void btnAmountAll_Click(object sender, RoutedEventArgs e){
+            HsButton button = sender as HsButton;
+            if (button == null)
+            {
+                return;
+            }
+            // 数量为可用数量乘按钮 Tag 的百分比, 如可用 300 按 1/3 (Tag 33) 为 99
+            decimal enable;
+            if (decimal.TryParse(tblkReportableQuantity.Text, out enable) && enable > 0)
+            {
+                numUPDAmount.Value = enable * (Convert.ToInt32(button.Tag) / 100.0M);
+            }
+            numUPDAmount.Focus();
         }
 
         private void SetReportableQuantityOne(int type)
@@ -626,12 +653,15 @@ namespace Privirio.Continuous.Buy
         }
 
         private void btnAmount2OfAll_Click(object sender, RoutedEventArgs e){
+            btnAmountAll_Click(sender, e);
         }
 
         private void btnAmount3OfAll_Click(object sender, RoutedEventArgs e){
+            btnAmountAll_Click(sender, e);
         }
 
         private void btnAmount4OfAll_Click(object sender, RoutedEventArgs e){
+            btnAmountAll_Click(sender, e);
         }
 
         /// <summary>
