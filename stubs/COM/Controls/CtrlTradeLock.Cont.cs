@@ -1,6 +1,7 @@
 // Stand-in for the lock page's dialog use (COM.Model.CtrlTradeLock) by the continuous panel (012):
-// shown modally with the lock message, closed (false) once the password is accepted or the
-// terminal unlocks; the identification hook runs after an accepted password.
+// shown modally with the lock message, it closes (false) only once the password is accepted or
+// the terminal unlocks (its X does not close it); the identification hook runs after an accepted
+// password.
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -25,7 +26,7 @@ namespace COM.Model
             public Action afterIdentification;
         }
 
-        /// <summary>Shows the lock modally; false once unlocked.</summary>
+        /// <summary>Shows the lock modally until it is unlocked (then false).</summary>
         public bool? ShowDialog()
         {
             Account = Account ?? GlobalData.Account;
@@ -39,6 +40,7 @@ namespace COM.Model
                 WindowStartupLocation = WindowStartupLocation.CenterOwner,
                 Owner = Application.Current?.MainWindow
             };
+            dialog.Closing += (s, e) => e.Cancel = ((Window)s).DialogResult != false;
             Action unlocked = () =>
             {
                 UnLock();
