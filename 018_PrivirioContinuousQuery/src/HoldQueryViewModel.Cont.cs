@@ -113,7 +113,7 @@ namespace Privirio.Continuous.Query
     }
 
     /// <summary>
-    /// 期权权利金 (本程序的商品无期权)
+    /// 期权权利金 (商品类型 GoodsInfoModel.GoodsType 无期权, 本程序的商品皆非期权)
     /// </summary>
     public class PremiumCalculater
     {

@@ -176,7 +176,7 @@ namespace Privirio.Continuous.Query
         }
 
         /// <summary>
-        /// 持仓可否解锁: 锁定的持仓由锁定记录页解锁
+        /// 持仓可否解锁: 每行皆可 (调用处不给出行; 解锁数量由服务端按锁定记录核对)
         /// </summary>
         private bool CanUnLock()
         {
