@@ -67,11 +67,12 @@ namespace Privirio.Tests
         }
 
         [Fact]
-        public void ChosenCodeIsSubscribedAndItsQuotesArrive()
+        public void ChosenCodeIsSubscribedAndItsQuotesReachTheSideAfterAnotherPageTookTheHelper()
         {
             var quotes = new List<SpotData>();
-            HQForTradeHelper.Instance.ReciveCurStock = hq => { lock (quotes) quotes.Add(hq); };
-            var buy = new BuyBase();
+            // the continuous tab's pages hand the helper their own handler
+            HQForTradeHelper.Instance.ReciveCurStock = hq => { };
+            var buy = new BuyBase { RecivedHq = hq => { lock (quotes) quotes.Add(hq); } };
             buy.CurrentStockCode = "600002";
             // its snapshot (the session's tests follow other codes through the same helper meanwhile)
             SpotPanelTests.WaitFor(() => { lock (quotes) return quotes.Any(q => q.StockCode == "600002"); });

@@ -30,7 +30,7 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
             spotBuy = new BuyBase();
             spotSell = new SellBase();
             vmHold = AssetAndHoldViewModel.GetHoldVm();
-            PRIVIRIO.Controls.BizHelper.HQForTradeHelper.Instance.ReciveCurStock = RecivedHq;
+            spotBuy.RecivedHq = spotSell.RecivedHq = RecivedHq;
         }
 
         /// <summary>

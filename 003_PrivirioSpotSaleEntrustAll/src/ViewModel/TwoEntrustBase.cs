@@ -56,11 +56,17 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
             }
         }
 
+        /// <summary>本侧商品行情的接收者 (买卖页的视图模型); 订阅时交回行情助手, 别的页面可能已换掉它</summary>
+        internal PRIVIRIO.Controls.BizHelper.HQForTradeHelper.OnRecivedHq RecivedHq;
+
         internal void SubSelfHq()
         {
             var stock = COM.Common.QuoteRpcHelper.GetInstance().GetStockByCode(this.CurrentStockCode);
             if (stock != null)
+            {
+                PRIVIRIO.Controls.BizHelper.HQForTradeHelper.Instance.ReciveCurStock = RecivedHq;
                 PRIVIRIO.Controls.BizHelper.HQForTradeHelper.Instance.SetCurrentStock(stock, true);
+            }
         }
         internal void Updata(Stock value)
         {
