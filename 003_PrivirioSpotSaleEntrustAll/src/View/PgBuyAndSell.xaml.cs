@@ -36,7 +36,8 @@ namespace Privirio.SpotSale.EntrustAll.View
             vm = new BuyAndSellViewModel();
             InitBuyContent();
             InitSellContent();
-            ctrlPostion.PriceClick += vm.DealClick;
+            // 点价给该档所指的一方, 价格不再跟随行情
+            ctrlPostion.SidePriceClick += (side, price) => { vm.SetIsLatest(false); vm.DealClick(side, price); };
             dgHold.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("LstHold") { Source = vm.VMHold });
         }
         #endregion

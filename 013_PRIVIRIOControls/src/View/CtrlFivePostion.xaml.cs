@@ -38,23 +38,28 @@ namespace PRIVIRIO.Controls.View
 
         public event Action<EntrustParaType, decimal> PriceClick;
 
+        /// <summary>A price click by side: a sell level's price is for 买入, a buy level's for 卖出.</summary>
+        public event Action<EntrustParaType, decimal> SidePriceClick;
+
         private void Price_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            Raise(EntrustParaType.Price, sender, e);
+            Raise(EntrustParaType.Price, sender, e, PriceClick);
+            var level = ((TextBlock)sender).DataContext as FivePostionModel;
+            Raise(vm.SellPostion.Contains(level) ? EntrustParaType.买入 : EntrustParaType.卖出, sender, e, SidePriceClick);
         }
 
         private void Amount_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            Raise(EntrustParaType.Amount, sender, e);
+            Raise(EntrustParaType.Amount, sender, e, PriceClick);
         }
 
-        private void Raise(EntrustParaType type, object sender, MouseButtonEventArgs e)
+        private void Raise(EntrustParaType type, object sender, MouseButtonEventArgs e, Action<EntrustParaType, decimal> click)
         {
             e.Handled = true;
             decimal value;
             var tb = sender as TextBlock;
-            if (PriceClick != null && tb != null && tb.Tag != null && decimal.TryParse(tb.Tag.ToString(), out value))
-                PriceClick(type, value);
+            if (click != null && tb != null && tb.Tag != null && decimal.TryParse(tb.Tag.ToString(), out value))
+                click(type, value);
         }
     }
 }

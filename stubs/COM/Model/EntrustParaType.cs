@@ -5,6 +5,7 @@ namespace COM.Model
     public enum EntrustParaType
     {
         买入,
+        卖出,
         Price,
         Amount,
         price = Price,
