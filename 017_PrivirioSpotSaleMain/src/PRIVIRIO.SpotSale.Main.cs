@@ -448,13 +448,16 @@ namespace Privirio.SpotSale.Main
             if (vm is IMergeTradeRegion)
             {
                 var curVm = (vm as IMergeTradeRegion);
-                // Merged trade pages refresh both code controls only on page 0. On other ids this
-                // branch returns without refreshing.
+                // Merged trade pages refresh both code controls on page 0 and the order list on
+                // page 2. On other ids this branch returns without refreshing.
                 switch (currentId)
                 {
                     case 0:
                         curVm.CodeControlBuy.RefreshAsync();
                         curVm.CodeControlSell.RefreshAsync();
+                        break;
+                    case 2:
+                        (vm as MenuPage).DataRefresh();
                         break;
                 }
                 return;
