@@ -150,6 +150,7 @@ namespace Privirio.SpotSale.Main
                 side.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("ListEntrustBs"));
                 bar.Children.Add(side);
                 bar.Children.Add(new Button { Content = "查询", Command = deals.QueryCmd });
+                bar.Children.Add(new Button { Content = "清空", Command = deals.SearchCmd });
                 var dealPanel = new DockPanel();
                 DockPanel.SetDock(bar, Dock.Top);
                 dealPanel.Children.Add(bar);
