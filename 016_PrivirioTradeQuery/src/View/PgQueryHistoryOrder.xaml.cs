@@ -50,7 +50,7 @@ namespace Privirio.SpotSale.Pickup.View
         }
 
         /// <summary>
-        /// 查询条件、列表与查询/清空按钮 (XAML 中没有绑定)
+        /// 查询条件、列表、查询/清空按钮与汇总 (XAML 中没有绑定)
         /// </summary>
         private void Join()
         {
@@ -63,6 +63,17 @@ namespace Privirio.SpotSale.Pickup.View
             btnQuery.Command = _CVm.QueryCmd;
             btnClear.Click += btnClear_Click;
             dgData.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("LstHistoryOrder"));
+            // 汇总: 明细、按商品与方向、按日期; 选后弹窗关闭, 只显示所选的表
+            popGather.SetBinding(Popup.IsOpenProperty, new Binding("OpenPop"));
+            cancel.Command = code.Command = dateCode.Command = _CVm.CmdGather;
+            cancel.CommandParameter = "Normal";
+            code.CommandParameter = "EntrustBs";
+            dateCode.CommandParameter = "ProdCode";
+            dgGatherOp.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("LstGatherCodeOp"));
+            dgGatherOpDate.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("LstGatherOpDate"));
+            dgData.SetBinding(VisibilityProperty, new Binding("VisNormal"));
+            dgGatherOp.SetBinding(VisibilityProperty, new Binding("VisGatherOp"));
+            dgGatherOpDate.SetBinding(VisibilityProperty, new Binding("VisGatherOpDate"));
         }
 
 
