@@ -52,6 +52,7 @@ namespace Privirio.SpotSale.Main
             spotTab = new TabItem { Header = "现货交易", Content = spot };
             tabs.Items.Add(spotTab);
             tabs.SelectedItem = spotTab;
+            spot.UpdataUI();
             AddListingTab();
             AddAnalysePanel();
             PageSwitch.PageNavigated += ShowLockPage;
