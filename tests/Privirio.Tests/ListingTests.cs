@@ -1,7 +1,9 @@
 extern alias fw;
 using System.Data;
 using COM.Model;
+using COM.T2;
 using EntrustAll.ViewModel;
+using Galriro.SpotSale.T2;
 using PRIVIRIO.Controls.Dialog.ViewModel;
 using Xunit;
 
@@ -88,6 +90,21 @@ namespace Privirio.Tests
             pick.Amount = 11;
             Assert.False(pick.Submit(out result));
             Assert.Equal("摘牌数量[11]不能大于挂牌剩余数量[10]！", result);
+        }
+
+        /// <summary>016's holdings/funds and today's orders (WPF-typed view models) behind the listing pages' grids: the columns they sort on and read.</summary>
+        [Fact]
+        public void ListingGridsAnswersCarryTheColumnsTheirViewModelsSortOnAndRead()
+        {
+            Assert.True(T2Func.SubmitEntrust(Spot, "600001", 10, 11m, "0", "", "2", out string result), result);
+            DataTable holds = StandInRulesTests.Ask(cb => T2Func.QueryHold(ClientPublic.LoginAccount, cb, 0)).Table;
+            holds.DefaultView.Sort = "Mkid asc";
+            DataRow hold = holds.Select("StkCode = '600001'")[0];
+            Assert.Equal(hold["frozen_amount"], hold["AllocQty_Qty/AvailQty"]);
+            DataRow funds = StandInRulesTests.Ask(T2Func.QueryFunds).Table.Rows[0];
+            Assert.Equal((decimal)funds["enable_balance"] * 100, funds["AvailBal_Bal/AvailQty"]);
+            DataTable orders = StandInRulesTests.Ask(cb => T2Func.QueryTodayOrder("2416", cb)).Table;
+            orders.DefaultView.Sort = "委托编号 Desc";
         }
 
         private WinHangTradeViewModel Window(string code)
