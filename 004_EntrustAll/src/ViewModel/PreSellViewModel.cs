@@ -219,8 +219,7 @@ namespace EntrustAll.ViewModel
 
         public override void LoadPage()
         {
-            // Reloading replaces the whole collection from the stored "Sell" list, dropping any
-            // in-memory flags and checks.
+            // Reloading takes the stored "Sell" list again, with the rows added on this page.
             LstPreBuy = SpotSaleXmlHelper.GetPreLst("Sell");
             base.LoadPage();
         }

@@ -1,7 +1,9 @@
 // Stand-in for the trading client's local order-list store (COM.XmlOperate.SpotSaleXmlHelper): the
 // listing screens' pre-order list of a direction ("Buy"/"Sell"), read from config/Pre<direction>.xml
 // (rows <Row TradeAccount StockCode StockName OrderAmount OrderPrice IsNoName/>); none when the file is absent.
+// The list of a direction is read once and kept: every later call returns it, with the rows the pages added.
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Xml.Linq;
@@ -11,9 +13,14 @@ namespace COM.XmlOperate
 {
     public static partial class SpotSaleXmlHelper
     {
+        private static readonly Dictionary<string, ObservableCollection<HangPreBuyModel>> lists = new Dictionary<string, ObservableCollection<HangPreBuyModel>>();
+
         public static ObservableCollection<HangPreBuyModel> GetPreLst(string direction)
         {
-            var list = new ObservableCollection<HangPreBuyModel>();
+            ObservableCollection<HangPreBuyModel> list;
+            if (lists.TryGetValue(direction, out list))
+                return list;
+            lists[direction] = list = new ObservableCollection<HangPreBuyModel>();
             string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config", "Pre" + direction + ".xml");
             if (!File.Exists(file))
                 return list;
