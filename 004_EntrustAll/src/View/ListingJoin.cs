@@ -9,18 +9,24 @@ namespace EntrustAll.View
     /// <summary>
     /// Joins the listing pages' controls, whose XAML has no bindings, to their view models (as 003's
     /// pages are): code, name, account, price, amount, balance, follow and no-name boxes, the submit
-    /// button, the function tabs and the grids, each to the member of the same role.
+    /// and quick-amount buttons, the function tabs and the grids, each to the member of the same role.
     /// </summary>
     internal static class ListingJoin
     {
         public static void Entry(TextBox code, TextBlock name, ComboBox account, TextBox price, TextBox amount, TextBlock balance,
-            ToggleButton follow, ToggleButton noName, ButtonBase submit, ICommand submitCommand)
+            ToggleButton follow, ToggleButton noName, ButtonBase submit, ICommand submitCommand, ICommand quickAmount, params ButtonBase[] quick)
         {
             Pick(code, account, price, amount, balance);
             Bind(name, TextBlock.TextProperty, "StockName", BindingMode.OneWay);
             Bind(follow, ToggleButton.IsCheckedProperty, "IsFollow", BindingMode.TwoWay);
             Bind(noName, ToggleButton.IsCheckedProperty, "IsNoName", BindingMode.TwoWay);
             submit.Command = submitCommand;
+            // 全部, 1/2, 1/3, 1/4: that share (in percent) of the maximum amount
+            for (int i = 0; i < quick.Length; i++)
+            {
+                quick[i].Command = quickAmount;
+                quick[i].CommandParameter = 100m / (i + 1);
+            }
         }
 
         /// <summary>The inputs a pick page reads (code, account, price, amount) and its balance.</summary>

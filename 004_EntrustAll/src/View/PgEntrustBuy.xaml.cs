@@ -61,7 +61,7 @@ namespace EntrustAll.View
             dgAsset.DataContext = vm.EntrustDg;
             dgDeal.DataContext = vm.VmDeal;
             dgOrder.DataContext = vm.VmOrder;
-            ListingJoin.Entry(txtCode, txtName, tradeaccount_cmb, txtPrice, txtAmount, txtBalanceValue, chkFollow, chkShowName, btnSubmit, vm.SubmitTradeCmd);
+            ListingJoin.Entry(txtCode, txtName, tradeaccount_cmb, txtPrice, txtAmount, txtBalanceValue, chkFollow, chkShowName, btnSubmit, vm.SubmitTradeCmd, vm.QuickAmountCmd, btnAll, btn2, btn3, btn4);
             ListingJoin.Grids(lstBoxFunc, dgHold, dgSellerHold, dgOrder, dgAsset, dgDeal);
             // Removing the handler before adding it keeps TradeAccountChange from being attached
             // twice to the same view model.

@@ -58,7 +58,7 @@ namespace EntrustAll.View
              this.dgAsset.DataContext = this.vm.EntrustDg;
              this.dgDeal.DataContext = this.vm.VmDeal;
              this.dgOrder.DataContext = this.vm.VmOrder;
-             ListingJoin.Entry(txtCode, txtName, tradeaccount_cmb, txtPrice, txtAmount, txtBalanceValue, chkFollow, chkShowName, btnSubmit, vm.SubmitTradeCmd);
+             ListingJoin.Entry(txtCode, txtName, tradeaccount_cmb, txtPrice, txtAmount, txtBalanceValue, chkFollow, chkShowName, btnSubmit, vm.SubmitTradeCmd, vm.QuickAmountCmd, btnAll, btn2, btn3, btn4);
              ListingJoin.Grids(lstBoxFunc, dgHold, dgSellerHold, dgOrder, dgAsset, dgDeal);
              #endregion
 

@@ -60,7 +60,7 @@ namespace EntrustAll.View
             // members.
             vm = new PreBuyViewModel();
             this.DataContext = vm;
-            ListingJoin.Entry(txtCode, txtName, cmbAccount, txtPrice, txtAmount, txtBalanceValue, chkFollow, chkShowName, btnSubmit, vm.CmdSubmitLocal);
+            ListingJoin.Entry(txtCode, txtName, cmbAccount, txtPrice, txtAmount, txtBalanceValue, chkFollow, chkShowName, btnSubmit, vm.CmdSubmitLocal, vm.QuickAmountCmd, btnAll, btn2, btn3, btn4);
             ListingJoin.PreList(dgHold, vm.SubmitPreCmd, vm.SelectCmd, vm.CancelCmd);
             
             ctrlTime.PriceClick += vm.DealClick;

@@ -44,7 +44,7 @@ namespace EntrustAll.View
 
             vm = new PreSellViewModel();
             DataContext = vm;
-            ListingJoin.Entry(txtCode, txtName, cmbAccount, txtPrice, txtAmount, txtBalanceValue, chkFollow, chkShowName, btnSubmit, vm.CmdSubmitLocal);
+            ListingJoin.Entry(txtCode, txtName, cmbAccount, txtPrice, txtAmount, txtBalanceValue, chkFollow, chkShowName, btnSubmit, vm.CmdSubmitLocal, vm.QuickAmountCmd, btnAll, btn2, btn3, btn4);
             ListingJoin.PreList(dgHold, vm.SubmitPreCmd, vm.SelectCmd, vm.CancelCmd);
             // Clicking a price in either the time-sales or the five-level panel is routed to the
             // same view-model handler.
