@@ -128,7 +128,7 @@ namespace Privirio.Tests
 
             var signed = new BlockingCollection<System.Data.DataTable>();
             SendT2Msg.AsyncSendT2(305625, new List<string> { "user_account", "ip_address", "mac_address" },
-                new List<object> { "u001", GlobalData.IpAddress, GlobalData.MacAddress }, (m, t) => signed.Add(t), "协议书", true);
+                new List<object> { GlobalData.CurrentUser.RootUserAccount, GlobalData.IpAddress, GlobalData.MacAddress }, (m, t) => signed.Add(t), "协议书", true);
             Assert.True(signed.TryTake(out var table, 5000));
             Assert.Equal("A0001", table.Rows[0]["agreement_no"]);
 
