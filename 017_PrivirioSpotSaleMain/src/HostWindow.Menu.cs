@@ -64,9 +64,6 @@ namespace Privirio.SpotSale.Main
                 case "SysSetWind":
                     dlg = new SysSetWind();
                     break;
-                case "HotKey":
-                    dlg = new Window { Title = "热键", Width = 300, Height = 80, Content = new ucDefHotKey() };
-                    break;
                 case "Password":
                     dlg = new Window { Title = "修改密码", Width = 420, Height = 260, Content = new Frame { Content = new Privirio.SpotSale.EntrustAll.ResetLoginPassword() } };
                     break;
