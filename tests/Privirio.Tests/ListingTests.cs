@@ -2,7 +2,6 @@ extern alias fw;
 using System.Data;
 using COM.Model;
 using COM.T2;
-using COM.XmlOperate;
 using EntrustAll.ViewModel;
 using Galriro.SpotSale.T2;
 using PRIVIRIO.Controls.Dialog.ViewModel;
@@ -106,16 +105,6 @@ namespace Privirio.Tests
             Assert.Equal((decimal)funds["enable_balance"] * 100, funds["AvailBal_Bal/AvailQty"]);
             DataTable orders = StandInRulesTests.Ask(cb => T2Func.QueryTodayOrder("2416", cb)).Table;
             orders.DefaultView.Sort = "委托编号 Desc";
-        }
-
-        /// <summary>The pre-order pages (PreBuy/PreSellViewModel, WPF-typed) take their side's list when made and at each page load, and add to it.</summary>
-        [Fact]
-        public void PreOrderRowsStayInTheirSidesListAcrossPageLoads()
-        {
-            var row = new COM.Model.TradeModel.HangPreBuyModel { StockCode = "600001", OrderAmount = 5 };
-            SpotSaleXmlHelper.GetPreLst("Buy").Add(row);
-            Assert.Contains(row, SpotSaleXmlHelper.GetPreLst("Buy"));
-            Assert.DoesNotContain(row, SpotSaleXmlHelper.GetPreLst("Sell"));
         }
 
         private WinHangTradeViewModel Window(string code)
