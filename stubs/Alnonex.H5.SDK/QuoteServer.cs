@@ -5,8 +5,9 @@
 // prices. Each instrument's past is made at start (one trade a minute in the sessions 09:30-11:30
 // and 13:00-15:00 of the weekdays of the last four weeks, a walk of -2..2 price steps that ends at
 // the goods' price); today's trades are the trading server's fills (direction 0 buy, 1 sell), and
-// the five levels are its open orders (empty levels are 0). Every PushInterval ms subscribers get
-// snapshots (3001, after 4001) and the new trades (3003, after 4002). Everything
+// the levels are its open orders by price, best first, only those that exist and at most five a
+// side (a side with no open order sends one level of price 0 and amount 0). Every PushInterval ms
+// subscribers get snapshots (3001, after 4001) and the new trades (3003, after 4002). Everything
 // else is computed from that series on request:
 //   1001 login (any non-empty user; pushes 1004 after it), 1004 server info, 2001 file (from the
 //   h5files folder beside the program), 2002 market info with price scale (tag 20024), 2003 code
@@ -466,12 +467,12 @@ namespace Alnonex.H5.SDK
             r.Item(20059).SetInt64(day.Select(t => t.Time / 100).Distinct().Count());
             r.Item(10135).SetString("交易");
             var book = new[] { T2Server.Instance.Depth(inst.Code, "1", 5), T2Server.Instance.Depth(inst.Code, "2", 5) };
-            for (int level = 1; level <= 5; level++)
+            foreach (var side in new[] { 10068, 10069 })
             {
-                foreach (var side in new[] { 10068, 10069 })
+                var orders = book[side == 10068 ? 0 : 1];
+                for (int level = 1; level <= Math.Max(1, orders.Count); level++)
                 {
                     var d = r.SetGroup(side).AddRecord();
-                    var orders = book[side == 10068 ? 0 : 1];
                     int px = level <= orders.Count ? Px(orders[level - 1].Key) : 0;
                     long amount = level <= orders.Count ? (long)orders[level - 1].Value : 0;
                     d.Item(44).SetInt64(px);

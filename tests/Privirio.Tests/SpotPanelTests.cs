@@ -76,5 +76,17 @@ namespace Privirio.Tests
             // its snapshot (the session's tests follow other codes through the same helper meanwhile)
             SpotPanelTests.WaitFor(() => { lock (quotes) return quotes.Any(q => q.StockCode == "600002"); });
         }
+
+        /// <summary>A code with one resting bid and no offer: its quote carries those levels only, and the five levels fill from it.</summary>
+        [Fact]
+        public void FiveLevelsOfACodeWithOneRestingBidFill()
+        {
+            Assert.True(Privirio.SpotSale.Main.HostSession.Login("u001", "123456", out string msg), msg);
+            Assert.True(Galriro.SpotSale.T2.T2Func.SubmitEntrust("S100001", "600003", 1, 299m, "0", "", "1", out string bought), bought);
+            var five = PRIVIRIO.Controls.ViewModel.FivePostionViewModel.GetInstance();
+            five.InitFivePostion();
+            five.UpdataUI(Alnonex.Service.H5Sdk.QuoteService.GetSpotQuote(new SpotSecu("600003", "XCSM")), 1m);
+            Assert.Equal((299m, 0m, 0m), (five.BuyPostion[4].Price, five.BuyPostion[3].Price, five.SellPostion[0].Price));
+        }
     }
 }
