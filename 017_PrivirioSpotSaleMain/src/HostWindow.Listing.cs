@@ -60,8 +60,12 @@ namespace Privirio.SpotSale.Main
                     Tuple.Create("摘牌买入", (Func<Page>)(() => new PgPickBuy())),
                     Tuple.Create("摘牌卖出", (Func<Page>)(() => new PgPickSell()))
                 };
+                // 页面放在标签的 Tag: Frame 在排队的导航之后才给出 Content
                 foreach (var p in pages)
-                    listingPages.Items.Add(new TabItem { Header = p.Item1, Content = new Frame { Content = p.Item2(), NavigationUIVisibility = System.Windows.Navigation.NavigationUIVisibility.Hidden } });
+                {
+                    Page page = p.Item2();
+                    listingPages.Items.Add(new TabItem { Header = p.Item1, Tag = page, Content = new Frame { Content = page, NavigationUIVisibility = System.Windows.Navigation.NavigationUIVisibility.Hidden } });
+                }
                 listingPages.SelectedIndex = 0;
                 listingPages.SelectionChanged += (s, e) => { if (e.Source == listingPages) LoadListingPage(); };
                 listingTab.Content = listingPages;
@@ -73,8 +77,7 @@ namespace Privirio.SpotSale.Main
         {
             if (listingCurrent != null)
                 listingCurrent.UnLoadPage();
-            var frame = ((TabItem)listingPages.SelectedItem).Content as Frame;
-            listingCurrent = ((Page)frame.Content).DataContext as ITradeFunc;
+            listingCurrent = ((Page)((TabItem)listingPages.SelectedItem).Tag).DataContext as ITradeFunc;
             if (listingCurrent != null)
                 listingCurrent.LoadPage();
         }
