@@ -96,8 +96,10 @@ namespace Privirio.Continuous.Query
             // The result is cleared before closing so the host never reads a success left over
             // from an earlier submit.
             vm.LockResult = false;
+            // Only the dialog that shows this page is closed: hosted in the panel's frame, the
+            // page's window is the main window.
             Window hostWindow = Window.GetWindow(this);
-            if (hostWindow != null)
+            if (hostWindow != null && hostWindow.Content == this)
             {
                 hostWindow.Close();
             }
@@ -145,7 +147,7 @@ namespace Privirio.Continuous.Query
             vm.LockResult = vm.SubmitToLock(numAmount.Value);
 
             Window hostWindow = Window.GetWindow(this);
-            if (hostWindow != null)
+            if (hostWindow != null && hostWindow.Content == this)
             {
                 hostWindow.Close();
             }
