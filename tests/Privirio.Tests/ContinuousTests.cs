@@ -41,6 +41,21 @@ namespace Privirio.Tests
             Assert.Contains("不能撤单", result);
         }
 
+        /// <summary>An amount with decimals (PgSell's 1/2 of 104 is 52.00) comes back in the cancel list as the whole number the cancel reads.</summary>
+        [Fact]
+        public void OrderOfADecimalAmountIsCancelledFromTheCancelList()
+        {
+            TradeUser user = AccountConfig.primaryUser;
+            JY2001MX answer = new JY2001Cls(user.Token).QueryEntrust(user.UserCode, user.MarketCode, "700001", "Buy", "Limit", 2750m, 104 * 0.50m);
+            Assert.Equal(EnumT2Status.Success, answer.entrustSystatus);
+            string no = answer.Info.Substring(answer.Info.IndexOf('：') + 1);
+
+            DataTable orders = Ask(cb => EntrustData.TS100221("", true, cb)).Table;
+            EntrustInfoModel order = COM.Fun.CommonBusinessService.StaticDatatableToList<EntrustInfoModel>(orders, 0).Single(o => o.bf1 == no);
+            Assert.True(long.Parse(order.Ex10) >= long.Parse(order.BargainAmount));
+            Assert.True(EntrustData.TS30007(order, out string result), result);
+        }
+
         [Fact]
         public void RefusedOrderComesBackWithTheServersText()
         {

@@ -20,8 +20,8 @@
 // date range, position_str/request_num a page. The answer carries every field of the row plus
 // the aliases in out="Alias=field Alias2=field*100 .." (the names the callers read; *100 for the
 // ones read in fen), or, with pack="col", one row holding the table packed into column col.
-// Fields named in numeric=".." on the root are kept as numbers. Errors come back as error number
-// and text; no answer is canned.
+// Fields named in numeric=".." on the root are kept as numbers; numbers are answered without
+// trailing zeros (52.0 as 52). Errors come back as error number and text; no answer is canned.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -53,7 +53,7 @@ namespace TORREBEX.Communication
             public string S(string k)
             {
                 object v;
-                return TryGetValue(k, out v) && v != null ? Convert.ToString(v, CultureInfo.InvariantCulture) : "";
+                return TryGetValue(k, out v) && v != null ? Convert.ToString(Plain(v), CultureInfo.InvariantCulture) : "";
             }
 
             public decimal D(string k)
@@ -437,7 +437,7 @@ namespace TORREBEX.Communication
             {
                 DataRow dr = dt.NewRow();
                 foreach (var kv in r)
-                    dr[kv.Key] = dt.Columns[kv.Key].DataType == typeof(string) ? Convert.ToString(kv.Value, CultureInfo.InvariantCulture) : kv.Value;
+                    dr[kv.Key] = dt.Columns[kv.Key].DataType == typeof(string) ? Convert.ToString(Plain(kv.Value), CultureInfo.InvariantCulture) : Plain(kv.Value);
                 dt.Rows.Add(dr);
             }
             string pack = (string)f.Attribute("pack");
@@ -489,6 +489,12 @@ namespace TORREBEX.Communication
         {
             s = new string(s.Where(char.IsDigit).ToArray());
             return s.Length == 6 ? s + day : s;
+        }
+
+        /// <summary>数值不带末尾的 0 (52.0 为 52), 如 T2 服务器的应答</summary>
+        private static object Plain(object v)
+        {
+            return v is decimal ? (decimal)v / 1.000000000000000000000000000000000m : v;
         }
 
         private static decimal Dec(string s)
