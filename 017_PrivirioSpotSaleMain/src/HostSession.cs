@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Configuration;
 using System.Data;
 using System.Linq;
 using System.Threading;
@@ -8,6 +10,7 @@ using Alnonex.Framework.H5Common.Events;
 using Alnonex.Service.H5Sdk;
 using COM.Model;
 using COM.T2;
+using COM.XmlOperate;
 using DB.Database;
 using TORREBEX.Communication;
 using TORREBEX.WPF.Core;
@@ -60,7 +63,7 @@ namespace Privirio.SpotSale.Main
         }
 
         /// <summary>
-        /// 启动行情: 读服务器列表, 测速, 登录, 取市场信息, 再把各市场的代码表放入 Database.AllStockList
+        /// 启动行情: 读服务器列表, 测速, 登录, 取市场信息, 再把各市场的代码表放入 Database.AllStockList, 载入自选股分组
         /// </summary>
         public static bool StartQuote(out string msg)
         {
@@ -80,6 +83,11 @@ namespace Privirio.SpotSale.Main
             QuoteService.GetMarketInfos(mics);
             Database.AllStockList = mics.SelectMany(QuoteService.GetMarketDataList)
                 .Select(s => new Stock { StockCode = s.SecuCode, StockName = s.ProdName, HqTypeCode = s.HqTypeCode }).ToList();
+            // 保存的自选股分组 (自选股窗口所存), 其商品取自代码表; 行情面板的自选分组 (设置 StrOptional) 没有保存时为空
+            XMLOperate.Instance.LoadOptionalStock(Database.OptionStockList);
+            string optional = ConfigurationManager.AppSettings["StrOptional"];
+            if (!Database.OptionStockList.ContainsKey(optional))
+                Database.OptionStockList[optional] = new ObservableCollection<Stock>();
             msg = string.Empty;
             return true;
         }

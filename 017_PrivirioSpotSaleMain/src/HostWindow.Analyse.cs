@@ -15,6 +15,8 @@ namespace Privirio.SpotSale.Main
             analyse = new AnalyseMain();
             tabs.Items.Add(new TabItem { Header = "行情分析", Content = analyse });
             analyse.InitialInterface();
+            // 行情面板的自选按钮所加的自选分组 (登录时已载入)
+            PRIVIRIO.Controls.LiteQuotaPanelViewModel.Instance.SetOptionalBTContent();
         }
     }
 }

@@ -39,6 +39,14 @@ namespace Privirio.Tests
             Assert.Single(Database.OptionStockList["自选乙"]);
         }
 
+        /// <summary>The quote start at login loads the saved watchlists, the lite quote panel's (setting StrOptional) among them, with the code list's products.</summary>
+        [Fact]
+        public void LitePanelsSavedWatchlistIsLoadedAtTheQuoteStart()
+        {
+            Stock saved = Assert.Single(Database.OptionStockList[System.Configuration.ConfigurationManager.AppSettings["StrOptional"]]);
+            Assert.Same(all.Single(s => s.StockCode == "600002"), saved);
+        }
+
         [Fact]
         public void StockPickerListsATemplatesOrAMarketsStocks()
         {

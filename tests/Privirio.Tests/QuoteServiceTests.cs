@@ -1,10 +1,12 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using Alnonex.Framework.H5Common;
 using Alnonex.H5.SDK;
 using Alnonex.Service.H5Sdk;
+using COM.XmlOperate;
 using Xunit;
 
 // the session's and the quote's tests share the program's singletons (the code HQForTradeHelper follows,
@@ -13,6 +15,13 @@ using Xunit;
 
 namespace Privirio.Tests
 {
+    /// <summary>The tests read the program's settings (the start's App.config), as the program does.</summary>
+    internal static class ProgramSettings
+    {
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void Use() => System.AppDomain.CurrentDomain.SetData("APP_CONFIG_FILE", Path.Combine(System.AppContext.BaseDirectory, "Privirio.SpotSale.Main.exe.config"));
+    }
+
     /// <summary>Logs in once, as the host does: server list, speed test, SDKLogin, market infos, the markets' code lists.</summary>
     public class QuoteServiceFixture
     {
@@ -22,6 +31,8 @@ namespace Privirio.Tests
         public QuoteServiceFixture()
         {
             QuoteServer.PushInterval = 50;
+            // the lite quote panel's watchlist as an earlier session saved it
+            XMLOperate.Instance.SaveOptionalStock(new Dictionary<string, ObservableCollection<COM.Model.Stock>> { ["自选股"] = new ObservableCollection<COM.Model.Stock> { new COM.Model.Stock { StockCode = "600002" } } });
             Assert.True(Privirio.SpotSale.Main.HostSession.StartQuote(out string msg), msg);
             Markets = QuoteService.GetMarketInfos(new[] { "XCSM", "XCTM" });
         }

@@ -1,5 +1,5 @@
 // Stand-in for the framework's user-data store (COM.XmlOperate.XMLOperate): saves the watchlists
-// to config\OptionalStock.xml beside the program:
+// to config\OptionalStock.xml beside the program and loads them from it:
 //   <OptionalStock><List Name="…"><Stock Code="…" HqTypeCode="…"/></List></OptionalStock>.
 using System;
 using System.Collections.Generic;
@@ -23,6 +23,20 @@ namespace COM.XmlOperate
                 l.Value.Select(s => new XElement("Stock", new XAttribute("Code", s.ProdCode ?? ""), new XAttribute("HqTypeCode", s.HqTypeCode ?? ""))))));
             Directory.CreateDirectory(Path.GetDirectoryName(OptionalStockPath));
             root.Save(OptionalStockPath);
+        }
+
+        /// <summary>
+        /// Puts the saved watchlists into lists, each code as the product of that code in the
+        /// product list (Database.AllStockList), else a bare one.
+        /// </summary>
+        public void LoadOptionalStock(Dictionary<string, ObservableCollection<Stock>> lists)
+        {
+            if (!File.Exists(OptionalStockPath))
+                return;
+            foreach (XElement list in XDocument.Load(OptionalStockPath).Root.Elements("List"))
+                lists[(string)list.Attribute("Name")] = new ObservableCollection<Stock>(list.Elements("Stock").Select(s =>
+                    DB.Database.Database.AllStockList?.FirstOrDefault(p => p.ProdCode == (string)s.Attribute("Code"))
+                    ?? new Stock { ProdCode = (string)s.Attribute("Code"), HqTypeCode = (string)s.Attribute("HqTypeCode") }));
         }
     }
 }
