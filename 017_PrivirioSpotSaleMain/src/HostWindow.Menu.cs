@@ -24,11 +24,14 @@ namespace Privirio.SpotSale.Main
     /// </summary>
     public partial class HostWindow
     {
+        /// <summary>行情栏目的名称: 栏目样式设置 (Style/DataGridStyle/ColumnStyleSetting.xml) 的键</summary>
+        private static readonly string[] quoteColumnNames = { "StockCode", "StockName", "LastPrice", "PriceChg", "PriceChgRate", "BusinessAmount", "BusinessBalance", "PreClosePrice" };
+
         /// <summary>行情栏目 (栏目设置对话框改的就是它, 会话内保持)</summary>
         private readonly ConfigDatagrid quoteColumns = new ConfigDatagrid
         {
             LstCols = new[] { "代码", "名称", "最新价", "涨跌", "涨幅", "成交量", "成交额", "昨收" }
-                .Select((h, i) => new ConfigCol { Name = "col" + i, Header = h, Basic = i < 6, Vis = i < 6, Order = i < 6 ? i : -1, DefaultOrder = i < 6 ? i : -1 }).ToList()
+                .Select((h, i) => new ConfigCol { Name = quoteColumnNames[i], Header = h, Basic = i < 6, Vis = i < 6, Order = i < 6 ? i : -1, DefaultOrder = i < 6 ? i : -1 }).ToList()
         };
 
         private CustomSel customSel;

@@ -16,6 +16,8 @@ namespace Privirio.SpotSale.Main
         public HostWindow()
         {
             InitializeComponent();
+            // 如终端启动时: 载入行情表格的样式设置 (栏目设置对话框读写的资源)
+            COM.XmlOperate.GlobalAction.InitDataGridSryle();
         }
 
         private async void BtnLogin_Click(object sender, RoutedEventArgs e)
