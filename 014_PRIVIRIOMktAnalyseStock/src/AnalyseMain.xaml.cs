@@ -262,6 +262,7 @@ namespace PRIVIRIO.Mkt.AnalyseStock
             DB.Database.Database.OnQuoteStockChangeEvent += onQuoteStockChangeEvent;
             QuoteService.OnConnectSuccess += onConnectSuccess;
             QuoteService.OnServerInitialized += ServerInit_Success;
+            quoPanel.RegistEvent(null);
         }
 
         public void CancelEvent()
@@ -269,6 +270,7 @@ namespace PRIVIRIO.Mkt.AnalyseStock
             DB.Database.Database.OnQuoteStockChangeEvent -= onQuoteStockChangeEvent;
             QuoteService.OnConnectSuccess -= onConnectSuccess;
             QuoteService.OnServerInitialized -= ServerInit_Success;
+            quoPanel.CancelEvent();
         }
 
         private void onConnectSuccess(object sender, EventArgs e)
