@@ -81,6 +81,9 @@ namespace PRIVIRIO.Mkt.AnalyseStock.View
             // changes while the control was unloaded.
             this.ViewModel.Rise(o => o.LastTransactionInfo);
             QuoteUtil.Regist(this, "AnalyseStock.FOneControl");
+            var stock = DB.Database.Database.QuoteStock;
+            if (stock != null)
+                ((IHandle<MarketKey>)this).MsgHandle(new MarketKey { Market = stock.StockMarket, InstrumentID = stock.ProdCode }, "Database.QuoteStock");
         }
 
         /// <summary>
