@@ -50,7 +50,7 @@ namespace PRIVIRIO.Mkt.AnalyseStock.ViewModel
         public string CurStockName
         {
             get { return _CurStockName; }
-            set { _CurStockName = value; }
+            set { _CurStockName = value; Notify("CurStockName"); }
         }
 
         /// <summary>

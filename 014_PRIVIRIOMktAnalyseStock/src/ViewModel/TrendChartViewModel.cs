@@ -237,6 +237,7 @@ namespace PRIVIRIO.Mkt.AnalyseStock.ViewModel
         public void RefreshStockName(Stock stock)
         {
             this.CurStockName = stock.Name;
+            Notify("CurStockName");
         }
 
         public DateTime MarketDate { get; set; }
