@@ -37,6 +37,7 @@ namespace PRIVIRIO.Mkt.AnalyseStock.View
             if (period == null || ViewModel.CurrentStock == null || string.IsNullOrEmpty(ViewModel.CurrentStock.ProdCode))
                 return;
             ViewModel.KlineType = period.Type;
+            ViewModel.str_curKLineType = period.Name;
             ViewModel.InitialKLineData(period.Type, ViewModel.CurrentStock.ProdCode, ViewModel.CurrentStock.HQTypeCode, ViewModel.CurrentStock.SharesPerHand);
         }
 

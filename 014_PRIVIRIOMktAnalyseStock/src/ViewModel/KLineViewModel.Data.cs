@@ -31,7 +31,7 @@ namespace PRIVIRIO.Mkt.AnalyseStock.ViewModel
         private const string str_Hide = "隐藏";
 
         /// <summary>当前K线周期名</summary>
-        private string str_curKLineType = str_narKline;
+        internal string str_curKLineType = str_narKline;
         /// <summary>当前K线图个数名</summary>
         private string str_analyse = "1图形";
         /// <summary>当前综合类型名</summary>
