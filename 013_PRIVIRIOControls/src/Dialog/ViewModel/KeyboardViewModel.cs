@@ -19,7 +19,11 @@ namespace PRIVIRIO.Controls.Dialog.ViewModel
         /// <summary>
         /// 输入的代码或名称
         /// </summary>
-        public string StrStock { get; set; }
+        public string StrStock
+        {
+            get { return GetValue(() => StrStock); }
+            set { SetValue(() => StrStock, value); }
+        }
 
         /// <summary>
         /// 筛选出的商品
