@@ -95,13 +95,14 @@ namespace PRIVIRIO.Controls
 
         bool InitStockList()
         {
-            // One rotating item per tradable product, showing its snapshot.
+            // One rotating item per tradable product, showing its snapshot; each push of it refreshes the item.
             animationGrid.Children.Clear();
             foreach (Stock stock in StockList.TradeStockList)
             {
                 var item = new HomePageFooterControl(stock);
                 item.SetData(stock);
                 animationGrid.Children.Add(item);
+                Framework.Instance.GetService<IHqConnector>().SubScribeStock(stock, FuncSetData);
             }
             return animationGrid.Children.Count > 0;
         }

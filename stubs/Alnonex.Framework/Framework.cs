@@ -1,7 +1,8 @@
-// Stand-in (stream I17) for another product's application framework that 013's footer
+// Stand-in for another product's application framework that 013's footer
 // (HomePageFooter) uses: COM.Core.Framework.Instance with its services (GetService<T>: the quote
-// connector COM.Interface.IHqConnector, here the snapshot of a product from the market-data client
-// 010) and its container (ContainerControl: the offered trading action, the portfolio's products).
+// connector COM.Interface.IHqConnector, here the snapshot of a product and the subscription to its
+// pushes, from the market-data client 010) and its container (ContainerControl: the offered
+// trading action, the portfolio's products).
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -12,10 +13,12 @@ using COM.Model;
 
 namespace COM.Interface
 {
-    /// <summary>行情连接: 产品的快照与退订</summary>
+    /// <summary>行情连接: 产品的快照, 订阅与退订</summary>
     public interface IHqConnector
     {
         SpotData GetUnitSpotData(Stock stock);
+
+        void SubScribeStock(Stock stock, Action<Stock> callback);
 
         void UnSubScribeStock(Stock stock);
     }
@@ -63,7 +66,13 @@ namespace COM.Core
                 return stock == null || string.IsNullOrEmpty(stock.StockCode) ? null : QuoteService.GetSpotQuote(new SpotSecu(stock.StockCode, stock.StockMarket));
             }
 
-            /// <summary>快照不订阅推送, 无可退订</summary>
+            /// <summary>产品的每次快照推送回调该产品</summary>
+            public void SubScribeStock(Stock stock, Action<Stock> callback)
+            {
+                QuoteService.AddSpotSubList(new List<SpotSecu> { new SpotSecu(stock.StockCode, stock.StockMarket) }, data => callback(stock));
+            }
+
+            /// <summary>页脚各产品的推送随程序始终; 它退订的 (NoSampleAct 的产品) 不经此订阅</summary>
             public void UnSubScribeStock(Stock stock)
             {
             }
