@@ -13,7 +13,8 @@
 //   list, 3001 snapshots, 3002 keyboard wizard (code or pinyin prefix), 5001 sort (field = a
 //   snapshot tag number as text; 102: 0 ascending, 1 descending), 6001 trend, 6002/6003 K-lines,
 //   6004/6005 trades, 6007 five-day trend.
-// Prices are integers times the price scale; periods (20044) 1 tick, 2/3/4/5/6 = 1/5/15/30/60
+// Prices are integers times the price scale, the change rate (20038) whole percent (the client
+// reads it unscaled); periods (20044) 1 tick, 2/3/4/5/6 = 1/5/15/30/60
 // minutes, 7 day, 8 week, 9 month, 10 year; direction (20046) 1 from the first, 2 from the latest; date 0 =
 // latest day. An unknown function, market or instrument code answers with the SDK's error number
 // and text in head items 19 and 20.
@@ -455,6 +456,7 @@ namespace Alnonex.H5.SDK
             r.Item(31).SetInt64(last);
             r.Item(140).SetInt64(pre);
             r.Item(20037).SetInt64(last - pre);
+            r.Item(20038).SetInt64(pre > 0 ? (last - pre) * 100L / pre : 0);
             r.Item(20028).SetInt64(inst.UpPx);
             r.Item(20029).SetInt64(inst.DownPx);
             r.Item(50).SetInt64(vol > 0 ? turnover / vol : last);

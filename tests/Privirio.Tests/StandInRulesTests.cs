@@ -93,6 +93,7 @@ namespace Privirio.Tests
 
             SpotData after = QuoteService.GetSpotQuoteList(secu).Single();
             Assert.Equal(offer, after.last);
+            Assert.Equal(System.Math.Truncate((offer - after.preClose) * 100 / after.preClose), after.chgPct);
             Assert.Equal((before.outvol + 10, before.invol), (after.outvol, after.invol));
             Assert.Equal(size - 10, after.offerInfos[0].Price == offer ? after.offerInfos[0].Amount : 0);
             after.Transactions = null;
