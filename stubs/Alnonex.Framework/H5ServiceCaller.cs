@@ -23,10 +23,11 @@ namespace Alnonex.Framework.H5Service
             return QuoteService.GetSpotQuote(new SpotSecu(prodCode, MicOf(marketNo)));
         }
 
-        /// <summary>Fills data.Transactions with count ticks of the latest day, the first ones (FORWARD) or the latest (BACK), amounts in lots.</summary>
+        /// <summary>Fills data.Transactions with the latest count ticks of the latest day, newest first, amounts in lots;
+        /// whichever direction a caller names (TO_FORWARD: back from the latest; BACK, Desc), it asks for the latest.</summary>
         public static void SetLatestTick(SpotData data, SearchDirection direction, int sharesPerHand, int count)
         {
-            QuoteService.GetTickByDirection(data, 0, 0, direction, count, sharesPerHand);
+            QuoteService.GetTickByDirection(data, 0, 0, SearchDirection.BACK, count, sharesPerHand);
         }
 
         public static void AddSpotSubOne(int marketNo, string prodCode, Action<SpotData> callback)

@@ -88,8 +88,9 @@ namespace Privirio.Tests
             SpotData before = QuoteService.GetSpotQuoteList(secu).Single();
             decimal offer = before.offerInfos[0].Price, size = before.offerInfos[0].Amount;
 
-            // another user takes 10 at the quoted offer
-            Assert.True(T2Func.SubmitEntrust("100003", "600002", 10, offer, "0", "", "1", out string result), result);
+            // another user takes 4, then 6 at the quoted offer
+            Assert.True(T2Func.SubmitEntrust("100003", "600002", 4, offer, "0", "", "1", out string result), result);
+            Assert.True(T2Func.SubmitEntrust("100003", "600002", 6, offer, "0", "", "1", out result), result);
 
             SpotData after = QuoteService.GetSpotQuoteList(secu).Single();
             Assert.Equal(offer, after.last);
@@ -97,9 +98,10 @@ namespace Privirio.Tests
             Assert.Equal((before.outvol + 10, before.invol), (after.outvol, after.invol));
             Assert.Equal(size - 10, after.offerInfos[0].Price == offer ? after.offerInfos[0].Amount : 0);
             after.Transactions = null;
-            fw::Alnonex.Framework.H5Service.H5ServiceCaller.SetLatestTick(after, SearchDirection.BACK, 1, 1);
+            // the latest tick, asked as the lite quote panel asks
+            fw::Alnonex.Framework.H5Service.H5ServiceCaller.SetLatestTick(after, SearchDirection.TO_FORWARD, 1, 1);
             Transaction tick = after.Transactions.Single();
-            Assert.Equal((offer, 10m), (tick.hqPx, tick.businessAmount));
+            Assert.Equal((offer, 6m), (tick.hqPx, tick.businessAmount));
             Assert.Equal("B", fw::Alnonex.Service.H5Sdk.SdkConnection.Instance.BS_Dic[tick.businessDirection]);
         }
     }
