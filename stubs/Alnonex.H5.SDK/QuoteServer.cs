@@ -1,8 +1,8 @@
 // Stand-in for the H5 market-data server, in process behind ISession (no network). It listens on
 // this machine's loopback address (any port) and quotes the one market of the trading server
-// stand-in (TORREBEX.Communication.T2Server): the markets seeded below, one quote type a market,
-// and as instruments the trading server's goods (market_id = the market number), with their limit
-// prices. Each instrument's past is made at start (one trade a minute in the sessions 09:30-11:30
+// stand-in (TORREBEX.Communication.T2Server): its seeded markets, one quote type a market, and as
+// instruments its goods (market_id = the market number), with their limit prices and pinyin
+// initials. Each instrument's past is made at start (one trade a minute in the sessions 09:30-11:30
 // and 13:00-15:00 of the weekdays of the last four weeks, a walk of -2..2 price steps that ends at
 // the goods' price); today's trades are the trading server's fills (direction 0 buy, 1 sell), and
 // the five levels are its open orders (empty levels are 0). Every PushInterval ms subscribers get
@@ -39,17 +39,9 @@ namespace Alnonex.H5.SDK
         internal const int Scale = 1000;
         private const int AnswerPacket = 1, PushPacket = 4;
         private static readonly int[][] Sections = { new[] { 570, 690 }, new[] { 780, 900 } };
-        // market code, market number, name, quote type code, quote type name
-        private static readonly string[][] MarketSeed =
-        {
-            new[] { "XCSM", "1", "现货挂牌市场", "GDS", "挂牌商品" },
-            new[] { "XCTM", "2", "现货连续交易市场", "SPT", "连续现货" },
-        };
-        // the keyboard wizard's pinyin initials of the goods names
-        private static readonly Dictionary<string, string> Pinyin = new Dictionary<string, string>
-        {
-            { "600001", "DHPCB" }, { "600002", "PESC" }, { "600003", "YNMHGSPECB" }, { "700001", "BYXH" },
-        };
+        // market code, market number, name, quote type code, quote type name (the trading server's markets)
+        private static readonly string[][] MarketSeed = T2Server.Instance.Markets()
+            .Select(m => new[] { m.Code, m.MarketId, m.Name, m.HqTypeCode, m.HqTypeName }).ToArray();
 
         private static readonly Lazy<QuoteServer> instance = new Lazy<QuoteServer>(() => new QuoteServer());
         private readonly List<Instrument> instruments = new List<Instrument>();
@@ -66,10 +58,9 @@ namespace Alnonex.H5.SDK
                 {
                     continue;
                 }
-                string pinyin;
                 var inst = new Instrument
                 {
-                    Code = g.Code, Name = g.Name, Pinyin = Pinyin.TryGetValue(g.Code, out pinyin) ? pinyin : "", Mic = market[0], Type = market[3],
+                    Code = g.Code, Name = g.Name, Pinyin = g.Pinyin, Mic = market[0], Type = market[3],
                     Rnd = new Random(g.Code.Aggregate(0, (h, c) => h * 31 + c)), Step = Px(g.PriceStep), UpPx = Px(g.UpPrice), DownPx = Px(g.DownPrice),
                     Unit = Math.Max(1, (long)g.ExchangeUnit)
                 };

@@ -106,6 +106,14 @@ namespace Privirio.Tests
         }
 
         [Fact]
+        public void KeyboardWizardFindsGoodsByTheirSeededPinyin()
+        {
+            var found = QuoteService.GetKeybordWizard("ynmhgspecbel", 0, new List<string> { "XCSM", "XCTM" });
+
+            Assert.Equal(new[] { ("600003", "XCSM.GDS") }, found.Select(s => (s.SecuCode, s.HqTypeCode)));
+        }
+
+        [Fact]
         public void AnUnknownCodesErrorAnswerGivesNoKline()
         {
             var request = QuoteService.CreateRequest(3, 6002, 0, "XCSM");

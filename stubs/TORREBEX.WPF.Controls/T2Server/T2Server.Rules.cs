@@ -8,8 +8,9 @@
 //   movements  fills (trade value and fee), cancels of buys (released freeze) and rations add
 //              records of kind funds_detail (business_name, occur_balance: change of the balance,
 //              occur_frozen: change of the freeze, post_balance), which 330034 answers
-//   market     MarketGoods (goods, price, limits), Depth (open orders by price) and Tape (today's
-//              fills; direction 0 when the buy came last and took the sell, 1 the other way)
+//   market     Markets (the seed's markets: number, code, name, quote type code and name),
+//              MarketGoods (goods, price, limits, pinyin initials), Depth (open orders by price) and
+//              Tape (today's fills; direction 0 when the buy came last and took the sell, 1 the other way)
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -19,10 +20,16 @@ namespace TORREBEX.Communication
 {
     public partial class T2Server
     {
+        /// <summary>A market of the trading server, as the market-data server quotes it.</summary>
+        public sealed class MarketInfo
+        {
+            public string MarketId, Code, Name, HqTypeCode, HqTypeName;
+        }
+
         /// <summary>A goods of the trading server, as the market-data server quotes it.</summary>
         public sealed class MarketGoodsInfo
         {
-            public string Code, Name, MarketId;
+            public string Code, Name, MarketId, Pinyin;
             public decimal Price, PriceStep, UpPrice, DownPrice, ExchangeUnit;
         }
 
@@ -35,13 +42,25 @@ namespace TORREBEX.Communication
 
         private readonly Dictionary<string, List<TapeEntry>> tape = new Dictionary<string, List<TapeEntry>>();
 
+        public List<MarketInfo> Markets()
+        {
+            lock (this)
+            {
+                return tables["market"].Select(m => new MarketInfo
+                {
+                    MarketId = m.S("market_id"), Code = m.S("market_code"), Name = m.S("market_name"),
+                    HqTypeCode = m.S("hq_type_code"), HqTypeName = m.S("hq_type_name")
+                }).ToList();
+            }
+        }
+
         public List<MarketGoodsInfo> MarketGoods()
         {
             lock (this)
             {
                 return tables["goods"].Select(g => new MarketGoodsInfo
                 {
-                    Code = g.S("prod_code"), Name = g.S("prod_name"), MarketId = g.S("market_id"), Price = g.D("price"),
+                    Code = g.S("prod_code"), Name = g.S("prod_name"), MarketId = g.S("market_id"), Pinyin = g.S("pinyin"), Price = g.D("price"),
                     PriceStep = g.D("price_step"), UpPrice = g.D("up_price"), DownPrice = g.D("down_price"), ExchangeUnit = g.D("exchange_unit")
                 }).ToList();
             }

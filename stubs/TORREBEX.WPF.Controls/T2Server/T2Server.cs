@@ -1,5 +1,5 @@
 // Stand-in for the T2 trading server: runs in process behind the T2 client API stand-in
-// (T2Client / UcfContext.T2). It keeps accounts, funds, goods, holdings, orders, deals and
+// (T2Client / UcfContext.T2). It keeps markets, accounts, funds, goods, holdings, orders, deals and
 // application records (transfers, deliveries, locks, pledges …) in memory, seeded from
 // T2ServerData.xml beside it (copied to <output>/T2Server/). That file also lists the function
 // numbers it serves: <func no=".." op=".."/> with op one of
@@ -77,7 +77,7 @@ namespace TORREBEX.Communication
 
         private T2Server(string file)
         {
-            foreach (string t in new[] { "account", "goods", "hold", "order", "deal", "record" })
+            foreach (string t in new[] { "market", "account", "goods", "hold", "order", "deal", "record" })
                 tables[t] = new List<Row>();
             XElement root = XDocument.Load(file).Root;
             numeric = new HashSet<string>(((string)root.Attribute("numeric")).Split(' '), StringComparer.OrdinalIgnoreCase);
