@@ -65,11 +65,11 @@ namespace Privirio.SpotSale.Main
         private SpotSaleMain spot;
         private TabItem spotTab;
 
-        /// <summary>F1–F9 go to the shown trading panel</summary>
+        /// <summary>F1–F9 go to the shown trading panel (not while its lock page stands in its place)</summary>
         protected override void OnPreviewKeyDown(KeyEventArgs e)
         {
             base.OnPreviewKeyDown(e);
-            if (spot != null && spotTab.IsSelected && e.Key >= Key.F1 && e.Key <= Key.F9)
+            if (spot != null && spotTab.IsSelected && spotTab.Content == spot && e.Key >= Key.F1 && e.Key <= Key.F9)
             {
                 spot.ExeShortKey(e.Key);
                 e.Handled = true;

@@ -162,7 +162,7 @@ namespace Privirio.SpotSale.Main
                     Source = bitmap1
                 };
                 // Menu id 2 gets a 26×26 icon with a caption in a horizontal panel. Id 100 keeps
-                // its text name, and every other id shows the 13×13 icon before its name.
+                // its text name, and every other id shows only the 13×13 icon.
                 if (t == 2)
                 {
                     StackPanel menu = new StackPanel();
@@ -182,7 +182,7 @@ namespace Privirio.SpotSale.Main
                     btns[i].Content = menu;
                 }
                 else if(t!=100)
-                    btns[i].Content = new StackPanel { Orientation = System.Windows.Controls.Orientation.Horizontal, Children = { image, new TextBlock { Text = item1.NAME } } };
+                    btns[i].Content = image;
             }
         }
         #endregion 用户方法
@@ -196,9 +196,7 @@ namespace Privirio.SpotSale.Main
         {
             // F1–F3 act like the buy, sell and cancel buttons. F4–F9 press menu buttons 0, 1, 3,
             // 4, 5 and 7 by position, not by id, so reordering the XAML menu changes what each key
-            // opens. A locked panel takes no keys.
-            if (isLocked)
-                return;
+            // opens.
             switch (key)
             {
                 case Key.F1:
@@ -685,6 +683,8 @@ namespace Privirio.SpotSale.Main
             btnSell.Visibility = Visibility.Visible;
             btnCancel.Visibility = Visibility.Visible;
             btnExort.Visibility = Visibility.Visible;
+            // Hold is shown and then hidden again, so after this method it is always hidden.
+            btnHold.Visibility = Visibility.Hidden;
             refreshAccountInfo();
         }
         /// <summary>
