@@ -110,7 +110,7 @@ namespace Privirio.Continuous.Query
         /// </summary>
         private void QueryDeal()
         {
-            // The list is replaced and the task is started from the UI thread. The request itself
+            // The list is made if missing and the task is started from the UI thread. The request itself
             // runs on the task.
             AppEx.DispatcherInvoke(delegate()
             {

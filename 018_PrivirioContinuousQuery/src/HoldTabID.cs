@@ -1,7 +1,7 @@
 namespace Privirio.Continuous.Query
 {
     /// <summary>
-    /// Members take implicit values 0 and 1, so reordering changes them.
+    /// Members take implicit values 0 to 5, so reordering changes them.
     /// </summary>
     public enum HoldTabID
     {

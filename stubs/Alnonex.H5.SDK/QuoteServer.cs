@@ -34,7 +34,7 @@ namespace Alnonex.H5.SDK
 {
     public partial class QuoteServer
     {
-        /// <summary>Milliseconds between two trades of each instrument (and two pushes).</summary>
+        /// <summary>Milliseconds between two pushes (each takes the trading server's new fills first).</summary>
         public static int PushInterval { get; set; } = 3000;
 
         internal const int Scale = 1000;
@@ -487,7 +487,7 @@ namespace Alnonex.H5.SDK
             r.Item(20135).SetInt64(0);
         }
 
-        /// <summary>One new trade for every instrument, then the pushes to its subscribers.</summary>
+        /// <summary>The trading server's new fills of every instrument, then the pushes to its subscribers.</summary>
         private void OnTimer(object state)
         {
             lock (this)

@@ -35,8 +35,8 @@ namespace PRIVIRIO.Controls.Dialog.View
 
         #region 构造
         /// <summary>
-        /// Any flag other than 0 turns on ShowPortfolioStock; the callback argument is accepted but
-        /// not stored or invoked here.
+        /// Any flag other than 0 turns on ShowPortfolioStock; the callback runs when a stock is
+        /// chosen.
         /// </summary>
         private Action stockcallBack;
 
