@@ -159,7 +159,7 @@ namespace Privirio.Trade.HangT2
 		private static bool Send(int funcNo, string funcName, OnReceivedDataTableDelegate callback, params object[] fields)
 		{
 			T2Exception ex = null;
-			return T2Operate.AsyncSendT2(funcNo, funcName, Keys(fields), Values(fields), callback, ref ex);
+			return T2Operate.AsyncSendT2(funcNo, funcName, T2Operate.Keys(fields), T2Operate.Values(fields), callback, ref ex);
 		}
 
 		/// <summary>
@@ -169,33 +169,13 @@ namespace Privirio.Trade.HangT2
 		{
 			T2Exception ex = null;
 			result = string.Empty;
-			T2Operate.SyncSendT2(funcNo, funcName, Keys(fields), Values(fields), ref ex, ref result);
+			T2Operate.SyncSendT2(funcNo, funcName, T2Operate.Keys(fields), T2Operate.Values(fields), ref ex, ref result);
 			errorNo = ex == null ? 0 : ex.ErrorNo;
 			if (ex == null)
 			{
 				result = funcName + "成功";
 			}
 			return ex == null;
-		}
-
-		private static List<string> Keys(object[] fields)
-		{
-			List<string> keys = new List<string>();
-			for (int i = 0; i + 1 < fields.Length; i += 2)
-			{
-				keys.Add((string)fields[i]);
-			}
-			return keys;
-		}
-
-		private static List<object> Values(object[] fields)
-		{
-			List<object> values = new List<object>();
-			for (int i = 0; i + 1 < fields.Length; i += 2)
-			{
-				values.Add(fields[i + 1]);
-			}
-			return values;
 		}
 	}
 }

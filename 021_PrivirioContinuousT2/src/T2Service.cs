@@ -616,7 +616,7 @@ namespace Privirio.Continuous.T2
 		private static bool Send(int funcNo, string funcName, OnReceivedDataTableDelegate callback, params object[] fields)
 		{
 			T2Exception ex = null;
-			return T2Operate.AsyncSendT2(funcNo, funcName, Keys(fields), Values(fields), callback, ref ex);
+			return T2Operate.AsyncSendT2(funcNo, funcName, T2Operate.Keys(fields), T2Operate.Values(fields), callback, ref ex);
 		}
 
 		/// <summary>
@@ -635,7 +635,7 @@ namespace Privirio.Continuous.T2
 		{
 			T2Exception ex = null;
 			result = string.Empty;
-			DataTable dt = T2Operate.SyncSendT2(funcNo, funcName, Keys(fields), Values(fields), ref ex, ref result);
+			DataTable dt = T2Operate.SyncSendT2(funcNo, funcName, T2Operate.Keys(fields), T2Operate.Values(fields), ref ex, ref result);
 			if (ex == null)
 			{
 				result = funcName + "成功";
@@ -650,26 +650,6 @@ namespace Privirio.Continuous.T2
 				dt.WriteXml(ms, XmlWriteMode.WriteSchema);
 				return ms.ToArray();
 			}
-		}
-
-		private static List<string> Keys(object[] fields)
-		{
-			List<string> keys = new List<string>();
-			for (int i = 0; i + 1 < fields.Length; i += 2)
-			{
-				keys.Add((string)fields[i]);
-			}
-			return keys;
-		}
-
-		private static List<object> Values(object[] fields)
-		{
-			List<object> values = new List<object>();
-			for (int i = 0; i + 1 < fields.Length; i += 2)
-			{
-				values.Add(fields[i + 1]);
-			}
-			return values;
 		}
 	}
 }

@@ -59,6 +59,28 @@ namespace COM.T2
             }
         }
 
+        /// <summary>字段名, 值, 字段名, 值 ... 中的字段名</summary>
+        public static List<string> Keys(object[] fields)
+        {
+            List<string> keys = new List<string>();
+            for (int i = 0; i + 1 < fields.Length; i += 2)
+            {
+                keys.Add((string)fields[i]);
+            }
+            return keys;
+        }
+
+        /// <summary>字段名, 值, 字段名, 值 ... 中的值</summary>
+        public static List<object> Values(object[] fields)
+        {
+            List<object> values = new List<object>();
+            for (int i = 0; i + 1 < fields.Length; i += 2)
+            {
+                values.Add(fields[i + 1]);
+            }
+            return values;
+        }
+
         /// <summary>应答的错误信息</summary>
         public static string GetErrorInfo(IT2ESBMessage esbmsg)
         {
