@@ -123,14 +123,6 @@ namespace Galriro.SpotSale.T2
         }
 
         /// <summary>
-        /// 查询当日成交
-        /// </summary>
-        public static bool QueryTodayDeal(OnReceivedDataTableDelegate callback)
-        {
-            return Send(T2FuncCons.QueryTodayDeal, "查询当日成交", callback, "fund_account", GlobalData.Account);
-        }
-
-        /// <summary>
         /// 查询历史成交
         /// </summary>
         public static bool QueryHistoryDeal(string startDate, string endDate, OnReceivedDataTableDelegate callback, string goodsMode, int postionInt)

@@ -54,9 +54,6 @@ namespace Alnonex.H5.SDK
 
     public partial class H5SessionException : Exception
     {
-        public H5SessionException(string message) : base(message)
-        {
-        }
     }
 
     public interface ILoginAnsInfo

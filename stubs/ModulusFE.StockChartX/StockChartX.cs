@@ -2,7 +2,6 @@
 // for each x (a minute or bar number), the value of each series; its style settings are kept as
 // set. It draws nothing.
 using System.Collections.Generic;
-using System.Linq;
 using System.Windows.Controls;
 
 namespace ModulusFE
@@ -84,17 +83,6 @@ namespace ModulusFE
         public void SetPointForHistoryTrend(int x)
         {
             HistoryTrendPoint = x;
-        }
-
-        /// <summary>The x values, in order.</summary>
-        public IList<int> Points { get { return points.Keys.ToList(); } }
-
-        /// <summary>The value of a series at x; null when it has none.</summary>
-        public double? GetChartData(int x, string series)
-        {
-            Dictionary<string, double> p;
-            double v;
-            return points.TryGetValue(x, out p) && p.TryGetValue(series, out v) ? v : (double?)null;
         }
 
         public void Update()

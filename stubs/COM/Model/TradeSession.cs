@@ -58,22 +58,12 @@ namespace COM.Model
     {
         /// <summary>Raised with the lock type when the trade lock info changes.</summary>
         public static event Action<int> OnLockTradeOut;
-
-        public static void RaiseLockTradeOut(int type)
-        {
-            OnLockTradeOut?.Invoke(type);
-        }
     }
 
     public static partial class TradeDataContext
     {
         /// <summary>Raised with a page id when another part asks the trading panel to show it.</summary>
         public static event Action<int> OnPageIDChanged;
-
-        public static void ChangePageID(int id)
-        {
-            OnPageIDChanged?.Invoke(id);
-        }
     }
 
     public static partial class ConstValues
@@ -125,9 +115,6 @@ namespace COM.Model
 
         private static readonly List<BusinessID> actions = new List<BusinessID>();
 
-        /// <summary>Business actions recorded in this session.</summary>
-        public static IList<BusinessID> Actions { get { return actions; } }
-
         public static void AddActions(BusinessID id)
         {
             actions.Add(id);
@@ -155,23 +142,16 @@ namespace COM.Model
     public partial class ExchangeTradeClient
     {
         private static readonly ExchangeTradeClient instance = new ExchangeTradeClient();
-        private readonly Dictionary<enumExchType, ExchangeConnection> connections = new Dictionary<enumExchType, ExchangeConnection>();
 
         public static ExchangeTradeClient GetInstance()
         {
             return instance;
         }
 
-        /// <summary>The host registers the session's T2 link of an exchange type.</summary>
-        public void AddConnection(enumExchType type, ExchangeConnection connection)
-        {
-            connections[type] = connection;
-        }
-
+        /// <summary>The session's link of an exchange type: this session has none.</summary>
         public ExchangeConnection GetConnection(enumExchType type)
         {
-            ExchangeConnection c;
-            return connections.TryGetValue(type, out c) ? c : null;
+            return null;
         }
 
         /// <summary>Logs the exchange or fund sub-login out (there is none in this session).</summary>
@@ -183,11 +163,8 @@ namespace COM.Model
 
     public partial class ExchangeConnection
     {
-        public bool Closed { get; private set; }
-
         public void ClosingT2()
         {
-            Closed = true;
         }
     }
 

@@ -75,15 +75,6 @@ namespace TORREBEX.Communication
         /// <summary>请求字段, 按添加顺序</summary>
         public IList<KeyValuePair<string, object>> Params => paras;
 
-        /// <summary>取请求字段的值, 没有为 null</summary>
-        public string GetParam(string name)
-        {
-            for (int i = paras.Count - 1; i >= 0; i--)
-                if (string.Equals(paras[i].Key, name, StringComparison.OrdinalIgnoreCase))
-                    return paras[i].Value == null ? null : Convert.ToString(paras[i].Value);
-            return null;
-        }
-
         public void AddParamValue(string name, object value)
         {
             paras.Add(new KeyValuePair<string, object>(name, value));
