@@ -1,4 +1,7 @@
 using System.Windows;
+using System.Linq;
+using COM.Model;
+using DB.Database;
 
 namespace PRIVIRIO.Controls.Converter
 {
@@ -15,6 +18,12 @@ namespace PRIVIRIO.Controls.Converter
         public static object ResultHelper(object direction, object parameter, string resKey)
         {
             return Application.Current == null ? null : Application.Current.TryFindResource(resKey);
+        }
+
+        /// <summary>The product of that code in the stock list, or null.</summary>
+        public static Stock GetStock(string code)
+        {
+            return Database.AllStockList?.FirstOrDefault(s => s.ProdCode == code);
         }
     }
 }

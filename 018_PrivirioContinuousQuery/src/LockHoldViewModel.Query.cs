@@ -183,16 +183,4 @@ namespace Privirio.Continuous.Query
             return true;
         }
     }
-
-    public static partial class Define
-    {
-        public const string ALL = "全部";
-        public const int HoldAmountDecimals = 2;
-        public const string EXPIRETIPDATE = "--";
-        public const string EXPORT = "导出";
-        public const string FILTER = "过滤";
-        public const string CANCEL = "取消";
-        public const string HOLD_INFO = "持仓信息";
-        public const string LOCKEDHOLD_QUERY = "锁定持仓查询";
-    }
 }

@@ -42,7 +42,7 @@ namespace Privirio.Continuous.Query
     }
 
     /// <summary>
-    /// 查询功能号与币种
+    /// 查询功能号、币种与页面文字
     /// </summary>
     public static partial class Define
     {
@@ -67,6 +67,15 @@ namespace Privirio.Continuous.Query
             { CURRENCY_RMB, "CNY" }, { CURRENCY_USD, "USD" }, { CURRENCY_EUR, "EUR" },
             { CURRENCY_GBP, "GBP" }, { CURRENCY_JPY, "JPY" }, { CURRENCY_HKD, "HKD" },
         };
+
+        public const string ALL = "全部";
+        public const int HoldAmountDecimals = 2;
+        public const string EXPIRETIPDATE = "--";
+        public const string EXPORT = "导出";
+        public const string FILTER = "过滤";
+        public const string CANCEL = "取消";
+        public const string HOLD_INFO = "持仓信息";
+        public const string LOCKEDHOLD_QUERY = "锁定持仓查询";
     }
 
     /// <summary>
