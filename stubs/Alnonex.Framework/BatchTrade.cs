@@ -1,4 +1,4 @@
-// Stand-in (stream I17) for the equity multi-account client's trading layer that 013's batch trade
+// Stand-in for the equity multi-account client's trading layer that 013's batch trade
 // window (TransBuy) drives, answered by the stand-in servers: the data centre of the signed trade
 // accounts (GlobalData.TradeAccountList) with each account's trade model (today's orders 330009,
 // holdings 330002, funds 330004 kept as tables), the account's funds for the check (available funds,

@@ -1,4 +1,4 @@
-// Stand-in (stream I17) for the H5 app host's registration link (Alnonex.Framework.H5Common
+// Stand-in for the H5 app host's registration link (Alnonex.Framework.H5Common
 // BusinessConstants, Alnonex.Framework.H5Service.RegisterProxy) and its logged-in user's menu
 // (H5Service.UserInfoManager): the app's own link scheme, the proxy that takes a local-page link,
 // the menu. There is no H5 app host here: the proxy logs the link and the menu is empty.

@@ -1,6 +1,7 @@
 // Stand-in for the quote framework's service caller (Alnonex.Framework.H5Service.H5ServiceCaller):
-// snapshots, ticks, subscriptions and sorting by market number or market code, passed on to the
-// market-data client (Alnonex.Service.H5Sdk.QuoteService).
+// snapshots, ticks, subscriptions, sorting by market number or market code, a day's trend and the
+// five-day trend, passed on to the market-data client (Alnonex.Service.H5Sdk.QuoteService), and the
+// event the listing screens (004) subscribe to.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -60,6 +61,36 @@ namespace Alnonex.Framework.H5Service
         public static List<StockBase> SetDataGridSort(string mic, List<StockBase> stocks, string sortFieldName, int sortType)
         {
             return QuoteService.SynGetSortGroup(H5CommonData.FormatMicString(mic), stocks, sortFieldName, sortType) ?? new List<StockBase>();
+        }
+
+        /// <summary>The trend of a product on date (0 = the latest day).</summary>
+        public static List<Trend> SetTrend(string hqTypeCode, string prodCode, uint date, uint dateOffset, uint crc, uint minTime, bool isExist)
+        {
+            return QuoteService.SyncGetTrend(hqTypeCode, prodCode, date, dateOffset, crc, isExist, minTime) ?? new List<Trend>();
+        }
+
+        /// <summary>The trend of a product's last five days.</summary>
+        public static List<Trend> SetMultTrend(string hqTypeCode, string prodCode)
+        {
+            return QuoteService.SynGetDay5Trend(hqTypeCode, prodCode) ?? new List<Trend>();
+        }
+
+        // Raised when the market-data client (010's QuoteService) has (re)loaded the quote server's info.
+        private static EventHandler serverInfoChanged;
+        private static bool serverInfoLinked;
+
+        public static event EventHandler OnServerInfoChanged
+        {
+            add
+            {
+                if (!serverInfoLinked)
+                {
+                    serverInfoLinked = true;
+                    QuoteService.OnServerInitialized += (sender, e) => serverInfoChanged?.Invoke(sender, EventArgs.Empty);
+                }
+                serverInfoChanged += value;
+            }
+            remove { serverInfoChanged -= value; }
         }
     }
 }

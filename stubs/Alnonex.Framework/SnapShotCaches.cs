@@ -1,12 +1,14 @@
 // Stand-in for the quote framework's snapshot cache (H5SDK.Connection.SnapShotCaches):
-// the product list grouped by market and by quote type, and the copies of a snapshot into the
-// product record, the five-level lists and the tick list.
+// the product list grouped by market and by quote type, the copies of a snapshot into the product
+// record, the five-level lists and the tick list (the listing screens' in lots), the goods contract
+// records and trend points as the local quote cache stores them.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Alnonex.Framework.H5Common;
 using Alnonex.Service.H5Sdk;
 using COM.Model;
+using System;
 
 namespace H5SDK.Connection
 {
@@ -105,6 +107,34 @@ namespace H5SDK.Connection
                     TickCount = (int)t.businessCount
                 });
             }
+            return rows;
+        }
+
+        // The goods contract records: the host fills them at login from the trading server's goods.
+        public List<T2StockInfo> T2StockInfoList { get; } = new List<T2StockInfo>();
+
+        /// <summary>Trend points of a product as intraday records.</summary>
+        public List<TrendInfo> copy(List<Trend> trends, Stock stock)
+        {
+            return trends.Select(t => new TrendInfo
+            {
+                prodName = stock.ProdName,
+                minTime = t.minTime,
+                curDateTime = (t.marketDate > 0 ? new DateTime(t.marketDate / 10000, t.marketDate / 100 % 100, t.marketDate % 100) : DateTime.Today).AddMinutes(t.minTime / 100 * 60 + t.minTime % 100),
+                hqPx = t.hqPx,
+                wavgPx = t.wavgPx,
+                businessAmount = t.businessAmount,
+                businessBalance = t.businessBalance
+            }).ToList();
+        }
+
+        /// <summary>Ticks into tick-list rows with the volume in lots (the listing screens, 004).</summary>
+        public ObservableCollection<TransactionInfo> copy(List<Transaction> transactions, decimal perShare)
+        {
+            var rows = copy(transactions);
+            if (perShare > 1)
+                foreach (var row in rows)
+                    row.BusinessAmount = row.BusinessAmount / perShare;
             return rows;
         }
     }

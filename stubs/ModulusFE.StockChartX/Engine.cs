@@ -1,6 +1,6 @@
-// Stand-in for the ModulusFE StockChartX engine's settings model (see StockChartX.cs), as the
-// analysis view models (014) set it: panels, scales, grid, info panel, crosshair, title bar,
-// series kinds and projection graphics are kept as set. Nothing is drawn.
+// Stand-in for the ModulusFE StockChartX engine's settings model (the chart in StockChartX.cs, its
+// panels in ChartPanel.cs), as the analysis view models (014) set it: panel collection, scales,
+// grid, info panel, crosshair, title bar and series kinds are kept as set. Nothing is drawn.
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -34,15 +34,6 @@ namespace ModulusFE
         public IEnumerator<ChartPanel> GetEnumerator() { return panels.Values.GetEnumerator(); }
 
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
-    }
-
-    public partial class StockChartX
-    {
-        public UIContext UIContext { get; } = new UIContext();
-        public GlobalSettings GlobalSettings { get { return UIContext.GlobalSettings; } }
-        public ChartPanel MainPanel { get { return Panels[1]; } }
-        public List<object> Indicators { get; } = new List<object>();
-        public ChartStyle Style { get; } = new ChartStyle();
     }
 
     public class ChartStyle
@@ -177,67 +168,6 @@ namespace ModulusFE
         public void SetLineSeriesValue(LineSeries series, string id)
         {
             series.Id = id;
-        }
-    }
-
-    public partial class ChartPanel
-    {
-        public string Name { get; set; }
-        public Thickness PanelPadding { get; set; }
-        public VerticalScale VerticalScale { get; } = new VerticalScale();
-        public bool IsSelectable { get; set; }
-        public bool IsMovable { get; set; }
-        public bool IsResizable { get; set; }
-        public bool IsDatumPanel { get; set; }
-        public GlobalSettings GlobalSettings { get; } = new GlobalSettings();
-        /// <summary>Shapes drawn over the panel (projection lines, chip points …).</summary>
-        public ObservableCollection<UIElement> ProjectionGraphics { get; } = new ObservableCollection<UIElement> { new Canvas(), new Canvas() };
-        public ObservableCollection<UIElement> Graphics { get; } = new ObservableCollection<UIElement>();
-        public TitleBar TitleBar { get; } = new TitleBar();
-        public CrosshairPopup CrosshairPopup { get; } = new CrosshairPopup();
-
-        public Brush BackgroundBrush { get; set; }
-        public Brush ScrollerTrackButtonsBackground { get; set; }
-        public Brush ThumbBackground { get; set; }
-        public InfoPanelItemsOrientation InfoPanelItemsOrientation { get; set; }
-        public double YGridStep { get; set; }
-        public double ScrollerHeight { get; set; }
-        public YGridStepType YGridType { get; set; }
-        public bool DisplayScaleText { get; set; }
-        public bool DisplayScaleTriangle { get; set; }
-        public bool IsRealTimeDataExpectedPlaceHolderVisible { get; set; }
-        public bool ShowTicks { get; set; }
-        public bool IsArrowKeysScrollEnabled { get; set; }
-        public bool IsTitleBarVisible { get; set; }
-        public bool UseKeyboard { get; set; }
-        public double CrosshairLabelHeight { get; set; }
-        public CornerRadius CrosshairLabelCornerRadii { get; set; }
-        public HorizontalAlignment CrosshairLabelHorizontalAlignment { get; set; }
-        public VerticalAlignment CrosshairLabelVerticalAlignment { get; set; }
-        public double CrosshairLabelOffset { get; set; }
-        public bool IsCrosshairValueDecimalsRespected { get; set; }
-        public bool IsCrosshairValueMarginEnabled { get; set; }
-        public CrosshairLineStyleEnum CrosshairLineStyle { get; set; }
-        public int CrosshairValueDecimalsCount { get; set; }
-        public Thickness CrosshairValueMargin { get; set; }
-        public double CrosshairScaleLabelFontSize { get; set; }
-        public ScaleAlignmentTypeEnum ScaleAlignmentType { get; set; }
-        public double ScaleWidth { get; set; }
-        public double ScaleHeight { get; set; }
-        public double ScaleFontSize { get; set; }
-        public double ScaleTriangleDimension { get; set; }
-        public double ScaleTriangleOffset { get; set; }
-        public Brush ScaleForeground { get; set; }
-        public bool ShowCrosshairLabel { get; set; }
-        public double YAxisLabelSpacing { get; set; }
-        public Brush TitleBarBorderBrush { get; set; }
-        public Brush TitleBarBackgroundBrush { get; set; }
-        public double YAxisFontSize { get; set; }
-
-        /// <summary>Adds a line series to the panel.</summary>
-        public LineSeries AddLineSeries(int index)
-        {
-            return new LineSeries();
         }
     }
 }

@@ -1,6 +1,6 @@
 // The graph model of the ModulusFE chart stand-in (see StockChartX.cs) as the history trend window
-// (013 HistryTrend) sets it: the graph panel's series, y-axis definitions and indicator items, and
-// the chart's colours and summary settings; kept as set, nothing is drawn. A series, indicator item
+// (013 HistryTrend) sets it: series, y-axis definitions and indicator items (the chart's own
+// colours and summary settings in StockChartX.cs); kept as set, nothing is drawn. A series, indicator item
 // or axis looked up by a name or number it does not have is a new one that belongs to nothing.
 using System;
 using System.Collections.Generic;
@@ -112,62 +112,6 @@ namespace ModulusFE
     public class GraphIndicatorInfoPanel
     {
         public IndicatorItemCollection IndicatorItems { get; } = new IndicatorItemCollection();
-    }
-
-    public partial class ChartPanel
-    {
-        public GraphSeriesCollection Series { get; } = new GraphSeriesCollection();
-        public YAxisDefinitionCollection YAxisDefinitions { get; } = new YAxisDefinitionCollection();
-        public Color XAxisInvertedTickColor { get; set; }
-        public Color DefaultXAxisInvertedTickColor { get; set; } = Colors.Gray;
-        public Color YCoordColor { get; set; } = Colors.Gray;
-        public Brush Background { get; set; }
-        public Func<double, string> YFixedLabelFormat { get; set; }
-        public Func<object, string> TrackTimeFormat { get; set; }
-        public Brush ActiveInfoForeground { get; set; }
-    }
-
-    public partial class StockChartX
-    {
-        /// <summary>Shows a past day.</summary>
-        public bool History { get; set; }
-        public ChartPanel GraphPanel { get; } = new ChartPanel();
-        public GraphIndicatorInfoPanel GraphIndicatorInfoPanel { get; } = new GraphIndicatorInfoPanel();
-        public bool ShowSummary { get; set; }
-        public double ClosePrice { get; set; }
-        public Color GridColor { get; set; }
-        public Brush GraphPanelSplitterBackground { get; set; }
-        public Brush IndicatorInfoBackground { get; set; }
-        public Brush IndicatorInfoForeground { get; set; }
-        public Brush ActiveIndicatorInfoBackground { get; set; }
-        public Brush ActiveIndicatorInfoForeground { get; set; }
-        public double ActiveIndicatorInfoIndicatorPadding { get; set; }
-        public InfoPanelPositionEnum IndicatorInfoPanelPosition { get; set; }
-        public XGridStepType GraphXGridStepType { get; set; }
-        public YGridStepType GraphYGridStepType { get; set; }
-        public Brush ActiveXAxisSplitterBackground { get; set; }
-        public Brush ActiveYAxisSplitterBackground { get; set; }
-        public Brush ActiveYSliceYCoordBackground { get; set; }
-        public Brush YCoordBackground { get; set; }
-        public Brush YCoordForeground { get; set; }
-        public bool ShowIndicatorMarks { get; set; }
-        public Color ActiveXAxisBorderColor { get; set; }
-        public Visibility ActiveXAxisBorderVisible { get; set; }
-        public Brush ActiveXAxisForeground { get; set; }
-        public double ActiveXAxisTickLength { get; set; }
-        public double ActiveYAxisTickLength { get; set; }
-        public Brush ActiveYCoordBackground { get; set; }
-        public Brush ActiveYCoordForeground { get; set; }
-        public bool ShowGraphXAxisCoordinates { get; set; }
-        public Visibility ActiveGraphXAxisCoordinatesVisible { get; set; }
-        public Brush XAxisSplitterBackground { get; set; }
-        public Brush YAxisSplitterBackground { get; set; }
-        public string XAxisSummaryFormat { get; set; }
-        public Brush SummaryBackground { get; set; }
-        public System.Windows.VerticalAlignment SummaryVerticalAlignment { get; set; }
-        public Thickness SummaryMargin { get; set; }
-        public Color XAxisInvertedTickColor { get; set; }
-        public Style GraphXCoordTagStyle { get; set; }
     }
 
     public static class BrushExtensions

@@ -1,8 +1,11 @@
 // Stand-in for ModulusFE.StockChartX: the chart control keeps its series (name, axis, style) and,
-// for each x (a minute or bar number), the value of each series; its style settings are kept as
-// set. It draws nothing.
+// for each x (a minute or bar number), the value of each series; its panels, engine context and
+// style settings (014), and the graph panel, colours and summary settings the history trend window
+// (013 HistryTrend) sets, are kept as set. It draws nothing.
 using System.Collections.Generic;
 using System.Windows.Controls;
+using System.Windows;
+using System.Windows.Media;
 
 namespace ModulusFE
 {
@@ -89,5 +92,51 @@ namespace ModulusFE
         {
             InvalidateVisual();
         }
+
+        public UIContext UIContext { get; } = new UIContext();
+        public GlobalSettings GlobalSettings { get { return UIContext.GlobalSettings; } }
+        public ChartPanel MainPanel { get { return Panels[1]; } }
+        public List<object> Indicators { get; } = new List<object>();
+        public ChartStyle Style { get; } = new ChartStyle();
+
+        /// <summary>Shows a past day.</summary>
+        public bool History { get; set; }
+        public ChartPanel GraphPanel { get; } = new ChartPanel();
+        public GraphIndicatorInfoPanel GraphIndicatorInfoPanel { get; } = new GraphIndicatorInfoPanel();
+        public bool ShowSummary { get; set; }
+        public double ClosePrice { get; set; }
+        public Color GridColor { get; set; }
+        public Brush GraphPanelSplitterBackground { get; set; }
+        public Brush IndicatorInfoBackground { get; set; }
+        public Brush IndicatorInfoForeground { get; set; }
+        public Brush ActiveIndicatorInfoBackground { get; set; }
+        public Brush ActiveIndicatorInfoForeground { get; set; }
+        public double ActiveIndicatorInfoIndicatorPadding { get; set; }
+        public InfoPanelPositionEnum IndicatorInfoPanelPosition { get; set; }
+        public XGridStepType GraphXGridStepType { get; set; }
+        public YGridStepType GraphYGridStepType { get; set; }
+        public Brush ActiveXAxisSplitterBackground { get; set; }
+        public Brush ActiveYAxisSplitterBackground { get; set; }
+        public Brush ActiveYSliceYCoordBackground { get; set; }
+        public Brush YCoordBackground { get; set; }
+        public Brush YCoordForeground { get; set; }
+        public bool ShowIndicatorMarks { get; set; }
+        public Color ActiveXAxisBorderColor { get; set; }
+        public Visibility ActiveXAxisBorderVisible { get; set; }
+        public Brush ActiveXAxisForeground { get; set; }
+        public double ActiveXAxisTickLength { get; set; }
+        public double ActiveYAxisTickLength { get; set; }
+        public Brush ActiveYCoordBackground { get; set; }
+        public Brush ActiveYCoordForeground { get; set; }
+        public bool ShowGraphXAxisCoordinates { get; set; }
+        public Visibility ActiveGraphXAxisCoordinatesVisible { get; set; }
+        public Brush XAxisSplitterBackground { get; set; }
+        public Brush YAxisSplitterBackground { get; set; }
+        public string XAxisSummaryFormat { get; set; }
+        public Brush SummaryBackground { get; set; }
+        public System.Windows.VerticalAlignment SummaryVerticalAlignment { get; set; }
+        public Thickness SummaryMargin { get; set; }
+        public Color XAxisInvertedTickColor { get; set; }
+        public Style GraphXCoordTagStyle { get; set; }
     }
 }

@@ -6,17 +6,6 @@ using System.Drawing.Drawing2D;
 
 namespace ModulusFE
 {
-    public partial class ChartPanel
-    {
-        public int Id { get; set; }
-        public RuntimeStyle ActiveRuntimeStyle { get; } = new RuntimeStyle();
-        public List<object> YAxisList { get; } = new List<object> { new DateTimeAxis() };
-        public int HisKLineShowState { get; set; }
-        public int HasIndicePanel { get; set; }
-        /// <summary>Maps a panel's value before it is drawn.</summary>
-        public Func<double, double, double> FillPanelData { get; set; }
-    }
-
     public partial class DateTimeAxis
     {
         public Gridline MajorGridline { get; } = new Gridline();

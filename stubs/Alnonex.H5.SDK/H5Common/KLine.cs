@@ -1,6 +1,6 @@
-// Stand-in for the H5 framework's series types (Alnonex.Framework.H5Common): K-lines and their
-// bars, trend points, the period/mode/direction enums as the market-data client (010) sends them,
-// and the message file the server hands out.
+// Stand-in for the H5 framework's series types (Alnonex.Framework.H5Common): K-lines (their bars in
+// Kentity.cs, trend points in Trend.cs), the period/mode/direction enums as the market-data client
+// (010) sends them, and the message file the server hands out.
 using System.Collections.Generic;
 
 namespace Alnonex.Framework.H5Common
@@ -54,31 +54,6 @@ namespace Alnonex.Framework.H5Common
         public Peroid peroid { get; set; }
         public Kmode kmode { get; set; }
         public List<Kentity> kList { get; set; }
-    }
-
-    public partial class Kentity
-    {
-        public int date { get; set; }
-        public int minTime { get; set; }
-        public decimal openPx { get; set; }
-        public decimal closePx { get; set; }
-        public decimal highPx { get; set; }
-        public decimal lowPx { get; set; }
-        public decimal settlement { get; set; }
-        public long amout { get; set; }
-        public long businessAmount { get; set; }
-        public long businessBalance { get; set; }
-    }
-
-    public partial class Trend
-    {
-        public int marketDate { get; set; }
-        public int minTime { get; set; }
-        public decimal hqPx { get; set; }
-        public decimal avgPx { get; set; }
-        public decimal wavgPx { get; set; }
-        public decimal businessBalance { get; set; }
-        public decimal businessAmount { get; set; }
     }
 
     public partial class MsgFile

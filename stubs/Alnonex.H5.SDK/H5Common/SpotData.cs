@@ -2,6 +2,9 @@
 // its depth and trades, an instrument key, and their enums; members as the market-data client
 // (010) fills and reads them.
 using System.Collections.Generic;
+using System.Linq;
+using COM.DataAccess.WebTQuote;
+using COM.Enumerate;
 
 namespace Alnonex.Framework.H5Common
 {
@@ -83,6 +86,75 @@ namespace Alnonex.Framework.H5Common
         public decimal PrevSettle { get; set; }
         public double AmountDelta { get; set; }
         public TradeStatus tradeStatus { get; set; }
+
+        public ProductType ProductType { get; set; }
+        public string ProductCode { get { return ProdCode; } set { ProdCode = value; } }
+        /// <summary>Reference price of the change: the previous close.</summary>
+        public decimal RefPrice { get { return preClose; } set { preClose = value; } }
+        public decimal LastPrice { get { return last; } set { last = value; } }
+        /// <summary>Current price, the last trade's.</summary>
+        public decimal Price { get { return last; } set { last = value; } }
+        public decimal FilledAmount { get { return vol; } set { vol = (long)value; } }
+        public decimal MinLot { get { return sharesPerHand; } set { sharesPerHand = (int)value; } }
+        /// <summary>Bid levels, best first.</summary>
+        public List<RankInfo> BuyPrice { get { return Levels(bidInfos); } }
+        /// <summary>Offer levels, best first.</summary>
+        public List<RankInfo> SellPrice { get { return Levels(offerInfos); } }
+
+        /// <summary>Names of the intraday chart (013 ChartTimeCtrl).</summary>
+        public SpotCodeInfo CodeInfo { get { return new SpotCodeInfo { Code = ProdCode }; } }
+        /// <summary>Time of the quote as text; empty means now.</summary>
+        public string Sjhm { get; set; }
+        public decimal UpLimit { get { return uppx; } set { uppx = value; } }
+        public decimal DownLimit { get { return downpx; } set { downpx = value; } }
+        public decimal ClearAvgPrice { get { return wavg; } set { wavg = value; } }
+        public decimal AvgPrice { get { return wavg; } set { wavg = value; } }
+
+        private static List<RankInfo> Levels(List<BidOfferInfo> infos)
+        {
+            return infos == null ? null : infos.Select(i => new RankInfo { Price = i.Price, TotalLots = i.Amount }).ToList();
+        }
+
+        public string StockCode { get { return ProdCode; } set { ProdCode = value; } }
+        public decimal NewPrice { get { return last; } set { last = value; } }
+        public decimal PreClosePrice { get { return preClose; } set { preClose = value; } }
+
+        /// <summary>A copy whose lists are its own (the listing screens, 004).</summary>
+        public SpotData DeepClone()
+        {
+            var copy = (SpotData)MemberwiseClone();
+            copy.Transactions = Transactions == null ? null : new List<Transaction>(Transactions);
+            copy.bidInfos = bidInfos == null ? null : new List<BidOfferInfo>(bidInfos);
+            copy.offerInfos = offerInfos == null ? null : new List<BidOfferInfo>(offerInfos);
+            return copy;
+        }
+
+        // The financing centre's lower-case names, read by the spot financing page (003 FinanceViewModel).
+        /// <summary>商品代码 (同 ProdCode)</summary>
+        public string prodCode => ProdCode;
+
+        /// <summary>市场号</summary>
+        public string marketId => MarketNo.ToString();
+
+        /// <summary>行情流水号 (无则为空)</summary>
+        public string seqNo { get; set; }
+
+        /// <summary>提前交割比例</summary>
+        public string param8 { get; set; }
+
+        // The names the footer (013) reads: Now the last price, PrePrice the previous close, Decimal
+        // the change, StockTypeID the product kind (0 for goods).
+
+        public decimal Now { get { return last; } }
+        public decimal PrePrice { get { return preClose; } set { preClose = value; } }
+        public decimal? Decimal { get { return chg; } }
+        public TradeStatus TradeStatus { get { return tradeStatus; } }
+        public int StockTypeID { get; set; }
+
+        /// <summary>Market number and code under the analysis view models' names.</summary>
+        public int MarketIndex { get { return MarketNo; } set { MarketNo = value; } }
+        public string Code { get { return ProdCode; } set { ProdCode = value; } }
+        public bool HaveQuotation { get; set; }
     }
 
     public partial class BidOfferInfo

@@ -1,4 +1,4 @@
-// Stand-ins (stream I17) for the framework's notice cache and its helpers that 013's message centre
+// Stand-ins for the framework's notice cache and its helpers that 013's message centre
 // (MsgCenter) reads: COM.Consts.NoticeConsts (the notices of the session, NoticeItem, and the unread
 // count), ConstDefine (notice kinds and formats), NoticeDefine (the page frame a notice is shown in),
 // COM.Tools.StringHelper (notice HTML as stored: entity-escaped, relative links) and DateTimeHelper,

@@ -157,12 +157,3 @@ namespace COM
         }
     }
 }
-
-namespace COM.Model
-{
-    public partial class Stock
-    {
-        /// <summary>页面给该商品挂的数据 (如在代码框中的位置)</summary>
-        public object dataModelUtilProxy { get; set; }
-    }
-}

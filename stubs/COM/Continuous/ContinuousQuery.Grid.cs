@@ -1,6 +1,6 @@
 // Stand-in members of the framework's grid layout and settings (COM.XmlOperate) that the
-// continuous holdings and asset queries (018) use: a column's field and caption state, the
-// holding-detail model built from an answer row, and the named settings
+// continuous holdings and asset queries (018) use: a column's caption state (the column itself in
+// XmlOperate/MyGrid/Column.cs) and the named settings
 // (config/ConfigurationManage.xml: <Config><Section name=".."><Item key=".." value=".."/>).
 using System;
 using System.Data;
@@ -11,17 +11,6 @@ using System.Xml.Linq;
 
 namespace COM.XmlOperate.MyGrid
 {
-    public partial class Column
-    {
-        public string DataField
-        {
-            get { return ColData; }
-            set { ColData = value; }
-        }
-
-        public ObservableColumn ColumnCaption { get; set; } = new ObservableColumn();
-    }
-
     /// <summary>列标题的锁定与可见</summary>
     public class ObservableColumn
     {
@@ -51,31 +40,6 @@ namespace COM.XmlOperate
             XElement item = XDocument.Load(file).Root.Elements("Section").Where(s => (string)s.Attribute("name") == section)
                 .Elements("Item").FirstOrDefault(i => (string)i.Attribute("key") == key);
             return item == null ? string.Empty : (string)item.Attribute("value");
-        }
-    }
-}
-
-namespace COM.Model
-{
-    public partial class HoldDetailModel
-    {
-        public HoldDetailModel()
-        {
-        }
-
-        /// <summary>持仓明细应答的一行</summary>
-        public HoldDetailModel(DataRow row)
-        {
-            Func<string, string> text = c => row.Table.Columns.Contains(c) ? Convert.ToString(row[c]) : string.Empty;
-            decimal d;
-            MarketID = text("market_id");
-            TradeAccount = text("fund_account");
-            GoodsCode = text("prod_code");
-            GoodsName = text("prod_name");
-            RemainAmount = decimal.TryParse(text("enable_amount"), out d) ? d : 0m;
-            OpenPrice = decimal.TryParse(text("cost_price"), out d) ? d : 0m;
-            ClosePrice = decimal.TryParse(text("last_price"), out d) ? d : 0m;
-            ProfitOrLoss = decimal.TryParse(text("float_value"), out d) ? d : 0m;
         }
     }
 }

@@ -1,9 +1,8 @@
 // Stand-ins for the trading-client framework pieces that the continuous-trading hold-detail view
-// model (018 HoldDetailViewModel) uses: the hold-detail/support/receipt row members of
-// COM.Model.HoldDetailModel (see ContinuousT2Models.cs), code-and-name pairs (CodeModel), the
-// session's settings (BaseInfo: also the entrust confirm's, 013 EntrustDetailViewModel) and the query-name prefix of the named services
-// (Current4Oracle; the services themselves are routed by the query view model base), and the
-// freeze records' columns of the pledge withdraw page (018 SupportApply).
+// model (018 HoldDetailViewModel) uses besides its rows (HoldDetailModel.cs): code-and-name pairs
+// (CodeModel), the session's settings (BaseInfo: also the entrust confirm's, 013
+// EntrustDetailViewModel) and the query-name prefix of the named services (Current4Oracle; the
+// services themselves are routed by the query view model base).
 using System.Collections.Generic;
 using TORREBEX.Communication;
 
@@ -20,60 +19,6 @@ namespace COM.Model
         public string GoodsCode
         {
             get { return Code; }
-        }
-    }
-
-    public partial class HoldDetailModel
-    {
-        public bool IsSelect { get; set; }
-        public string HoldDetailNo { get; set; }
-        public string BDate { get; set; }
-        public string ReceiptNo { get; set; }
-        public string BefJmNo { get; set; }
-        public string TransReasonType { get; set; }
-        public string BizDate { get; set; }
-        public decimal TransAmt { get; set; }
-        public CodeModel ClientCode { get; set; }
-        public CodeModel ProdCode { get; set; }
-        public CodeModel SubProdCode { get; set; }
-        public CodeModel BrandCode { get; set; }
-        public CodeModel ProdGradeCode { get; set; }
-        public decimal BasisQty { get; set; }
-        public CodeModel UnitCode { get; set; }
-        public decimal BefJmDay { get; set; }
-        public CodeModel IsFundOccupation { get; set; }
-        public decimal HandleAmt { get; set; }
-        public decimal HandleTemporaryAmt { get; set; }
-        public CodeModel T2GoodsClassCode { get; set; }
-        public decimal SupportAmt { get; set; }
-        public string MarketPlace { get; set; }
-        public string Date { get; set; }
-        public string BillReasonType { get; set; }
-        public CodeModel MemberCode { get; set; }
-
-        // 冻结记录 (支取申请页的列)
-        public bool isChecked { get; set; }
-        public int? cogntype { get; set; }
-        public int importflag { get; set; }
-        public int freezeunfrozenchildstatus { get; set; }
-        public string prodcode { get; set; }
-        public decimal holdamount { get; set; }
-        public string cusacct { get; set; }
-        public string accno { get; set; }
-        public string acctype { get; set; }
-        public string accseq { get; set; }
-        public string holdbrchno { get; set; }
-        public string holddate { get; set; }
-        public string holdtlrno { get; set; }
-        public string holdtransrefno { get; set; }
-        public string freezeunfrozenreason { get; set; }
-        public string remark { get; set; }
-        public string operatetime { get; set; }
-
-        /// <summary>The goods of the hold (its product code).</summary>
-        public CodeModel WarrantGoods
-        {
-            get { return ProdCode; }
         }
     }
 

@@ -1,5 +1,5 @@
 // Stand-ins for the trading-client framework pieces that the continuous-trading plan details
-// window (018 PlanDetailed) uses: the hold-detail row members it shows and edits, the trade
+// window (018 PlanDetailed) uses besides its hold-detail rows (HoldDetailModel.cs): the trade
 // account model, the unlock control models and their factory (Comm: ControlDetailIn holds the
 // control list and the detail rows, each with the row's sequence and amount), the operation
 // log (COM.PubVal.CommPubVal: a line per call in a dated file under the given folder), and the
@@ -11,19 +11,6 @@ using System.Text;
 
 namespace COM.Model
 {
-    public partial class HoldDetailModel
-    {
-        /// <summary>明细的可解锁 (或可锁定) 总数</summary>
-        public decimal totalHoldAmount { get; set; }
-        public string holdDate { get; set; }
-        public string depName { get; set; }
-        /// <summary>明细的编号 (锁定单号或商品代码)</summary>
-        public string innerBondCode { get; set; }
-        public bool isValidAmount { get; set; }
-        public decimal SaleLockAmount { get; set; }
-        public decimal SaleBailBalance { get; set; }
-    }
-
     /// <summary>A trade account as the plan window names it.</summary>
     public class AccountModel
     {

@@ -207,14 +207,3 @@ namespace qstock_namespace
         }
     }
 }
-
-namespace COM.Model
-{
-    public partial class Stock
-    {
-        public decimal? BuyOnePrice { get { return BuyOnePic; } set { BuyOnePic = value ?? 0; } }
-        public decimal? SellOnePrice { get { return SellOnePic; } set { SellOnePic = value ?? 0; } }
-        public decimal? CurPrice { get { return LastPx; } set { LastPx = value ?? 0; } }
-        public decimal? YestClosePrice { get { return PreclosePrice; } set { PreclosePrice = value ?? 0; } }
-    }
-}

@@ -1,4 +1,4 @@
-// Stand-ins (stream I17) for the framework's desktop cache and plate layout that 013's
+// Stand-ins for the framework's desktop cache and plate layout that 013's
 // welcome page (WelcomeInfo) uses: HsCache (key=value files under a folder), LayoutManager (the
 // system plates of Config/sys/SysConfigPlate.xml: <Plate Name Text>inner text</Plate>, nested).
 using System;

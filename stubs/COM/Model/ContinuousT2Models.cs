@@ -12,35 +12,6 @@ namespace COM.Model
         public string Value { get; set; }
     }
 
-    /// <summary>持仓明细 (申买/销售持仓单)</summary>
-    public partial class HoldDetailModel
-    {
-        public string MarketID { get; set; }
-        public string MarketName { get; set; }
-        public string TradeAccount { get; set; }
-        public string GoodsCode { get; set; }
-        public string GoodsName { get; set; }
-        public int Direction { get; set; }
-        public int OrderNo { get; set; }
-        public decimal RemainAmount { get; set; }
-        public int GiveupPriority { get; set; }
-        public decimal PurchasePrice { get; set; }
-        public decimal OpenPrice { get; set; }
-        public decimal PurchaseProfitOrLoss { get; set; }
-        public decimal ClosePrice { get; set; }
-        public decimal ProfitOrLoss { get; set; }
-        public decimal ExecutePrice { get; set; }
-        public decimal ExerciseSettlePL { get; set; }
-        public decimal PurchaseBailBalance { get; set; }
-        public decimal PurchaseLockAmount { get; set; }
-
-        /// <summary>选中</summary>
-        public int scope { get; set; }
-
-        /// <summary>锁定数量</summary>
-        public decimal? amount { get; set; }
-    }
-
     /// <summary>锁定明细 (解锁时逐条上送)</summary>
     public partial class LockedDetailModel
     {

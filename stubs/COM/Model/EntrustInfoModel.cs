@@ -1,8 +1,11 @@
 // Stand-in for the trading-client framework's order model (COM.Model.EntrustInfoModel) and the
 // order interface COM.Interface.ITradeEntrust that the continuous-trading parts (009, 018) use:
 // the order panel fills the typed fields, the order view model sends Code/Price/Amount, and the
-// cancel list maps today's orders onto it by column name (bf1 the order number, States …).
+// cancel list maps today's orders onto it by column name (bf1 the order number, States …), the
+// order amend window (018 frmModify) fills the order it reverses, and the entrust confirm (013)
+// reads its trade method and extended content.
 using COM.Model;
+using System.Collections.Generic;
 
 namespace COM.Model
 {
@@ -49,6 +52,30 @@ namespace COM.Model
         public string Ex10 { get; set; }
         public string ReportResult { get; set; }
         public int ReportedPro { get; set; }
+
+        // 改单 (018 frmModify): the order it reverses (CancelNo), goods, direction ("0" buy, "-1" sell)
+        // and order properties.
+        public string EntrustNo { get; set; }
+        public string CancelNo { get; set; }
+        public string ProductA_CODE { get; set; }
+        public string TradeDirection { get; set; }
+        public string SecurityType { get; set; }
+        public string SecurityBankAccount { get; set; }
+        public string EntrustProp { get; set; }
+        public string EntrustWay { get; set; }
+
+        /// <summary>Copies every property of the other order.</summary>
+        public void CopyFrom(EntrustInfoModel other)
+        {
+            foreach (System.Reflection.PropertyInfo p in typeof(EntrustInfoModel).GetProperties())
+                if (p.CanWrite)
+                    p.SetValue(this, p.GetValue(other));
+        }
+
+        // 待确认的委托
+        /// <summary>买卖 (PartType 的名称)</summary>
+        public string TradeMethod { get; set; }
+        public Dictionary<string, object> ExtendContent { get; set; } = new Dictionary<string, object>();
     }
 }
 

@@ -1,4 +1,5 @@
-// Stand-in for the framework's window helper (COM.Model.LoadingHelper).
+// Stand-in for the framework's window helper (COM.Model.LoadingHelper): brings a dialog's owner to
+// the front, and the busy flag the order screens (015) set while an order or cancel is being sent.
 using System.Windows;
 
 namespace COM.Model
@@ -11,5 +12,7 @@ namespace COM.Model
             if (owner != null)
                 owner.Activate();
         }
+
+        public static bool IsBusy { get; set; }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the framework's statement row (COM.Model.StateInfo), as the daily and monthly
-// statement lists (015) fill it.
+// statement lists (015) fill it, and the fields 013's statement window (StatementWnd) fills and reads.
 namespace COM.Model
 {
     public partial class StateInfo
@@ -18,5 +18,13 @@ namespace COM.Model
         public string IPAddress { get; set; }
         public string ConfirmUserId { get; set; }
         public string ConfirmUserAccount { get; set; }
+
+        // The statement window's (013 StatementWnd) fields.
+        public string TradeDate { get; set; }
+        public string DisplayDate { get; set; }
+        public string StatementContent { get; set; }
+        public string StatementState { get; set; }
+        public string StatementCode { get; set; }
+        public string BarCode { get; set; }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the framework's tick model (COM.Model.TransactionInfo): one trade of the tick list.
+// Stand-in for the framework's tick model (COM.Model.TransactionInfo): one trade of the tick list,
+// and the text fields the price-volume table (014 SepratePriceViewModel) reads and writes.
 using System;
 
 namespace COM.Model
@@ -19,5 +20,13 @@ namespace COM.Model
         public bool LineFlag { get; set; }
         public DateTime TranTime { get; set; }
         public int TickCount { get; set; }
+
+        // The price-volume table (014).
+        /// <summary>Product code of the tick.</summary>
+        public string InstrumentID { get; set; }
+        public string Price { get; set; }
+        public string Quantity { get; set; }
+        /// <summary>Share of the total volume, as shown ("5.8%").</summary>
+        public string Precent { get; set; }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-ins (stream I17) for the framework's session variables (COM.T2.DataInterface: KH the user,
+// Stand-ins for the framework's session variables (COM.T2.DataInterface: KH the user,
 // KH_INFO the account, PRIVIRIO_Ver the program's version, from the session globals) and its
 // statement review request (COM.T2.T2FuncCtrl.PrivirioReviewPaper: asks the trading stand-in for the
 // account's statement of that day, 330012; when there is none the review is refused and the caller's

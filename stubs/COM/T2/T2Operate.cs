@@ -1,11 +1,13 @@
 // Stand-in for the trading-client framework's T2 helpers (COM.T2.T2Operate): send a function
-// number with named fields through UcfContext.T2, and unpack packed answer tables.
+// number with named fields through UcfContext.T2 (the fields split from a name, value, … list),
+// unpack packed answer tables, and change the account's password (003 ResetLoginPassword).
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using TORREBEX.Communication;
 using TORREBEX.WPF.Core;
+using COM.Model;
 
 namespace COM.T2
 {
@@ -100,6 +102,31 @@ namespace COM.T2
         public static int DateTime2Int(DateTime date)
         {
             return date.Year * 10000 + date.Month * 100 + date.Day;
+        }
+
+        /// <summary>Unpacks a packed answer field (a byte array); null for anything else (the shared controls, 013).</summary>
+        public static DataTable GetDtFromByteArray(object data)
+        {
+            var bytes = data as byte[];
+            return bytes == null ? null : GetDtFromByteArray(bytes);
+        }
+
+        /// <summary>修改密码功能号 (交易服务器替身 T2ServerData.xml 的 ChangePayPwd)</summary>
+        public const int ChangePayPwdFunc = 331161;
+
+        /// <summary>
+        /// 修改当前账号 (GlobalData.Account) 的密码; kind 为密码类别 (如 "交易密码"); 失败时 err 带回错误信息
+        /// </summary>
+        public static bool ChangePayPwd(string oldPwd, string newPwd, string kind, ref string err)
+        {
+            T2Exception ex = null;
+            string message = string.Empty;
+            var dt = SyncSendT2(ChangePayPwdFunc, "修改密码",
+                new List<string> { "fund_account", "password_type", "old_password", "new_password" },
+                new List<object> { GlobalData.Account, kind, oldPwd, newPwd }, ref ex, ref message);
+            if (dt == null)
+                err = message;
+            return dt != null;
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-ins (stream I17) for the securities-transfer system's order-confirm services that 013's
+// Stand-ins for the securities-transfer system's order-confirm services that 013's
 // entrust confirm (WinEntrustDetail, EntrustDetailViewModel) uses, answered by the trading stand-in:
 // the node command sender (SbNodeCMD/SbNodeSendManager: the command's fields with the transfer
 // system's code field DSC_INDX as prod_code and the session's account, function 7501 = enabled
@@ -6,8 +6,8 @@
 // MAXBUY/LMT_QTY for the direction and LOW_QTY the goods' minimum), the account's enabled amount
 // (QutoHqBas.DirExists), the customer's base information (BaseInfo: session user and accounts), the
 // warning texts, the delist notice window and the trade settings. The advance-delivery calculator
-// (TPLJBJSQ) is not rebuilt: its answer has no options. The entrust model's direction and extended
-// content, and the enums, in COM.Model.
+// (TPLJBJSQ) is not rebuilt: its answer has no options. The enums are in COM.Model (the entrust
+// model's direction and extended content in Model/EntrustInfoModel.cs).
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -21,14 +21,6 @@ using TORREBEX.Communication;
 
 namespace COM.Model
 {
-    /// <summary>一笔待确认的委托 (其余成员见 Model/EntrustInfoModel.cs)</summary>
-    public partial class EntrustInfoModel
-    {
-        /// <summary>买卖 (PartType 的名称)</summary>
-        public string TradeMethod { get; set; }
-        public Dictionary<string, object> ExtendContent { get; set; } = new Dictionary<string, object>();
-    }
-
     public enum TradeAccountType
     {
         证券,

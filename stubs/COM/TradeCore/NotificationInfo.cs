@@ -1,4 +1,4 @@
-// Stand-ins (stream I17) for the framework's notice services that 013's notice window (Welcome)
+// Stand-ins for the framework's notice services that 013's notice window (Welcome)
 // calls: NotificationInfo.GetNoticeDetail (asks the trading stand-in for a notice's text, function
 // 331201, and hands the answer to the registered NoticeDetailCallback), the notice display settings
 // (T1Business/T1BusinessSimple with COM.Model.NoticeSet, kept in config/NoticeSet.xml) and the

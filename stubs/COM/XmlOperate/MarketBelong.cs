@@ -9,9 +9,4 @@ namespace COM.XmlOperate
         public int MenuId { get; set; }
         public string MarketCode { get; set; }
     }
-
-    public static partial class XmlGrobal
-    {
-        public static List<MarketBelong> marketBelongList = new List<MarketBelong>();
-    }
 }

@@ -1,5 +1,5 @@
-// Stand-in for the terminal's native module reader (XmlOperator.GetModuleInfoByPath,
-// DLLImport.CreateXmlReader): a plug-in reads the parameters the terminal configured for its
+// Stand-in for the terminal's native module reader (DLLImport.CreateXmlReader over a module from
+// XmlOperator.GetModuleInfoByPath): a plug-in reads the parameters the terminal configured for its
 // module from there. This program has no terminal module configuration, so a module has no
 // parameters and a reader bound to none gives no values.
 using System;
@@ -35,14 +35,6 @@ namespace COM.XmlOperate
         public IntPtr GetParamValue(string name)
         {
             return IntPtr.Zero;
-        }
-    }
-
-    public static partial class XmlOperator
-    {
-        public static ModuleInfo GetModuleInfoByPath(string path)
-        {
-            return new ModuleInfo { Path = path };
         }
     }
 

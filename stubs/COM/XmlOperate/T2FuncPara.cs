@@ -86,5 +86,13 @@ namespace COM.XmlOperate
         public static int HangQueryReplacemenAmount => Get();
         public static int ReplacementApply => Get();
         public static int QueryHoldType => Get();
+
+        // the trade query pages (016)
+        public static int QueryHistoryOrder => Get();
+
+        /// <summary>Grid names of 016's history-deal summaries, and the dictionary of the buy/sell texts.</summary>
+        public const string QueryHistoryDealGatherOp = "QueryHistoryDealGatherOp";
+        public const string QueryHistoryDealGatherOpDate = "QueryHistoryDealGatherOpDate";
+        public const string EntrustBsName = "EntrustBs";
     }
 }

@@ -34,5 +34,21 @@ namespace COM.XmlOperate
             string value;
             return key != null && dicts.TryGetValue(name, out dict) && dict.TryGetValue(key, out value) ? value : key;
         }
+
+        // The query pages (015, 016) name the same dictionaries by text or by KVType.
+        public enum KVType
+        {
+            EntrustBs
+        }
+
+        public static string GetDictionValue(string name, string key)
+        {
+            return GetDictionryValue(name, key);
+        }
+
+        public static string GetDictionValue(KVType type, string key)
+        {
+            return GetDictionryValue(type.ToString(), key);
+        }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the framework's user-data store (COM.XmlOperate.XMLOperate): saves the watchlists
 // to config\OptionalStock.xml beside the program and loads them from it:
-//   <OptionalStock><List Name="…"><Stock Code="…" HqTypeCode="…"/></List></OptionalStock>.
+//   <OptionalStock><List Name="…"><Stock Code="…" HqTypeCode="…"/></List></OptionalStock>;
+// and writes the order settings flags back.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -37,6 +38,15 @@ namespace COM.XmlOperate
                 lists[(string)list.Attribute("Name")] = new ObservableCollection<Stock>(list.Elements("Stock").Select(s =>
                     DB.Database.Database.AllStockList?.FirstOrDefault(p => p.ProdCode == (string)s.Attribute("Code"))
                     ?? new Stock { ProdCode = (string)s.Attribute("Code"), HqTypeCode = (string)s.Attribute("HqTypeCode") }));
+        }
+
+        /// <summary>Writes the order settings flags (XmlGrobal.OrdRansact) to their file.</summary>
+        public void SaveTemParam()
+        {
+            var root = new XElement("OrdRansact", XmlGrobal.OrdRansact.Select(s => new XElement("Section", new XAttribute("Name", s.Key),
+                s.Value.Select(i => new XElement("Item", new XAttribute("Key", i.Key), new XAttribute("Value", i.Value))))));
+            Directory.CreateDirectory(Path.GetDirectoryName(XmlGrobal.OrdRansactPath));
+            root.Save(XmlGrobal.OrdRansactPath);
         }
     }
 }

@@ -1,7 +1,6 @@
-// Stand-ins (stream I17) for the framework's small settings helpers that 013's statement window
-// calls: XmlConfig (items of one settings node in an XML file: <root><node><item name key value/>),
-// XTrace (a trace line), XmlOperator.GetLayout (the layout in use, ConfigEntity: its folder; the class
-// is ModuleReader.cs's).
+// Stand-ins for the framework's small settings helpers that 013's statement window calls:
+// XmlConfig (items of one settings node in an XML file: <root><node><item name key value/>),
+// XTrace (a trace line) and ConfigEntity (a layout's folder, from XmlOperator.GetLayout).
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -49,13 +48,5 @@ namespace COM.XmlOperate
     public class ConfigEntity
     {
         public string LayoutPath { get; set; }
-    }
-
-    public static partial class XmlOperator
-    {
-        public static ConfigEntity GetLayout()
-        {
-            return new ConfigEntity { LayoutPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "XmlLayout", "Layout_0") };
-        }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in (stream I17) for the framework's module settings file (COM.XmlOperate.XtcfFileOperate,
+// Stand-in for the framework's module settings file (COM.XmlOperate.XtcfFileOperate,
 // MARKETCONST): setChildNodeValue(module, node) makes sure the dotted node path exists under the
 // dotted module path in config/Xtcf.xml (a new node has no value; an existing one keeps its value).
 using System;

@@ -1,10 +1,14 @@
 // Stand-in for the maker's T2 client (the object behind UcfContext.T2): it takes a request
 // message and its named fields and hands it to the in-process trading server stand-in
-// (../T2Server/T2Server.cs), synchronously or on a worker thread with a callback.
+// (../T2Server/T2Server.cs), synchronously or on a worker thread with a callback; and the request
+// data of a named service of the continuous-trading query pages (018: fields with a query flag,
+// written as XML for the service, and the ESB header fields).
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Threading.Tasks;
+using System.Linq;
+using System.Xml.Linq;
 
 namespace TORREBEX.Communication
 {
@@ -55,6 +59,26 @@ namespace TORREBEX.Communication
             for (int i = 0; names != null && i < names.Count; i++)
                 msg.AddParamValue(names[i], values != null && i < values.Count ? values[i] : null);
             return msg;
+        }
+
+        private readonly List<KeyValuePair<string, string>> requestData = new List<KeyValuePair<string, string>>();
+
+        /// <summary>命名服务的请求字段 (isQuery: 作查询条件)</summary>
+        public void AddRequestData(string name, object value, bool isQuery)
+        {
+            requestData.Add(new KeyValuePair<string, string>(name, Convert.ToString(value)));
+        }
+
+        /// <summary>请求字段写成 XML: &lt;Request&gt;&lt;名&gt;值&lt;/名&gt;…&lt;/Request&gt;</summary>
+        public string ConvertRequestInfoToXml()
+        {
+            return new XElement("Request", requestData.Select(d => new XElement(d.Key, d.Value))).ToString(SaveOptions.DisableFormatting);
+        }
+
+        /// <summary>ESB 头字段 (请求字段个数)</summary>
+        public Dictionary<string, object> getT2EsbDic()
+        {
+            return new Dictionary<string, object> { { "field_count", requestData.Count } };
         }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the maker's T2/ESB client API (TORREBEX.Communication): the request/answer
-// message the T2 request layers build and the callback that hands the answer table on.
-// The answer comes from the in-process trading server stand-in (../T2Server).
+// message the T2 request layers build (its interface in IT2ESBMessage.cs), the callback that hands
+// the answer table on, and the T2 error. The answer comes from the in-process trading server
+// stand-in (../T2Server).
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -9,43 +10,6 @@ namespace TORREBEX.Communication
 {
     /// <summary>Hands the answer of an asynchronous T2 request to the caller.</summary>
     public delegate void OnReceivedDataTableDelegate(IT2ESBMessage message, DataTable table);
-
-    /// <summary>A T2 request and, once answered, its answer.</summary>
-    public partial interface IT2ESBMessage
-    {
-        /// <summary>功能号</summary>
-        int FunctionID { get; }
-
-        /// <summary>子系统号</summary>
-        int SystemNo { get; set; }
-
-        /// <summary>应答成功 (ErrorNo 为 0)</summary>
-        bool IsSuccess { get; }
-
-        bool ErrorOccured { get; }
-
-        /// <summary>错误号, 0 为成功</summary>
-        int ErrorNo { get; }
-
-        int ErrorCode { get; }
-
-        /// <summary>错误信息</summary>
-        string ErrorInfo { get; }
-
-        /// <summary>应答的提示: 错误信息 (成功时为空)</summary>
-        string Result { get; }
-
-        /// <summary>添加请求字段</summary>
-        void AddParamValue(string name, object value);
-
-        /// <summary>应答结果集</summary>
-        DataTable GetDataTable(int index);
-
-        DataSet GetDataSet();
-
-        /// <summary>应答第一行中的字段值</summary>
-        string GetItemValue(string name);
-    }
 
     /// <summary>T2 请求/应答消息</summary>
     public partial class T2ESBMessage : IT2ESBMessage
@@ -107,6 +71,37 @@ namespace TORREBEX.Communication
                 return string.Empty;
             return Convert.ToString(dt.Rows[0][name]);
         }
+
+        // the continuous-trading query view models (018): the error number and text under their
+        // names, and the answer's table set
+        public string ErrNo
+        {
+            get { return ErrorNo.ToString(); }
+        }
+
+        public string ErrMessage
+        {
+            get { return ErrorInfo; }
+        }
+
+        /// <summary>应答结果集 (无应答时为空集)</summary>
+        public DataSet Package
+        {
+            get { return GetDataSet() ?? new DataSet(); }
+        }
+
+        public string Msg => IsSuccess ? "成功" : ErrorInfo;
+
+        public T2MessageHeader Header { get; } = new T2MessageHeader();
+
+        // a routed request (016's today's deals page): the route text that names the request and its
+        // fields, and the handler its answer goes to (COM.TradeCore.Utilities.PublicVariable.T2Lien
+        // sends it)
+        public string RouteString { get; set; }
+
+        public OnReceivedDataTableDelegate AsyncReceiveMessageHandler { get; set; }
+
+        public string Result => ErrorInfo;
     }
 
     /// <summary>T2 通信异常: 错误号和错误信息</summary>

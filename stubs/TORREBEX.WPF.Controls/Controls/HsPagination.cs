@@ -1,5 +1,7 @@
 // Stand-in for the platform's pager (TORREBEX.WPF.Controls.HsPagination): previous/next buttons
-// and "page/pages"; CurrentPageIndex counts from 1 and PageIndexChanged tells of a new page.
+// and "page/pages"; CurrentPageIndex counts from 1 and PageIndexChanged tells of a new page; the
+// total count and a page change as 013's dialogs set them, and the page under the name PageIndex
+// with a refresh button (016's today's-deal page).
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -58,6 +60,35 @@ namespace TORREBEX.WPF.Controls
         private void ShowPage()
         {
             text.Text = currentPageIndex + "/" + PageCount;
+        }
+
+        /// <summary>记录总数</summary>
+        public int TotalCount { get { return RecordCount; } set { RecordCount = value; } }
+
+        /// <summary>换页</summary>
+        public event PageIndexChangedEventHandler SetCurChanged
+        {
+            add { PageIndexChanged += value; }
+            remove { PageIndexChanged -= value; }
+        }
+
+        public event RoutedEventHandler RefreshButtonClick;
+
+        public int PageIndex
+        {
+            get { return CurrentPageIndex; }
+            set { CurrentPageIndex = value; }
+        }
+
+        protected override void OnContentChanged(object oldContent, object newContent)
+        {
+            base.OnContentChanged(oldContent, newContent);
+            var panel = newContent as Panel;
+            if (panel == null)
+                return;
+            var refresh = new Button { Content = "刷新" };
+            refresh.Click += (s, e) => RefreshButtonClick?.Invoke(this, e);
+            panel.Children.Add(refresh);
         }
     }
 }

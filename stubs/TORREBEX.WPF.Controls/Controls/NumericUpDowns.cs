@@ -1,4 +1,4 @@
-// Stand-ins (stream I17) for the platform's numeric editors DecimalUpDown/IntegerUpDown/DoubleUpDown
+// Stand-ins for the platform's numeric editors DecimalUpDown/IntegerUpDown/DoubleUpDown
 // (a text box with a Value), as plain WPF.
 using System.Windows.Controls;
 

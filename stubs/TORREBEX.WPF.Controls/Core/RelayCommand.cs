@@ -1,5 +1,6 @@
 // Stand-in for the platform's relay commands (TORREBEX.WPF.Core.RelayCommand, RelayCommand<T>):
-// ICommands that run the given action, with or without the command parameter.
+// ICommands that run the given action, with or without the command parameter, and announce a change
+// of what their CanExecute reads when the continuous trading queries ask.
 using System;
 using System.Windows.Input;
 
@@ -31,6 +32,11 @@ namespace TORREBEX.WPF.Core
         public void Execute(object parameter)
         {
             execute(parameter);
+        }
+
+        public void RaiseCanExecuteChanged()
+        {
+            CanExecuteChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 

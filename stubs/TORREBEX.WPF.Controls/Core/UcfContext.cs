@@ -1,8 +1,9 @@
 // Stand-in for the maker's platform context (TORREBEX.WPF.Core.UcfContext): logging, the event
 // aggregator and the T2 client that the program's parts reach through it. Logging goes to
-// System.Diagnostics.Trace. Further members are kept in the partial files beside this one.
+// System.Diagnostics.Trace.
 using System;
 using System.Diagnostics;
+using TORREBEX.Communication;
 
 namespace TORREBEX.WPF.Core
 {
@@ -27,5 +28,10 @@ namespace TORREBEX.WPF.Core
         {
             Trace.WriteLine(msg + Environment.NewLine + ex, "ERROR");
         }
+
+        public static UcfEventAggregator EventAggregator { get; } = new UcfEventAggregator();
+
+        /// <summary>T2 通信</summary>
+        public static readonly T2Client T2 = new T2Client();
     }
 }

@@ -76,15 +76,6 @@ namespace TORREBEX.Pub.DataAccess
     }
 }
 
-namespace TORREBEX.WPF.Core
-{
-    public partial class ViewModelBase
-    {
-        /// <summary>Parameters of the view model's named query.</summary>
-        public Param QueryParam { get; set; }
-    }
-}
-
 namespace TORREBEX.Pub.Common
 {
     public static class Conv

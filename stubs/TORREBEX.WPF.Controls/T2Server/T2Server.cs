@@ -3,7 +3,7 @@
 // application records (transfers, deliveries, locks, pledges …) in memory, seeded from
 // T2ServerData.xml beside it (copied to <output>/T2Server/). That file also lists the function
 // numbers it serves: <func no=".." op=".."/> with op one of
-//   entrust  place an order that keeps the goods' rules (T2Server.Rules.cs): a buy freezes
+//   entrust  place an order that keeps the goods' rules (the order rules in the class): a buy freezes
 //            price*amount and its fee of the enabled funds, a sell freezes the
 //            amount of the holding; then it fills against resting orders of other accounts in
 //            the same goods book whose price crosses (best price, then oldest first) at the
@@ -16,6 +16,8 @@
 //   apply    record an application of a kind; one that names goods (prod_code) needs known goods and
 //            an amount above 0 (freeze="1": freezes the holding amount)
 //   revoke   revoke an open application of a kind (releases its freeze; a second is refused)
+// and the ops of single parts, each listed above the code that runs it (captcha, agreements,
+// password, ration, balance_sheet, summary, lock, unlock, quota, detail).
 // A query keeps the rows whose fields equal the non-empty text request fields of the same name
 // (fields a row lacks, and those in ignore="..", are not used), book="1" keeps the open orders of
 // all accounts, today="1" keeps today's rows, begin_date/end_date give a
@@ -125,8 +127,6 @@ namespace TORREBEX.Communication
             }
         }
 
-        partial void RunMore(XElement f, Row req, ref IEnumerable<Row> rows);
-
         private IEnumerable<Row> Run(XElement f, Row req)
         {
             string kind = (string)f.Attribute("kind");
@@ -148,10 +148,10 @@ namespace TORREBEX.Communication
                     return Select("account", req, f).Where(r => market == "" || r.S("market_id") == market);
             }
             IEnumerable<Row> more = null;
-            RunMore(f, req, ref more);  // ops of other streams' partial files (T2Server.*.cs)
-            RunSmall(f, req, ref more);  // T2Server.Small.cs
-            RunContinuous(f, req, ref more);  // T2Server.Continuous.cs
-            RunContinuousQuery(f, req, ref more);  // T2Server.ContinuousQuery.cs
+            RunControls(f, req, ref more);
+            RunRation(f, req, ref more);
+            RunContinuous(f, req, ref more);
+            RunContinuousQuery(f, req, ref more);
             if (more != null)
                 return more;
             throw new T2Exception(-1, "功能号[" + (string)f.Attribute("no") + "]未配置处理");
@@ -171,7 +171,7 @@ namespace TORREBEX.Communication
                 throw new T2Exception(1003, "委托数量必须大于0");
             if (price <= 0)
                 throw new T2Exception(1004, "委托价格必须大于0");
-            CheckRules(acc, g, price, amount);  // T2Server.Rules.cs
+            CheckRules(acc, g, price, amount);
             string opp = req.S("opp_entrust_no");
             if (opp != "" && !tables["order"].Any(r => r.S("entrust_no") == opp && r.S("prod_code") == g.S("prod_code") && r.S("entrust_bs") != bs && Open(r)))
                 throw new T2Exception(1009, "对手委托[" + opp + "]不存在或已成交");
@@ -254,7 +254,7 @@ namespace TORREBEX.Communication
                     ["business_time"] = DateTime.Now.ToString("HHmmss"),
                 });
             }
-            Filled(buy, sell, qty, price);  // fees, fund movements, tape: T2Server.Rules.cs
+            Filled(buy, sell, qty, price);  // fees, fund movements, tape
         }
 
         private Row Cancel(Row req)
@@ -506,6 +506,455 @@ namespace TORREBEX.Communication
         {
             decimal d;
             return decimal.TryParse(s, NumberStyles.Any, CultureInfo.InvariantCulture, out d) ? d : 0m;
+        }
+
+        // For the continuous-trading query view models (018):
+        //   balance_sheet  306356: the balance sheet of fund_account, worked out from its funds and
+        //                  holdings: one row an item, sploantype = indent digit and item name,
+        //                  OfBalanceOfTustees = amount: 银行存款 (enabled funds), 冻结资金 (frozen funds),
+        //                  商品市值 (holdings at the last price), 合计 (total assets), 净值 (total assets).
+        private void RunContinuous(XElement f, Row req, ref IEnumerable<Row> rows)
+        {
+            if ((string)f.Attribute("op") != "balance_sheet")
+                return;
+            Row acc = Enrich("account", Account(req.S("fund_account")));
+            var items = new List<Row>();
+            foreach (var item in new[] { new[] { "1银行存款", "enable_balance" }, new[] { "1冻结资金", "frozen_balance" },
+                new[] { "1商品市值", "market_value" }, new[] { "0合计", "total_asset" }, new[] { "0净值", "total_asset" } })
+            {
+                items.Add(new Row { ["fund_account"] = acc.S("fund_account"), ["sploantype"] = item[0], ["OfBalanceOfTustees"] = acc.S(item[1]) });
+            }
+            rows = items;
+        }
+
+        // For the continuous-trading query pages (018):
+        //   summary  313674: one row per goods the account dealt in today: its price (NEW_PRICE), the
+        //            best open buy and sell order of the book and their rest amount (BID_*/ASK_*, 0 when
+        //            none), today's first/highest/lowest/average deal price (each fill counted once; the
+        //            average is also the settlement price), amount and turnover, the goods' holdings
+        //            (OPEN_INTEREST), its price limits and NEW_PRICE less the first deal price (UPDOWN).
+        //   lock     301550: a lock record (kind lock) of amount of the holding prod_code, frozen as an
+        //            application is (see apply), confirmed at once; side 1, released_amount 0.
+        //   unlock   301551: releases unlock_amount (all when 0) from the account's open locks, the one
+        //            serial_no or those of prod_code when given, oldest first: their frozen holding
+        //            comes free, released_amount grows, status becomes 2 (part) or 1 (all released).
+        //            Each lock touched gets an unlock record (kind unlock, lock_no); they are the answer.
+        //            No open lock, or more than is locked, is an error.
+        //   quota    313742: the account's funds (as funds) once for each goods of its market (prod_code
+        //            when given), with the goods' prod_code, prod_name and price and its purchase quota
+        //            purchase_quota = the enabled funds / the goods' price, rounded down (0 at no price).
+        //   detail   305636/315198/304392 (hold detail, pledges, receipts of the hold-detail page): the
+        //            rows of table of= (hold, or records of kind=; open="1" keeps status 0) with the
+        //            account's client_name and the goods' variety_code added, and every column named in
+        //            cols= (text, empty) and zero= (numbers, 0) that a row lacks.
+        private void RunContinuousQuery(XElement f, Row req, ref IEnumerable<Row> rows)
+        {
+            switch ((string)f.Attribute("op"))
+            {
+                case "summary":
+                    rows = Summary(req);
+                    break;
+                case "lock":
+                    rows = new[] { Lock(req) };
+                    break;
+                case "unlock":
+                    rows = Unlock(req);
+                    break;
+                case "detail":
+                    rows = Detail(f, req);
+                    break;
+                case "quota":
+                    rows = Quota(req);
+                    break;
+            }
+        }
+
+        private List<Row> Quota(Row req)
+        {
+            Row acc = Enrich("account", Account(req.S("fund_account")));
+            return tables["goods"].Where(g => g.S("market_id") == acc.S("market_id") && (req.S("prod_code") == "" || g.S("prod_code") == req.S("prod_code")))
+                .Select(g => new Row(acc)
+                {
+                    ["prod_code"] = g.S("prod_code"), ["prod_name"] = g.S("prod_name"), ["price"] = g.D("price"),
+                    ["purchase_quota"] = g.D("price") > 0 ? Math.Floor(acc.D("enable_balance") / g.D("price")) : 0m,
+                }).ToList();
+        }
+
+        private List<Row> Detail(XElement f, Row req)
+        {
+            var list = Select((string)f.Attribute("of"), req, f).Where(r => (string)f.Attribute("open") != "1" || r.S("status") == "0").ToList();
+            foreach (Row r in list)
+            {
+                Row acc = tables["account"].FirstOrDefault(a => a.S("fund_account") == r.S("fund_account"));
+                Row g = tables["goods"].FirstOrDefault(x => x.S("prod_code") == r.S("prod_code"));
+                r["client_name"] = acc == null ? "" : acc.S("client_name");
+                if (!r.ContainsKey("variety_code"))
+                    r["variety_code"] = g == null ? "" : g.S("variety_code");
+                foreach (string c in ((string)f.Attribute("cols") ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Where(c => !r.ContainsKey(c)))
+                    r[c] = "";
+                foreach (string c in ((string)f.Attribute("zero") ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Where(c => !r.ContainsKey(c)))
+                    r[c] = 0m;
+            }
+            return list;
+        }
+
+        private Row Lock(Row req)
+        {
+            Row rec = Apply(req, "lock", true);
+            string now = DateTime.Now.ToString("HHmmss");
+            rec["amount"] = req.D("amount");
+            rec["side"] = "1";
+            rec["released_amount"] = 0m;
+            rec["lock_type"] = "持仓锁定";
+            rec["apply_subsystem"] = rec["confirm_subsystem"] = "c";
+            rec["apply_oper"] = rec["confirm_oper"] = rec.S("fund_account");
+            rec["apply_event"] = "申请锁定";
+            rec["confirm_event"] = "锁定确认";
+            rec["confirm_time"] = now;
+            rec["remark"] = "";
+            return rec;
+        }
+
+        private List<Row> Unlock(Row req)
+        {
+            Row acc = Account(req.S("fund_account"));
+            var locks = tables["record"].Where(r => r.S("kind") == "lock" && r.S("fund_account") == acc.S("fund_account") && r.S("status") != "1"
+                && (req.S("serial_no") == "" || r.S("serial_no") == req.S("serial_no")) && (req.S("prod_code") == "" || r.S("prod_code") == req.S("prod_code"))).ToList();
+            decimal locked = locks.Sum(r => r.D("frozen_amount"));
+            decimal left = req.D("unlock_amount") > 0 ? req.D("unlock_amount") : locked;
+            if (locked <= 0)
+                throw new T2Exception(1016, "没有可解锁的锁定记录");
+            if (left > locked)
+                throw new T2Exception(1017, "解锁数量超过未解锁数量" + locked);
+            var done = new List<Row>();
+            foreach (Row r in locks.Where(r => r.D("frozen_amount") > 0))
+            {
+                decimal take = Math.Min(left, r.D("frozen_amount"));
+                if (take <= 0)
+                    break;
+                left -= take;
+                Row h = Hold(r.S("fund_account"), r.S("prod_code"), false);
+                h["frozen_amount"] = h.D("frozen_amount") - take;
+                r["frozen_amount"] = r.D("frozen_amount") - take;
+                r["released_amount"] = r.D("released_amount") + take;
+                r["status"] = r.D("frozen_amount") == 0 ? "1" : "2";
+                var un = new Row
+                {
+                    ["kind"] = "unlock", ["serial_no"] = (++lastNo).ToString(), ["lock_no"] = r.S("serial_no"), ["fund_account"] = r.S("fund_account"),
+                    ["prod_code"] = r.S("prod_code"), ["side"] = r.S("side"), ["amount"] = take, ["status"] = "1", ["priority"] = "2",
+                    ["apply_subsystem"] = "c", ["confirm_subsystem"] = "c", ["apply_oper"] = r.S("fund_account"), ["confirm_oper"] = r.S("fund_account"),
+                    ["apply_event"] = "申请解锁", ["confirm_event"] = "解锁确认", ["init_date"] = today, ["init_time"] = DateTime.Now.ToString("HHmmss"),
+                    ["confirm_time"] = DateTime.Now.ToString("HHmmss"), ["remark"] = "",
+                };
+                tables["record"].Add(un);
+                done.Add(new Row(un));
+            }
+            return done;
+        }
+
+        private List<Row> Summary(Row req)
+        {
+            Row acc = Account(req.S("fund_account"));
+            var list = new List<Row>();
+            foreach (string code in tables["deal"].Where(d => d.S("fund_account") == acc.S("fund_account") && d.S("init_date") == today)
+                .Select(d => d.S("prod_code")).Distinct())
+            {
+                Row g = Goods(code);
+                var fills = tables["deal"].Where(d => d.S("prod_code") == code && d.S("init_date") == today && d.S("entrust_bs") == "1").ToList();
+                var book = tables["order"].Where(o => o.S("prod_code") == code && Open(o)).ToList();
+                Row bid = book.Where(o => o.S("entrust_bs") == "1").OrderByDescending(o => o.D("entrust_price")).FirstOrDefault();
+                Row ask = book.Where(o => o.S("entrust_bs") == "2").OrderBy(o => o.D("entrust_price")).FirstOrDefault();
+                decimal amount = fills.Sum(d => d.D("business_amount")), turnover = fills.Sum(d => d.D("business_balance"));
+                decimal open = fills.Count == 0 ? 0m : fills[0].D("business_price");
+                decimal average = amount == 0 ? 0m : Math.Round(turnover / amount, 4);
+                list.Add(new Row
+                {
+                    ["MARKET_ID"] = g.S("market_id"),
+                    ["TRADE_ACCOUNT"] = acc.S("fund_account"),
+                    ["GOODS_CODE"] = code,
+                    ["GOODS_NAME"] = g.S("prod_name"),
+                    ["NEW_PRICE"] = g.D("price"),
+                    ["BID_PRICE"] = bid == null ? 0m : bid.D("entrust_price"),
+                    ["BID_VOLUME"] = bid == null ? 0m : Rest(bid),
+                    ["ASK_PRICE"] = ask == null ? 0m : ask.D("entrust_price"),
+                    ["ASK_VOLUME"] = ask == null ? 0m : Rest(ask),
+                    ["AVERAGE_PRICE"] = average,
+                    ["OPEN_PRICE"] = open,
+                    ["HIGHEST_PRICE"] = fills.Count == 0 ? 0m : fills.Max(d => d.D("business_price")),
+                    ["LOWEST_PRICE"] = fills.Count == 0 ? 0m : fills.Min(d => d.D("business_price")),
+                    ["SETTLEMENT_PRICE"] = average,
+                    ["BUSINESS_AMOUNT"] = amount,
+                    ["BUSINESS_TURNOVER"] = turnover,
+                    ["OPEN_INTEREST"] = tables["hold"].Where(h => h.S("prod_code") == code).Sum(h => h.D("current_amount")),
+                    ["LIMIT_UP"] = g.D("up_price"),
+                    ["LIMIT_DOWN"] = g.D("down_price"),
+                    ["UPDOWN"] = g.D("price") - open,
+                });
+            }
+            return list;
+        }
+
+        // For the shared controls (013):
+        //   captcha           314322: a new 4-digit login captcha for the token; answers token, check_code
+        //   captcha_needed    314521: result "true" when the account (fund account or user id) has
+        //                     need_captcha="1", else "false"
+        //   agreements        305646/307092: the agreement records (kind agreement) in the func's status
+        //                     (0 to sign, 1 signed) that match the request fields
+        //   agreement_text    301445/307093: agreement_clob of the first such agreement's template
+        //                     (kind agreement_template)
+        //   agreement_sign    305625: signs the matching unsigned agreements (status 1, with the request's
+        //                     ip_address and mac_address); none left is an error
+        //   agreement_release 307094: releases the matching signed agreements (status 2); none is an error
+        private readonly Random captchaRandom = new Random();
+
+        private void RunControls(XElement f, Row req, ref IEnumerable<Row> rows)
+        {
+            string status = (string)f.Attribute("status");
+            switch ((string)f.Attribute("op"))
+            {
+                case "captcha":
+                    rows = new[] { new Row { ["token"] = req.S("token"), ["check_code"] = captchaRandom.Next(10000).ToString("D4") } };
+                    break;
+                case "captcha_needed":
+                    string account = req.S("account");
+                    bool needed = tables["account"].Any(a => (a.S("fund_account") == account || a.S("user_id") == account) && a.S("need_captcha") == "1");
+                    rows = new[] { new Row { ["result"] = needed ? "true" : "false" } };
+                    break;
+                case "agreements":
+                    rows = Agreements(req, status).ToList();
+                    break;
+                case "agreement_text":
+                    Row agreement = Agreements(req, status).FirstOrDefault();
+                    Row template = agreement == null ? null : tables["record"].FirstOrDefault(r => r.S("kind") == "agreement_template"
+                        && r.S("agreement_template_no") == agreement.S("agreement_template_no"));
+                    if (template == null)
+                        throw new T2Exception(1012, "协议书不存在");
+                    rows = new[] { new Row { ["agreement_no"] = agreement.S("agreement_no"), ["agreement_clob"] = template.S("agreement_clob") } };
+                    break;
+                case "agreement_sign":
+                    rows = Mark(req, "0", "1", "没有待签订的协议书");
+                    break;
+                case "agreement_release":
+                    rows = Mark(req, "1", "2", "没有可解除的协议书");
+                    break;
+                default:
+                    RunPassword(f, req, ref rows);
+                    break;
+            }
+        }
+
+        private IEnumerable<Row> Agreements(Row req, string status)
+        {
+            return Filter(tables["record"], req).Where(r => r.S("kind") == "agreement" && r.S("status") == status);
+        }
+
+        private IEnumerable<Row> Mark(Row req, string from, string to, string none)
+        {
+            var list = Agreements(req, from).ToList();
+            if (list.Count == 0)
+                throw new T2Exception(1013, none);
+            foreach (Row r in list)
+            {
+                r["status"] = to;
+                r["op_ip_address"] = req.S("ip_address");
+                r["op_mac_address"] = req.S("mac_address");
+                r["op_date"] = today;
+            }
+            return list.Select(r => new Row(r)).ToList();
+        }
+
+        // For the spot-sale entrust pages (003):
+        //   password  331161: changes the password of a kind (password_type) of fund_account: the
+        //             record (kind password) must hold old_password; it then holds new_password.
+        //             A wrong old password, or an account without such a record, is an error.
+        private void RunPassword(XElement f, Row req, ref IEnumerable<Row> rows)
+        {
+            if ((string)f.Attribute("op") != "password")
+                return;
+            Row acc = Account(req.S("fund_account"));
+            Row pwd = tables["record"].FirstOrDefault(r => r.S("kind") == "password" && r.S("fund_account") == acc.S("fund_account")
+                && r.S("password_type") == req.S("password_type"));
+            if (pwd == null || pwd.S("password") != req.S("old_password"))
+                throw new T2Exception(1014, "原" + req.S("password_type") + "错误");
+            pwd["password"] = req.S("new_password");
+            rows = new[] { new Row { ["fund_account"] = acc.S("fund_account"), ["password_type"] = req.S("password_type") } };
+        }
+
+        // The order rules, fees and fund movements, and what the market-data stand-in (Alnonex.H5.SDK
+        // QuoteServer), which quotes this one market, is told:
+        //   rules      an order must be for goods of the account's market, priced within the goods'
+        //              down_price..up_price and on its price_step, for at least min_limit_amount and in
+        //              whole exchange_unit amounts; else error 1016-1020 with the text the client shows
+        //   fees       each fill charges fee_rate of its value to the buyer and to the seller; a buy
+        //              freezes its value plus that fee (released as it fills or is cancelled)
+        //   movements  fills (trade value and fee), cancels of buys (released freeze) and rations add
+        //              records of kind funds_detail (business_name, occur_balance: change of the balance,
+        //              occur_frozen: change of the freeze, post_balance), which 330034 answers
+        //   market     Markets (the seed's markets: number, code, name, quote type code and name),
+        //              MarketGoods (goods, price, limits, pinyin initials), Depth (open orders by price) and
+        //              Tape (today's fills; direction 0 when the buy came last and took the sell, 1 the other way)
+        /// <summary>A market of the trading server, as the market-data server quotes it.</summary>
+        public sealed class MarketInfo
+        {
+            public string MarketId, Code, Name, HqTypeCode, HqTypeName;
+        }
+
+        /// <summary>A goods of the trading server, as the market-data server quotes it.</summary>
+        public sealed class MarketGoodsInfo
+        {
+            public string Code, Name, MarketId, Pinyin;
+            public decimal Price, PriceStep, UpPrice, DownPrice, ExchangeUnit;
+        }
+
+        /// <summary>A fill: time (HHmmss), price, amount and direction (0 buy, 1 sell).</summary>
+        public sealed class TapeEntry
+        {
+            public int Date, Time, Direction;
+            public decimal Price, Amount;
+        }
+
+        private readonly Dictionary<string, List<TapeEntry>> tape = new Dictionary<string, List<TapeEntry>>();
+
+        public List<MarketInfo> Markets()
+        {
+            lock (this)
+            {
+                return tables["market"].Select(m => new MarketInfo
+                {
+                    MarketId = m.S("market_id"), Code = m.S("market_code"), Name = m.S("market_name"),
+                    HqTypeCode = m.S("hq_type_code"), HqTypeName = m.S("hq_type_name")
+                }).ToList();
+            }
+        }
+
+        public List<MarketGoodsInfo> MarketGoods()
+        {
+            lock (this)
+            {
+                return tables["goods"].Select(g => new MarketGoodsInfo
+                {
+                    Code = g.S("prod_code"), Name = g.S("prod_name"), MarketId = g.S("market_id"), Pinyin = g.S("pinyin"), Price = g.D("price"),
+                    PriceStep = g.D("price_step"), UpPrice = g.D("up_price"), DownPrice = g.D("down_price"), ExchangeUnit = g.D("exchange_unit")
+                }).ToList();
+            }
+        }
+
+        /// <summary>The open orders of a goods on one side (1 buy, 2 sell) by price, best first: price and amount left.</summary>
+        public List<KeyValuePair<decimal, decimal>> Depth(string code, string bs, int levels)
+        {
+            lock (this)
+            {
+                var side = tables["order"].Where(o => o.S("prod_code") == code && o.S("entrust_bs") == bs && Open(o))
+                    .GroupBy(o => o.D("entrust_price")).Select(p => new KeyValuePair<decimal, decimal>(p.Key, p.Sum(Rest)));
+                return (bs == "1" ? side.OrderByDescending(p => p.Key) : side.OrderBy(p => p.Key)).Take(levels).ToList();
+            }
+        }
+
+        /// <summary>Today's fills of a goods from the given index on.</summary>
+        public List<TapeEntry> Tape(string code, int from)
+        {
+            lock (this)
+            {
+                List<TapeEntry> list;
+                return tape.TryGetValue(code, out list) ? list.Skip(from).ToList() : new List<TapeEntry>();
+            }
+        }
+
+        private void CheckRules(Row acc, Row g, decimal price, decimal amount)
+        {
+            string code = g.S("prod_code");
+            if (g.S("market_id") != acc.S("market_id"))
+                throw new T2Exception(1016, "商品[" + code + "]不在资金账号[" + acc.S("fund_account") + "]的市场交易");
+            if (g.D("up_price") > 0 && price > g.D("up_price") || price < g.D("down_price"))
+                throw new T2Exception(1017, "委托价格[" + Text(price) + "]超出涨跌停价[" + Text(g.D("down_price")) + "-" + Text(g.D("up_price")) + "]");
+            if (g.D("price_step") > 0 && price % g.D("price_step") != 0)
+                throw new T2Exception(1018, "委托价格[" + Text(price) + "]不是最小变动价位[" + Text(g.D("price_step")) + "]的整数倍");
+            if (amount < g.D("min_limit_amount"))
+                throw new T2Exception(1019, "委托数量[" + Text(amount) + "]小于最小委托数量[" + Text(g.D("min_limit_amount")) + "]");
+            if (g.D("exchange_unit") > 0 && amount % g.D("exchange_unit") != 0)
+                throw new T2Exception(1020, "委托数量[" + Text(amount) + "]不是交易单位[" + Text(g.D("exchange_unit")) + "]的整数倍");
+        }
+
+        /// <summary>What a buy order freezes for the amount: its value at the order price and the fee on it.</summary>
+        private decimal BuyFreeze(Row order, decimal amount)
+        {
+            return amount * order.D("entrust_price") * (1 + Goods(order.S("prod_code")).D("fee_rate"));
+        }
+
+        /// <summary>After a fill has moved money and goods: fees, fund movements and the tape.</summary>
+        private void Filled(Row buy, Row sell, decimal qty, decimal price)
+        {
+            string code = buy.S("prod_code");
+            decimal value = qty * price, fee = Math.Round(value * Goods(code).D("fee_rate"), 2);
+            foreach (Row o in new[] { buy, sell })
+            {
+                Row acc = Account(o.S("fund_account"));
+                bool isBuy = o == buy;
+                decimal balance = acc.D("current_balance");
+                Movement(acc, code, isBuy ? "买入成交" : "卖出成交", isBuy ? -value : value, isBuy ? -BuyFreeze(buy, qty) : 0, balance);
+                acc["current_balance"] = balance - fee;
+                if (fee > 0)
+                    Movement(acc, code, "手续费", -fee, 0, balance - fee);
+            }
+            List<TapeEntry> list;
+            if (!tape.TryGetValue(code, out list))
+                tape[code] = list = new List<TapeEntry>();
+            DateTime now = DateTime.Now;
+            list.Add(new TapeEntry
+            {
+                Date = int.Parse(today), Time = now.Hour * 10000 + now.Minute * 100 + now.Second, Price = price, Amount = qty,
+                Direction = buy.D("entrust_no") > sell.D("entrust_no") ? 0 : 1
+            });
+        }
+
+        private void Movement(Row acc, string code, string name, decimal balanceChange, decimal frozenChange, decimal post)
+        {
+            tables["record"].Add(new Row
+            {
+                ["kind"] = "funds_detail",
+                ["serial_no"] = (++lastNo).ToString(),
+                ["fund_account"] = acc.S("fund_account"),
+                ["prod_code"] = code,
+                ["init_date"] = today,
+                ["business_name"] = name,
+                ["occur_balance"] = balanceChange.ToString("0.00", CultureInfo.InvariantCulture),
+                ["occur_frozen"] = frozenChange.ToString("0.00", CultureInfo.InvariantCulture),
+                ["post_balance"] = post.ToString("0.00", CultureInfo.InvariantCulture),
+            });
+        }
+
+        private static string Text(decimal d)
+        {
+            return d.ToString("0.####", CultureInfo.InvariantCulture);
+        }
+
+        // For the ration page (006):
+        //   ration  330014: subscribes the whole rest of the account's ration record serial_no (records
+        //           of kind ration: price, amount left, entrust_num subscribed): pays price*amount from
+        //           the enabled funds into a holding of the goods; none left or too little money is an
+        //           error. Answers the account's ration records, as the ration query does.
+        private void RunRation(XElement f, Row req, ref IEnumerable<Row> rows)
+        {
+            if ((string)f.Attribute("op") != "ration")
+                return;
+            Row acc = Account(req.S("fund_account"));
+            Row r = tables["record"].FirstOrDefault(x => x.S("kind") == "ration" && x.S("fund_account") == acc.S("fund_account") && x.S("serial_no") == req.S("serial_no"));
+            if (r == null)
+                throw new T2Exception(1014, "配售[" + req.S("serial_no") + "]不存在");
+            decimal amount = r.D("amount"), cost = amount * r.D("price");
+            if (amount <= 0)
+                throw new T2Exception(1015, "配售[" + r.S("serial_no") + "]已认购");
+            if (acc.D("current_balance") - acc.D("frozen_balance") < cost)
+                throw new T2Exception(1005, "可用资金不足");
+            acc["current_balance"] = acc.D("current_balance") - cost;
+            Movement(acc, r.S("prod_code"), "配售认购", -cost, 0, acc.D("current_balance"));
+            Row h = Hold(acc.S("fund_account"), r.S("prod_code"), true);
+            h["cost_price"] = Math.Round((h.D("current_amount") * h.D("cost_price") + cost) / (h.D("current_amount") + amount), 4);
+            h["current_amount"] = h.D("current_amount") + amount;
+            r["entrust_num"] = (Dec(r.S("entrust_num")) + amount).ToString(CultureInfo.InvariantCulture);
+            r["amount"] = 0m;
+            r["status"] = "1";
+            rows = Select("record", new Row { ["fund_account"] = acc.S("fund_account") }, f);
         }
     }
 }

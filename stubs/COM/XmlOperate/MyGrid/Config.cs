@@ -18,25 +18,6 @@ namespace COM.XmlOperate.MyGrid
         public string ConfigDirectory { get; set; } = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config");
     }
 
-    /// <summary>One column of a grid layout.</summary>
-    public partial class Column
-    {
-        internal string alignment;
-
-        public string Title { get; set; }
-        /// <summary>Field the column binds to.</summary>
-        public string ColData { get; set; }
-        public double Width { get; set; }
-        public int DisplayIndex { get; set; }
-        /// <summary>Summary kind of the column (0 none, 1 sum, 2 second line, 3 no summary column).</summary>
-        public int ColsNum { get; set; }
-        public HorizontalAlignment HorizontalHeaderAlignment
-        {
-            get { HorizontalAlignment a; return Enum.TryParse(alignment, out a) ? a : HorizontalAlignment.Left; }
-            set { alignment = value.ToString(); }
-        }
-    }
-
     public static partial class Config
     {
         /// <summary>Columns of the grid named gridName of function funcId; none when the file or grid is missing.</summary>

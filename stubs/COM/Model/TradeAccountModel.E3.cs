@@ -1,8 +1,0 @@
-namespace COM.Model
-{
-    public partial class TradeAccountModel
-    {
-        /// <summary>交易账号</summary>
-        public string TradeAccount { get; set; }
-    }
-}

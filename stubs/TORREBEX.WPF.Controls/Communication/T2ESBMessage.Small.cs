@@ -1,7 +1,0 @@
-namespace TORREBEX.Communication
-{
-    public partial class T2ESBMessage
-    {
-        public string Result => ErrorInfo;
-    }
-}
