@@ -1,7 +1,9 @@
 extern alias fw;
+using System.Data;
 using System.Linq;
 using COM.Model;
 using Privirio.SpotSale.Main;
+using TORREBEX.Communication;
 using Xunit;
 
 namespace Privirio.Tests
@@ -27,6 +29,18 @@ namespace Privirio.Tests
             Assert.False(HostSession.Login("nobody", "123456", out msg));
             Assert.Equal("用户[nobody]没有交易账户", msg);
             Assert.Equal("u001", GlobalData.UserId);
+        }
+    }
+
+    /// <summary>The answer of a request sent with a callback, as the pages' callbacks get it.</summary>
+    internal static class Answer
+    {
+        internal static (IT2ESBMessage Message, DataTable Table) Of(System.Func<OnReceivedDataTableDelegate, bool> send)
+        {
+            var answer = new TaskCompletionSource<(IT2ESBMessage, DataTable)>();
+            Assert.True(send((m, t) => answer.TrySetResult((m, t))));
+            Assert.True(answer.Task.Wait(5000));
+            return answer.Task.Result;
         }
     }
 }
