@@ -1,9 +1,8 @@
 extern alias fw;
 using System.Data;
 using COM.Model;
-using COM.T2;
+using DB.Database;
 using EntrustAll.ViewModel;
-using Galriro.SpotSale.T2;
 using PRIVIRIO.Controls.Dialog.ViewModel;
 using Xunit;
 
@@ -29,8 +28,10 @@ namespace Privirio.Tests
             var window = Window("600001");
             window.TradeHang.TradeAccount = Spot;
             window.TradeHang.HangPrice = 10.60m;
+            Assert.False(window.Hang("2", out string result));
+            Assert.Equal(result, failed);
             window.TradeHang.HangAmount = 7;
-            Assert.True(window.Hang("2", out string result), result);
+            Assert.True(window.Hang("2", out result), result);
             window.TradeHang.HangPrice = 9.10m;
             window.TradeHang.HangAmount = 3;
             Assert.True(window.Hang("1", out result), result);
@@ -73,38 +74,43 @@ namespace Privirio.Tests
         }
 
         [Fact]
-        public void EmptyCodeAndZeroAmountShowTheChecksTexts()
+        public void PreSaleGoodsListIsLoadedFromTheGoodsQuery()
         {
-            var buy = new HangBuyViewModel();
-            // its quote-start handler runs on the WPF dispatcher, which is not here (the quote tests' login raises it)
-            fw::Alnonex.Framework.H5Service.H5ServiceCaller.OnServerInfoChanged -= buy.ServerInit_Success;
-            buy.SubmitTradeCmd.Execute(null);
-            Assert.Equal("股票代码不能为空！", buy.StrCodeError);
-            string result = null;
-            Assert.False(buy.CheckAmount(ref result));
-            Assert.Equal("委托数量必须大于0！", result);
+            GlobalData.GoodInfoFind_ys = false;
+            GoodsInfoViewModel_YS.GetGoodsInfoVm().RefreshCurrent();
+            Assert.True(SpinWait.SpinUntil(() => GlobalData.GoodInfoFind_ys, 5000));
 
-            var pick = new HangDetailViewModel(null, new PRIVIRIO.Controls.Dialog.Model.HangTradeModel { StockCode = "600001", Amount = 10 }, false, 0) { Amount = 0 };
-            Assert.False(pick.Submit(out result));
-            Assert.Equal("委托数量必须大于0！", result);
-            pick.Amount = 11;
-            Assert.False(pick.Submit(out result));
-            Assert.Equal("摘牌数量[11]不能大于挂牌剩余数量[10]！", result);
+            GoodsInfo_ys tea = Assert.Single(GlobalData.goodInfoList_ys, g => g.GoodCode == "600001");
+            Assert.Equal(0.01m, tea.StepPrice);
+            Assert.Equal(11m, tea.UpPrice);
         }
 
-        /// <summary>016's holdings/funds and today's orders (WPF-typed view models) behind the listing pages' grids: the columns they sort on and read.</summary>
         [Fact]
-        public void ListingGridsAnswersCarryTheColumnsTheirViewModelsSortOnAndRead()
+        public void ListingBuyTakesTheMarketsAccountAndChecksCodeAndAmount()
         {
-            Assert.True(T2Func.SubmitEntrust(Spot, "600001", 10, 11m, "0", "", "2", out string result), result);
-            DataTable holds = StandInRulesTests.Ask(cb => T2Func.QueryHold(ClientPublic.LoginAccount, cb, 0)).Table;
-            holds.DefaultView.Sort = "Mkid asc";
-            DataRow hold = holds.Select("StkCode = '600001'")[0];
-            Assert.Equal(hold["frozen_amount"], hold["AllocQty_Qty/AvailQty"]);
-            DataRow funds = StandInRulesTests.Ask(T2Func.QueryFunds).Table.Rows[0];
-            Assert.Equal((decimal)funds["enable_balance"] * 100, funds["AvailBal_Bal/AvailQty"]);
-            DataTable orders = StandInRulesTests.Ask(cb => T2Func.QueryTodayOrder("2416", cb)).Table;
-            orders.DefaultView.Sort = "委托编号 Desc";
+            // the listing tab's main menu
+            Database.CurMainMenuID = 11115;
+            var vm = new HangBuyViewModel();
+            // its quote-start handler runs on the WPF dispatcher, which is not here (the quote tests' login raises it)
+            fw::Alnonex.Framework.H5Service.H5ServiceCaller.OnServerInfoChanged -= vm.ServerInit_Success;
+            Database.CurMainMenuID = 0;
+            Assert.Equal(Spot, vm.TradeAccount);
+            Assert.StartsWith("委托方式：挂牌买入；商品代码：；", vm.GetMsg());
+
+            // a code the loaded goods do not hold
+            vm.StockCode = "600001";
+            vm.SubmitTradeCmd.Execute(null);
+            Assert.Equal("商品代码不存在！", vm.StrCodeError);
+            Assert.True(vm.FocusCode);
+
+            string result = null;
+
+            vm.MaxAmount = 10;
+            vm.Amount = 11;
+            Assert.False(vm.CheckAmount(ref result));
+            Assert.Equal("委托数量不能大于最大可委托数量[10]！", result);
+            vm.Amount = 10;
+            Assert.True(vm.CheckAmount(ref result));
         }
 
         private WinHangTradeViewModel Window(string code)
