@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Collections.Concurrent;
-using Alnonex.Framework.H5Common;
 using COM.T2;
 using PRIVIRIO.Controls.View;
 using COM.Model;
@@ -86,34 +85,6 @@ namespace Privirio.Tests
             Assert.Equal(1200, vm.Amount);
         }
 
-        [Fact]
-        public void FivePostionFillsBidsBottomUpAndOffersTopDownFromTheSnapshot()
-        {
-            var vm = FivePostionViewModel.GetInstance();
-            vm.InitFivePostion();
-            var data = new SpotData
-            {
-                last = 10.5M, preClose = 10M, vol = 1200,
-                bidInfos = new List<BidOfferInfo> { new BidOfferInfo { Price = 10.4M, Amount = 3 }, new BidOfferInfo { Price = 10.2M, Amount = 5 } },
-                offerInfos = new List<BidOfferInfo> { new BidOfferInfo { Price = 10.6M, Amount = 2 }, new BidOfferInfo { Price = 11.13M, Amount = 4 } },
-                sharesPerHand = 100
-            };
-            vm.UpdataUI(data, 100M);
-
-            Assert.Equal(0.05M, vm.DIncrease);
-            Assert.Equal(1200M, vm.BusinessAmount);
-            var best = vm.BuyPostion[4];
-            Assert.Equal(10.4M, best.Price);
-            Assert.Equal(300M, best.BusinessAmount);
-            Assert.Equal(10.2M, vm.BuyPostion[3].Price);
-            Assert.Equal(0.2M / 10.2M, vm.BuyPostion[3].Pressure);
-            Assert.Equal(0M, vm.BuyPostion[0].Price);
-            Assert.Equal(10.6M, vm.SellPostion[0].Price);
-            Assert.Equal(0.05M, vm.SellPostion[1].Pressure);
-            Assert.Equal(400M, vm.SellPostion[1].BusinessAmount);
-            Assert.Equal(10.6M, vm.GetSellOnePrice());
-        }
-    
         [Fact]
         public void AgreementIsListedForSigningThenForReleaseOnceSigned()
         {

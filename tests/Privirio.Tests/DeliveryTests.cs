@@ -61,7 +61,7 @@ namespace Privirio.Tests
 
         private static DataTable Ask(System.Func<OnReceivedDataTableDelegate, bool> send)
         {
-            return StandInRulesTests.Ask(send).Table;
+            return Answer.Of(send).Table;
         }
     }
 }

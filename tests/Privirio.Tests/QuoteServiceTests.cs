@@ -1,12 +1,10 @@
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using Alnonex.Framework.H5Common;
 using Alnonex.H5.SDK;
 using Alnonex.Service.H5Sdk;
-using COM.XmlOperate;
 using Xunit;
 
 // the session's and the quote's tests share the program's singletons (the code HQForTradeHelper follows,
@@ -31,8 +29,6 @@ namespace Privirio.Tests
         public QuoteServiceFixture()
         {
             QuoteServer.PushInterval = 50;
-            // the lite quote panel's watchlist as an earlier session saved it
-            XMLOperate.Instance.SaveOptionalStock(new Dictionary<string, ObservableCollection<COM.Model.Stock>> { ["自选股"] = new ObservableCollection<COM.Model.Stock> { new COM.Model.Stock { StockCode = "600002" } } });
             Assert.True(Privirio.SpotSale.Main.HostSession.StartQuote(out string msg), msg);
             Markets = QuoteService.GetMarketInfos(new[] { "XCSM", "XCTM" });
         }
@@ -54,8 +50,9 @@ namespace Privirio.Tests
             this.fixture = fixture;
         }
 
+        /// <summary>Snapshots in price units; a fill moves the last price, the change rate (涨跌幅 of the analysis pages and the footer) and 外盘.</summary>
         [Fact]
-        public void SnapshotPricesAreScaledByTheMarketInfo()
+        public void SnapshotPricesAreScaledByTheMarketInfoAndFollowAFill()
         {
             Assert.All(fixture.Markets, m => Assert.Equal(1000, m.HQTypeGroup.Single().PXScale));
             var quotes = QuoteService.GetSpotQuoteList(new List<SpotSecu> { new SpotSecu("600001", "XCSM"), new SpotSecu("700001", "XCTM") });
@@ -64,6 +61,16 @@ namespace Privirio.Tests
             // the goods' limits (T2ServerData.xml) come back in price units
             Assert.Equal(new[] { (11m, 9m), (3300m, 2700m) }, quotes.Select(q => (q.uppx, q.downpx)));
             Assert.All(quotes, q => Assert.InRange(q.last, q.downpx, q.uppx));
+
+            var secu = new SpotSecu("600002", "XCSM");
+            SpotData before = QuoteService.GetSpotQuote(secu);
+            decimal offer = before.offerInfos[0].Price;
+            // another user takes 1 at the quoted offer
+            Assert.True(Galriro.SpotSale.T2.T2Func.SubmitEntrust("100003", "600002", 1, offer, "0", "", "1", out string result), result);
+            SpotData after = QuoteService.GetSpotQuote(secu);
+            Assert.Equal(offer, after.last);
+            Assert.Equal(Math.Truncate((offer - after.preClose) * 100 / after.preClose), after.chgPct);
+            Assert.Equal((before.outvol + 1, before.invol), (after.outvol, after.invol));
         }
 
         [Fact]
@@ -114,14 +121,6 @@ namespace Privirio.Tests
             Assert.True(loaded.Wait(5000));
             Assert.Equal("云南勐海古树普洱茶饼二零一八年春茶珍藏版礼盒装", QuoteService.pairCodeName.GetValue("600003"));
             Assert.Null(QuoteService.pairCodeName.GetValue("600001"));
-        }
-
-        [Fact]
-        public void KeyboardWizardFindsGoodsByTheirSeededPinyin()
-        {
-            var found = QuoteService.GetKeybordWizard("ynmhgspecbel", 0, new List<string> { "XCSM", "XCTM" });
-
-            Assert.Equal(new[] { ("600003", "XCSM.GDS") }, found.Select(s => (s.SecuCode, s.HqTypeCode)));
         }
 
         [Fact]

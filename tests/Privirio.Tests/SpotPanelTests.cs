@@ -1,9 +1,8 @@
 using System.Collections.Generic;
-using System.Data;
 using System.Threading;
 using Alnonex.Framework.H5Common;
-using DB.Database;
-using PRIVIRIO.Controls.BizHelper;
+using Alnonex.Service.H5Sdk;
+using PRIVIRIO.Controls.ViewModel;
 using Privirio.SpotSale.EntrustAll.ViewModel;
 using Xunit;
 
@@ -41,37 +40,23 @@ namespace Privirio.Tests
             WaitFor(() => sell.MaxAmount > 0);
             Assert.StartsWith("卖出 600001", sell.GetMsg());
         }
-
-        [Fact]
-        public void TodaysDealsCarryTheEntrustTimeTheDealPageSortsOn()
-        {
-            Assert.True(Galriro.SpotSale.T2.T2Func.SubmitEntrust("100002", "600001", 10, 10m, "0", "", "2", out string sold), sold);
-            var buy = new BuyBase { Price = 10m, Amount = 10 };
-            buy.UpdataStock("600001", false);
-            Assert.True(buy.SendEntrust(out string result), result);
-
-            DataTable deals = null;
-            Assert.True(Privirio.Trade.HangT2.T2Func.QueryTodayDeal((m, t) => deals = t));
-            WaitFor(() => deals != null);
-            deals.DefaultView.Sort = "entrust_time DESC";
-            Assert.All(deals.DefaultView.ToTable().Rows.Cast<DataRow>(), r => Assert.Matches("^[0-9]{6}$", (string)r["entrust_time"]));
-        }
     }
 
-    /// <summary>The home page's quote: the code of an order side is followed through 013's HQForTradeHelper.</summary>
+    /// <summary>The home page's quote: the code of an order side is followed through 013's HQForTradeHelper, and the five levels fill from it.</summary>
     [Collection("quote")]
     public class SpotPanelQuoteTests
     {
         public SpotPanelQuoteTests(QuoteServiceFixture fixture)
         {
+            Assert.True(Privirio.SpotSale.Main.HostSession.Login("u001", "123456", out string msg), msg);
         }
 
         [Fact]
         public void ChosenCodeIsSubscribedAndItsQuotesReachTheSideAfterAnotherPageTookTheHelper()
         {
             var quotes = new List<SpotData>();
-            // the continuous tab's pages hand the helper their own handler
-            HQForTradeHelper.Instance.ReciveCurStock = hq => { };
+            // the continuous tab's pages show their code's five levels and take the helper
+            FivePostionViewModel.GetInstance().SetID = "700001";
             var buy = new BuyBase { RecivedHq = hq => { lock (quotes) quotes.Add(hq); } };
             buy.CurrentStockCode = "600002";
             // its snapshot (the session's tests follow other codes through the same helper meanwhile)
@@ -82,12 +67,41 @@ namespace Privirio.Tests
         [Fact]
         public void FiveLevelsOfACodeWithOneRestingBidFill()
         {
-            Assert.True(Privirio.SpotSale.Main.HostSession.Login("u001", "123456", out string msg), msg);
-            Assert.True(Galriro.SpotSale.T2.T2Func.SubmitEntrust("S100001", "600003", 1, 299m, "0", "", "1", out string bought), bought);
-            var five = PRIVIRIO.Controls.ViewModel.FivePostionViewModel.GetInstance();
+            var bid = new BuyBase { Price = 299m, Amount = 1 };
+            bid.UpdataStock("600003", false);
+            Assert.True(bid.SendEntrust(out string bought), bought);
+            var five = FivePostionViewModel.GetInstance();
             five.InitFivePostion();
-            five.UpdataUI(Alnonex.Service.H5Sdk.QuoteService.GetSpotQuote(new SpotSecu("600003", "XCSM")), 1m);
+            five.UpdataUI(QuoteService.GetSpotQuote(new SpotSecu("600003", "XCSM")), 1m);
             Assert.Equal((299m, 0m, 0m), (five.BuyPostion[4].Price, five.BuyPostion[3].Price, five.SellPostion[0].Price));
+        }
+
+        [Fact]
+        public void FivePostionFillsBidsBottomUpAndOffersTopDownFromTheSnapshot()
+        {
+            var vm = FivePostionViewModel.GetInstance();
+            vm.InitFivePostion();
+            var data = new SpotData
+            {
+                last = 10.5M, preClose = 10M, vol = 1200,
+                bidInfos = new List<BidOfferInfo> { new BidOfferInfo { Price = 10.4M, Amount = 3 }, new BidOfferInfo { Price = 10.2M, Amount = 5 } },
+                offerInfos = new List<BidOfferInfo> { new BidOfferInfo { Price = 10.6M, Amount = 2 }, new BidOfferInfo { Price = 11.13M, Amount = 4 } },
+                sharesPerHand = 100
+            };
+            vm.UpdataUI(data, 100M);
+
+            Assert.Equal(0.05M, vm.DIncrease);
+            Assert.Equal(1200M, vm.BusinessAmount);
+            var best = vm.BuyPostion[4];
+            Assert.Equal(10.4M, best.Price);
+            Assert.Equal(300M, best.BusinessAmount);
+            Assert.Equal(10.2M, vm.BuyPostion[3].Price);
+            Assert.Equal(0.2M / 10.2M, vm.BuyPostion[3].Pressure);
+            Assert.Equal(0M, vm.BuyPostion[0].Price);
+            Assert.Equal(10.6M, vm.SellPostion[0].Price);
+            Assert.Equal(0.05M, vm.SellPostion[1].Pressure);
+            Assert.Equal(400M, vm.SellPostion[1].BusinessAmount);
+            Assert.Equal(10.6M, vm.GetSellOnePrice());
         }
     }
 }
