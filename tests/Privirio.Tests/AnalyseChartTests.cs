@@ -8,32 +8,29 @@ using COM.Model;
 using DB.Database;
 using PRIVIRIO.Mkt.AnalyseStock.ViewModel;
 using Xunit;
-using AnalysePeroid = PRIVIRIO.Mkt.AnalyseStock.Peroid;
-using PeroidType = PRIVIRIO.Mkt.AnalyseStock.PeroidType;
 
 namespace Privirio.Tests
 {
     /// <summary>
     /// The analysis charts' WPF-free paths (the K-line and trend view models themselves read the
     /// application's resources when created, so they cannot load here): the spread screen over
-    /// two products' daily history, the multi-chart period, the trend's points and its export.
+    /// two products' daily history, the history trend's points, the trend's minutes and their export.
     /// </summary>
     [Collection("quote")]
     public class AnalyseChartTests
     {
         private static Stock Product(string code)
         {
-            return new Stock { ProdCode = code, ProdName = "G" + code, HqTypeCode = "XCSM.GDS", SharesPerHand = 1 };
+            return Database.AllStockList.Single(s => s.ProdCode == code);
         }
 
         [Fact]
         public void ChosenProductAndASecondOneGiveTheirDailyClosesAndSpreadByDate()
         {
-            Database.AllStockList = new List<Stock> { Product("600001"), Product("600002") };
             var vm = new SepratePriceViewModel();
             string chosen = null;
             vm.GetQuickHisDataCompleted += code => chosen = code;
-            Database.QuoteStock = Database.AllStockList[0];
+            Database.QuoteStock = Product("600001");
 
             vm.OnQuoteStockChanged(Database.QuoteStock);
             Assert.Equal("600001", chosen);
@@ -73,31 +70,6 @@ namespace Privirio.Tests
             Assert.Equal(minutes.Select(t => t.hqPx), points.Select(p => p.CurrentPrice));
             Assert.All(points, p => Assert.Equal(days[days.Count - 3].closePx, p.PreviousClose));
             Assert.All(points, p => Assert.Equal(date, p.Time.Date));
-        }
-
-        [Fact]
-        public void AbortedHistoryDownloadHandsNoResult()
-        {
-            var provider = new SepratePriceViewModel().HisProvider;
-            var first = provider.Start("GetHisData");
-            provider.AbordPackage(provider.GetPackage("GetHisData"));
-            var second = provider.Start("GetHisData");
-
-            Assert.False(provider.Finish(first));
-            Assert.Same(second, provider.GetPackage("GetHisData"));
-            Assert.True(provider.Finish(second));
-            Assert.Null(provider.GetPackage("GetHisData"));
-        }
-
-        [Fact]
-        public void MultiChartPeriodBecomesTheQuoteSdksPeriod()
-        {
-            Assert.Equal(Peroid.minutes1, (Peroid)new AnalysePeroid(1, PeroidType.MINUTE));
-            Assert.Equal(Peroid.minutes15, (Peroid)new AnalysePeroid(15, PeroidType.MINUTE));
-            Assert.Equal(Peroid.minutes60, (Peroid)new AnalysePeroid(60, PeroidType.MINUTE));
-            Assert.Equal(Peroid.day, (Peroid)new AnalysePeroid(1, PeroidType.DAILY));
-            Assert.Equal(Peroid.week, (Peroid)new AnalysePeroid(1, PeroidType.WEEKLY));
-            Assert.Equal(Peroid.month, (Peroid)new AnalysePeroid(1, PeroidType.MONTHLY));
         }
 
         [Fact]

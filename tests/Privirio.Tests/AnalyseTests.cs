@@ -14,13 +14,13 @@ namespace Privirio.Tests
         [Fact]
         public void PriceVolumeTableGroupsTheQuotedStocksTicksByPrice()
         {
-            Database.QuoteStock = new Stock { ProdCode = "600001", ProdName = "G1", HqTypeCode = "XCSM.GDS", SharesPerHand = 1 };
+            Database.QuoteStock = Database.AllStockList.Single(s => s.ProdCode == "600001");
             var vm = new SepratePriceViewModel();
 
             vm.InitialTransactionViewData();
 
             var rows = vm.SepratePriceCollection;
-            Assert.Equal("G1", vm.CurrentStockName);
+            Assert.Equal(Database.QuoteStock.ProdName, vm.CurrentStockName);
             Assert.NotEmpty(rows);
             Assert.Equal(rows.Select(r => r.Price).OrderByDescending(p => p).Distinct(), rows.Select(r => r.Price));
             Assert.Equal(vm.AllAmount, rows.Sum(r => r.Quantity));
@@ -41,7 +41,7 @@ namespace Privirio.Tests
             var list = new TickList();
             QuoteUtil.Regist(list, "AnalyseTests.TickList");
 
-            Database.QuoteStock = new Stock { ProdCode = "600002", ProdName = "G2", HqTypeCode = "XCSM.GDS", SharesPerHand = 1 };
+            Database.QuoteStock = Database.AllStockList.Single(s => s.ProdCode == "600002");
             QuoteUtil.RemoveHandleByParentHandleID("AnalyseTests");
 
             var ticks = list.Vm.TranscationDetails;
