@@ -244,11 +244,8 @@ namespace Galriro.SpotSale.T2
         /// </summary>
         private static bool Send(int funcNo, string funcName, OnReceivedDataTableDelegate callback, params object[] fields)
         {
-            List<string> keys;
-            List<object> values;
-            Split(fields, out keys, out values);
             T2Exception ex = null;
-            return T2Operate.AsyncSendT2(funcNo, funcName, keys, values, callback, ref ex);
+            return T2Operate.AsyncSendT2(funcNo, funcName, T2Operate.Keys(fields), T2Operate.Values(fields), callback, ref ex);
         }
 
         /// <summary>
@@ -256,24 +253,10 @@ namespace Galriro.SpotSale.T2
         /// </summary>
         private static DataTable Submit(int funcNo, string funcName, out string result, params object[] fields)
         {
-            List<string> keys;
-            List<object> values;
-            Split(fields, out keys, out values);
             T2Exception ex = null;
             result = string.Empty;
-            DataTable dt = T2Operate.SyncSendT2(funcNo, funcName, keys, values, ref ex, ref result);
+            DataTable dt = T2Operate.SyncSendT2(funcNo, funcName, T2Operate.Keys(fields), T2Operate.Values(fields), ref ex, ref result);
             return ex == null ? dt : null;
-        }
-
-        private static void Split(object[] fields, out List<string> keys, out List<object> values)
-        {
-            keys = new List<string>();
-            values = new List<object>();
-            for (int i = 0; i + 1 < fields.Length; i += 2)
-            {
-                keys.Add((string)fields[i]);
-                values.Add(fields[i + 1]);
-            }
         }
 
         #endregion
