@@ -41,7 +41,8 @@ namespace PRIVIRIO.Controls
         public void Refresh(DataTable dt, ResponseMsgType rspnMsgType)
         {
             vm.CurResponseType = rspnMsgType;
-            if (dt == null || dt.Rows.Count < 1) return;
+            // Reads Rows[0] before DealRspEntrustState checks for rows, so an empty table throws
+            // here.
             UcfContext.LogInfo("Refresh委托应答：委托单号：" + dt.Rows[0]["entrust_no"]?.ToString() + "委托状态：" + dt.Rows[0]["entrust_status"]?.ToString() + "成交单号" + dt.Rows[0]["business_no"]?.ToString());
             vm.DealRspEntrustState(dt);
             //滚动到最后

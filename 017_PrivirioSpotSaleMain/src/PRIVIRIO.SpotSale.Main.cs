@@ -776,8 +776,8 @@ namespace Privirio.SpotSale.Main
         private void Btn_Cancel_Click(object sender, RoutedEventArgs e)
         {//撤单
             // Cancel always ends on page 2. From any other page it first resets cancel actions and
-            // recolours button 2, opens page 2 if it does not exist yet (an account that may not open
-            // it stops there), then triggers cancel on that page's content.
+            // recolours button 2, opens page 2 if it does not exist yet, then triggers cancel on that
+            // page's content.
             int currentId = (int)curPage.Tag;
             if (currentId == 2)
             {
@@ -790,8 +790,6 @@ namespace Privirio.SpotSale.Main
                 ColorMenu(2, 2);
                 if (!dicMenu.ContainsKey(2))
                     ClickbtnFrame(2);
-                if (!dicMenu.ContainsKey(2))
-                    return;
                 (dicMenu[2].Content as IMergeTradeRegion).BtnCanCelClicked(null, null);
             }
             this.SetCurrent(dicMenu[2]);

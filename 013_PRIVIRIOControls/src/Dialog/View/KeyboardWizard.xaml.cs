@@ -34,12 +34,12 @@ namespace PRIVIRIO.Controls.Dialog.View
 
 
         #region 构造
+        private Action stockcallBack;
+
         /// <summary>
         /// Any flag other than 0 turns on ShowPortfolioStock; the callback runs when a stock is
         /// chosen.
         /// </summary>
-        private Action stockcallBack;
-
         public KeyboardWizard(int flag=0, Action stockcallBack = null)
         {
             InitializeComponent();
