@@ -684,6 +684,7 @@ namespace Privirio.Continuous.Query
             }
 
             tbGoodsCode.Text = lockSelectedItem.GoodsCode;
+            QueryCanLockAmount(lockSelectedItem.GoodsCode);
 
             // Clearing the hold selection keeps only one source of the lock active.
             vm.HoldModelSelected = null;

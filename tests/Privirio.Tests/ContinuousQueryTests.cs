@@ -45,6 +45,8 @@ namespace Privirio.Tests
                 p => Assert.True(dt.Columns.Contains(p.Name), p.Name));
         }
 
+        /// <summary>An amend cancels the order and places the new one; today's orders (action_in 0) list the cancelled,
+        /// the open and a filled order, the cancel lists (action_in 1) the open one alone.</summary>
         [Fact]
         public void AmendCancelsTheOrderAndPlacesTheNewOne()
         {
@@ -54,11 +56,18 @@ namespace Privirio.Tests
             var amend = new EntrustInfoModel { CancelNo = old, ProductA_CODE = "700001", TradeDirection = "0", EntrustPrice = "2810", EntrustAmount = "6" };
             Assert.True(EntrustUfxManage.ConinuousEntrust(amend, 8), amend.ReportResult);
             string now = amend.ReportResult.Substring(amend.ReportResult.IndexOf('：') + 1);
+            // crosses the resting sell of 200002 at 3000
+            Assert.True(T2Service.SubmitEntrust(account, "700001", "0", "1", 3000m, 1m, null, "", out result), result);
+            string filled = result.Substring(result.IndexOf('：') + 1);
+            string mine = "bf1 IN ('" + old + "', '" + now + "', '" + filled + "')";
 
             DataTable orders = Answer.Of(cb => T2Service.QueryTodayOrder(cb, 0)).Table;
-            Assert.Equal("6", orders.Select("bf1 = '" + old + "'").Single()["States"]);
+            Assert.Equal(("6", "8"), (orders.Select("bf1 = '" + old + "'").Single()["States"], orders.Select("bf1 = '" + filled + "'").Single()["States"]));
             DataRow placed = orders.Select("bf1 = '" + now + "'").Single();
             Assert.Equal((2810m, 6m), (placed["Entst_Prc"], placed["Entst_Amt"]));
+
+            DataTable open = Answer.Of(cb => T2Service.QueryTodayOrder(cb, 1)).Table;
+            Assert.Equal(new object[] { now }, open.Select(mine).Select(r => r["bf1"]));
         }
 
         [Fact]

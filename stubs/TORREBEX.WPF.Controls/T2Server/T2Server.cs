@@ -12,6 +12,7 @@
 //   cancel   cancel an open order (reported or part filled): releases what is still frozen;
 //            a filled or cancelled order is refused
 //   orders / deals / holds / funds / goods / accounts / records (kind=..)   queries
+//            (orders: action_in 1 keeps the open ones, reported or part filled; 0 or none all)
 //   max      enabled buy/sell amounts and fees for an account, goods and price
 //   apply    record an application of a kind; one that names goods (prod_code) needs known goods and
 //            an amount above 0 (freeze="1": freezes the holding amount)
@@ -365,7 +366,7 @@ namespace TORREBEX.Communication
         private IEnumerable<Row> Select(string table, Row req, XElement f)
         {
             IEnumerable<Row> rows = Filter(tables[table], req, ((string)f.Attribute("ignore") ?? "").Split(' '));
-            if ((string)f.Attribute("book") == "1")
+            if ((string)f.Attribute("book") == "1" || table == "order" && req.S("action_in") == "1")
                 rows = rows.Where(Open);
             if (table == "hold")
                 rows = rows.Where(r => r.D("current_amount") > 0 || r.D("frozen_amount") > 0);
