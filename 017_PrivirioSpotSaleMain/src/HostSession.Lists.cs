@@ -4,17 +4,20 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Net.NetworkInformation;
+using System.Threading;
 using System.Xml.Linq;
 using COM.Model;
 using COM.T2;
 using COM.XmlOperate;
+using EntrustAll.ViewModel;
 using H5SDK.Connection;
+using PRIVIRIO.Controls.Converter;
 using TORREBEX.Communication;
 
 namespace Privirio.SpotSale.Main
 {
     /// <summary>
-    /// 终端在登录时填写的会话列表: 用户的交易账户、各菜单的市场、商品、商品合约、开票信息和本机地址.
+    /// 终端在登录时填写的会话列表: 用户的交易账户、各菜单的市场、商品、商品合约、挂牌商品、开票信息和本机地址.
     /// </summary>
     public static partial class HostSession
     {
@@ -98,7 +101,28 @@ namespace Privirio.SpotSale.Main
                 LongDeliveryFeeFixing = Dec(g, "delivery_fee") * 100,
                 ShortDeliveryFeeFixing = Dec(g, "delivery_fee") * 100
             }));
+
+            // 挂牌商品 (挂牌页的代码、价位与涨跌停): 挂牌页的商品查询, 等到其应答存入 GlobalData.goodInfoList_ys
+            GlobalData.GoodInfoFind_ys = false;
+            GoodsInfoViewModel_YS.GetGoodsInfoVm().RefreshCurrent();
+            if (!SpinWait.SpinUntil(() => GlobalData.GoodInfoFind_ys, 10000))
+            {
+                msg = "挂牌商品查询失败";
+                return false;
+            }
             return true;
+        }
+
+        /// <summary>
+        /// 挂牌交易页跟随的商品: 行情产品是挂牌商品 (在 GlobalData.goodInfoList_ys 中, 属挂牌菜单的行情市场) 时为它,
+        /// 否则为第一个挂牌商品
+        /// </summary>
+        public static Stock ListingStock(Stock quote)
+        {
+            MarketBelong market = GlobalData.GetMarketBelongInfo(XmlGrobal.marketBelongList, HostWindow.ListingMenuID);
+            Func<Stock, bool> listed = s => s != null && (market == null || s.HqTypeCode.Contains(market.MarketCode))
+                && GlobalData.goodInfoList_ys.Any(g => g.GoodCode == s.ProdCode);
+            return listed(quote) ? quote : GlobalData.goodInfoList_ys.Select(g => MarketHelper.GetStock(g.GoodCode)).FirstOrDefault(listed);
         }
 
         private static decimal Dec(DataRow r, string field)

@@ -2,18 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Controls;
 using COM.Interface;
-using COM.Model;
 using DB.Database;
 using EntrustAll.View;
-using EntrustAll.ViewModel;
+using PRIVIRIO.Controls.BizHelper;
 using Privirio.Trade.HangCtrl;
 
 namespace Privirio.SpotSale.Main
 {
     /// <summary>
     /// 终端的主菜单 11115 (挂牌交易) 的部分: 打开 004 的挂牌买入/卖出、预买/预卖和摘牌页. 像终端那样, 进入该菜单时设置
-    /// Database.CurMainMenuID (菜单的市场 GlobalData.MarketDic 与交易账户在登录时已填写), 给出挂牌商品,
-    /// 并打开代码键盘向导 (HangSettings.IsUseKeyboard); 切换页时调用页面视图模型的 LoadPage/UnLoadPage.
+    /// Database.CurMainMenuID (菜单的市场 GlobalData.MarketDic 与交易账户在登录时已填写), 以挂牌商品为行情产品并让
+    /// 行情助手跟随它, 并打开代码键盘向导 (HangSettings.IsUseKeyboard); 切换页时调用页面视图模型的 LoadPage/UnLoadPage.
     /// </summary>
     public partial class HostWindow
     {
@@ -45,9 +44,9 @@ namespace Privirio.SpotSale.Main
         {
             Database.CurMainMenuID = ListingMenuID;
             HangSettings.IsUseKeyboard = true;
-            // 市场的挂牌商品 (页面在行情初始化之后才建, 错过了它的刷新)
-            if (GlobalData.goodInfoList_ys.Count == 0)
-                GoodsInfoViewModel_YS.GetGoodsInfoVm().RefreshCurrent();
+            // 页面接着终端给的: 行情产品是挂牌商品 (挂牌商品在登录时已载入), 行情助手已跟随它
+            Database.QuoteStock = HostSession.ListingStock(Database.QuoteStock);
+            HQForTradeHelper.Instance.SetCurrentStock(Database.QuoteStock, true);
             if (listingPages == null)
             {
                 listingPages = new TabControl { TabStripPlacement = Dock.Bottom };

@@ -56,6 +56,12 @@ namespace Privirio.SpotSale.Main
             tabs.SelectedItem = spotTab;
             spot.UpdataUI();
             AddListingTab();
+            // 行情助手为各页签共用: 再选中现货页时, 刷新所示的页, 首页的两侧 (SubSelfHq) 重新跟随自己的商品
+            tabs.SelectionChanged += (s, e) =>
+            {
+                if (e.Source == tabs && spotTab.IsSelected)
+                    spot.RefreshCurrentCtrl();
+            };
             AddAnalysePanel();
             PageSwitch.PageNavigated += ShowLockPage;
             btnLock.Visibility = Visibility.Visible;

@@ -97,7 +97,7 @@ namespace Privirio.Tests
             Assert.Equal(Spot, vm.TradeAccount);
             Assert.StartsWith("委托方式：挂牌买入；商品代码：；", vm.GetMsg());
 
-            // a code the loaded goods do not hold
+            // a code the page found no goods for (outside the listing menu it looks none up)
             vm.StockCode = "600001";
             vm.SubmitTradeCmd.Execute(null);
             Assert.Equal("商品代码不存在！", vm.StrCodeError);

@@ -2,6 +2,7 @@ extern alias fw;
 using System.Data;
 using System.Linq;
 using COM.Model;
+using DB.Database;
 using Privirio.SpotSale.Main;
 using TORREBEX.Communication;
 using Xunit;
@@ -15,6 +16,7 @@ namespace Privirio.Tests
         [Fact]
         public void LoginSetsTheSessionGlobalsFromTheUsersAccounts()
         {
+            GlobalData.goodInfoList_ys.Clear();
             Assert.True(HostSession.Login("u001", "123456", out string msg), msg);
             Assert.Equal(("S100001", "200001"), (HostSession.SpotAccount, HostSession.ContinuousAccount));
             Assert.Equal(("u001", "S100001", "S100001"), (GlobalData.UserId, GlobalData.Account, GlobalData.CurrentUser.Account));
@@ -24,11 +26,33 @@ namespace Privirio.Tests
             Assert.Equal(HostSession.SpotAccount, GlobalData.GetMarketTradeAccount(GlobalData.MarketDic[11115])[0].TradeAccount);
             Assert.Equal(0.01m, GlobalData.goodInfoList.Single(g => g.GoodsCode == "600001").MinimumSpread);
             Assert.Equal(1100m, fw::H5SDK.Connection.SnapShotCaches.Instance.T2StockInfoList.Single(g => g.StockCode == "600001").UpLimitPrice);
+            Assert.Equal(11m, GlobalData.goodInfoList_ys.Single(g => g.GoodCode == "600001").UpPrice);
             Assert.Equal("张三商贸有限公司", GlobalData.UserBillInfo.Account);
 
             Assert.False(HostSession.Login("nobody", "123456", out msg));
             Assert.Equal("用户[nobody]没有交易账户", msg);
             Assert.Equal("u001", GlobalData.UserId);
+        }
+    }
+
+    /// <summary>017's choice of the goods the listing tab opens on, among the quote login's code lists.</summary>
+    [Collection("quote")]
+    public class SpotSaleMainQuoteTests
+    {
+        public SpotSaleMainQuoteTests(QuoteServiceFixture fixture)
+        {
+            Assert.True(HostSession.Login("u001", "123456", out string msg), msg);
+        }
+
+        [Fact]
+        public void ListingTabTakesTheQuotedListingGoodsElseTheFirstListingGoods()
+        {
+            Stock listed = Database.AllStockList.Single(s => s.ProdCode == "600002");
+            Assert.Same(listed, HostSession.ListingStock(listed));
+            // the continuous goods is in the goods answer too, but not in the listing menu's market
+            Stock first = HostSession.ListingStock(Database.AllStockList.Single(s => s.ProdCode == "700001"));
+            Assert.Equal("600001", first.ProdCode);
+            Assert.Same(first, HostSession.ListingStock(null));
         }
     }
 
