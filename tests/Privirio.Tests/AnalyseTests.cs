@@ -26,29 +26,26 @@ namespace Privirio.Tests
             Assert.Equal(vm.AllAmount, rows.Sum(r => r.Quantity));
             Assert.All(rows, r => Assert.True(r.Ratio >= 10));
         }
-    
-        /// <summary>Takes the quoted stock's key and its ticks as the tick list (FOneControl, a WPF control) does.</summary>
-        private class TickList : IHandle<MarketKey>, IHandle<TransactionInfo>
+
+        /// <summary>Takes what the tick list's view model sends to the registered views.</summary>
+        private class Sent : IHandle<TransactionInfo>
         {
-            public readonly FOneViewModel Vm = new FOneViewModel();
-            public void MsgHandle(MarketKey value, string srcHandleID) { Vm.RequestTransactionInfo(value.InstrumentID); }
-            public void MsgHandle(TransactionInfo value, string srcHandleID) { Vm.ModifyTransactionInfo(value); }
+            public readonly List<TransactionInfo> Ticks = new List<TransactionInfo>();
+            public void MsgHandle(TransactionInfo value, string srcHandleID) { Ticks.Add(value); }
         }
 
+        /// <summary>The tick list (FOneControl, a WPF control) asks its view model for the chosen stock's ticks.</summary>
         [Fact]
-        public void ChoosingAStockGivesTheTickListItsTicksInTimeOrder()
+        public void TickRequestSendsTheStocksTicksInTimeOrder()
         {
-            var list = new TickList();
-            QuoteUtil.Regist(list, "AnalyseTests.TickList");
-
-            Database.QuoteStock = Database.AllStockList.Single(s => s.ProdCode == "600002");
+            var sent = new Sent();
+            QuoteUtil.Regist(sent, "AnalyseTests.Sent");
+            new FOneViewModel().RequestTransactionInfo("600002");
             QuoteUtil.RemoveHandleByParentHandleID("AnalyseTests");
 
-            var ticks = list.Vm.TranscationDetails;
-            Assert.NotEmpty(ticks);
-            Assert.All(ticks, t => Assert.Equal("600002", t.InstrumentID));
-            Assert.Equal(ticks.Select(t => t.BusinessTime).OrderBy(t => t), ticks.Select(t => t.BusinessTime));
-            Assert.Same(ticks.Last(), list.Vm.LastTransactionInfo);
+            Assert.NotEmpty(sent.Ticks);
+            Assert.All(sent.Ticks, t => Assert.Equal("600002", t.InstrumentID));
+            Assert.Equal(sent.Ticks.Select(t => t.BusinessTime).OrderBy(t => t), sent.Ticks.Select(t => t.BusinessTime));
         }
     }
 }

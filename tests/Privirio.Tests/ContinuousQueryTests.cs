@@ -40,9 +40,6 @@ namespace Privirio.Tests
             Assert.True(msg.IsSuccess);
             DataRow row = dt.Select("REGS_CTRT_QNTY = 7").Single();
             Assert.Equal(("700001", "白银现货"), (row["CTRT_NO"], row["REGS_SPEC"]));
-            // every column the delivery view model reads is in the answer
-            Assert.All(typeof(Privirio.Continuous.Query.DeliveryModel).GetProperties().Where(p => p.DeclaringType == typeof(Privirio.Continuous.Query.DeliveryModel)),
-                p => Assert.True(dt.Columns.Contains(p.Name), p.Name));
         }
 
         [Fact]

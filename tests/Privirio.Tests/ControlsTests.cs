@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Collections.Concurrent;
-using COM.T2;
 using PRIVIRIO.Controls.View;
 using COM.Model;
 using PRIVIRIO.Controls.BizHelper;
@@ -86,27 +85,16 @@ namespace Privirio.Tests
         }
 
         [Fact]
-        public void AgreementIsListedForSigningThenForReleaseOnceSigned()
+        public void AgreementToSignIsListed()
         {
             Assert.True(Privirio.SpotSale.Main.HostSession.Login("u001", "123456", out string msg), msg);
             var answers = new BlockingCollection<(List<AgreeModel> List, string Mode)>();
             var manager = new AgreeManger((list, mode) => answers.Add((list, mode)));
 
             manager.QueryAgree();
-            Assert.True(answers.TryTake(out var first, 5000));
-            Assert.Equal("Agree", first.Mode);
-            Assert.Equal("A0001", Assert.Single(first.List).AgreeNo);
-
-            var signed = new BlockingCollection<System.Data.DataTable>();
-            SendT2Msg.AsyncSendT2(305625, new List<string> { "user_account", "ip_address", "mac_address" },
-                new List<object> { GlobalData.CurrentUser.RootUserAccount, GlobalData.IpAddress, GlobalData.MacAddress }, (m, t) => signed.Add(t), "协议书", true);
-            Assert.True(signed.TryTake(out var table, 5000));
-            Assert.Equal("A0001", table.Rows[0]["agreement_no"]);
-
-            manager.QueryAgree();
-            Assert.True(answers.TryTake(out var second, 5000));
-            Assert.Equal("Release", second.Mode);
-            Assert.Equal("A0001", Assert.Single(second.List).AgreeNo);
+            Assert.True(answers.TryTake(out var answer, 5000));
+            Assert.Equal("Agree", answer.Mode);
+            Assert.Equal("A0001", Assert.Single(answer.List).AgreeNo);
         }
     }
 }

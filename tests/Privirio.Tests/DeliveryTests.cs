@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Privirio.Tests
 {
-    /// <summary>Pickup (016/019 delivery) and 016's history deals, through the request layers the view
+    /// <summary>Pickup (016/019 delivery) and 016's history deals and orders, through the request layers the view
     /// models call, against the trading server stand-in.</summary>
     [Collection("session")]
     public class DeliveryTests
@@ -57,6 +57,19 @@ namespace Privirio.Tests
             Assert.Empty(Ask(cb => Galriro.SpotSale.T2.T2Func.QueryHistoryDeal("20240101", "20240131", "600001", "2", cb, 10)).Rows);
             Assert.Empty(Ask(cb => Galriro.SpotSale.T2.T2Func.QueryHistoryDeal("20240101", "20240131", "600002", "", cb, 10)).Rows);
             Assert.Empty(Ask(cb => Galriro.SpotSale.T2.T2Func.QueryHistoryDeal("20240103", "20240131", "600001", "", cb, 10)).Rows);
+        }
+
+        /// <summary>016's history orders (HistoryOrderViewModel holds WPF types) of a month, under the names the page reads, the price in hundredths.</summary>
+        [Fact]
+        public void HistoryOrdersComeUnderTheNamesTheOrderPageReads()
+        {
+            DataTable orders = Ask(cb => Galriro.SpotSale.T2.T2Func.QueryHistoryOrder("20240101", "20240131", "", "", cb, 10));
+            DataRow order = Assert.Single(orders.Select());
+            System.Func<string, string> text = col => FormatterHelper.GetColStringValue(orders, order, col);
+            Assert.Equal(("90001", "600001", "20240102", "1", "8"), (text(T2FieldName.ResultFieldID), text(T2FieldName.InstrumentID),
+                text(T2FieldName.ESTOREDATE), text(T2FieldName.BSType), text(T2FieldName.ESTORESTATUS)));
+            Assert.Equal((950m, 1000, 1000), (FormatterHelper.GetColDecimalValue(orders, order, T2FieldName.ESTOREPRICE),
+                FormatterHelper.GetColIntValue(orders, order, T2FieldName.ESTORETOTALQUANTITY, 1), FormatterHelper.GetColIntValue(orders, order, T2FieldName.ORDERQUANTITY)));
         }
 
         private static DataTable Ask(System.Func<OnReceivedDataTableDelegate, bool> send)

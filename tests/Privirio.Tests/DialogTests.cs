@@ -1,4 +1,3 @@
-using COM.Model;
 using COM.XmlOperate;
 using DB.Database;
 using PRIVIRIO.Controls.Dialog;
@@ -7,14 +6,14 @@ using Xunit;
 
 namespace Privirio.Tests
 {
-    [Collection("session")]
+    [Collection("quote")]
     public class DialogTests
     {
         [Fact]
         public void GoodsDetailScalesFixedAmountsDownAndRatiosUp()
         {
             Assert.True(Privirio.SpotSale.Main.HostSession.Login("u001", "123456", out string msg), msg);
-            Database.QuoteStock = new Stock { ProdCode = "600001" };
+            Database.QuoteStock = Database.AllStockList.Single(s => s.ProdCode == "600001");
 
             var detail = new StockDetailViewModel().CurStock;
 

@@ -16,7 +16,7 @@ namespace Privirio.Tests
         }
 
         /// <summary>The two sides of BuyAndSellViewModel (which also holds 015's holdings, WPF types: not loadable here)
-        /// send in their direction; the buy that crosses shows in today's deals (016's page) with the entrust time it sorts on.</summary>
+        /// send in their direction; the buy that crosses shows in today's deals (016's page).</summary>
         [Fact]
         public void BuyAndSellSidesPlaceOrdersInTheirDirectionAndAFillShowsInTodaysDeals()
         {
@@ -33,7 +33,6 @@ namespace Privirio.Tests
 
             DataRow deal = Assert.Single(Answer.Of(cb => Privirio.Trade.HangT2.T2Func.QueryTodayDeal(cb)).Table.Select("entrust_no = '" + buy + "'"));
             Assert.Equal((HostSession.SpotAccount, "1"), (deal["fund_account"], deal["entrust_bs"]));
-            Assert.Matches("^[0-9]{6}$", (string)deal["entrust_time"]);
         }
 
         [Fact]

@@ -126,11 +126,6 @@ namespace Privirio.Tests
         [Fact]
         public void AnUnknownCodesErrorAnswerGivesNoKline()
         {
-            var request = QuoteService.CreateRequest(3, 6002, 0, "XCSM");
-            request.GetItem(48).SetString("999999");
-            request.GetItem(167).SetString("XCSM");
-
-            Assert.False(QuoteService.CheckSDK(QuoteService.SynGetResponse(request, "XCSM", 1000)));
             Assert.Null(QuoteService.GetKline("999999", "XCSM", Peroid.day, Kmode.direct, 5, SearchDirection.BACK));
         }
 

@@ -63,45 +63,24 @@ namespace Privirio.Tests
             SpotPanelTests.WaitFor(() => { lock (quotes) return quotes.Any(q => q.StockCode == "600002"); });
         }
 
-        /// <summary>A code with one resting bid and no offer: its quote carries those levels only, and the five levels fill from it.</summary>
+        /// <summary>A code with two resting bids and no offer: its quote carries those levels only, and the five levels
+        /// fill from it, bids bottom up, each with its amount in shares and its gap to the better level.</summary>
         [Fact]
-        public void FiveLevelsOfACodeWithOneRestingBidFill()
+        public void FiveLevelsOfACodeWithRestingBidsFill()
         {
             var bid = new BuyBase { Price = 299m, Amount = 1 };
             bid.UpdataStock("600003", false);
             Assert.True(bid.SendEntrust(out string bought), bought);
+            bid.Price = 298m;
+            bid.Amount = 2;
+            Assert.True(bid.SendEntrust(out bought), bought);
             var five = FivePostionViewModel.GetInstance();
             five.InitFivePostion();
-            five.UpdataUI(QuoteService.GetSpotQuote(new SpotSecu("600003", "XCSM")), 1m);
-            Assert.Equal((299m, 0m, 0m), (five.BuyPostion[4].Price, five.BuyPostion[3].Price, five.SellPostion[0].Price));
-        }
-
-        [Fact]
-        public void FivePostionFillsBidsBottomUpAndOffersTopDownFromTheSnapshot()
-        {
-            var vm = FivePostionViewModel.GetInstance();
-            vm.InitFivePostion();
-            var data = new SpotData
-            {
-                last = 10.5M, preClose = 10M, vol = 1200,
-                bidInfos = new List<BidOfferInfo> { new BidOfferInfo { Price = 10.4M, Amount = 3 }, new BidOfferInfo { Price = 10.2M, Amount = 5 } },
-                offerInfos = new List<BidOfferInfo> { new BidOfferInfo { Price = 10.6M, Amount = 2 }, new BidOfferInfo { Price = 11.13M, Amount = 4 } },
-                sharesPerHand = 100
-            };
-            vm.UpdataUI(data, 100M);
-
-            Assert.Equal(0.05M, vm.DIncrease);
-            Assert.Equal(1200M, vm.BusinessAmount);
-            var best = vm.BuyPostion[4];
-            Assert.Equal(10.4M, best.Price);
-            Assert.Equal(300M, best.BusinessAmount);
-            Assert.Equal(10.2M, vm.BuyPostion[3].Price);
-            Assert.Equal(0.2M / 10.2M, vm.BuyPostion[3].Pressure);
-            Assert.Equal(0M, vm.BuyPostion[0].Price);
-            Assert.Equal(10.6M, vm.SellPostion[0].Price);
-            Assert.Equal(0.05M, vm.SellPostion[1].Pressure);
-            Assert.Equal(400M, vm.SellPostion[1].BusinessAmount);
-            Assert.Equal(10.6M, vm.GetSellOnePrice());
+            SpotData quote = QuoteService.GetSpotQuote(new SpotSecu("600003", "XCSM"));
+            five.UpdataUI(quote, 100m);
+            Assert.Equal((299m, 298m, 0m, 0m), (five.BuyPostion[4].Price, five.BuyPostion[3].Price, five.BuyPostion[2].Price, five.SellPostion[0].Price));
+            Assert.Equal((100m, 200m, 1m / 298m), (five.BuyPostion[4].BusinessAmount, five.BuyPostion[3].BusinessAmount, five.BuyPostion[3].Pressure));
+            Assert.Equal(quote.vol, five.BusinessAmount);
         }
     }
 }

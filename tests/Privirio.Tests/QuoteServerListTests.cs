@@ -7,8 +7,9 @@ using Xunit;
 
 namespace Privirio.Tests
 {
+    /// <summary>The market-data server list: a line added from the terminal's server dialog joins the list the quote client reads.</summary>
     [Collection("quote")]
-    public class Dialog2ServerTests
+    public class QuoteServerListTests
     {
         [Fact]
         public void AddedServerJoinsTheListTheQuoteClientReadsOnce()

@@ -9,32 +9,34 @@ namespace Privirio.Tests
 {
     /// <summary>The watchlist windows (013) over the code list the quote start fills.</summary>
     [Collection("quote")]
-    public class Controls2Tests
+    public class WatchlistTests
     {
         private static Stock S(string code) => Database.AllStockList.Single(s => s.StockCode == code);
 
-        [Fact]
-        public void WatchlistGroupDropsAStockAndExportsAndImportsItsCodes()
+        /// <summary>Fills the group through the view model: its codes exported to a file and imported into it.</summary>
+        private static CustomSelViewModel Group(string name, params string[] codes)
         {
-            Database.OptionStockList["自选甲"] = new ObservableCollection<Stock> { S("600001"), S("600002"), S("700001") };
-            var vm = new CustomSelViewModel { CurListBoxItem = "自选甲" };
-            vm.DelStock(S("600001"));
-            Assert.Equal(new[] { "600002", "700001" }, Database.OptionStockList["自选甲"].Select(s => s.StockCode));
-
+            var vm = new CustomSelViewModel { CurListBoxItem = name, CurOptionalStockList = new ObservableCollection<Stock>(codes.Select(S)) };
             string file = Path.Combine(Path.GetTempPath(), "watchlist_" + Guid.NewGuid().ToString("N") + ".xls");
-            vm.CurOptionalStockList = new ObservableCollection<Stock> { S("600001") };
             vm.Export(file, vm.GetSelStock());
-            vm.CurListBoxItem = "自选乙";
             vm.BoundIn(file, 1);
             File.Delete(file);
-            Assert.Equal("600001", Assert.Single(vm.CurOptionalStockList).StockCode);
-            Assert.Single(Database.OptionStockList["自选乙"]);
+            return vm;
+        }
+
+        [Fact]
+        public void WatchlistGroupImportsExportedCodesAndDropsAStock()
+        {
+            var vm = Group("自选甲", "600001", "600002", "700001");
+            Assert.Equal(new[] { "600001", "600002", "700001" }, vm.CurOptionalStockList.Select(s => s.StockCode).OrderBy(c => c));
+            vm.DelStock(S("600001"));
+            Assert.Equal(new[] { "600002", "700001" }, Database.OptionStockList["自选甲"].Select(s => s.StockCode));
         }
 
         [Fact]
         public void StockPickerListsATemplatesOrAMarketsStocks()
         {
-            Database.OptionStockList["模板"] = new ObservableCollection<Stock> { S("700001") };
+            Group("模板", "700001");
             var vm = new CustomSel2ViewModel();
             Assert.Contains(vm.CustomerTempList, t => t.ID == "模板");
             vm.GetStockByTemp("模板");
