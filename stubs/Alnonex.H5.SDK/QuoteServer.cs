@@ -1,6 +1,6 @@
 // Stand-in for the H5 market-data server, in process behind ISession (no network). It listens on
-// this machine's loopback address (any port) and quotes the one market of the trading server
-// stand-in (TORREBEX.Communication.T2Server): its seeded markets, one quote type a market, and as
+// this machine's loopback address (any port) and quotes what the trading server stand-in
+// (TORREBEX.Communication.T2Server) trades: its seeded markets, one quote type a market, and as
 // instruments its goods (market_id = the market number), with their limit prices and pinyin
 // initials. Each instrument's past is made at start (one trade a minute in the sessions 09:30-11:30
 // and 13:00-15:00 of the weekdays of the last four weeks, a walk of -2..2 price steps that ends at
@@ -54,11 +54,7 @@ namespace Alnonex.H5.SDK
             DateTime now = DateTime.Now;
             foreach (var g in T2Server.Instance.MarketGoods())
             {
-                var market = MarketSeed.FirstOrDefault(m => m[1] == g.MarketId);
-                if (market == null)
-                {
-                    continue;
-                }
+                var market = MarketSeed.First(m => m[1] == g.MarketId);
                 var inst = new Instrument
                 {
                     Code = g.Code, Name = g.Name, Pinyin = g.Pinyin, Mic = market[0], Type = market[3],

@@ -11,12 +11,12 @@ using System.Windows.Media;
 namespace ModulusFE
 {
     public enum YGridStepType { Free, Actual, Line }
-    public enum PriceStyleEnum { Price, Line }
-    public enum ScrollerVisibilityEnum { Visible, Collapsed }
+    public enum PriceStyleEnum { Price }
+    public enum ScrollerVisibilityEnum { Visible }
     public enum InfoPanelItemsOrientation { Vertical, Horizontal }
-    public enum ScaleOrientationEnum { Left, Right }
-    public enum CrosshairLineStyleEnum { Solid, Dot }
-    public enum VerticalAlignment { Top, Center, Bottom }
+    public enum ScaleOrientationEnum { Left }
+    public enum CrosshairLineStyleEnum { Dot }
+    public enum VerticalAlignment { Top }
 
     /// <summary>The chart's panels by number.</summary>
     public class ChartPanelCollection : IEnumerable<ChartPanel>

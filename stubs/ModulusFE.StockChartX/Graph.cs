@@ -10,11 +10,11 @@ using System.Windows.Media;
 
 namespace ModulusFE
 {
-    public enum ShowMarksType { ShowAll, ShowNone }
-    public enum YAxisType { Left, Right }
-    public enum InfoPanelPositionEnum { Left, Right }
+    public enum ShowMarksType { ShowAll }
+    public enum YAxisType { Left }
+    public enum InfoPanelPositionEnum { Left }
     public enum XGridStepType { None, Line }
-    public enum CoordinatesCalcType { Margin, Value }
+    public enum CoordinatesCalcType { Margin }
 
     public class GraphSeries
     {

@@ -12,7 +12,7 @@ namespace ModulusFE
     public enum HQDataFormat { Data, KLine }
     public enum PriceReferenceEnum { PreClosePrice, OpenPrice }
     public enum TickPenCountFoucsStyleEnum { TickCountUseLeftTickCount, TickCountUseRightTickCount }
-    public enum ScaleAlignmentTypeEnum { SINGLE, DOUBLE, Left, Right }
+    public enum ScaleAlignmentTypeEnum { SINGLE, DOUBLE, Right }
     public enum YAxisCoordinateType { Left, Right }
 
     public static class PanelIndex

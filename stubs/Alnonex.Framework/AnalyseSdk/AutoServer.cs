@@ -40,9 +40,9 @@ namespace COM.AutoServer
         {
             lock (instances)
             {
-                if (!instances.ContainsKey(ip ?? ""))
-                    instances[ip ?? ""] = new H5SdkService();
-                return instances[ip ?? ""];
+                if (!instances.ContainsKey(ip))
+                    instances[ip] = new H5SdkService();
+                return instances[ip];
             }
         }
 
@@ -200,7 +200,7 @@ namespace COM.AutoServer
         }
     }
 
-    /// <summary>Export to comma-separated files under LocalData.AppExportExcel.</summary>
+    /// <summary>Export to comma-separated files (the quotation list's under LocalData.AppExportExcel).</summary>
     public static class ExportExcel
     {
         public static void exportExcel_II(string path, bool append, string text)
@@ -216,11 +216,7 @@ namespace COM.AutoServer
         public static void ExportExcelKLine(DataTable table, string path)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(path));
-            var sb = new StringBuilder();
-            sb.AppendLine(string.Join(",", table.Columns.Cast<DataColumn>().Select(c => c.ColumnName)));
-            foreach (DataRow row in table.Rows)
-                sb.AppendLine(string.Join(",", row.ItemArray));
-            File.WriteAllText(path, sb.ToString(), Encoding.UTF8);
+            new COM.Common.ExcelHelper(path).DatatableToExcel(table);
         }
     }
 }

@@ -6,7 +6,6 @@ namespace TORREBEX.WPF.Controls
     public enum DateTimeFormat3
     {
         YYYYMMDD,
-        YYYYMMDDHHMMSS,
         HHMMSS
     }
 }

@@ -4,9 +4,9 @@ namespace TORREBEX.WPF.Controls
 {
     public static class HsPopWindow
     {
-        public enum MessageBoxButton { OK = 0, OKCancel = 1, YesNoCancel = 3, YesNo = 4 }
+        public enum MessageBoxButton { OK = 0 }
 
-        public enum MessageBoxImage { None = 0, Error = 16, Question = 32, Warning = 48, Information = 64 }
+        public enum MessageBoxImage { Information = 64 }
 
         public static class HsMessageBox
         {

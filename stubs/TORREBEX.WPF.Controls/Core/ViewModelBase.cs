@@ -109,7 +109,6 @@ namespace TORREBEX.WPF.Core
         public ViewModelBase() { }
 
         /// <summary>The connection-status view model's constructor; the flag changes nothing here.</summary>
-
         public ViewModelBase(bool flag) { }
 
         /// <summary>Sets the backing field and announces the property when the value changes.</summary>

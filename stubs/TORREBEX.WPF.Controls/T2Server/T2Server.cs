@@ -782,7 +782,7 @@ namespace TORREBEX.Communication
         }
 
         // The order rules, fees and fund movements, and what the market-data stand-in (Alnonex.H5.SDK
-        // QuoteServer), which quotes this one market, is told:
+        // QuoteServer), which quotes this server's markets and goods, is told:
         //   rules      an order must be for goods of the account's market, priced within the goods'
         //              down_price..up_price and on its price_step, for at least min_limit_amount and in
         //              whole exchange_unit amounts; else error 1016-1020 with the text the client shows

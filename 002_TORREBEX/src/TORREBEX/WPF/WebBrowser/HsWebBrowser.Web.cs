@@ -162,7 +162,7 @@ namespace TORREBEX.WPF.WebBrowser
 
         public object InvokeScript(string function, object[] args)
         {
-            string list = string.Join(",", (args ?? new object[0]).Select(a => "\"" + Convert.ToString(a).Replace("\\", "\\\\").Replace("\"", "\\\"") + "\""));
+            string list = string.Join(",", args.Select(a => "\"" + Convert.ToString(a).Replace("\\", "\\\\").Replace("\"", "\\\"") + "\""));
             owner.EvaluateScript(function + "(" + list + ");", false);
             return null;
         }
@@ -201,13 +201,11 @@ namespace TORREBEX.WPF.WebBrowser
     }
 
     /// <summary>
-    /// 引擎浏览器：登记供页面脚本调用的对象（按名保存，交给引擎）
+    /// 引擎浏览器：登记供页面脚本调用的对象（交给引擎；无引擎时不登记）
     /// </summary>
     public class CefWebBrowser
     {
         private readonly IWpfWebBrowser engine;
-
-        public static System.Collections.Generic.Dictionary<string, object> JsObjects { get; } = new System.Collections.Generic.Dictionary<string, object>();
 
         internal CefWebBrowser(IWpfWebBrowser engine)
         {
@@ -216,7 +214,6 @@ namespace TORREBEX.WPF.WebBrowser
 
         public void RegisterAsyncJsObject(string name, object obj)
         {
-            JsObjects[name] = obj;
             if (engine != null)
             {
                 ((dynamic)engine).RegisterAsyncJsObject(name, obj);
