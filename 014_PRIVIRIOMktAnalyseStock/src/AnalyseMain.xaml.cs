@@ -63,7 +63,6 @@ namespace PRIVIRIO.Mkt.AnalyseStock
             // fields are null until then.
             InitializeComponent();
 
-            ViewModel = new AnalyseMainViewModel();
             TabChartTime.Header = "分时";
             TabKLine.Header = "K线";
             TabBasicData.Header = "资料";

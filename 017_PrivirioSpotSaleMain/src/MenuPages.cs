@@ -29,7 +29,7 @@ namespace Privirio.SpotSale.Main
                 ViewModel.Refresh();
         }
 
-        /// <summary>刷新 of the order/deal detail and history pages</summary>
+        /// <summary>The refresh the panel asks of the order/deal detail and history pages.</summary>
         public void RefreshCentalSource()
         {
             DataRefresh();

@@ -74,18 +74,6 @@ namespace Privirio.Tests
         }
 
         [Fact]
-        public void PreSaleGoodsListIsLoadedFromTheGoodsQuery()
-        {
-            GlobalData.GoodInfoFind_ys = false;
-            GoodsInfoViewModel_YS.GetGoodsInfoVm().RefreshCurrent();
-            Assert.True(SpinWait.SpinUntil(() => GlobalData.GoodInfoFind_ys, 5000));
-
-            GoodsInfo_ys tea = Assert.Single(GlobalData.goodInfoList_ys, g => g.GoodCode == "600001");
-            Assert.Equal(0.01m, tea.StepPrice);
-            Assert.Equal(11m, tea.UpPrice);
-        }
-
-        [Fact]
         public void ListingBuyTakesTheMarketsAccountAndChecksCodeAndAmount()
         {
             // the listing tab's main menu

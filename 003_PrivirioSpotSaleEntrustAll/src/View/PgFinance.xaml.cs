@@ -37,7 +37,7 @@ namespace Privirio.SpotSale.EntrustAll.View
         //价格文本框灌入控制
         private void TxtPrice_KeyDown(object sender, KeyEventArgs e)
         {
-            // a typed price is kept: quotes no longer move it
+            // 输入的价格保留, 不再跟随行情
             vm.SetIsLatest(false);
         }
         //刷新数据

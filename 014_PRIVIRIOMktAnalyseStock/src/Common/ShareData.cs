@@ -75,14 +75,13 @@ namespace IUV.Solution
             public Func<Keys, bool> Match;
             public Action<Keys> Run;
             public int KeyNo;
-            public object Owner;
         }
 
         private static readonly List<Command> commands = new List<Command>();
 
         public static void Register(Func<Keys, bool> match, Action<Keys> run, int keyNo, object owner)
         {
-            commands.Add(new Command { Match = match, Run = run, KeyNo = keyNo, Owner = owner });
+            commands.Add(new Command { Match = match, Run = run, KeyNo = keyNo });
         }
 
         /// <summary>Runs the commands of the group that the key matches.</summary>

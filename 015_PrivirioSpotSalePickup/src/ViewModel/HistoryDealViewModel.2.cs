@@ -20,12 +20,6 @@ namespace Privirio.SpotSale.Pickup.ViewModel
     /// </summary>
     public class HistoryDealViewModel : Privirio.SpotSale.ViewModelBase.DatagridWithDateViewModel
     {
-        public HistoryDealViewModel()
-        {
-            EndDate = DateTime.Now.Date;
-            StartDate = EndDate.AddDays(-7);
-        }
-
         #region 属性
 
         private bool openPop = false;

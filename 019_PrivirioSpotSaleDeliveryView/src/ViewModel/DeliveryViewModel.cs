@@ -49,7 +49,7 @@ namespace Privirio.SpotSale.Delivery.ViewModel
 
         private void EntrustDg_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            // the holdings are queried again after a submit: the records too
+            // 提交后持仓重查: 提取记录也重查
             if (e.PropertyName == "LstHold")
             {
                 panel.Dispatcher.BeginInvoke(new System.Action(UpdateTotal));
