@@ -100,7 +100,6 @@ namespace Privirio.Continuous.Buy
         {
             string code = cmbLockStockCode.Text;
             decimal amount = numLockAmount.Value ?? 0;
-            ClockModel.Instance.Item = code;
             string result;
             bool ok = rbtnUnLockOpt.IsChecked == true
                 ? T2Service.UnLockPosition_new(Account, amount, code, null, null, out result)

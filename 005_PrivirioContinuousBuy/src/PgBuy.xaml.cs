@@ -634,11 +634,7 @@ namespace Privirio.Continuous.Buy
         }
 
         private void btnAmountAll_Click(object sender, RoutedEventArgs e){
-            HsButton button = sender as HsButton;
-            if (button == null)
-            {
-                return;
-            }
+            HsButton button = (HsButton)sender;
             // 数量为可用数量乘按钮 Tag 的百分比, 如可用 300 按 1/3 (Tag 33) 为 99
             decimal enable;
             if (decimal.TryParse(tblkReportableQuantity.Text, out enable) && enable > 0)

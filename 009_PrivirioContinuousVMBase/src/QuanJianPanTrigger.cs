@@ -10,11 +10,7 @@ namespace Privirio.Continuous.VMBase
     {
         public void inputPriceKeyEvent(object sender, KeyEventArgs e)
         {
-            HsNumericUpDown price = sender as HsNumericUpDown;
-            if (price == null)
-            {
-                return;
-            }
+            HsNumericUpDown price = (HsNumericUpDown)sender;
             if (e.Key == Key.Add)
             {
                 price.Increase();

@@ -12,8 +12,7 @@ namespace Privirio.Continuous.Main
     {
         public static IEnumerable<string> Entries(IEnumerable<string> menuStrings)
         {
-            return menuStrings.SelectMany(s => (s ?? string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
-                .Select(e => e.Trim()).Where(e => e.Length > 0);
+            return menuStrings.SelectMany(s => s.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries));
         }
 
         /// <summary>菜单键: 第三段, 没有时为页面类型名的第二段</summary>

@@ -5,7 +5,7 @@ namespace Privirio.Continuous.DealerApply
     public partial class UcDeliveryBase
     {
         /// <summary>
-        /// 宿主的提交: 在面板清空 (提交按钮原有的重置) 之前运行
+        /// 宿主的提交: 在面板清空 (提交按钮自带的重置) 之前运行
         /// </summary>
         public void SetSubmit(RoutedEventHandler submit)
         {

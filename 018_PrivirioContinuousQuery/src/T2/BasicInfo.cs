@@ -90,12 +90,12 @@ namespace Privirio.Continuous.T2.Model
 		/// <summary>买方/卖方</summary>
 		public string LockType { get; set; }
 		public decimal LockAmount { get; set; }
-		/// <summary>Amount still locked.</summary>
+		/// <summary>仍锁定的数量</summary>
 		public decimal? CanLockQty { get; set; }
 		public string Status { get; set; }
 		public string LockTime { get; set; }
 
-		/// <summary>Text of the lock state.</summary>
+		/// <summary>锁定状态的文字</summary>
 		public string GetStatusMemo()
 		{
 			int code;

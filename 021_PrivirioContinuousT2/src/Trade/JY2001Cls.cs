@@ -48,11 +48,8 @@ namespace Privirio.Continuous.T2.Trade.Data
 	/// </summary>
 	public class JY2001Cls
 	{
-		private readonly string token;
-
 		public JY2001Cls(string token)
 		{
-			this.token = token;
 		}
 
 		/// <summary>

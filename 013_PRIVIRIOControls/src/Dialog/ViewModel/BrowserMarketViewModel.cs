@@ -67,7 +67,8 @@ namespace PRIVIRIO.Controls.Dialog.ViewModel
         }
 
         /// <summary>
-        /// 选中的市场 (MARKETCONST 的市场编号; 未选为 0, 窗口按上海显示)
+        /// The chosen market, a MARKETCONST market number; 0 while none is chosen, which the window
+        /// shows as Shanghai.
         /// </summary>
         public int SelectedMarketId
         {
