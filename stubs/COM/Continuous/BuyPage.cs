@@ -3,7 +3,7 @@
 // the hot-key check (KeyConfig), product searches over DB.Database.Database's stock list
 // (StockListSearch, TransferSearchAlg), the position-follow notice (TransferFacade), clearing
 // helpers (commonMethod), the theme updater (a style resource of the element's type, when there is
-// one); the layout grid MyDataGrid with its columns (MyGrid.Column); Stock.dataModelUtilProxy.
+// one); the layout grid MyDataGrid with its columns (MyGrid.Column).
 using System;
 using System.Collections.Generic;
 using System.Linq;

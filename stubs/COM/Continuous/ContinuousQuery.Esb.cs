@@ -168,19 +168,10 @@ namespace TORREBEX.WPF.Library
     {
         public ESBMessage(MessageType type, int service, int query, int platform)
         {
-            Type = type;
-            Service = service;
             Query = query;
-            Platform = platform;
         }
 
-        public MessageType Type { get; private set; }
-
-        public int Service { get; private set; }
-
         public int Query { get; private set; }
-
-        public int Platform { get; private set; }
 
         public List<IServerTime> servertimes { get; } = new List<IServerTime>();
 

@@ -16,10 +16,8 @@ using System.ComponentModel;
 using System.Configuration;
 using System.Data;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 using COM.Model;
 using TORREBEX.Communication;
 
@@ -169,11 +167,7 @@ namespace COM.TQ
         /// <summary>The list's rows (public properties) as comma-separated text.</summary>
         public static bool Export2Excel(string file, IEnumerable list, out string result)
         {
-            DataTable dt = DB.MSSQL.DataConvert.ToDataTable(list);
-            var sb = new StringBuilder(string.Join(",", dt.Columns.Cast<DataColumn>().Select(c => c.ColumnName))).AppendLine();
-            foreach (DataRow r in dt.Rows)
-                sb.AppendLine(string.Join(",", r.ItemArray));
-            File.WriteAllText(file, sb.ToString(), Encoding.UTF8);
+            new COM.Common.ExcelHelper(file).DatatableToExcel(DB.MSSQL.DataConvert.ToDataTable(list));
             result = "导出成功";
             return true;
         }

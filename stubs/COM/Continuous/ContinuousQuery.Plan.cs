@@ -88,10 +88,7 @@ namespace Comm
     {
         public ControlDetailIn(string marketId)
         {
-            MarketId = marketId;
         }
-
-        public string MarketId { get; private set; }
 
         public List<ControlModel> control_list { get; } = new List<ControlModel>();
 

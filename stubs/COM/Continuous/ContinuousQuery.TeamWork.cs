@@ -50,7 +50,6 @@ namespace COM
     public enum TradeType
     {
         DealCuzstoCnclaim = 1,
-        InnerPledgeCheck = 2,
     }
 
     public static class Func
@@ -83,7 +82,6 @@ namespace COM.Model
         public int PerformeTradeEx(int messageType, int service, int tradeType, ref TORREBEX.Communication.SendPackage send, ref TORREBEX.Communication.SendPackage receive)
         {
             var rows = (send.GetStruct("INRPINFO", 0) as IEnumerable<HoldDetailModel>) ?? new HoldDetailModel[0];
-            receive = receive ?? new TORREBEX.Communication.SendPackage();
             foreach (HoldDetailModel r in rows)
             {
                 DataTable dt;

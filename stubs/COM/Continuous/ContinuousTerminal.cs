@@ -153,14 +153,15 @@ namespace COM.EventBus
         public static event delegateVoidVoid InvokeRefreshTradeMenu;
         public static event delegateVoidVoid InvokeRefresh;
         public static event Action Minimize, MainDataRefresh, ContinuousRefresh, DataRefresh, UnLock;
-        public static event Action<string> TradeFrameOpen, RevokeTypeChange;
+        public static event Action<string> RevokeTypeChange;
 
         public static void InvokeMinimize() { Minimize?.Invoke(); }
         public static void InvokeMainDataRefresh() { MainDataRefresh?.Invoke(); }
         public static void InvokeContinuousRefresh() { ContinuousRefresh?.Invoke(); }
         public static void InvokeDataRefresh() { DataRefresh?.Invoke(); }
         public static void InvokeUnLock() { UnLock?.Invoke(); }
-        public static void InvokeTradeFrameOpen(string frame) { TradeFrameOpen?.Invoke(frame); }
+        /// <summary>Opens the terminal's trade frame (this host has none).</summary>
+        public static void InvokeTradeFrameOpen(string frame) { }
         public static void InvokeRevokeTypeChange(string menuId) { RevokeTypeChange?.Invoke(menuId); }
     }
 }

@@ -4,8 +4,7 @@
 // products (H5SDKConn: the check goes to the trading server stand-in under its function number),
 // the order-direction codes, the parent panel that shows verify messages, the key simulator of
 // the keyboard wizard, the terminal's config file (config/SystemConfig.xml when present) and
-// ini reader (no such ini here: the defaults); and the quote fields of COM.Model.Stock under the
-// panel's names.
+// ini reader (no such ini here: the defaults).
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -5,7 +5,6 @@
 // (DataGridServices: the grid's data id names a trading server query, answered for the session's
 // continuous account; rows keyed by the answer's field names) with its row-count request
 // (ConvertorService/srvProxy), and small helpers.
-using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
@@ -211,7 +210,7 @@ namespace COM.Util
         /// <summary>值的文本 (空为 "")</summary>
         public static string RN(object value)
         {
-            return value == null || value == DBNull.Value ? string.Empty : value.ToString().Trim();
+            return DB.MSSQL.DataConvert.ToString(value);
         }
     }
 

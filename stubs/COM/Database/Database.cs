@@ -53,7 +53,7 @@ namespace DB.Database
             return instance;
         }
 
-        /// <summary>按名称取设置 (没有为 null)</summary>
+        /// <summary>The setting of that name (null when there is none).</summary>
         public object GetSetting(string name)
         {
             settings.TryGetValue(name, out object value);

@@ -1,20 +1,14 @@
 // Stand-in for the terminal's plug-in interfaces (COM.Interface) that a panel it hosts implements:
-// RegeditViewModel (the name and number the host knows the panel by, and its panel calls) and
-// ShowPluginIntFace (the host switches the panel's plug-in page and hands it its object lists).
+// RegeditViewModel (a panel the host registers) and ShowPluginIntFace (a panel whose plug-in page
+// the host switches); 014's analysis panels implement them, and nothing in the program calls a
+// member of them.
 namespace COM.Interface
 {
     public interface RegeditViewModel
     {
-        string viewModelName { get; set; }
-        int viewModelId { get; set; }
-        void InitialInterface();
-        void PanelChanged();
-        void PanelSelectChanged();
     }
 
     public interface ShowPluginIntFace
     {
-        void ChangePlugin(int id);
-        void AddObjectListData();
     }
 }

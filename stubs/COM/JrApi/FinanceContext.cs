@@ -108,8 +108,7 @@ namespace Helper
 
     public enum enum_Bstype
     {
-        Long = 1,
-        Short = 2
+        Long = 1
     }
 
     public static class EnumExtensions
@@ -238,11 +237,9 @@ namespace TORREBEX.Framework
 
     public class UcfEvent<T>
     {
-        public event Action<T> Published;
-
+        /// <summary>发布事件 (本宿主没有收听者)</summary>
         public void Publish(T value)
         {
-            Published?.Invoke(value);
         }
     }
 

@@ -64,14 +64,12 @@ namespace Privirio.Trade.T2.Enums
 
 namespace Privirio.DataBase
 {
-    /// <summary>web 服务地址 (本机进程内)</summary>
+    /// <summary>web 服务的配置 (服务在本机进程内)</summary>
     public class DBServiceConfig
     {
-        public string Url { get; private set; }
-
         public static DBServiceConfig LoadConfiguration()
         {
-            return new DBServiceConfig { Url = "inproc://jrapi" };
+            return new DBServiceConfig();
         }
     }
 }
@@ -99,11 +97,9 @@ namespace Privirio.Trade.T2
 
         public OnReceivedDataTableDelegate Callback { get; set; }
 
-        public FunctionId FunctionId { get; private set; }
-
+        /// <summary>服务的功能 (应答按 RequestData 的接口名)</summary>
         public void SetFunctionId(FunctionId id)
         {
-            FunctionId = id;
         }
 
         public void AddField(string name, string value)

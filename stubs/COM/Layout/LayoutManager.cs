@@ -47,7 +47,7 @@ namespace COM.Layout
     {
         private static readonly LayoutManager manager = new LayoutManager();
 
-        public static string FilePath { get; set; } = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "sys", "SysConfigPlate.xml");
+        private static readonly string FilePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "sys", "SysConfigPlate.xml");
 
         public static LayoutManager Instance()
         {

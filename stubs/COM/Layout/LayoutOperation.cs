@@ -45,7 +45,7 @@ namespace COM.Layout
         public static class ClientResource
         {
             /// <summary>The terminal's client settings by name (empty: no shared-quote plug-in, plain client).</summary>
-            public static Dictionary<string, object> Values { get; } = new Dictionary<string, object>();
+            private static readonly Dictionary<string, object> Values = new Dictionary<string, object>();
 
             public static object GetResourceValue(string key)
             {

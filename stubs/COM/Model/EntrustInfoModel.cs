@@ -84,8 +84,5 @@ namespace COM.Interface
     /// <summary>下单与撤单</summary>
     public interface ITradeEntrust
     {
-        bool DoEntrust(EntrustInfoModel entrustModel, bool isShowErrorDialog, out string resultStr);
-
-        bool DoRevokeEntrust(EntrustInfoModel entrustModel, bool isShowErrorDialog);
     }
 }

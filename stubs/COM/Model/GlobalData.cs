@@ -70,13 +70,9 @@ namespace COM.Model
         public static Dictionary<int, string> MarketDic = new Dictionary<int, string>();
         /// <summary>The user's trade accounts (the host fills it at login).</summary>
         public static List<TradeAccountModel> TradeAccountList = new List<TradeAccountModel>();
-        /// <summary>View models the host refreshes after a settings change.</summary>
-        public static List<object> UpdateVmList = new List<object>();
-
+        /// <summary>Registers a view model for the terminal's refresh after a settings change (this host has none).</summary>
         public static void RegesitorUpdateVm(object vm)
         {
-            if (!UpdateVmList.Contains(vm))
-                UpdateVmList.Add(vm);
         }
 
         public static List<TradeAccountModel> GetMarketTradeAccount(string marketId)

@@ -39,14 +39,10 @@ namespace COM.Model
         public AdvanceDeliveryDateModelData(string expctIntrst, int rstrctFrzDays, string amtFlg, string trsfGdTyp)
         {
             ExpctIntrst = expctIntrst;
-            RstrctFrzDays = rstrctFrzDays;
-            AmtFlg = amtFlg;
             TrsfGdTyp = trsfGdTyp;
         }
 
         public string ExpctIntrst { get; private set; }
-        public int RstrctFrzDays { get; private set; }
-        public string AmtFlg { get; private set; }
         public string TrsfGdTyp { get; private set; }
     }
 }
@@ -97,12 +93,10 @@ namespace COM.TradeCore
 {
     public partial interface ICheckInput
     {
-        bool CheckTradeAccount(ref string result);
     }
 
     public partial interface ISetTradeFocus
     {
-        void SetTradeAccountFocus();
     }
 
     internal static class EntrustDetailT2
@@ -180,13 +174,11 @@ namespace COM.TradeCore
     {
         public EnableAmountRequest(string companyCode, string tradeAccount, string stockCode, string direction, object owner)
         {
-            CompanyCode = companyCode;
             TradeAccount = tradeAccount;
             StockCode = stockCode;
             Direction = direction;
         }
 
-        public string CompanyCode { get; private set; }
         public string TradeAccount { get; private set; }
         public string StockCode { get; private set; }
         public string Direction { get; private set; }

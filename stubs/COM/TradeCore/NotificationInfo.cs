@@ -29,7 +29,7 @@ namespace COM.TradeCore
 
     public static class T1Business
     {
-        public static string FilePath { get; set; } = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config", "NoticeSet.xml");
+        private static readonly string FilePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config", "NoticeSet.xml");
 
         public static NoticeSet GetNoticeSet()
         {

@@ -29,8 +29,6 @@ namespace COM.XmlOperate
 
     public class ModuleInfo
     {
-        public string Path { get; set; }
-
         /// <summary>The configured parameter; none here (IntPtr.Zero).</summary>
         public IntPtr GetParamValue(string name)
         {

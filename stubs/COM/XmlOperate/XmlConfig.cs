@@ -1,6 +1,6 @@
 // Stand-ins for the framework's small settings helpers that 013's statement window calls:
 // XmlConfig (items of one settings node in an XML file: <root><node><item name key value/>),
-// XTrace (a trace line) and ConfigEntity (a layout's folder, from XmlOperator.GetLayout).
+// XTrace (a trace line) and ConfigEntity (the layout in use, from XmlOperator.GetLayout).
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -47,6 +47,5 @@ namespace COM.XmlOperate
 
     public class ConfigEntity
     {
-        public string LayoutPath { get; set; }
     }
 }

@@ -1,21 +1,18 @@
 // Stand-in for the terminal's module and layout lookup (COM.XmlOperate.XmlOperator): a module's
 // info by its path (with no parameters: this program has no terminal module configuration, see
-// ModuleReader.cs) and the layout in use (its folder), which 013's statement window reads.
-using System;
-using System.IO;
-
+// ModuleReader.cs) and the layout in use, which 013's statement window asks for.
 namespace COM.XmlOperate
 {
     public static partial class XmlOperator
     {
         public static ModuleInfo GetModuleInfoByPath(string path)
         {
-            return new ModuleInfo { Path = path };
+            return new ModuleInfo();
         }
 
         public static ConfigEntity GetLayout()
         {
-            return new ConfigEntity { LayoutPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "XmlLayout", "Layout_0") };
+            return new ConfigEntity();
         }
     }
 }

@@ -10,7 +10,7 @@ namespace COM.XmlOperate
 {
     public class XtcfFileOperate
     {
-        public static string FilePath { get; set; } = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config", "Xtcf.xml");
+        private static readonly string FilePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config", "Xtcf.xml");
 
         public void setChildNodeValue(string modulePath, string nodePath)
         {
