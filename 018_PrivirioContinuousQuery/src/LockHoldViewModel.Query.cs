@@ -48,7 +48,13 @@ namespace Privirio.Continuous.Query
         /// <summary>
         /// 锁单列表
         /// </summary>
-        public ObservableCollection<LockModel> LockList { get; set; }
+        public ObservableCollection<LockModel> LockList
+        {
+            get { return lockList; }
+            set { SetValue(() => LockList, ref lockList, value); }
+        }
+
+        private ObservableCollection<LockModel> lockList;
 
         /// <summary>
         /// 最近一次提交的结果
