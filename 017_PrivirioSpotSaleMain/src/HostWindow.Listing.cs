@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using COM.Interface;
 using DB.Database;
 using EntrustAll.View;
+using EntrustAll.ViewModel;
 using PRIVIRIO.Controls.BizHelper;
 using Privirio.Trade.HangCtrl;
 
@@ -12,7 +13,7 @@ namespace Privirio.SpotSale.Main
     /// <summary>
     /// 终端的主菜单 11115 (挂牌交易) 的部分: 打开 004 的挂牌买入/卖出、预买/预卖和摘牌页. 像终端那样, 进入该菜单时设置
     /// Database.CurMainMenuID (菜单的市场 GlobalData.MarketDic 与交易账户在登录时已填写), 以挂牌商品为行情产品并让
-    /// 行情助手跟随它, 并打开代码键盘向导 (HangSettings.IsUseKeyboard); 切换页时调用页面视图模型的 LoadPage/UnLoadPage.
+    /// 行情助手跟随它, 并打开代码键盘向导 (HangSettings.IsUseKeyboard); 切换页时调用页面视图模型的 LoadPage/UnLoadPage 并载入其分笔.
     /// </summary>
     public partial class HostWindow
     {
@@ -78,7 +79,11 @@ namespace Privirio.SpotSale.Main
                 listingCurrent.UnLoadPage();
             listingCurrent = ((Page)((TabItem)listingPages.SelectedItem).Tag).DataContext as ITradeFunc;
             if (listingCurrent != null)
+            {
                 listingCurrent.LoadPage();
+                // 像页面的 Loaded 那样载入分笔 (预买/预卖的不载), 使行情推送插入之前分笔列表已有
+                ((HangEntrustViewModel)listingCurrent).refreshTrans();
+            }
         }
     }
 }

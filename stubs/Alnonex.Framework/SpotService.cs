@@ -21,6 +21,7 @@ namespace BizWeb
         public delegate void CallBackHandler(SpotData data);
 
         private static readonly Dictionary<string, Action<SpotData>> subscribed = new Dictionary<string, Action<SpotData>>();
+        private static readonly Dictionary<string, CallBackHandler> handlers = new Dictionary<string, CallBackHandler>();
 
         /// <summary>Snapshot of the product code in market (a market or quote-type code).</summary>
         public static SpotData NinetyLevelTransactionInfo(string callBack, string code, string market)
@@ -34,10 +35,26 @@ namespace BizWeb
         {
             if (!QuoteService.connectStatic)
                 return;
-            Action<SpotData> action = d => handler(d);
+            // A product keeps one callback: subscribing it again hands its pushes to the new handler.
+            string key = code + "|" + market;
+            Action<SpotData> action;
             lock (subscribed)
-                subscribed[code + "|" + market] = action;
+            {
+                handlers[key] = handler;
+                if (subscribed.ContainsKey(key))
+                    return;
+                subscribed[key] = action = d => Forward(key, d);
+            }
             QuoteService.AddSpotSubList(new List<SpotSecu> { new SpotSecu(code, H5CommonData.FormatMicString(market)) }, action);
+        }
+
+        /// <summary>Passes a push on to the product's handler while it is subscribed.</summary>
+        private static void Forward(string key, SpotData data)
+        {
+            CallBackHandler handler;
+            lock (subscribed)
+                handlers.TryGetValue(key, out handler);
+            handler?.Invoke(data);
         }
 
         public static void UnsubscribeNinetyLevelTransactionInfo(string code, string market)
@@ -48,6 +65,7 @@ namespace BizWeb
                 if (!subscribed.TryGetValue(code + "|" + market, out action))
                     return;
                 subscribed.Remove(code + "|" + market);
+                handlers.Remove(code + "|" + market);
             }
             QuoteService.CancelSpotSubList(new List<SpotSecu> { new SpotSecu(code, H5CommonData.FormatMicString(market)) }, action);
         }

@@ -2,6 +2,9 @@ using System.Collections.Generic;
 using System.Threading;
 using Alnonex.Framework.H5Common;
 using Alnonex.Service.H5Sdk;
+using COM.Model;
+using DB.Database;
+using PRIVIRIO.Controls.BizHelper;
 using PRIVIRIO.Controls.ViewModel;
 using Privirio.SpotSale.EntrustAll.ViewModel;
 using Xunit;
@@ -61,6 +64,27 @@ namespace Privirio.Tests
             buy.CurrentStockCode = "600002";
             // its snapshot (the session's tests follow other codes through the same helper meanwhile)
             SpotPanelTests.WaitFor(() => { lock (quotes) return quotes.Any(q => q.StockCode == "600002"); });
+        }
+
+        /// <summary>A goods followed twice (a listing page's first load, the spot side's re-follow), then another: the
+        /// helper's handler hears the other goods alone.</summary>
+        [Fact]
+        public void GoodsFollowedTwiceThenAnotherLeavesNoPushOfTheFirst()
+        {
+            var helper = HQForTradeHelper.Instance;
+            var heard = new List<string>();
+            helper.ReciveCurStock = hq => { lock (heard) heard.Add(hq.StockCode); };
+            Stock first = Database.AllStockList.Single(s => s.ProdCode == "600001");
+            helper.SetCurrentStock(first, true);
+            helper.SetCurrentStock(first, true);
+            // both snapshots and a push
+            SpotPanelTests.WaitFor(() => { lock (heard) return heard.Count(c => c == "600001") > 2; });
+            helper.SetCurrentStock(Database.AllStockList.Single(s => s.ProdCode == "600002"), true);
+            SpotPanelTests.WaitFor(() => { lock (heard) return heard.Contains("600002"); });
+            Thread.Sleep(200);
+            lock (heard) heard.Clear();
+            Thread.Sleep(300);
+            lock (heard) Assert.Equal(new[] { "600002" }, heard.Distinct());
         }
 
         /// <summary>A code with two resting bids and no offer: its quote carries those levels only, and the five levels
