@@ -5,7 +5,7 @@ using TORREBEX.WPF.Core;
 namespace Privirio.SpotSale.EntrustAll.Model
 {
     /// <summary>
-    /// Row record for a pending order shown in the cancel list. Only RowForeground goes through the
+    /// Row record for a pending order shown in the cancel list. Only RowForeground and IsCheck go through the
     /// base SetValue with a backing field; every other value here is a plain auto-property, so
     /// changing one after binding passes through nothing in the base class.
     /// </summary>
@@ -28,10 +28,11 @@ namespace Privirio.SpotSale.EntrustAll.Model
         /// <summary>
         /// 是否选择
         /// </summary>
+        private bool isCheck = true;
         public bool IsCheck
         {
-            get { return true; }
-            set { SetValue("IsCheck", value); }
+            get { return isCheck; }
+            set { SetValue(ref isCheck, value); }
         }
 
         public int Index { get; set; }
