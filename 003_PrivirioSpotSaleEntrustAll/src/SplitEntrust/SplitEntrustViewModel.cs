@@ -222,10 +222,13 @@ namespace SplitEntrust
 
         private void StopEntrust()
         {
-            StopSendTimer();
-            // Reset to -1 so the next submission starts again at index 0 of a fresh SendTasks
-            // array.
-            CurrentOrder = -1;
+            lock (SyncRoot)
+            {
+                StopSendTimer();
+                // Reset to -1 so the next submission starts again at index 0 of a fresh SendTasks
+                // array.
+                CurrentOrder = -1;
+            }
             ClearData();
             SetBusy(false);
         }
@@ -278,17 +281,24 @@ namespace SplitEntrust
             // Example with OrderCount 3: SubmitTrade sends index 0, then ticks send indexes 1 and
             // 2. The following tick stops the timer and waits on all three tasks. With OrderCount
             // 1, the first tick goes straight to completion.
-            if (CurrentOrder < OrderCount - 1)
+            lock (SyncRoot)
             {
-                CurrentOrder++;
-                SendTasks[CurrentOrder] = SingleTradeCore.SendMultyEntrust(this);
-                return;
+                if (CurrentOrder < 0)
+                {
+                    return;
+                }
+                if (CurrentOrder < OrderCount - 1)
+                {
+                    CurrentOrder++;
+                    SendTasks[CurrentOrder] = SingleTradeCore.SendMultyEntrust(this);
+                    return;
+                }
+                StopSendTimer();
+                CurrentOrder = -1;
+                // OnSendCompleted runs only after every send task has finished, and it runs on a pool
+                // thread.
+                Task.Factory.ContinueWhenAll(SendTasks, new Action<Task[]>(OnSendCompleted));
             }
-            StopSendTimer();
-            CurrentOrder = -1;
-            // OnSendCompleted runs only after every send task has finished, and it runs on a pool
-            // thread.
-            Task.Factory.ContinueWhenAll(SendTasks, new Action<Task[]>(OnSendCompleted));
         }
 
         public void SetIsLatest(bool latest)
