@@ -43,6 +43,7 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
             }
             set
             {
+                marketId = value;
                 OnMarketIdChange(value);
                 NotifyPropertyChanged("MarketId");
             }
@@ -324,8 +325,8 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
         }
 
         /// <summary>
-        /// Counter is read as a 1-based index into LstDays and ListLabel, and CallbackTimer also
-        /// counts it down. Values below 1 make those lookups throw.
+        /// Counter is read as a 1-based index into LstDays and ListLabel. Values below 1 make
+        /// those lookups throw.
         /// </summary>
         public int Counter
         {
@@ -731,9 +732,8 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
                     price = decimal.Parse(decimal.Parse(tradeStock.last).ToString("F" + tradeStock.prodDecimalLen));
 
                 }
-                // This check reads the Price shown before the new quote is applied, not the price
-                // just picked.
-                if (Price > maxPrice && MarketId == "1")
+                // This check reads the price just picked, before it is applied.
+                if (price > maxPrice && MarketId == "1")
                 {
                     return;
                 }
@@ -746,7 +746,7 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
                     // unit, so the amount is 45.
                     Amount = Price == 0 ? 0 : Math.Floor(CanUseBalance / (Price / tradeStock.multiplier + tradeStock.cashDeposit * Price / tradeStock.multiplier + tradeStock.dealFees));
                 }
-                else if (price == 0 && LstData.Count>0)
+                else if (price != 0 && LstData.Count>0)
                 {
                     decimal p = 0;
                     decimal a = 0;
@@ -916,7 +916,7 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
                 // Whatever path produced the amount, it is finally capped by
                 // tradeStock.serverBalance. If the total cost exceeds it, the amount becomes
                 // floor(serverBalance / cost).
-                Amount = Price / tradeStock.multiplier * amount + tradeStock.cashDeposit * Price / tradeStock.multiplier * amount + tradeStock.dealFees * amount > tradeStock.serverBalance ? Math.Floor(tradeStock.serverBalance / (Price / tradeStock.multiplier * amount + tradeStock.cashDeposit * Price / tradeStock.multiplier * amount + tradeStock.dealFees)) : amount;
+                Amount = Price / tradeStock.multiplier * amount + tradeStock.cashDeposit * Price / tradeStock.multiplier * amount + tradeStock.dealFees * amount > tradeStock.serverBalance ? Math.Floor(tradeStock.serverBalance / (Price / tradeStock.multiplier + tradeStock.cashDeposit * Price / tradeStock.multiplier + tradeStock.dealFees)) : amount;
                 SetAmountFocus();
             }
             catch (Exception e)
@@ -1070,8 +1070,8 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
                 {
                     this.priceDiff = priceDiff;
                     // balance is the smaller of the server's buyable funds and the cost of the
-                    // current Amount, where the cost counts price/multiplier twice plus the fee.
-                    balance = fundcanbuy < Amount * (Price / tradeStock.multiplier + Price / tradeStock.multiplier + tradeStock.dealFees) ? fundcanbuy : Amount * (Price / tradeStock.multiplier + Price / tradeStock.multiplier + tradeStock.dealFees);
+                    // current Amount, where the cost counts price/multiplier, the deposit share and the fee.
+                    balance = fundcanbuy < Amount * (Price / tradeStock.multiplier + tradeStock.cashDeposit * Price / tradeStock.multiplier + tradeStock.dealFees) ? fundcanbuy : Amount * (Price / tradeStock.multiplier + tradeStock.cashDeposit * Price / tradeStock.multiplier + tradeStock.dealFees);
 
                     fees = fee_rate_list;
                     QuickAmount("ALL");
@@ -1645,10 +1645,10 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
                 lst.Add(model);
             }
 
-            // The third pass applies no entrust_way filter.
+            // The third pass takes the rows with any other entrust_way.
             for (int i = 0; i < dt.Rows.Count; i++)
             {
-                if (dt.Rows[i]["g_jrzxm"].ToString() != this.prodCode || dt.Rows[i]["jrzx_market_id"].ToString() != this.MarketId)
+                if (dt.Rows[i]["g_jrzxm"].ToString() != this.prodCode || dt.Rows[i]["jrzx_market_id"].ToString() != this.MarketId || dt.Rows[i]["entrust_way"].ToString() == "0" || dt.Rows[i]["entrust_way"].ToString() == "1")
                 {
                     continue;
                 }
@@ -1899,8 +1899,7 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
         private void OnMarketIdChange(string value)
         {
             
-            // Reads MarketId, which still holds the old value, because the setter never assigns
-            // marketId.
+            // Reads MarketId, which the setter has already set to the new value.
             if (MarketId == "1")
             {
                 DownPrice = 1;
@@ -1919,8 +1918,8 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
             {
                 tiQian.Visibility = MarketId == "1" ? (data != null && decimal.Parse(data.Rows[0]["EreAmount"].ToString()) > 0 ? Visibility.Visible : Visibility.Collapsed) : Visibility.Collapsed;
                 EreAlert.Visibility = MarketId == "1" ? (data != null && decimal.Parse(data.Rows[0]["EreAmount"].ToString()) > 0 ? Visibility.Visible : Visibility.Collapsed) : Visibility.Collapsed;
-                EreAlert.Text = MarketId == "1" ? "您站已点部分" + (data != null && string.IsNullOrWhiteSpace(data.Rows[0]["EreAmount"].ToString()) ? "0" : data.Rows[0]["EreAmount"].ToString()) + "克额度，点击可释放。" : Visibility.Collapsed.ToString();
-                tiQian.Text = string.Format("提 前\r\n交 割\r\n{0}%", data != null && string.IsNullOrWhiteSpace(data.Rows[0]["Crtane"].ToString()) ? (userViewModel.erRatio == "0" ? "100" : userViewModel.erRatio) : ((int)decimal.Parse(data.Rows[0]["Crtane"].ToString())).ToString());
+                EreAlert.Text = MarketId == "1" ? "您站已点部分" + (data == null || string.IsNullOrWhiteSpace(data.Rows[0]["EreAmount"].ToString()) ? "0" : data.Rows[0]["EreAmount"].ToString()) + "克额度，点击可释放。" : Visibility.Collapsed.ToString();
+                tiQian.Text = string.Format("提 前\r\n交 割\r\n{0}%", data == null || string.IsNullOrWhiteSpace(data.Rows[0]["Crtane"].ToString()) ? (userViewModel.erRatio == "0" ? "100" : userViewModel.erRatio) : ((int)decimal.Parse(data.Rows[0]["Crtane"].ToString())).ToString());
 
             }
         }
@@ -2155,9 +2154,9 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
 
 
                     // This runs after the block above, so the quote step finally replaces the
-                    // derived DownPrice and the price field.
+                    // step used by UpPrice and DownPrice.
                     PriceStep = decimal.Parse(tradeStock.priceStep);
-                    DownPrice = this.PriceStep;
+                    NotifyPropertyChanged("DownPrice");
 
                     if (tradeStock != null)
                     {
@@ -2177,7 +2176,7 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
                
                 ProdDecimalLen = tradeStock.prodDecimalLen;
                     balance = 0;
-                amount = 0;
+                Amount = 0;
                 EnableFinaceBtn = true;
 
             }
@@ -2224,7 +2223,9 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
                     if ((userViewModel.ListLabel.Any() && value.prodCode == userViewModel.ListLabel[counter - 1].ProdCode && value.marketId == userViewModel.ListLabel[counter - 1].marketId))
                     {
                         this.tradeStock = value;
+                        isEnableEvents = true;
                         UpdateUI(value, false);
+                        isEnableEvents = false;
                         marketId = value.marketId;
                     }
                 }
@@ -2249,12 +2250,12 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
                 }
                 tiQian.Visibility = MarketId == "1" ? (data != null && decimal.Parse(data.Rows[0]["EreAmount"].ToString()) > 0 ? Visibility.Visible : Visibility.Collapsed) : Visibility.Collapsed;
                 EreAlert.Visibility = MarketId == "1" ? (data != null && decimal.Parse(data.Rows[0]["EreAmount"].ToString()) > 0 ? Visibility.Visible : Visibility.Collapsed) : Visibility.Collapsed;
-                EreAlert.Text = MarketId == "1" ? "您站已点部分" + (data != null && string.IsNullOrWhiteSpace(data.Rows[0]["EreAmount"].ToString()) ? "0" : data.Rows[0]["EreAmount"].ToString()) + "克额度，点击可释放。" : Visibility.Collapsed.ToString();
+                EreAlert.Text = MarketId == "1" ? "您站已点部分" + (data == null || string.IsNullOrWhiteSpace(data.Rows[0]["EreAmount"].ToString()) ? "0" : data.Rows[0]["EreAmount"].ToString()) + "克额度，点击可释放。" : Visibility.Collapsed.ToString();
 
                 int i;
                 if (int.TryParse(value.param8, out i))
                 {
-                    tiQian.Text = string.Format("提 前\r\n交 割\r\n{0}%", data != null && string.IsNullOrWhiteSpace(data.Rows[0]["Crtane"].ToString()) ? (userViewModel.erRatio == "0" ? "100" : userViewModel.erRatio) : ((int)decimal.Parse(data.Rows[0]["Crtane"].ToString())).ToString());
+                    tiQian.Text = string.Format("提 前\r\n交 割\r\n{0}%", data == null || string.IsNullOrWhiteSpace(data.Rows[0]["Crtane"].ToString()) ? (userViewModel.erRatio == "0" ? "100" : userViewModel.erRatio) : ((int)decimal.Parse(data.Rows[0]["Crtane"].ToString())).ToString());
                 }
                 decimal _price;
                 if (decimal.TryParse(value.stepPrice, out _price))
@@ -2479,7 +2480,7 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
                     }
                     else if (oldPrice != tempPrice.ToString("F" + ProdDecimalLen))
                     {
-                        amount = 0;
+                        Amount = 0;
                         QuickPrice("BUY2");
                     }
                     if (StepAmount == 0)
@@ -2538,9 +2539,9 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
 
 
             ((System.Timers.Timer)matchTimer).Enabled = true;
-            // Counter holds the remaining seconds, and CallbackTimer subtracts 10 per tick. With
+            // timerCounter holds the remaining seconds, and CallbackTimer subtracts 10 per tick. With
             // 60 the timer fires about six more times.
-            Counter = timeCounter;
+            timerCounter = timeCounter;
 
             trdType = 2;
             isEnableEvents = true;
@@ -2598,11 +2599,11 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
                 service.RequestData((DataBase.DBServiceConfig.LoadConfiguration(), "jrapi.commspotonlinecheck"), AppContext.Context.memo.Remove(0, 5), "tradeserver");
 
                 // Because the timer is one-shot, it must be re-enabled here to keep firing.
-                if (Counter > 0)
+                if (timerCounter > 0)
                 {
 
                     ((System.Timers.Timer)matchTimer).Enabled = true;
-                    Counter -= 10;
+                    timerCounter -= 10;
 
                 }
                 else
@@ -2749,6 +2750,7 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
 
         #region Fields
         private int counter;
+        private int timerCounter;
         private bool _isLatest;
         private object goodMode;
         private int self;
