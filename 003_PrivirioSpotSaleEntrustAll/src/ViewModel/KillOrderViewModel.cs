@@ -561,13 +561,18 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
                                                 q.GetValue(p, null))
                                             : q.GetValue(p, null).ToString()).ToArray()).ToArray());
                     });
-                    // Returns true as soon as the task completes or 10 seconds have passed,
-                    // whichever comes first. The write may still be running afterwards. Any
-                    // exception inside the task is not caught by the catch below.
+                    // Returns true when the task completes in time. If it has not finished after
+                    // 10 seconds, returns false. An exception inside the task is rethrown by Wait
+                    // and reported by the catch below.
                     while(true)
                     {
                         if (task.IsCompleted || (DateTime.Now-startTime).TotalSeconds > 10)
-                            return true;
+                        {
+                            bool done = task.Wait(0);
+                            if (!done)
+                                result = "导出超时";
+                            return done;
+                        }
                     }
                 }
             }
