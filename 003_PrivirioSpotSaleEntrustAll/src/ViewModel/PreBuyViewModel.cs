@@ -136,6 +136,11 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
                 // sending order. A field of "0" marks an accepted order. For example, "0,1,0" for
                 // three entries adds the first and third. A null or empty result adds nothing.
                 string[] arr = result.Split(',');
+                if (arr.Length < listAll.Count)
+                {
+                    MessageBox.Show(result, "预买入", MessageBoxButton.OK);
+                    return;
+                }
                 // The result must hold at least listAll.Count fields, because arr is indexed by
                 // the same position as listAll.
                 for (int i = 0, len = listAll.Count; i < len; i++)
@@ -208,6 +213,11 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
                 if (result == null || result == string.Empty)
                     return;
                 string[] arr = result.Split(',');
+                if (arr.Length < currentBuyLst.Count)
+                {
+                    MessageBox.Show(result, "预买入", MessageBoxButton.OK);
+                    return;
+                }
                 // As in SubmitAll, the result must hold one field per selected order, and "0"
                 // marks the entries to add.
                 for (int i = 0, len = currentBuyLst.Count; i < len; i++)
