@@ -419,6 +419,7 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
         public bool Export2Excel(string file, out string result)
         {
             result = null;
+            string exportResult = null;
 
             bool Result = false;
             // The second delegate is passed as the condition, so the export runs under the same
@@ -435,9 +436,10 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
                 if (!isSuccess || exception != null) return;
 
                 // A false Result covers both a failed export and one the user cancelled.
-                result = Result ? "导出成功" : "导出失败或取消";
+                exportResult = Result ? "导出成功" : "导出失败或取消";
             });
 
+            result = exportResult;
             return Result;
         }
         #endregion
