@@ -617,7 +617,11 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
 
             Dispatcher.BeginInvoke(new Action(() =>
             {
-                (fallLinein as IDisposable).Dispose();
+                IDisposable disposable = fallLinein as IDisposable;
+                if (disposable != null)
+                {
+                    disposable.Dispose();
+                }
                 fallLinein = new Collection<Button>();
 
             }));
@@ -1100,8 +1104,9 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
             if (this.curStock != null && this.selectAccount != null)
             {
 
-                // Waits with no timeout for the panel's binding lock. It is signalled only in the
-                // dialog-closed callbacks below, so at most one confirmation is open at a time.
+                // Waits with no timeout for the panel's binding lock. It is signalled in the
+                // dialog-closed callbacks below or before any early return, so at most one
+                // confirmation is open at a time.
                 SellViewModelDataLock.LockBiding.Wait(System.Threading.Timeout.Infinite);
 
 
@@ -1117,19 +1122,31 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
                     {
                         this.ShowLJMessageBox("价格不能为空!");
                     }, null, 0);
+                    SellViewModelDataLock.LockBiding.Signal();
                     return;
                 }
 
                 string Amount = this.PriceTextBox.Text;
 
-                // int.Parse throws on empty or non-numeric text. An amount equal to the sellable
-                // quantity is allowed; one above it is rejected.
-                if (int.Parse(Amount) > minAmount)
+                int amountValue;
+                if (!int.TryParse(Amount, out amountValue))
+                {
+                    LJAsync.LaterDo(u =>
+                    {
+                        this.ShowLJMessageBox("数量不能为空!");
+                    }, null, 0);
+                    SellViewModelDataLock.LockBiding.Signal();
+                    return;
+                }
+
+                // An amount equal to the sellable quantity is allowed; one above it is rejected.
+                if (amountValue > minAmount)
                 {
                     LJAsync.LaterDo(u =>
                     {
                         this.ShowLJMessageBox("委托卖出数量大于可卖数量!");
                     }, null, 0);
+                    SellViewModelDataLock.LockBiding.Signal();
                     return;
                 }
 
@@ -1137,6 +1154,7 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
                 decimal m = PriceTextBox.PriceStep;
                 if (m != 0)
                 {
+                    bool matched = false;
                     // Tries raising the price by 0 to 0.1 in steps of 0.001 and uses the first
                     // value that is a whole multiple of the tick. For example, 10.003 with a tick
                     // of 0.005 matches at +0.002 and becomes 10.005. If nothing in that range
@@ -1149,7 +1167,7 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
 
                             // Stays empty, so the success box shows no text.
                             string result = "";
-                            LayoutManager.Instance.MessageBoxToUCOwner(this, new string[] { name + " 委托价:" + price + " 数量:" + Amount + " 余额:" + CanUseBalance.ToString() + " (已按此价进行精度替换)", "确定委托卖出吗?" }, UIFunc.ConfirmIcon, new JQButton[] { JQButton.OK, JQButton.Cancel }, title, 0, (u) =>
+                            LayoutManager.Instance.MessageBoxToUCOwner(this, new string[] { name + " 委托价:" + temp.ToString() + " 数量:" + Amount + " 余额:" + CanUseBalance.ToString() + " (已按此价进行精度替换)", "确定委托卖出吗?" }, UIFunc.ConfirmIcon, new JQButton[] { JQButton.OK, JQButton.Cancel }, title, 0, (u) =>
                             {
                                 if (u == ResultType.OK)
                                 {
@@ -1269,6 +1287,7 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
                                 }
                                 else if (u == ResultType.Cancel)
                                 {
+                                    return;
 
                                     PriceTextBox.Price = temp;
                                     price = PriceTextBox.Text;
@@ -1360,8 +1379,13 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
                                 // start.
                                 SellViewModelDataLock.LockBiding.Signal();
                             });
+                            matched = true;
                             break;
                         }
+                    }
+                    if (!matched)
+                    {
+                        SellViewModelDataLock.LockBiding.Signal();
                     }
                 }
 
@@ -1473,6 +1497,7 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
                         }
                         else if (u == ResultType.Cancel)
                         {
+                            return;
                             DataProtocol dp = new DataProtocol();
                             DataSet ds;
                             if (T2Tool.BuildDataSet(dp, out ds))
