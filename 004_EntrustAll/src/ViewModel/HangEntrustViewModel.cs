@@ -439,7 +439,7 @@ namespace EntrustAll.ViewModel
                             // and sell prices currently held by the five-level view model, and the
                             // first bid of the new snapshot. This runs before that view model is
                             // updated with the new snapshot below, so the previous book is used.
-                            tran.BusinessDirection = HQForTradeHelper.Instance.SetFlag(newStock.last, PRIVIRIO.Controls.ViewModel.FivePostionViewModel.GetInstance().BuyPostion[0].EntrustPx, PRIVIRIO.Controls.ViewModel.FivePostionViewModel.GetInstance().SellPostion[0].EntrustPx, newStock.bidInfos[0].Price);
+                            tran.BusinessDirection = HQForTradeHelper.Instance.SetFlag(newStock.last, PRIVIRIO.Controls.ViewModel.FivePostionViewModel.GetInstance().GetBuyOnePrice(), PRIVIRIO.Controls.ViewModel.FivePostionViewModel.GetInstance().SellPostion[0].EntrustPx, newStock.bidInfos[0].Price);
                             // Only directions 0 and 1 get a display label from BS_Dic. Any other
                             // value leaves BusinessDictStr unset.
                             if (tran.BusinessDirection == 0)
@@ -784,12 +784,12 @@ namespace EntrustAll.ViewModel
         #endregion
         #region 分页获取
         /// <summary>
-        /// Index 2 is refused in every role. For sellers, index 2 is orders, which GetMore does
-        /// handle, while the asset table at 3 is not refused here.
+        /// The asset table is refused: index 2 for non-sellers, index 3 for sellers, following the
+        /// role mapping of OnDgIndexChange.
         /// </summary>
         public virtual bool CanGetMore()
         {
-            if (dgIndex == 2)
+            if (dgIndex == (GlobalData.IsSeller ? 3 : 2))
             {
                 return false;
             }
