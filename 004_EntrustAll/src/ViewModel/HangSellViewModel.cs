@@ -354,7 +354,8 @@ namespace EntrustAll.ViewModel
                 StockName = string.Empty;
 
                 //扔在此处是为了获取不到goodinfo时，也能显示商品名称
-                StockName = Database.QuoteStock.ProdName;
+                if (Database.QuoteStock != null)
+                    StockName = Database.QuoteStock.ProdName;
                 return;
             }
                 
