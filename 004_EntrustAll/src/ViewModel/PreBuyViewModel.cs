@@ -130,6 +130,11 @@ namespace EntrustAll.ViewModel
                         //显示结果
                         MsgHelper.ShowMsg(string.Format("{0}\r\n{1}", msg, result));
                     }
+                    else if (isOk)
+                    {
+                        model.PreEntrustFlag = true;
+                        RefreshCurrent();
+                    }
 
                     ClearData();
                     // Busy is cleared last, after ClearData, on every path through the task.
@@ -232,6 +237,7 @@ namespace EntrustAll.ViewModel
                         }
                         else
                         {
+                            this.isAllFail = false;
                             model.PreEntrustFlag = true;
                         }
                     }
