@@ -546,11 +546,11 @@ namespace Privirio.Continuous.Buy
                 cmbAccount.IsEnabled = false;
                 // With the transfer mark set, the account is fixed and only the transfer button
                 // can act; clearing the mark reverses both states.
-                btnTrans.IsEnabled = true;
+                if (btnTrans != null) btnTrans.IsEnabled = true;
             }
             else {
                 cmbAccount.IsEnabled = true;
-                btnTrans.IsEnabled = false;
+                if (btnTrans != null) btnTrans.IsEnabled = false;
             }
         }
 
@@ -565,7 +565,7 @@ namespace Privirio.Continuous.Buy
             if (dataGrid.SelectedIndex >= 0 && dataGrid.SelectedItem is Privirio.Continuous.Query.HoldModel selectedHold)
             {
                 // 根据现价计算价格
-                double priceNum = Math.Round(double.Parse(selectedHold.XJ), 2);
+                double priceNum = Math.Round(double.TryParse(selectedHold.XJ, out double parsedPrice) ? parsedPrice : 0, 2);
                 if (priceNum <= 0 || double.IsNaN(priceNum) || double.IsInfinity(priceNum))
                 {
                     priceNum = 0;
@@ -808,12 +808,12 @@ namespace Privirio.Continuous.Buy
             if (chkTransMark.IsChecked == false) {
                 chkTransMark.IsChecked = true;
                 cmbAccount.IsEnabled = false;
-                btnTrans.IsEnabled = true;
+                if (btnTrans != null) btnTrans.IsEnabled = true;
             }
             else {
                 chkTransMark.IsChecked = false;
                 cmbAccount.IsEnabled = true;
-                btnTrans.IsEnabled = false;
+                if (btnTrans != null) btnTrans.IsEnabled = false;
             }
         }
 
