@@ -86,6 +86,10 @@ namespace Privirio.SpotSale.ViewModelBase
       private void UpdateWhenNotLinkHq()
       {
           // An empty or null code is copied straight to the UI with no quote lookup.
+          if (tradeStock == null)
+          {
+              return;
+          }
           if (string.IsNullOrEmpty(tradeStock.Code))
           {
               this.ProdCode = tradeStock.Code;
