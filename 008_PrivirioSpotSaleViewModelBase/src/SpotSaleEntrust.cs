@@ -60,7 +60,7 @@ namespace Privirio.SpotSale.ViewModelBase
             if (!string.IsNullOrWhiteSpace(marketId))
             {
                 //认购时传入的市场带有前缀，需去掉前四位
-                if (marketId.Substring(0, 2) == "SW")
+                if (marketId.Length >= 4 && marketId.Substring(0, 2) == "SW")
                 {
                     // The check looks at two characters, but four are removed to get the exchange
                     // type.
