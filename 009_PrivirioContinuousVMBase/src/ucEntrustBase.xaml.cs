@@ -59,7 +59,7 @@ namespace Privirio.Continuous.VMBase
 
             if (OrderWins != null)
             {
-                if (Array.IndexOf(OrderWins, this.XTag) >= 0)
+                if (Array.IndexOf(OrderWins, (int)this.XTag) >= 0)
                 {
                     this.btnEntrust.Visibility = System.Windows.Visibility.Visible;
                     this.numUPDAmount.Visibility = System.Windows.Visibility.Visible;
@@ -748,7 +748,7 @@ namespace Privirio.Continuous.VMBase
 
             // The code is copied into the view model only when the box is not showing the error
             // border brush.
-            if (!this.cmbStockCode.BorderBrush.Equals(new MainMenu().Resources["ErrorBO"] as System.Windows.Media.Brush))
+            if (!object.Equals(this.cmbStockCode.BorderBrush, new MainMenu().Resources["ErrorBO"] as System.Windows.Media.Brush))
             {
                 this.VM.StockCode = this.cmbStockCode.Text;
                 this.VM.StockName = this.cmbStockCode.StockName;
