@@ -137,10 +137,18 @@ namespace Alnonex.Service.H5Sdk
                 // 现货处理
                 ThreadPool.QueueUserWorkItem((o) =>
                     {
-                        // Unlike RaiseSubAction there is no try/catch or null check here, so an
-                        // exception from the handler escapes on the pool thread.
-                        apot.levelMode = this.QuoteLevel;
-                        action(apot);
+                        // As in RaiseSubAction, a handler exception is logged and swallowed here
+                        // so it does not escape on the pool thread.
+                        try
+                        {
+                            apot.levelMode = this.QuoteLevel;
+                            action(apot);
+                        }
+                        catch (Exception ex)
+                        {
+                            Trace.WriteLine(DateTime.Now.ToShortTimeString() + "-行情消息通知绑定器异常:" + ex.Message);
+                            UcfContext.LogError(ex.ToString());
+                        }
                     });
             }
         }
