@@ -62,6 +62,8 @@ namespace Alnonex.Service.H5Sdk
         private static bool istry2connect = false;
         private static bool istryF = false;
         private static int serIndex = 0;
+        private static readonly object overwriteSpotLock = new object();
+        private static readonly object overwriteTransLock = new object();
 
         public static event EventHandler OnReConnectNtimesFail;
         public static event EventHandler OnConnectSuccess;
@@ -592,7 +594,7 @@ namespace Alnonex.Service.H5Sdk
                 kEntity.settlement = Convert.ToDecimal(kRecord.GetItem(27).GetInt32()) / scale;
                 kEntity.amout = Convert.ToInt64(kRecord.GetItem(95).GetInt32());
                 kEntity.businessAmount = Convert.ToInt64(kRecord.GetItem(387).GetInt32());
-                kEntity.businessBalance = Convert.ToInt64(kRecord.GetItem(8504).GetInt32());
+                kEntity.businessBalance = Convert.ToInt64(kRecord.GetItem(8504).GetInt64());
                 // On listing day, while the quoted open price is still 0, every bar's prices are
                 // zeroed so no figures from before initialisation are shown.
                 if (isStart)
@@ -706,7 +708,7 @@ namespace Alnonex.Service.H5Sdk
                 kEntity.amout = Convert.ToInt64(kRecord.GetItem(95).GetInt32());
 
                 kEntity.businessAmount = Convert.ToInt64(kRecord.GetItem(387).GetInt32());
-                kEntity.businessBalance = Convert.ToInt64(kRecord.GetItem(8504).GetInt32());
+                kEntity.businessBalance = Convert.ToInt64(kRecord.GetItem(8504).GetInt64());
 
                 kList.Add(kEntity);
             }
@@ -820,9 +822,9 @@ namespace Alnonex.Service.H5Sdk
             //闭环线路选择
             if (connectxList[0].Services.Count != 1)
             {
-                // Wraps serIndex back to 0 only once it exceeds Count. When it equals Count the
-                // loop below runs zero times and no reconnect is attempted on that call.
-                if (serIndex > connectxList[0].Services.Count)
+                // Wraps serIndex back to 0 once it reaches Count, so the loop below always starts
+                // within the service list.
+                if (serIndex >= connectxList[0].Services.Count)
                 {
                     serIndex = 0;
                 }
@@ -840,7 +842,7 @@ namespace Alnonex.Service.H5Sdk
                         connectxList[0].Ip = ip;
                         connectxList[0].Port = port;
                         a.AsyncConnect(ip, port);
-                        serIndex++;
+                        serIndex = i + 1;
                         break;
                     }
                 }
@@ -880,7 +882,7 @@ namespace Alnonex.Service.H5Sdk
                     // Without a head market each record is routed by its own type code. Records
                     // for markets with no handler are dropped.
                     var group = b.GetBody().GetGroup(20030);
-                    if (group != null)
+                    if (group != null && string.IsNullOrEmpty(formatMic))
                     {
                         for (int i = 0; i < group.RecordCount; i++)
                         {
@@ -1700,6 +1702,8 @@ namespace Alnonex.Service.H5Sdk
             var formatMic = H5CommonData.FormatMicString(mic);
             var handler = dicHandler[formatMic];
             ConcurrentDictionary<string, Action<SpotData>> strConcurrent = handler.transActions;
+            // Overwrites run one at a time, since each may lock other markets while holding this one.
+            lock (overwriteTransLock)
             lock (handler)
             {
                 var session = handler.Session;
@@ -1711,6 +1715,13 @@ namespace Alnonex.Service.H5Sdk
                 sub.GetItem(13).SetInt32(1);
                 var subList = sub.SetGroup(20030);
                 var codes = new List<string>();
+                // When a code is new, this callback is removed once from every market, including
+                // this one, before any code of this call is handled. A callback therefore ends up
+                // following only the codes of the newest overwrite.
+                if (spotList.Any(v => !strConcurrent.ContainsKey(v.SecuCode)))
+                {
+                    TryRemoveTrans(callBackFunc, "");
+                }
                 foreach (var v in spotList)
                 {
                     if (strConcurrent.ContainsKey(v.SecuCode))
@@ -1719,10 +1730,6 @@ namespace Alnonex.Service.H5Sdk
                     }
                     else
                     {
-                        // Before subscribing a new code, this callback is removed from every
-                        // market, including this one. A callback therefore ends up following only
-                        // the codes of the newest overwrite.
-                        TryRemoveTrans(callBackFunc, "");
                         var record = subList.AddRecord();
                         record.GetItem(48).SetString(v.SecuCode);
                         record.GetItem(167).SetString(mic);
@@ -2030,7 +2037,7 @@ namespace Alnonex.Service.H5Sdk
                     trend.wavgPx = Convert.ToDecimal(temp.GetItem(50).GetInt64()) / scale;
                     // Balance in the reply is cumulative. Each point gets the difference from the
                     // previous one. For example, 100 then 250 gives 100 and 150.
-                    decimal balance = (decimal)(int)temp.GetItem(8504).GetInt64();
+                    decimal balance = (decimal)(long)temp.GetItem(8504).GetInt64();
                     trend.businessBalance = balance - beforeBalance;
                     beforeBalance = balance;
                     decimal b2 = Convert.ToDecimal(temp.GetItem(387).GetInt64());
@@ -2108,7 +2115,7 @@ namespace Alnonex.Service.H5Sdk
                     b.minTime = (int)temp.GetItem(10014).GetInt32();
                     b.hqPx = Convert.ToDecimal(temp.GetItem(44).GetInt32()) / scale;
                     b.wavgPx = Convert.ToDecimal(temp.GetItem(50).GetInt64()) / scale;
-                    decimal balance = (decimal)(int)temp.GetItem(8504).GetInt64();
+                    decimal balance = (decimal)(long)temp.GetItem(8504).GetInt64();
                     b.businessBalance = balance - beforeBalance;
                     beforeBalance = balance;
                     decimal b2 = Convert.ToDecimal(temp.GetItem(387).GetInt64());
@@ -2324,6 +2331,8 @@ namespace Alnonex.Service.H5Sdk
                 string formatMic = H5CommonData.FormatMicString(mic);
                 var handle = dicHandler[formatMic];
                 var dicSession = handle.subActions;
+                // Overwrites run one at a time, since each may lock other markets while holding this one.
+                lock (overwriteSpotLock)
                 lock (dicSession)
                 {
                     var session = handle.Session;
@@ -2335,6 +2344,12 @@ namespace Alnonex.Service.H5Sdk
                     sub.GetItem(13).SetInt32(1);
                     var subGroup = sub.SetGroup(20030);
                     var codes = new List<string>();
+                    // When a code is new, the callback leaves all its codes once, before any code
+                    // of this call is handled; a code it still needs is then subscribed afresh.
+                    if (spotList.Any(v => !dicSession.ContainsKey(v.SecuCode)))
+                    {
+                        TryRemoveSubscribe(callBackFunc, "");
+                    }
                     foreach (var v in spotList)
                     {
                         // 已经订阅的添加订阅者
@@ -2344,9 +2359,6 @@ namespace Alnonex.Service.H5Sdk
                         }
                         else
                         {
-                            // Runs before this code is added, so the callback is stripped from
-                            // other codes, and the new code then gets a fresh entry.
-                            TryRemoveSubscribe(callBackFunc, "");
                             var record = subGroup.AddRecord();
                             record.GetItem(48).SetString(v.SecuCode);
                             // 由于可以订阅同一个编码不同市场的情况，所有这里取的是当前进入的市场
