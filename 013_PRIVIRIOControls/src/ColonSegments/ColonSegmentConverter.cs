@@ -14,7 +14,7 @@ namespace ColonSegments
     {
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            if (value == (object)string.Empty)
+            if (value == null || value == (object)string.Empty)
                 return string.Empty;
             else
             {
