@@ -7,7 +7,7 @@ namespace PRIVIRIO.Controls.Dialog.Model
     /// <summary>
     /// 可签制的协议列表
     /// </summary>
-    public class SignAgreeModel : TORREBEX.WPF.Core.ViewModelBase
+    public class SignAgreeModel : TORREBEX.WPF.Core.ViewModelBase, INotifyPropertyChanged
     {
         private string _templateName;
         private string _templateId;
