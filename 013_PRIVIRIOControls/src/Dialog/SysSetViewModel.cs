@@ -1075,6 +1075,15 @@ namespace PRIVIRIO.Controls.Dialog
                     XmlGrobal.OrdRansact[chAgricNetworkTrade].Add(ContinuousKey_IsSupprPriceBusiness, isSupprPriceBusiness);
                 }
 
+                if (currentChangedParams.ContainsKey(ContinuousKey_IsAdd2HqAfterEntrustOk))
+                {
+                    XmlGrobal.OrdRansact[chAgricNetworkTrade][ContinuousKey_IsAdd2HqAfterEntrustOk] = this.IsAdd2HqAfterEntrustOkOfContinuous;
+                }
+                else
+                {
+                    XmlGrobal.OrdRansact[chAgricNetworkTrade].Add(ContinuousKey_IsAdd2HqAfterEntrustOk, this.IsAdd2HqAfterEntrustOkOfContinuous);
+                }
+
                 #region 过期公告显示
                 if (currentChangedParams.ContainsKey(ContinuousKey_IsShowNotice))
                 {
@@ -1124,6 +1133,7 @@ namespace PRIVIRIO.Controls.Dialog
                 #endregion
 
                 listParamSet.Add(ContinuousKey_IsPriorityChange, isPriorityChange);
+                listParamSet.Add(ContinuousKey_IsAdd2HqAfterEntrustOk, this.IsAdd2HqAfterEntrustOkOfContinuous);
                 // Guarded by the ContainsKey test above, so this Add cannot throw for a duplicate
                 // section key.
                 XmlGrobal.OrdRansact.Add(chAgricNetworkTrade, listParamSet);
