@@ -43,8 +43,13 @@ namespace PRIVIRIO.Controls.Dialog.View
                 string serverName = this.txtServerName.Text;
                 string serverIp = this.txtServerIp.Text;
                 // The emptiness check allows untrimmed spaces and non-numbers, so text like "abc"
-                // or "70000" makes ushort.Parse throw; a valid port lies in 0 to 65535.
-                ushort port = ushort.Parse(this.txtServerPoint.Text);
+                // or "70000" fails ushort.TryParse and is reported; a valid port lies in 0 to 65535.
+                ushort port;
+                if (!ushort.TryParse(this.txtServerPoint.Text, out port))
+                {
+                    MessageBox.Show("请输入完整的IP和端口信息.");
+                    return;
+                }
 
                 // Callers should read newH5Server only when newSuccess is true; otherwise it stays
                 // null or keeps an earlier value.
