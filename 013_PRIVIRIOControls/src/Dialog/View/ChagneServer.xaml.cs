@@ -81,9 +81,13 @@ namespace PRIVIRIO.Controls.Dialog.View
             {
                 string serverName = this.txtServerName.Text;
                 string serverIp = this.txtServerIp.Text;
-                // Only emptiness after trimming is checked, so non-numeric or out-of-range ports
-                // (above 65535) make ushort.Parse throw instead of showing the message.
-                ushort port = ushort.Parse(this.txtServerPoint.Text);
+                // Non-numeric or out-of-range ports (above 65535) show the message and keep the dialog open.
+                ushort port;
+                if (!ushort.TryParse(this.txtServerPoint.Text, out port))
+                {
+                    MessageBox.Show("请输入完整的IP和端口信息.");
+                    return;
+                }
 
                 // changeH5Server is meaningful only when isChangeSuccess is true; after a cancel
                 // it stays null or keeps an earlier value.
