@@ -52,7 +52,6 @@ namespace PRIVIRIO.Controls.Dialog.View
         {
             try
             {
-                wbDetail.GetCefBrowserHost().ShowDevTools();
                 if (NoticeConsts.FormateType == ConstDefine.H5)
                 {
                 }
@@ -60,7 +59,6 @@ namespace PRIVIRIO.Controls.Dialog.View
                 {
                     var wvman = new WvmanOperations();
                     wbDetail.GetCefWebBrowser().RegisterAsyncJsObject("csharpOperations", wvman);
-                    wbDetail.GetCefBrowserHost().ShowDevTools();
                     strHtml = NoticeDefine.Html;
 
                     wvman.OpenUrlInNewWindowAction = args =>
@@ -468,7 +466,7 @@ namespace PRIVIRIO.Controls.Dialog.View
             _notifyTitleList.Clear();
             int totalamount = 0;
             ConvertNotice(noticePagination.PageCount, noticePagination.PageSize, noticePagination.PageIndex,ref totalamount);
-            var conn = NoticeConsts.OnlyNotice;
+            var conn = NoticeConsts.OnlyNotice.Skip(noticePagination.PageSize * (noticePagination.PageIndex - 1)).Take(noticePagination.PageSize).ToList();
             noticePagination.TotalCount = totalamount;
             noticePagination.PageSize = noticePagination.PageSize;
             this.Dispatcher.Invoke((Action)(() =>
@@ -507,11 +505,11 @@ namespace PRIVIRIO.Controls.Dialog.View
                     NewsInfo info = new NewsInfo()
                     {
                         id = item.Id,
-                        title = item.Title.ToString(),
-                        urL = item.Url.ToString(),
-                        synopsis = item.Synopsis.ToString(),
-                        content = item.Content.ToString(),
-                        createUser = item.CreateUser.ToString(),
+                        title = item.Title == null ? "" : item.Title.ToString(),
+                        urL = item.Url == null ? "" : item.Url.ToString(),
+                        synopsis = item.Synopsis == null ? "" : item.Synopsis.ToString(),
+                        content = item.Content == null ? "" : item.Content.ToString(),
+                        createUser = item.CreateUser == null ? "" : item.CreateUser.ToString(),
                         createTime = Convert.ToDateTime(item.CreateTime),
                         readStatus = read.ToString(),
                         releaseTime = item.ReleaseTime,
@@ -530,7 +528,7 @@ namespace PRIVIRIO.Controls.Dialog.View
                                 (top == 1)
                                     ? "/Assets/Images/NoticeHot.png"
                                     : "",
-                            Summary = item.Title.ToString(),
+                            Summary = info.title,
                             Time = DateTimeHelper.FormatDateTime(item.ReleaseTime.ToString(), TORREBEX.WPF.Controls.DateTimeFormat3.YYYYMMDD),
                             MsgInfo = info
                         });
@@ -552,7 +550,7 @@ namespace PRIVIRIO.Controls.Dialog.View
                                 (top == 1)
                                     ? "/Assets/Images/NoticeHot.png"
                                     : "",
-                            Summary = item.Title.ToString(),
+                            Summary = info.title,
                             Time = item.ReleaseTime.ToString()
                         });
                         _notifyList.Add(new NewsList() { MsgInfo = info, IsReadImg = ((item.ReadStatus.ToString() == "False") ? "/Assets/Images/NoticeUnread.png" : ""),

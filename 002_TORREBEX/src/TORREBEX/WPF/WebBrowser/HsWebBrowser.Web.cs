@@ -67,14 +67,6 @@ namespace TORREBEX.WPF.WebBrowser
         }
 
         /// <summary>
-        /// 引擎的浏览器宿主 (开发者工具)
-        /// </summary>
-        public CefBrowserHost GetCefBrowserHost()
-        {
-            return new CefBrowserHost(browser);
-        }
-
-        /// <summary>
         /// 引擎浏览器 (供页面脚本调用的对象)
         /// </summary>
         public CefWebBrowser GetCefWebBrowser()
@@ -179,27 +171,6 @@ namespace TORREBEX.WPF.WebBrowser
 
 namespace TORREBEX.WPF.WebBrowser
 {
-    /// <summary>
-    /// 引擎的浏览器宿主：开发者工具由引擎打开（无引擎时不打开）
-    /// </summary>
-    public class CefBrowserHost
-    {
-        private readonly IWpfWebBrowser engine;
-
-        internal CefBrowserHost(IWpfWebBrowser engine)
-        {
-            this.engine = engine;
-        }
-
-        public void ShowDevTools()
-        {
-            if (engine != null)
-            {
-                ((dynamic)engine).ShowDevTools();
-            }
-        }
-    }
-
     /// <summary>
     /// 引擎浏览器：登记供页面脚本调用的对象（交给引擎；无引擎时不登记）
     /// </summary>
