@@ -24,9 +24,9 @@ namespace PRIVIRIO.Controls.Dialog.View
         /// </summary>
         private void wbContent_AfterBrowserCreated(object sender, EventArgs e)
         {
-            // The HTML travels as a raw query value; it is not escaped, so characters such as & or
-            // # in it change how the URL is read.
-            wbContent.NavURL = string.Format("h5app://eirttrade:60008/h5uiresource/agree/signAgree.html?htmlString={0}", strHtml);
+            // The HTML travels as a query value; it is escaped, so characters such as & or
+            // # in it stay part of the value.
+            wbContent.NavURL = string.Format("h5app://eirttrade:60008/h5uiresource/agree/signAgree.html?htmlString={0}", System.Net.WebUtility.UrlEncode(strHtml ?? "").Replace("+", "%20"));
         }
         private void wbContent_AddressChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
