@@ -33,8 +33,12 @@ namespace PRIVIRIO.Controls.Dialog.View
             // Placeholders in the print template get the image path and today's date, e.g.
             // 2024年03月05日; the match must equal the template text exactly or nothing is replaced.
             PrintBox = PrintBox.Replace("{************}", ImagePath).Replace("{    ********   }", DateTime.Now.ToString("yyyy年MM月dd日"));
-            // UserId, HTML and template all go unescaped into the query string.
-            wbContent.NavURL = string.Format("h5app://eirttrade:60008/h5uiresource/statement/statement.html?UserId={0}&htmlString={1}&printBox={2}",UserId, strHtml, PrintBox);
+            // UserId, HTML and template are each percent-encoded into the query string.
+            wbContent.NavURL = string.Format("h5app://eirttrade:60008/h5uiresource/statement/statement.html?UserId={0}&htmlString={1}&printBox={2}", EscapeQueryValue(UserId), EscapeQueryValue(strHtml), EscapeQueryValue(PrintBox));
+        }
+        private static string EscapeQueryValue(string value)
+        {
+            return System.Net.WebUtility.UrlEncode(value ?? "").Replace("+", "%20");
         }
         private void wbContent_AddressChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
