@@ -145,7 +145,7 @@ namespace PRIVIRIO.Controls.Dialog.View
 				// a message and closes the dialog.
 				if (info.StatementState == "W")
 				{
-					string id = info.StatementCode;
+					string id = string.IsNullOrEmpty(info.StatementCode) ? info.TradeDate : info.StatementCode;
 
 					System.Action action = () =>
 					{
