@@ -55,10 +55,10 @@ namespace PRIVIRIO.Controls.Dialog.View
 
         #region UI处理
         /// <summary>
-        /// Keys that may not be assigned as trade shortcuts. The list is static, so every instance
-        /// of this window shares it.
+        /// Keys that may not be assigned as trade shortcuts. Each instance of this window holds
+        /// its own list.
         /// </summary>
-        private static List<Key> quickKey = new List<Key>()
+        private List<Key> quickKey = new List<Key>()
         {
                 Key.F1,
                 Key.F2,
@@ -148,8 +148,7 @@ namespace PRIVIRIO.Controls.Dialog.View
         /// <param name="e"></param>
         private void SystemSettingWind_Closed(object sender, EventArgs e)
         {
-            // Empties the shared list when any instance closes, so the reserved-key check has
-            // nothing to match while this process runs.
+            // Empties this instance's list when it closes; other windows keep their own lists.
             quickKey.Clear();
         }
         #endregion
