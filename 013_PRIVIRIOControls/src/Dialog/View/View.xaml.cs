@@ -122,6 +122,8 @@ namespace PRIVIRIO.Controls.Dialog.View
                 // Series are cleared first so that a repeated call replaces the chart instead of
                 // stacking series on top of the old ones.
                 chart.GraphPanel.Series.Clear();
+                if (trendInfos.Count == 0)
+                    return;
 
 
                 Color col_ljcj = Color.FromArgb(255, 255, 101, 95);
