@@ -194,6 +194,7 @@ namespace PRIVIRIO.Controls.Dialog.View
             {
                 // Title comes from the list entry at the current index, not from obj.
                 string newsTitle = _titleList[_curIndex].NoticeTitle;
+                txtDetailTitle.Text = newsTitle;
 
                 strHtml = new StringBuilder();
                 strHtml.Append("<html>");
