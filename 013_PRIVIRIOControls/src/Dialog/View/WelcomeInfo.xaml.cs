@@ -161,11 +161,11 @@ namespace PRIVIRIO.Controls.Dialog.View
             // HK directory.
             _welcomeFileSavePath = _appPath + "HK\\" + LoginManager.Instance().LoginedUser.BranchNo + "\\" + LoginManager.Instance().LoginedUser.Account + "\\";
             var obj = HsCache.GetHsCache().ReadFromDesktop(_welcomeFileSavePath, "welcomeFile.ini");
-            if (obj != null && obj.ContainsKey("welcomeFileName"))
+            if (obj != null && obj.ContainsKey("welcomeFileName") && _welcomeFileNameList.Count > 1)
             {
                 var name = obj["welcomeFileName"].ToString();
-                // Drops the page this user already saw, so Last() gives the newest unseen one; if
-                // that leaves the list empty, Last() throws.
+                // Drops the page this user already saw, so Last() gives the newest unseen one; the
+                // only remaining name is kept, so the list never becomes empty.
                 _welcomeFileNameList.Remove(name);
             }
             WelcomeFileStr = _welcomeFileNameList.Last();
