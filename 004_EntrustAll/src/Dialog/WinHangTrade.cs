@@ -84,9 +84,8 @@ namespace PRIVIRIO.Controls.Dialog.View
                 }
                 else
                 {
-                    // Find returns null when no trade account matches, and reading AccountName
-                    // would then throw.
-                    tradeAccountName.Text = CommDefine.Custom.Tradeaccounts.Find(x => x.TradeAccount == this.vm.TradeHang.DefaultAccounts[curStock.MarketIndex].TradeAccount).AccountName;
+                    // When no trade account matches, the label is left empty.
+                    tradeAccountName.Text = CommDefine.Custom.Tradeaccounts.Where(x => x.TradeAccount == this.vm.TradeHang.DefaultAccounts[curStock.MarketIndex].TradeAccount).Select(x => x.AccountName).FirstOrDefault();
                 }
             }
             // EnableTrade and PositionIndex are assigned after the optional price and amount, and
@@ -102,11 +101,11 @@ namespace PRIVIRIO.Controls.Dialog.View
         {
             this.vm.ShowTradeAccount(this.vm.TradeHang, strTradeAccount, bShow);
             // On hiding, the label is refilled from the default account for the current stock's
-            // market. This needs _curStock to be non-null and its market to have a non-null
-            // default account.
-            if (bShow == false)
+            // market. With no current stock, or no entry for its market, the label is left as is
+            // (as in the constructor); a null default account shows the prompt.
+            if (bShow == false && _curStock != null && this.vm.TradeHang.DefaultAccounts.Contains(_curStock.MarketIndex))
             {
-                tradeAccountName.Text = CommDefine.Custom.Tradeaccounts.Find(x => x.TradeAccount == this.vm.TradeHang.DefaultAccounts[_curStock.MarketIndex].TradeAccount).AccountName;
+                tradeAccountName.Text = this.vm.TradeHang.DefaultAccounts[_curStock.MarketIndex] == null ? "无默认账户，请双击设置资金账户" : CommDefine.Custom.Tradeaccounts.Where(x => x.TradeAccount == this.vm.TradeHang.DefaultAccounts[_curStock.MarketIndex].TradeAccount).Select(x => x.AccountName).FirstOrDefault();
             }
         }
 
@@ -154,8 +153,8 @@ namespace PRIVIRIO.Controls.Dialog.View
         {
             //当前定时撤单器运行计划内容
             HangDelistPlan currentDelist = null;
-            // Called on a System.Timers.Timer thread, so the grid's ItemsSource is read off the UI
-            // thread.
+            // Called on a System.Timers.Timer thread, so the grid's ItemsSource is read through the
+            // Dispatcher.
             foreach (HangDelistPlan delistPara in vm.GetValidAllDelistPlans())
             {
                 // timeNow is captured once per plan, so the start-time checks and the recalculated
@@ -184,7 +183,7 @@ namespace PRIVIRIO.Controls.Dialog.View
                     // replaces ItemsSource.
                     List<string> wtbhs = new List<string>();
                     //取当前委托中的委托编号
-                    foreach (DataRow item in (this.dgData.ItemsSource as DataView).Table.Rows)
+                    foreach (DataRow item in (this.Dispatcher.Invoke(new Func<object>(() => this.dgData.ItemsSource)) as DataView).Table.Rows)
                     {
                         if (item.Field<string>(HangTradeRecordField.__hangOrderState).CompareTo(HangConvert.OrderStateDislay(COMField.__gdzt_2)) == 0)
                             wtbhs.Add(item.Field<string>(HangTradeRecordField.__hangOrderNum));
@@ -211,7 +210,7 @@ namespace PRIVIRIO.Controls.Dialog.View
                     // The repeat branch builds the same order list as the one-time branch and
                     // sends it as one batch.
                     List<string> wtbhs = new List<string>();
-                    foreach (DataRow item in (this.dgData.ItemsSource as DataView).Table.Rows)
+                    foreach (DataRow item in (this.Dispatcher.Invoke(new Func<object>(() => this.dgData.ItemsSource)) as DataView).Table.Rows)
                     {
                         if (item.Field<string>(HangTradeRecordField.__hangOrderState).CompareTo(HangConvert.OrderStateDislay(COMField.__gdzt_2)) == 0)
                             wtbhs.Add(item.Field<string>(HangTradeRecordField.__hangOrderNum));
