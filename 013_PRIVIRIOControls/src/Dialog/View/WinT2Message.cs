@@ -50,7 +50,7 @@ namespace PRIVIRIO.Controls.Dialog.View
             // a single grid.
             foreach (System.Windows.Controls.DataGrid dataGrid in (new System.Windows.Controls.DataGrid[] { dgAccpet, dgRequestList }))
             {
-                if (sender != dataGrid)
+                if (sender != dataGrid && (sender as System.Windows.Controls.DataGrid).SelectedItems.Count > 0)
                 {
                     dataGrid.SelectedItems.Clear();
                 }
