@@ -78,10 +78,10 @@ namespace PRIVIRIO.Controls.Dialog.View
             {
                 curKey = (Key)cmbKey.SelectedValue;
             }
+            modifierKeys = ModifierKeys.None;
             if (ckAlt.IsChecked == true)
             {
-                // ORs into the existing field without clearing it, so modifiers from an earlier
-                // call are kept even when their boxes are now unchecked.
+                // ORs each checked modifier into the field, which starts empty on every call.
                 modifierKeys = modifierKeys | ModifierKeys.Alt;
             }
             if (ckCtrl.IsChecked == true)
