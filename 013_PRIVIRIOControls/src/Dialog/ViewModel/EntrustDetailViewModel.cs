@@ -44,16 +44,16 @@ using COM.TradeCore;
             this.m_isMulty = isMulty;
             this._action = action;
             this.EntrustAmount = Convert.ToInt32(model.EntrustAmount);
-            // MaxAmount is still at its default here, because the quote replies that set it arrive
-            // later through callbacks.
-            RemainAmount = this.MaxAmount;
+            // RemainAmount comes from the caller's total when one is given, otherwise from the
+            // model; MaxAmount is set later by the quote callbacks.
+            RemainAmount = (totalAmount > 0) ? totalAmount : this.EntrustAmount;
             this.isBuy = model.TradeMethod == PartType.买入.ToString();
 
             this.cmdDelist = new UserCommand(DelistGood);
             if (model.TradeMethod == PartType.买入.ToString())
             {
                 this.DelistAmount = 0;
-                EntrustDirection = "买出";
+                EntrustDirection = "买入";
             }
             else
             {
@@ -148,9 +148,8 @@ using COM.TradeCore;
                 this.MinAmount = 0;
             }
             // iResult caps the starting quantity at both the remaining amount and the quoted
-            // maximum; RemainAmount is read from MaxAmount in the constructor, before any quote
-            // arrives, so on first load it holds whatever MaxAmount was then (0 for a fresh
-            // instance), and iResult is 0 unless RemainAmount was set elsewhere.
+            // maximum; RemainAmount is set in the constructor from the caller's total amount or,
+            // when none is given, from the model's entrust amount.
             iResult = (RemainAmount <= this.MaxAmount) ? RemainAmount : this.MaxAmount;
             if (this.Trans_Mark)
             {
