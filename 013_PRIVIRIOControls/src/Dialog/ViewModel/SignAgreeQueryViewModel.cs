@@ -233,9 +233,22 @@ namespace PRIVIRIO.Controls.Dialog.ViewModel
         {
             this.Visloading = Visibility.Collapsed;
             System.Windows.Threading.Dispatcher dispatcher = (System.Windows.Threading.Dispatcher)this.Dispatcher;
+            // A failed conversion, for example when a sign_date is shorter than eight characters,
+            // is reported on the UI thread and leaves the current list as it is.
+            if (t.IsFaulted)
+            {
+                string message = t.Exception.GetBaseException().Message;
+                dispatcher.BeginInvoke(new Action(() =>
+                {
+                    TORREBEX.WPF.Controls.HsPopWindow.HsMessageBox.Show(
+                        message,
+                        null,
+                        TORREBEX.WPF.Controls.HsPopWindow.MessageBoxButton.OK,
+                        TORREBEX.WPF.Controls.HsPopWindow.MessageBoxImage.Information);
+                }), null);
+                return;
+            }
             dispatcher.BeginInvoke(new Action(this.LstSignQuery.Clear), null);
-            // Reading Result rethrows any exception from the conversion task, wrapped in an
-            // AggregateException, for example when a sign_date is shorter than eight characters.
             foreach (var item in t.Result)
             {
                 dispatcher.BeginInvoke(new Action<SignAgreeModel>(this.LstSignQuery.Add), item);
