@@ -306,7 +306,9 @@ namespace PRIVIRIO.Controls.Dialog
             if (chkCount >= FUNC_BUTTON_COUNT)
             {
                 System.Windows.MessageBox.Show("最多只能勾选" + FUNC_BUTTON_COUNT.ToString() + "个菜单。");
+                ((CheckBox)sender).Unchecked -= chkP_Unchecked;
                 ((CheckBox)sender).IsChecked = false;
+                ((CheckBox)sender).Unchecked += chkP_Unchecked;
             }
             else
             {
@@ -356,6 +358,8 @@ namespace PRIVIRIO.Controls.Dialog
             // Rebuilds the result panel and the hotkey boxes from scratch, so cmbHotList always
             // matches the items shown.
             this.chkCount = 0;
+            Dictionary<string, int> oldIndex = new Dictionary<string, int>();
+            foreach (ComboBox oldCmb in cmbHotList) oldIndex[oldCmb.Name] = oldCmb.SelectedIndex;
             wrpPnlResult.Children.Clear();
             cmbHotList.Clear();
             foreach (CheckBox chkbox in funcChkbList)
@@ -396,6 +400,7 @@ namespace PRIVIRIO.Controls.Dialog
                     {
                         combox.SelectedIndex = getHotKeyIndex(combox, hotKey);
                     }
+                    if (oldIndex.ContainsKey(combox.Name)) combox.SelectedIndex = oldIndex[combox.Name];
                     if (chkbox.Name.Contains("CANHoriBuy") || chkbox.Name.Contains("CANArbEntrust"))
                     {
                         combox.IsEnabled = false;
