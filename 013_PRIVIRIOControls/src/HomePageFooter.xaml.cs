@@ -124,6 +124,13 @@ namespace PRIVIRIO.Controls
             if (stockinfo == null)
             {
                 var spotData = Framework.Instance.GetService<IHqConnector>().GetUnitSpotData(new COM.Model.Stock { C = stockCode, M = market });
+                if (spotData == null)
+                {
+                    this.Visibility = Visibility.Collapsed;
+                    this.TradeStatus = 0;
+                    Framework.Instance.ContainerControl.Action = enumActionType.EmptyAction;
+                    return;
+                }
 
                 if (spotData.StockTypeID == 4)
                 {
