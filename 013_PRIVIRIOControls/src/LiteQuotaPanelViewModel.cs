@@ -270,7 +270,7 @@ namespace PRIVIRIO.Controls
             OptionalStocks = Database.OptionStockList[str_Optional];
             if (CurStock == null)
                 return;
-            Database.OptionalContent = str_AddOptional;
+            Database.OptionalContent = OptionalStocks != null && OptionalStocks.Contains(CurStock) ? str_DeleteOptional : str_AddOptional;
         }
 
         public string OptionalBtContent
@@ -405,10 +405,10 @@ namespace PRIVIRIO.Controls
                     SnapShotCaches.Instance.copy(data.bidInfos,1, BuyList,false);
                     for (int i = 0; i <= BuyList.Count - 1; i++)
                     {
-                        // Both sides are relabelled 1 to 5 after the copy, replacing the reversed
-                        // sell labels set at construction.
+                        // Buy rows are relabelled 1 to 5 and sell rows 5 to 1 after the copy,
+                        // matching the labels set at construction.
                         BuyList[i].EntrustStr = SdkConnection.Instance.QuotaFiveIndexLite[i + 1];
-                        SellList[i].EntrustStr = SdkConnection.Instance.QuotaFiveIndexLite[i + 1];
+                        SellList[i].EntrustStr = SdkConnection.Instance.QuotaFiveIndexLite[5 - i];
                     }
                     SetGearByMenu();
                 }
@@ -590,7 +590,10 @@ namespace PRIVIRIO.Controls
                 // Runs on a background thread because the sort request to the quote service
                 // blocks. The reordering is then posted back to the UI thread, since SortStockList
                 // is bound.
-                string marketcode = Database.QuoteStock.HqTypeCode.Split('.').FirstOrDefault();
+                var quoteStock = Database.QuoteStock;
+                if (quoteStock == null || quoteStock.HqTypeCode == null)
+                    return;
+                string marketcode = quoteStock.HqTypeCode.Split('.').FirstOrDefault();
                 if (SnapShotCaches.Instance.m_marketStockList.ContainsKey(marketcode))
                 {
                     SortStockList = SnapShotCaches.Instance.m_marketStockList[marketcode];
