@@ -1464,7 +1464,9 @@ namespace PRIVIRIO.Controls
                     string columnName = cmbReColumn.Text;
                     string columns = this.QuotaSetWM.allColumns.FirstOrDefault(q => q.Value == columnName).Key;
 
-                    // Unlike the selection handler, these resource reads have no try/catch.
+                    // As in the selection handler, a failed resource read is logged.
+                    try
+                    {
                     if (columns != null && columns != "")
                     {
                         this.cmbColumnAlignment.Text = ConvertStrtoalignmentForuse(Application.Current.Resources[columns + "ColAlignment"].ToString());
@@ -1494,6 +1496,11 @@ namespace PRIVIRIO.Controls
                         this.cmbCellFontFamily.Text = Application.Current.Resources[columns + "DataFontFamily"].ToString();
                         this.numCellFontSize.Value = decimal.Parse(Application.Current.Resources[columns + "DataFontSize"].ToString());
                         this.cmbCellFontWeight.Text = convstrtofontweidhtforUse(Application.Current.Resources[columns + "DataFontWeight"].ToString());
+                    }
+                    }
+                    catch (Exception ex)
+                    {
+                        UcfContext.LogError(ex.Message + "Error!" + columns);
                     }
                 }
             }
