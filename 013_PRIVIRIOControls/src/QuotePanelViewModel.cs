@@ -477,12 +477,15 @@ namespace PRIVIRIO.Controls
             InitSellBuyList(BuyList, 0);
             InitSellBuyList(SellList, 1);
             //清空数据
-            this.CurStock.Volume = 0;
             this.LastPx = 0;
-            this.CurStock.AddPrice = 0;
-            this.CurStock.AddPercent = 0;
-            this.CurStock.AddSPrice = "";
-            this.CurStock.AddSPercent = "";
+            if (this.CurStock != null)
+            {
+                this.CurStock.Volume = 0;
+                this.CurStock.AddPrice = 0;
+                this.CurStock.AddPercent = 0;
+                this.CurStock.AddSPrice = "";
+                this.CurStock.AddSPercent = "";
+            }
             this.BusinessAmount = 0;
             this.BusinessBalance = 0;
 
@@ -506,7 +509,8 @@ namespace PRIVIRIO.Controls
             // After these lines LongTransactions and AllTransactions both refer to the same empty
             // collection, so adding to one also adds to the other.
             ObservableCollection<TransactionInfo> temp = new ObservableCollection<TransactionInfo>();
-            SetTransactionsByCount(0);
+            if (this.LongTransactions != null && this.AllTransactions != null)
+                SetTransactionsByCount(0);
             this.LongTransactions = temp;
             this.LongTransactions.Clear();
             this.AllTransactions = temp;
@@ -719,8 +723,8 @@ namespace PRIVIRIO.Controls
 
 
             // Tick-by-tick handling runs even when the depth handling above returned early or
-            // threw, but only when a push carries at least two trades.
-            if (data.TransactionList.Count > 1)
+            // threw, but only when a push carries at least one trade.
+            if (data.TransactionList.Count > 0)
             {
                 //逐笔成交逻辑
                 for (int i = data.TransactionList.Count - 1; i >= 0; i--)
