@@ -160,7 +160,7 @@ namespace PRIVIRIO.Controls
         private void lb_IndexSelectionChange(object sender, SelectionChangedEventArgs e)
         {
             HsListBox lb = sender as HsListBox;
-            string selectedIndex = lb.SelectedItem.ToString();
+            string selectedIndex = lb.SelectedItem != null ? lb.SelectedItem.ToString() : null;
         }
 
         private void quotepanel_PreviewMouseWheel(object sender, MouseWheelEventArgs e)
