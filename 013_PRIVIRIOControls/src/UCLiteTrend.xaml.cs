@@ -284,8 +284,9 @@ namespace PRIVIRIO.Controls
 
         private void btnOneMini_Click(object sender, RoutedEventArgs e)
         {
-            // The minute-type list and its check marks are not reset here, so the button caption
-            // keeps the last type that was chosen.
+            // The minute-type list and its check marks are reset here, so the button caption
+            // goes back to one minute.
+            resetMinTypeSel();
             updataStockChart(Peroid.MIN, sender);
             curPeroid = Peroid.MIN;
             curButton = sender as Button;
