@@ -41,16 +41,18 @@ namespace PRIVIRIO.Controls
         public void Refresh(DataTable dt, ResponseMsgType rspnMsgType)
         {
             vm.CurResponseType = rspnMsgType;
-            // Reads Rows[0] before DealRspEntrustState checks for rows, so an empty table throws
-            // here.
-            UcfContext.LogInfo("Refresh委托应答：委托单号：" + dt.Rows[0]["entrust_no"]?.ToString() + "委托状态：" + dt.Rows[0]["entrust_status"]?.ToString() + "成交单号" + dt.Rows[0]["business_no"]?.ToString());
+            // Reads Rows[0] before DealRspEntrustState checks for rows, so only log when the table
+            // has rows.
+            if (dt.Rows.Count > 0)
+                UcfContext.LogInfo("Refresh委托应答：委托单号：" + dt.Rows[0]["entrust_no"]?.ToString() + "委托状态：" + dt.Rows[0]["entrust_status"]?.ToString() + "成交单号" + dt.Rows[0]["business_no"]?.ToString());
             vm.DealRspEntrustState(dt);
             //滚动到最后
             this.Dispatcher.BeginInvoke(new Action(() =>
          {
              if (lstResponse.Items.Count < 1 || vm.SelectedResponse == null) return;
              lstResponse.ScrollIntoView(lstResponse.SelectedItem);
-             UcfContext.LogInfo("Refresh委托应答：委托单号：" + dt.Rows[0]["entrust_no"]?.ToString());
+             if (dt.Rows.Count > 0)
+                 UcfContext.LogInfo("Refresh委托应答：委托单号：" + dt.Rows[0]["entrust_no"]?.ToString());
          }));
         }
 
