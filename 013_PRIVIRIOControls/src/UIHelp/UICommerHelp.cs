@@ -66,7 +66,7 @@ namespace PRIVIRIO.Controls.UIHelp
                     T childType = childOfChild as T;
                     // The match is decided by typename, not by T. The value added is the element
                     // cast to T.
-                    if (childOfChild.GetType().IsSubclassOf(typename))
+                    if (childOfChild.GetType() == typename || childOfChild.GetType().IsSubclassOf(typename))
                     {
                         entitys.Add(childType);
                     }
@@ -151,6 +151,12 @@ namespace PRIVIRIO.Controls.UIHelp
                     {
                         return childType;
                     }
+                    if (childType != null)
+                    {
+                        T nested = GetChildObject<T>(childOfChild, name);
+                        if (nested != null)
+                            return nested;
+                    }
                 }
             }
             return null;
@@ -194,6 +200,12 @@ namespace PRIVIRIO.Controls.UIHelp
                         {
                             return childType;
                         }
+                    }
+                    if (childType != null)
+                    {
+                        T nested = GetChildObjectByTag<T>(childOfChild, tag);
+                        if (nested != null)
+                            return nested;
                     }
                 }
             }
