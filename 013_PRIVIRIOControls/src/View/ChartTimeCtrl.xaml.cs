@@ -125,7 +125,7 @@ namespace PRIVIRIO.Controls.View
             System.Threading.Tasks.Task.Factory.StartNew(()=>{
                 var localData = this.GetTrendInfoList(curStock);
                 System.Diagnostics.Debug.WriteLine(string.Format("{0}分时数据返回：{1}条",curStock.Name,(localData==null?0:localData.Count)));
-                if(localData!=null){
+                if(localData!=null && this.CurStock==curStock){
                     this.DrawChartTime(localData,curStock.Name);
                 }
             })
@@ -516,8 +516,8 @@ namespace PRIVIRIO.Controls.View
                 }
             }
             // The server's average price is taken as missing when the first point's is zero. Every
-            // row is then set from the first row's last price for index 0 and from the list's
-            // final row's average for the rest, so the whole column ends up with one value.
+            // row is then set from the first row's last price for index 0 and from the running
+            // mean of the last prices up to it for the rest.
             if (trends.Count > 0 && trends.FirstOrDefault().AvgPrice ==0)
             {
                 decimal avgPrice;
@@ -530,7 +530,7 @@ namespace PRIVIRIO.Controls.View
                     }
                     else
                     {
-                        var p = trends.LastOrDefault().AvgPrice;
+                        var p = (trends[i - 1].AvgPrice * i + trends[i].LastPrice) / (i + 1);
                         avgPrice = p;
                     }
                     trends[i].AvgPrice = avgPrice;
