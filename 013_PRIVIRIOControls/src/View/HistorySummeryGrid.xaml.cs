@@ -112,11 +112,13 @@ namespace PRIVIRIO.Controls.View
                 ((Binding)dataGridTextColumn.Binding).Mode = BindingMode.OneWay;
                 dataGridTextColumn.Foreground = new BrushConverter().ConvertFrom("#FF7F7F7F") as SolidColorBrush;
 
-                // The descriptor is created again for each column; every column's width changes
-                // are sent to ColumnWidth_Changed.
+                // The descriptor is created again for each column; width changes of the query grid
+                // column with the same title are sent to ColumnWidth_Changed.
                 descriptor = DependencyPropertyDescriptor.FromProperty(DataGridColumn.WidthProperty,
                 typeof(DataGridTextColumn));
-                descriptor.AddValueChanged(dataGridTextColumn, ColumnWidth_Changed);
+                DataGridTextColumn queryColumn = queryDataGrid.Columns.FirstOrDefault(c => object.Equals(c.Header, column.Title)) as DataGridTextColumn;
+                if (queryColumn != null)
+                    descriptor.AddValueChanged(queryColumn, ColumnWidth_Changed);
 
                 descriptorIndex = DependencyPropertyDescriptor.FromProperty(DataGridColumn.DisplayIndexProperty,
                 typeof(DataGridTextColumn));
@@ -126,7 +128,10 @@ namespace PRIVIRIO.Controls.View
             // only after the work already queued for the grid has run.
             Dispatcher.BeginInvoke((ThreadStart)delegate
             {
-                descriptorIndex.AddValueChanged(queryDataGrid, updateColumnDisplayIndex);
+                if (descriptorIndex == null)
+                    return;
+                foreach (DataGridColumn gridColumn in queryDataGrid.Columns)
+                    descriptorIndex.AddValueChanged(gridColumn, updateColumnDisplayIndex);
             });
             
             dgSumData.HorizontalScrollBarVisibility = ScrollBarVisibility.Hidden;
@@ -141,6 +146,8 @@ namespace PRIVIRIO.Controls.View
             // This needs the query grid's template applied, since the scroll viewer is looked up
             // by its template name "DG_ScrollViewer".
             DataGridScrollView = queryDataGrid.Template.FindName("DG_ScrollViewer", queryDataGrid) as ScrollViewer;
+            dgSumData.ApplyTemplate();
+            DataGridScrollViewSummery = FindScrollViewer(dgSumData);
 
             DataGridScrollView.ScrollChanged += new ScrollChangedEventHandler(DataGridScrollViewSummery_ScrollChanged);
         }
@@ -182,7 +189,7 @@ namespace PRIVIRIO.Controls.View
                 return;
             if (e.HorizontalChange == 0)
                 return;
-            // The summary grid's own scroll viewer field is never assigned in this class, so the
+            // The summary grid's own scroll viewer is looked up in its visual tree, so the
             // mirroring runs only once it has been set.
             if (null!=DataGridScrollViewSummery)
                 DataGridScrollViewSummery.ScrollToHorizontalOffset(e.HorizontalOffset);
@@ -213,6 +220,20 @@ namespace PRIVIRIO.Controls.View
         // 加载事件
         private void dgSumData_Loaded(object sender, RoutedEventArgs e)
         {
+            if (DataGridScrollViewSummery == null)
+                DataGridScrollViewSummery = FindScrollViewer(dgSumData);
+        }
+
+        private static ScrollViewer FindScrollViewer(DependencyObject parent)
+        {
+            for (int i = 0; i < VisualTreeHelper.GetChildrenCount(parent); i++)
+            {
+                DependencyObject child = VisualTreeHelper.GetChild(parent, i);
+                ScrollViewer viewer = child as ScrollViewer ?? FindScrollViewer(child);
+                if (viewer != null)
+                    return viewer;
+            }
+            return null;
         }
     }
 }
