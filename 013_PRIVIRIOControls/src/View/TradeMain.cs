@@ -53,7 +53,8 @@ namespace PRIVIRIO.Controls.View
         {
             this.vmTradeMain = vm;
             //设置锁定功能(默认是解锁的)
-            ctrlLock.SetVm(vm.LockVm);
+            if (ctrlLock != null)
+                ctrlLock.SetVm(vm.LockVm);
             isVmChange = true;
             // The account combo shares its item source with the menu loaded by LoadMenu.
             this.cmbAccounts.ItemsSource = vm.cmbItemSource;
@@ -631,14 +632,16 @@ namespace PRIVIRIO.Controls.View
         /// <param name="e"></param>
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
-            // The lock control is created only here, so SetMainVm, Lock and UnLockTrade need
-            // Loaded to have run first. Loaded itself reads vmTradeMain.curAccount, so a view
-            // model must already be present.
+            // The lock control is created only here, so Lock and UnLockTrade need Loaded to have
+            // run first; a view model set earlier is handed to it here. Loaded itself reads
+            // vmTradeMain.curAccount, so a view model must already be present.
             ctrlLock = new CtrlTradeLock();
             ctrlLock.TradeMain = this;
             ctrlLock.Text = "行情锁定";
             ctrlLock.Margin = new Thickness(5);
             ctrlLock.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+            if (this.vmTradeMain != null)
+                ctrlLock.SetVm(this.vmTradeMain.LockVm);
             btns = new HsButton[] { btnBuyHang, btnSellHang, btnBuyPick, btnSellPick, btnCancel, btnHold, btnOrder, btnDeal, btnDBuy, btnDSell, btnMaxOrReturn, btnRefresh, btnSet, btnExort};
             // The session check answers false while the market lock is shown.
             SpotSaleViewModelBase.SessionEvent += new Func<bool>(delegate() {
