@@ -350,9 +350,8 @@ namespace PRIVIRIO.Controls.ViewModel
             {
                 min = totalCount;
             }
-            // An empty bid list returns here and leaves the old rows in place. It does not zero
-            // them.
-            if (min == 0)
+            // An empty bid list falls through to the loop, which zeroes the rows.
+            if (totalCount <= 0)
                 return;
 
             for (int i = 0; i < totalCount; i++)
@@ -389,7 +388,7 @@ namespace PRIVIRIO.Controls.ViewModel
                     // The first level has no neighbour, so its Pressure is not set here. The gap
                     // is taken relative to this level's price: for levels at 10.0 and 9.8,
                     // Pressure = 0.2/9.8 ≈ 0.0204.
-                    if (i != 0)
+                    if (i != 0 && spotdata.BuyPrice[i - 1] != null)
                     {
                         decimal Price2 = spotdata.BuyPrice[i - 1].Price;
                         // With ShowPressureSpot on, the gap is 0 when the price repeats the
@@ -408,8 +407,8 @@ namespace PRIVIRIO.Controls.ViewModel
 
         }
         /// <summary>
-        /// Sell rows are filled top-down by index. The loop always runs 5 times, so SellPostion
-        /// needs at least 5 rows whatever totalCount is.
+        /// Sell rows are filled top-down by index. The loop runs totalCount times, so SellPostion
+        /// needs at least totalCount rows.
         /// </summary>
         public void UpdataSellUI(SpotData spotdata, int totalCount = 5)
         {
@@ -424,7 +423,7 @@ namespace PRIVIRIO.Controls.ViewModel
             {
                 min = totalCount;
             }
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < totalCount; i++)
             {
                 if (i >= min)
                 {
@@ -459,7 +458,7 @@ namespace PRIVIRIO.Controls.ViewModel
                     // set. Otherwise CurPrice is 0 and can only match a zero price.
                     decimal CurPrice = StockSetting.IsShow5PostionCurPrice ? spotdata.Price : 0;
 
-                    if (i != 0)
+                    if (i != 0 && spotdata.SellPrice[i - 1] != null)
                     {
                         decimal Price2 = spotdata.SellPrice[i - 1].Price;
                         if ((Price2 == rank.Price || CurPrice == rank.Price) && StockSetting.ShowPressureSpot == true)
@@ -536,7 +535,7 @@ namespace PRIVIRIO.Controls.ViewModel
             decimal price = -1;
             if (this.buyPostion != null && buyPostion.Count > 0)
             {
-                price = buyPostion[0].Price;
+                price = buyPostion[buyPostion.Count - 1].Price;
             }
 
             return price;
