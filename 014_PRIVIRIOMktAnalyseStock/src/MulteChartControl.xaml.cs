@@ -97,12 +97,12 @@ namespace PRIVIRIO.Mkt.AnalyseStock
             // when its layout is built.
             GlobalEventControl.RegistEvent(GlobalEventVars.QuotationInited, "MulteChartControl:QuotationInited", (q) =>
             {
-                foreach (var sctc in stockChartCtrlList)
+                foreach (var sctc in stockChartCtrlList ?? new List<StockChartCtrl>())
                 {
                     sctc.QuoteInited();
                 }
 
-                foreach (var cttc in chartTimeCtrlList)
+                foreach (var cttc in chartTimeCtrlList ?? new List<ChartTimeCtrl>())
                 {
                     cttc.QuoteInited();
                 }
@@ -426,9 +426,9 @@ namespace PRIVIRIO.Mkt.AnalyseStock
                         rowIndex = 0;
                     }
 
-                    // With no remainder (2 or 6 charts), right-column charts span 2 rows. In a
-                    // 3-row grid, WPF clamps a span that starts at row 2 to the last row.
-                    rowspn = columnTwoLen == 0 ? 2 : 1;
+                    // A lone right-column chart (2 charts) spans 2 rows; otherwise each right-column
+                    // chart takes a single row.
+                    rowspn = count - columnOneLen == 1 ? 2 : 1;
 
                     colspn = 1;
 
@@ -639,7 +639,7 @@ namespace PRIVIRIO.Mkt.AnalyseStock
                         rowIndex = 0;
                     }
 
-                    rowspn = columnTwoLen == 0 ? 2 : 1;
+                    rowspn = count - columnOneLen == 1 ? 2 : 1;
 
                     colspn = 1;
 
