@@ -368,7 +368,7 @@ namespace PRIVIRIO.Mkt.AnalyseStock.ViewModel
                     {
                         // Each code is prefixed with "2," for the push request's stkcodes list.
                         // The plain code list is built alongside it.
-                        strb.Append("2,"+best.sys_t_my_stkQ["STKCODE"].ToString());
+                        strb.Append((strb.Length != 0 ? "," : "") + "2,"+best.sys_t_my_stkQ["STKCODE"].ToString());
                         list.Add(best.sys_t_my_stkQ["STKCODE"].ToString());
                         Stock stock = new Stock();
                         stock.ProdCode = best.sys_t_my_stkQ["STKCODE"].ToString();
@@ -522,7 +522,8 @@ namespace PRIVIRIO.Mkt.AnalyseStock.ViewModel
 
                         // The dynamic projection graphics are added after any restore, since the
                         // Clear above would drop them.
-                        this.Chart.MainPanel.ProjectionGraphics.Add(Chart.UIContext.DynamicProjectionGraphics);
+                        if (!this.Chart.MainPanel.ProjectionGraphics.Contains(Chart.UIContext.DynamicProjectionGraphics))
+                            this.Chart.MainPanel.ProjectionGraphics.Add(Chart.UIContext.DynamicProjectionGraphics);
                         this.Chart.UIContext.CrosshairCursorModel.CrosshairLineBrush = new SolidColorBrush(Color.FromRgb(62, 89, 163));
                         this.Chart.UIContext.CrosshairCursorModel.CrosshairLineThickness = 1;
 
@@ -967,9 +968,10 @@ namespace PRIVIRIO.Mkt.AnalyseStock.ViewModel
                         cModel.SortGroupItem, cModel.SortType, beginpos, endpos, null, cModel.CodeList, cModel.InitList, false);
 
                     }
-                    // The next page starts one past the end just requested. In the non-Stock
-                    // branch that end is absolute, so with num = 100 the starts run 0, 101, 202.
-                    beginpos = (int.Parse(endpos) + 1).ToString();
+                    // In the Stock branch the end is a count, so the next page starts num past
+                    // the current start. In the non-Stock branch the next page starts one past
+                    // the absolute end just requested, so with num = 100 the starts run 0, 101, 202.
+                    beginpos = (App.MainViewModel.SelectedQuotationListType == QuotationListType.Stock ? int.Parse(beginpos) + num : int.Parse(endpos) + 1).ToString();
 
                     if (App.MainViewModel.SelectedQuotationListType == QuotationListType.Stock)
                     {
@@ -983,9 +985,9 @@ namespace PRIVIRIO.Mkt.AnalyseStock.ViewModel
                     }
 
                     // 如果是行情右侧的话
-                    if (Hsview_Mian.GetInstance().cb_ChangeAllReq.SelectedIndex != 1)
+                    if ((int)System.Windows.Application.Current.Dispatcher.Invoke(new Func<int>(() => Hsview_Mian.GetInstance().cb_ChangeAllReq.SelectedIndex)) != 1)
                     {
-                        System.Windows.MessageBox.Show("“单列表”可操作“导出本页面”");
+                        System.Windows.Application.Current.Dispatcher.Invoke(new Action(() => System.Windows.MessageBox.Show("“单列表”可操作“导出本页面”")));
                         return;
                     }
 
@@ -1052,9 +1054,9 @@ namespace PRIVIRIO.Mkt.AnalyseStock.ViewModel
                 }
 
                 // 如果是行情右侧的话
-                if (Hsview_Mian.GetInstance().cb_ChangeAllReq.SelectedIndex != 1)
+                if ((int)System.Windows.Application.Current.Dispatcher.Invoke(new Func<int>(() => Hsview_Mian.GetInstance().cb_ChangeAllReq.SelectedIndex)) != 1)
                 {
-                    System.Windows.MessageBox.Show("“单列表”可操作“导出本页面”");
+                    System.Windows.Application.Current.Dispatcher.Invoke(new Action(() => System.Windows.MessageBox.Show("“单列表”可操作“导出本页面”")));
                     return;
                 }
 
@@ -1161,8 +1163,8 @@ namespace PRIVIRIO.Mkt.AnalyseStock.ViewModel
 
                         });
                     }
-                    //取临时文件路径
-                    string filepath = LocalData.Client_KlineDataReq;
+                    //取导出文件路径
+                    string filepath = path;
                     //导出到文件
                     ExportExcel.ExportExcelKLine(dataTable, filepath);
 
@@ -1217,9 +1219,10 @@ namespace PRIVIRIO.Mkt.AnalyseStock.ViewModel
                 _stInfo.StkCodeMakret = this.CurrentStock.MarketCode;
                 _stInfo.StkGroupId = 101;
 
-                // This first delete matches on stock code only, across all groups. Its row count
+                // This first delete matches on stock code within group 101. Its row count
                 // decides whether the in-memory list is updated below.
-                int count = PublicSqlite.H5Sqlite.ExecuteNonQuery(Builder.GetDataTable(QueryStockInGroupCondition.Delete().Where(QueryStockInGroupCondition.And(QueryStockInGroupCondition.STKCODE, _stInfo.StkCode))));
+                int count = PublicSqlite.H5Sqlite.ExecuteNonQuery(Builder.GetDataTable(QueryStockInGroupCondition.Delete().Where(QueryStockInGroupCondition.And(QueryStockInGroupCondition.STKCODE, _stInfo.StkCode),
+                       QueryStockInGroupCondition.And(QueryStockInGroupCondition.STKGROUPID, _stInfo.StkGroupId))));
 
                 if (H5SdkService.GetInstance(this.App.H5Login.GwIP).IsConnect())
                 {
@@ -1230,9 +1233,9 @@ namespace PRIVIRIO.Mkt.AnalyseStock.ViewModel
                 else
                 {
                     // Offline, a second delete restricted to group 101 runs, and its count
-                    // replaces the first one. If the first delete already removed the rows, this
-                    // count can be 0 and the list entry stays.
-                    count = PublicSqlite.H5Sqlite.Update(Builder.GetDataTable(QueryStockInGroupCondition.Delete().Where(QueryStockInGroupCondition.And(QueryStockInGroupCondition.STKCODE, _stInfo.StkCode),
+                    // is added to the first one, so the list entry is removed if either
+                    // delete matched rows.
+                    count += PublicSqlite.H5Sqlite.Update(Builder.GetDataTable(QueryStockInGroupCondition.Delete().Where(QueryStockInGroupCondition.And(QueryStockInGroupCondition.STKCODE, _stInfo.StkCode),
                        QueryStockInGroupCondition.And(QueryStockInGroupCondition.STKGROUPID, _stInfo.StkGroupId))));
                 }
 
