@@ -190,9 +190,9 @@ namespace PRIVIRIO.Mkt.AnalyseStock.ViewModel
                 if (item.Key == dic.First().Key)
                 {
                     // The first key is the highest price, not necessarily the largest volume, so
-                    // the maximum is taken over that single price's quantity; each later ratio is
-                    // measured against the top price's volume.
-                    maxamongThisTransaction = GetMaxVaule(GConvert.ToList(dic.First().Value.Quantity));
+                    // the maximum is taken over the quantities of all prices; each ratio is
+                    // measured against the largest volume.
+                    maxamongThisTransaction = dic.Values.Max(v => v.Quantity);
                 }
                 decimal ratio = 1;
 
@@ -202,9 +202,9 @@ namespace PRIVIRIO.Mkt.AnalyseStock.ViewModel
                     sepratePriceDataTemp.Quantity = item.Value.Quantity;
 
                     // Example: quantity 50 against a maximum of 400 gives 50 / 400 * 100 = 12.5;
-                    // quantity 30 gives 7.5, which the floor raises to 10. A maximum of zero makes
-                    // this division throw.
-                    ratio = GConvert.ToDecimal(sepratePriceDataTemp.Quantity) / GConvert.ToDecimal(maxamongThisTransaction) * Hundred;
+                    // quantity 30 gives 7.5, which the floor raises to 10. A maximum of zero gives
+                    // a ratio of zero.
+                    ratio = maxamongThisTransaction == 0 ? 0 : GConvert.ToDecimal(sepratePriceDataTemp.Quantity) / GConvert.ToDecimal(maxamongThisTransaction) * Hundred;
                     if (ratio <= 10)
                         sepratePriceDataTemp.Ratio = 10;
                     else
