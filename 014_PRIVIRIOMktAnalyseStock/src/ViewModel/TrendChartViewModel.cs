@@ -382,14 +382,15 @@ namespace PRIVIRIO.Mkt.AnalyseStock.ViewModel
             var relatedDates = stock.Relateddates.Where(m => m.day <= date).OrderByDescending(m => m.day);
             for (int i = 0; i < days; i++)
             {
+                int idx = i;
                 tasks[i] = Task.Factory.StartNew(() =>
                 {
                     // The cache is checked first for that day, and the server is called only when
                     // the cache has no rows for it.
-                    List<TrendInfo> localData = new LocalMemoryDB().GetAllTrendInfos(stock.Code, relatedDates.Skip(days - 1).FirstOrDefault().day.FromWinFormatDate().ConvertToMysqlDb());
+                    List<TrendInfo> localData = new LocalMemoryDB().GetAllTrendInfos(stock.Code, relatedDates.Skip(days - 1 - idx).FirstOrDefault().day.FromWinFormatDate().ConvertToMysqlDb());
                     return localData.Count > 0
                         ? localData
-                        : this.GetTrendData(spotdata, relatedDates.Skip(days - 1).Take(1).FirstOrDefault().day, offset, crc, 1437);
+                        : this.GetTrendData(spotdata, relatedDates.Skip(days - 1 - idx).Take(1).FirstOrDefault().day, offset, crc, 1437);
                 });
             }
             offset++;
@@ -404,7 +405,8 @@ namespace PRIVIRIO.Mkt.AnalyseStock.ViewModel
                 List<TrendInfo> result = new List<TrendInfo>();
                 foreach (Task<List<TrendInfo>> t in completedTasks)
                 {
-                    result.AddRange(t.Result);
+                    if (t.Result != null)
+                        result.AddRange(t.Result);
                 }
 
                 if (callback != null)
@@ -437,7 +439,7 @@ namespace PRIVIRIO.Mkt.AnalyseStock.ViewModel
                         var localData = new LocalMemoryDB();
                         var local = localData.GetShareAllTrendInfos(stock.Code).Any(m => m.date.ToShortDateString() == relatedDate.FromWinFormatDate().ToCenShortDate());
                         var data = local ?
-                            localData.GetShareAllTrendInfos(stock.Code) : this.Get5TrendData(spotdata);
+                            localData.GetAllTrendInfos(stock.Code, relatedDate.FromWinFormatDate().ConvertToMysqlDb()) : this.Get5TrendData(spotdata);
                         return data;
 
                     });
@@ -457,7 +459,8 @@ namespace PRIVIRIO.Mkt.AnalyseStock.ViewModel
                 List<TrendInfo> result = new List<TrendInfo>();
                 foreach (Task<List<TrendInfo>> task in completedTasks)
                 {
-                    result.AddRange(task.Result);
+                    if (task.Result != null)
+                        result.AddRange(task.Result);
                 }
                 if (callback != null)
                 {
@@ -503,7 +506,7 @@ namespace PRIVIRIO.Mkt.AnalyseStock.ViewModel
                     if (local.Count == 0)
                     {
                         //HqService
-                        stockTrendInfo.AddRange(this.GetTrendData(spotdata, relatedDates.Skip(0 + index).FirstOrDefault().day, (uint)(1 + index), (uint)0, (uint)1));
+                        stockTrendInfo.AddRange(this.GetTrendData(spotdata, relatedDates.Skip(days + index).FirstOrDefault().day, (uint)(1 + index), (uint)0, (uint)1) ?? new List<TrendInfo>());
                     }
                     else
                     {
@@ -611,7 +614,8 @@ namespace PRIVIRIO.Mkt.AnalyseStock.ViewModel
             {
                 foreach (Task<List<TrendInfo>> task in completedTasks)
                 {
-                    result.AddRange(task.Result);
+                    if (task.Result != null)
+                        result.AddRange(task.Result);
                 }
                 // Saving and the callback both run only when a callback is given.
                 if (callback != null)
@@ -1117,11 +1121,11 @@ namespace PRIVIRIO.Mkt.AnalyseStock.ViewModel
             {
                 return;
             }
-            // The continuation runs on the UI context and only when the export finished without a
-            // fault. A faulted export never reaches DealVisibility, so isExportBusy stays set.
+            // The continuation runs on the UI context whether or not the export faulted, so
+            // DealVisibility always clears isExportBusy.
             Task.Factory.StartNew(() => SyncExprotRealTime(path)).ContinueWith(
                    t => this.DealVisibility(String.Format("{0}{1}", this.FindResource("Str_SuccessExport"), t.Exception == null ? "" : ":" + t.Exception.Message))
-                  , System.Threading.CancellationToken.None, TaskContinuationOptions.OnlyOnRanToCompletion, TaskScheduler.FromCurrentSynchronizationContext());
+                  , System.Threading.CancellationToken.None, TaskContinuationOptions.None, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         private void SyncExprotRealTime(string path)
@@ -1175,7 +1179,7 @@ namespace PRIVIRIO.Mkt.AnalyseStock.ViewModel
             }
             Task.Factory.StartNew(() => SyncExportTimeLine(path)).ContinueWith(
                    t => this.DealVisibility(String.Format("{0}{1}", this.FindResource("Str_SuccessExport"), t.Exception == null ? "" : ":" + t.Exception.Message))
-                  , System.Threading.CancellationToken.None, TaskContinuationOptions.OnlyOnRanToCompletion, TaskScheduler.FromCurrentSynchronizationContext());
+                  , System.Threading.CancellationToken.None, TaskContinuationOptions.None, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         private void SyncExportTimeLine(string path)
@@ -1229,7 +1233,7 @@ namespace PRIVIRIO.Mkt.AnalyseStock.ViewModel
         {
             Task.Factory.StartNew(() => SyncExportFenbi2Excel(fileName)).ContinueWith(
                    t => this.DealVisibility(String.Format("{0}{1}", this.FindResource("Str_SuccessExport"), t.Exception == null ? "" : ":" + t.Exception.Message))
-                  , System.Threading.CancellationToken.None, TaskContinuationOptions.OnlyOnRanToCompletion, TaskScheduler.FromCurrentSynchronizationContext());
+                  , System.Threading.CancellationToken.None, TaskContinuationOptions.None, TaskScheduler.FromCurrentSynchronizationContext());
         }
         private void SyncExportFenbi2Excel(string fileName)
         {
