@@ -12,8 +12,8 @@ namespace Privirio.SpotSale.Pickup.View
     public partial class PQFundsDetail : Page
     {
         /// <summary>
-        /// Only the parameterless constructor assigns this, so it stays null when the page is built
-        /// around a caller-supplied view model.
+        /// Both constructors assign this; it stays null when a caller-supplied view model is not a
+        /// FundsDetailViewModel.
         /// </summary>
         readonly FundsDetailViewModel _CVm = null;
         public PQFundsDetail()
@@ -52,6 +52,7 @@ namespace Privirio.SpotSale.Pickup.View
             FormatterHelper.DisplayDatagrid(dgData.Columns, dgName, dgID);
             FormatterHelper.DisplayDatagrid(dgGatherOp.Columns, "HtZR3Nbpetky2UC1eSfkRwJKLcDR6Cdq3aDstkYMdQY=", T2FuncCons.QueryFundsDetail);
             FormatterHelper.DisplayDatagrid(dgGatherOpDate.Columns, "3/FnwajZ8QTalrt1YVmXLOHwy10xGIuZ", T2FuncCons.QueryFundsDetail);
+            _CVm = viewmModel as FundsDetailViewModel;
             DataContext = viewmModel;
         }
         /// <summary>
@@ -88,6 +89,7 @@ namespace Privirio.SpotSale.Pickup.View
         {
             // The start date is derived from the end date, so the end date must be set first. The
             // range runs from seven days ago to today at midnight.
+            if (_CVm == null) return;
             _CVm.EndDate = System.DateTime.Now.Date;
             _CVm.StartDate = _CVm.EndDate.AddDays(-7);
             _CVm.ProdCode = "";
