@@ -14,8 +14,8 @@ namespace Privirio.SpotSale.Pickup.View
     public partial class PgQueryHistoryOrder : Page
     {
         /// <summary>
-        /// Only the parameterless constructor assigns this, so it stays null when the page is built
-        /// around a caller-supplied view model.
+        /// Both constructors assign this. It stays null only when a caller-supplied view model is
+        /// of another type.
         /// </summary>
         readonly HistoryOrderViewModel _CVm = null;
         public PgQueryHistoryOrder()
@@ -101,6 +101,7 @@ namespace Privirio.SpotSale.Pickup.View
             FillContent();
             btnExportPDF.Visibility = System.Windows.Visibility.Hidden;
             FormatterHelper.DisplayDatagrid(dgData.Columns, dgName, dgID);
+            _CVm = viewmModel as HistoryOrderViewModel;
             FormatterHelper.DisplayDatagrid(dgGatherOp.Columns, "HtZR3Nbpetky2UC1eSfkRwJKLcDR6Cdq3aDstkYMdQY=", T2FuncCons.QueryHistoryOrder);
             FormatterHelper.DisplayDatagrid(dgGatherOpDate.Columns, "3/FnwajZ8QTalrt1YVmXLOHwy10xGIuZ", T2FuncCons.QueryHistoryOrder);
             DataContext = viewmModel;
@@ -139,6 +140,7 @@ namespace Privirio.SpotSale.Pickup.View
         {
             // The end date is set first because the start date is derived from it. It is today at
             // midnight, and the start is seven days earlier.
+            if (_CVm == null) return;
             _CVm.EndDate = System.DateTime.Now.Date;
             _CVm.StartDate = _CVm.EndDate.AddDays(-7);
             _CVm.ProdCode = "";
