@@ -178,7 +178,7 @@ namespace Privirio.SpotSale.Pickup.ViewModel
             this.Visloading = Visibility.Visible;
             // When the request fails to send, the callback never runs. The loading indicator must
             // be hidden here or it stays visible.
-            if (!T2Func.QueryHold("TradeType_stubtype_13|2|K", new OnReceivedDataTableDelegate(QueryAssetHoldCallback), 0))
+            if (!T2Func.QueryHold(tradeType, new OnReceivedDataTableDelegate(QueryAssetHoldCallback), 0))
             {
                 T2Helper.ChangeCMDDateTable(T2FuncCons.QueryHold, (DataTable)null);
                 this.LstHold = null;
