@@ -386,6 +386,8 @@ namespace Privirio.SpotSale.Pickup.ViewModel
             // A fresh result arrived, so both cached summaries are marked stale; the next switch
             // to either summary view rebuilds it from the new list instead of returning early.
             isLatest = false;
+            hasOpGather = false;
+            hasOpDateGather = false;
 
             // An empty or missing result clears the list, so the export and summary checks see
             // null rather than an old list.
