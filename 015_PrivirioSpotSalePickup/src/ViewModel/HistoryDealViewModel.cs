@@ -72,8 +72,7 @@ namespace Privirio.SpotSale.Pickup.ViewModel
         #region 数据汇总
 
         /// <summary>
-        /// Throws if no query has filled LstHistoryDeal yet, since GroupBy is called on it
-        /// directly.
+        /// Leaves the gathered list empty if no query has filled LstHistoryDeal yet.
         /// </summary>
         private void GatherByOp()
         {
@@ -83,6 +82,7 @@ namespace Privirio.SpotSale.Pickup.ViewModel
             VisGatherOpDate = Visibility.Collapsed;
 
             LstGatherCodeOp = new List<GatherCodeOpModel>();
+            if (null == LstHistoryDeal) return;
             // One row per distinct deal code, op code and operator; Amt sums price times quantity
             // per deal, e.g. 10 at 2.5 plus 4 at 3 gives Qty 14, Amt 37.
             foreach (var item in LstHistoryDeal.GroupBy(p => new
@@ -111,6 +111,7 @@ namespace Privirio.SpotSale.Pickup.ViewModel
             VisGatherOpDate = Visibility.Visible;
 
             LstGatherOpDate = new List<GatherOpDateModel>();
+            if (null == LstHistoryDeal) return;
             // Same totals as GatherByOp but also split by business date, so one operator on three
             // dates yields three rows.
             foreach (var item in LstHistoryDeal.GroupBy(p => new
