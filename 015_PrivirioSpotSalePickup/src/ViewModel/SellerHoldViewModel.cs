@@ -123,8 +123,7 @@ namespace Privirio.SpotSale.Pickup.ViewModel
             request[Pb4Sale.REQ_TYPE] = mode;
             TORREBEX.Communication.IT2ESBMessage esbmessage = MessengerBuilder.InitMessenger(esbSend, request);
             TORREBEX.Communication.IT2ESBMessage esbMsg = MessengerBuilder.DoSendAndReceiveMessenger(esbmessage);
-            // The rows are taken from the outgoing message esbSend, not from the reply; the reply
-            // supplies only the TOTAL count.
+            // The rows and the TOTAL count are both taken from the reply.
             CallbackHold(esbMsg as T2ESBMessage, esbSend.GetDataTable(0));
         }
 
@@ -149,7 +148,7 @@ namespace Privirio.SpotSale.Pickup.ViewModel
             int total = requestPart0_status["TOTAL"].ToString().ToInt();
 
             // A fresh query replaces the list instead of appending to it.
-            this.LstSellerHold = this.DealholdDt(dataTable, true);
+            this.LstSellerHold = this.DealholdDt(dt, true);
             this.TotalRecord = total;
             // The page number is derived from Rows; paging for the next request starts from this
             // value.
@@ -210,7 +209,7 @@ namespace Privirio.SpotSale.Pickup.ViewModel
             result = esbMsg.BusinessHashtable;
             DataTable dt = esbMsg.GetDataTable(0);
 
-            ObservableCollection<SellerHoldModel> oc = this.DealholdDt(dataTable, false);
+            ObservableCollection<SellerHoldModel> oc = this.DealholdDt(dt, false);
             // Beyond page 1 the new rows are appended to a new collection, which assigning raises
             // a property change. On page 1 they replace the list.
             this.LstSellerHold = this.CurPage > 1 ? new ObservableCollection<SellerHoldModel>(this.LstSellerHold.Concat(oc)) : oc;
