@@ -175,7 +175,7 @@ namespace Privirio.SpotSale.Pickup.ViewModel
             TodayDealSumModel sumDeal = new TodayDealSumModel();
             sumDeal.VOLSUM = totalVolume;
             sumDeal.PRICEAVG = totalVolume == 0 ? 0 : totalPrice / totalVolume;
-            LstSummery.Add(sumDeal);
+            ContextInvoke(() => LstSummery.Add(sumDeal));
 
             return lst;
         }
