@@ -341,16 +341,17 @@ namespace Privirio.SpotSale.Pickup.ViewModel
             if (_isSendCom)
             {
                 // Amend runs as two submits: the old order is revoked first, then a new order is
-                // placed with the amended values. The revoke result goes into result, but the
-                // entrust call overwrites it. So only the new order's outcome decides _result and
-                // the message. If the revoke fails, the new order is still sent.
-                T2Func.SubmitRevoke(_currentEntrust.TradeAccount, _currentEntrust.EntrustNo.ToString(), out result,
+                // placed with the amended values. The revoke result goes into result, and the
+                // entrust call overwrites it when it runs. If the revoke fails, no new order is
+                // sent and the revoke's outcome decides _result and the message.
+                _result = T2Func.SubmitRevoke(_currentEntrust.TradeAccount, _currentEntrust.EntrustNo.ToString(), out result,
                     _currentEntrust.ProdCode);
                 // The new order takes its account, direction and product from the change window,
                 // not from _currentEntrust. The values only the window holds are the ones that
                 // apply here.
-                _result = T2Func.SubmitEntrust(_changeWnd.Account, _changeWnd.GetProdCode(), _changeWnd.Amount,
-                    _changeWnd.Price, "3", "R", _changeWnd.EntrustBs, out result);
+                if (_result)
+                    _result = T2Func.SubmitEntrust(_changeWnd.Account, _changeWnd.GetProdCode(), _changeWnd.Amount,
+                        _changeWnd.Price, "3", "R", _changeWnd.EntrustBs, out result);
             }
             else
             {
