@@ -116,6 +116,7 @@ namespace Privirio.Trade.Query.View
             }
             catch (Exception ex)
             {
+                Toast.CloseBusyMessage();
                 Toast.Show("查询失败", "系统提示", 1);
                 LogHelper.PhaseBenchmarkEnd("查询超时，无返回报文");
             }
