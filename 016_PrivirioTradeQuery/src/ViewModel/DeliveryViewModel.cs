@@ -510,7 +510,7 @@ namespace Privirio.Trade.Query.ViewModel
                 // This path queries through the trade core and then reads the stored result tables
                 // by key. It is a separate route from the UserInfoApi call used when IsKeepAccount
                 // is false.
-                var res = COM.TradeCore.TradeCommand.ExecQuery(SelectAccount.StockHolderID, code, "07");
+                var res = COM.TradeCore.TradeCommand.ExecQuery(SelectAccount.StockHolderID, code, "12616");
 
                 if (!res.isSuccess)
                 {
@@ -537,10 +537,10 @@ namespace Privirio.Trade.Query.ViewModel
                 d1.delivery_unit = dt.Rows[0]["delivery_unit"].Str();
                 d1.reserve_amount = dt.Rows[0]["reserve_amount"].Str();
 
-                // The "12616" query runs after the "07" query, and the "S07" table is read after
+                // The "07" query runs after the "12616" query, and the "S07" table is read after
                 // it. Each step stops at the first failure, so later queries never run on a failed
                 // earlier one.
-                res = COM.TradeCore.TradeCommand.ExecQuery(SelectAccount.StockHolderID, code, "12616");
+                res = COM.TradeCore.TradeCommand.ExecQuery(SelectAccount.StockHolderID, code, "07");
 
                 if (!res.isSuccess)
                 {
