@@ -105,11 +105,10 @@ namespace Privirio.Trade.Query.ViewModel
                 else
                 {
                     // The second file name is built by inserting AssetExcelList before the
-                    // extension, e.g. "out.xls" becomes "out" + AssetExcelList + "xls". Only the
-                    // first two dot-separated parts are used, so a path with extra dots loses the
-                    // rest, and a name without a dot throws on strs[1].
-                    string[] strs = file.Split('.');
-                    tempFile = strs[0] + AssetExcelList + strs[1];
+                    // extension, e.g. "out.xls" becomes "out" + AssetExcelList + ".xls". A name
+                    // without an extension simply gets AssetExcelList appended.
+                    string ext = System.IO.Path.GetExtension(file);
+                    tempFile = file.Substring(0, file.Length - ext.Length) + AssetExcelList + ext;
                 }
                 // result is overwritten here, so when both lists are exported only the asset
                 // export message is returned.
