@@ -30,6 +30,8 @@ namespace Privirio.Trade.Query.ViewModel
         private RelayCommand<object> CmdExportPDF1;
         private UserCommand SearchCmd1;
         private Dictionary<String, String> OutMappingDic;
+        private String lastQueryProdCode = "";
+        private String lastQueryBuySell = "";
 
         /// <summary>
         /// HistoryDealViewModel
@@ -162,9 +164,9 @@ namespace Privirio.Trade.Query.ViewModel
             // page that follows the rows already shown.
             index += T2Data.OnceQueryAmount;
             Visloading = Visibility.Visible;
-            // Paging reuses the date range from the last full query. It does not reread the
-            // current date pickers.
-            if (!T2Func.QueryHistoryDeal(lastQueryStartDate, lastQueryEndDate, "", "", (HsPackMessage, MyDataTable) =>
+            // Paging reuses the date range and filters from the last full query. It does not
+            // reread the current date pickers or filters.
+            if (!T2Func.QueryHistoryDeal(lastQueryStartDate, lastQueryEndDate, lastQueryProdCode, lastQueryBuySell, (HsPackMessage, MyDataTable) =>
             {
                 T2Helper.ChangeCMDDateTable(T2FuncPara.QueryHistoryDeal, MyDataTable);
                 if (MyDataTable != null && MyDataTable.Rows.Count >= 1)
@@ -290,6 +292,8 @@ namespace Privirio.Trade.Query.ViewModel
                 strBuySell = SelectEntrustBs.EntrustBsID;
             }
 
+            lastQueryProdCode = ProdCode;
+            lastQueryBuySell = strBuySell;
             if (!T2Func.QueryHistoryDeal(strStartDate, strEndDate, ProdCode, strBuySell,
                 (hsPackMessage, MyDataTable) =>
                 {
