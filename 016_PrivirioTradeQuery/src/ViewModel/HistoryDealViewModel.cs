@@ -93,8 +93,8 @@ namespace Privirio.Trade.Query.ViewModel
                 return;
             }
 
-            // Unlike the first query, this request runs from _lastDate to the current time rather
-            // than to _endTime, and sends no PartyType.
+            // Like the first query, this request runs up to _endTime with the same PartyType, but
+            // starts from _lastDate.
             IT2ESBMessage esbmessage = new T2ESBMessage(TradeFunctionID.OP_HISTORY_DEALLIST)
                                        {
                                            Request =
@@ -103,9 +103,10 @@ namespace Privirio.Trade.Query.ViewModel
                                                {
                                                    Operator = LoginInfoSingle.OpCode,
                                                    StartDate = _lastDate,
-                                                   EndDate = DateTime.Now.ToString(DateTimeFormat),
+                                                   EndDate = _endTime.ToString(DateTimeFormat),
                                                    CurDateTime = DateTime.Now.ToString(DateTimeFormat),
                                                    PageSize = ViewModelConstant.PageSize.ToString(),
+                                                   PartyType = _partyType,
                                                    ContractNumberFrom = ViewModelConstant.PartyCodeF,
                                                    ContractNumberTo = ViewModelConstant.PartyCodeT
                                                }
@@ -143,9 +144,9 @@ namespace Privirio.Trade.Query.ViewModel
             }
             else
             {
-                // Adds to the running total here, whereas the first query assigns it. Each further
-                // page adds its reported count.
-                RecordCount += recordCount;
+                // Assigns the reported count, as the first query does, so no total from an earlier
+                // search remains.
+                RecordCount = recordCount;
                 _showDate = false;
             }
 
@@ -177,13 +178,12 @@ namespace Privirio.Trade.Query.ViewModel
         public override void RefreshCurrent()
         {
             // Totals are rebuilt from the rows already loaded, and only then is DataSource rebuilt
-            // from them. QueryData then clears both lists before choosing the view.
+            // from them. QueryData then clears both lists only in the list view.
             GatherByOpDate();
             GatherByOp();
             DataSource = new ObservableCollection<HistoryDealModel>(LstHistoryDeal);
-            // QueryData clears LstHistoryDeal, so in the summary views GatherByOp and
-            // GatherByOpDate run over an empty list there. The totals that show rows are the ones
-            // built just above.
+            // In the summary views QueryData keeps LstHistoryDeal, so GatherByOp and
+            // GatherByOpDate run over the loaded rows there.
             QueryData();
             firstPage();
         }
@@ -245,10 +245,10 @@ namespace Privirio.Trade.Query.ViewModel
             {
                 // Both lists are emptied before any new request, so no rows from the earlier
                 // search stay behind.
-                LstHistoryDeal.Clear();
-                DataSource.Clear();
                 if (HisoprtT2Menu.VisibilityStatus == Visibility.Visible)
                 {
+                    LstHistoryDeal.Clear();
+                    DataSource.Clear();
                     VisNormal = Visibility.Visible;
                     VisGatherOp = Visibility.Hidden;
                     VisGatherOpDate = Visibility.Hidden;
