@@ -36,6 +36,8 @@ namespace Privirio.Trade.Query.ViewModel
         private List<GatherCodeOpModel> _lstGatherCodeOp;
         private List<GatherOpDateModel> _lstGatherOpDate;
         private Dictionary<string, string> _prodFormatterDataDic;
+        private string _lastQueryProdCode = "";
+        private string _lastQueryEntrustBsId = "";
 
         /// <summary>
         /// 品种代码
@@ -170,10 +172,10 @@ namespace Privirio.Trade.Query.ViewModel
             // last full query, so further pages follow that query's date range.
             index += T2Data.OnceQueryAmount;
             Visloading = Visibility.Visible;
-            // Product and side go out as empty strings here, not as the current filter values. If
+            // Product and side go out as the values saved by the last full query. If
             // the request cannot be sent, the flags are reset so the screen leaves its loading
             // state.
-            if (!T2Func.QueryHistoryOrder(this.lastQueryStartDate, this.lastQueryEndDate, "", "", new OnReceivedDataTableDelegate(QueryMoreHistoryOrder_OnReceivedData), 10))
+            if (!T2Func.QueryHistoryOrder(this.lastQueryStartDate, this.lastQueryEndDate, _lastQueryProdCode, _lastQueryEntrustBsId, new OnReceivedDataTableDelegate(QueryMoreHistoryOrder_OnReceivedData), 10))
             {
                 isLast = false;
                 isMoreGetting = false;
@@ -299,6 +301,8 @@ namespace Privirio.Trade.Query.ViewModel
             {
                 entrustBsId = SelectEntrustBs.EntrustBsID;
             }
+            _lastQueryProdCode = _prodCode;
+            _lastQueryEntrustBsId = entrustBsId;
             // If the request cannot be sent, the list is cleared so no stale results stay on
             // screen.
             if (!T2Func.QueryHistoryOrder(startDate, endDate, _prodCode, entrustBsId, new OnReceivedDataTableDelegate(QueryHistoryOrderStyle2_OnReceivedData), 10))
