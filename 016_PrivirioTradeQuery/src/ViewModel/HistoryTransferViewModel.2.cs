@@ -191,6 +191,7 @@ namespace Privirio.Trade.Query.ViewModel
             if (!T2Func.QueryHistoryTransfer(lastQueryStartDate, lastQueryEndDate, new OnReceivedDataTableDelegate(CallbackMore), index))
             {
                 // After a failed send, isLast is false so another GetMore can be tried.
+                index -= T2Data.OnceQueryAmount;
                 isLast = false;
                 isMoreGetting = false;
                 Visloading = Visibility.Hidden;
