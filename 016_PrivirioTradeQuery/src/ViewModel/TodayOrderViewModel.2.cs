@@ -127,7 +127,7 @@ namespace Privirio.Trade.Query.ViewModel
                     }));
 
                 }
-            }, 0, s, _sOrderStatusStr))
+            }, this.index, s, _sOrderStatusStr))
             {
                 // A false return means the request was not sent at all. The flags are reset so the
                 // grid stops showing the loading indicator, and a later GetMore may try again.
@@ -449,7 +449,7 @@ namespace Privirio.Trade.Query.ViewModel
                  
                 // The arguments must match the placeholder order of strSP. A template with more
                 // placeholders than arguments makes string.Format throw.
-                string _sDialogText = string.Format(strSP, model.TradeAccount, model.OrderNo, model.StockCode, model.StockName, model.OrderPrice, model.OrderAmount);
+                string _sDialogText = string.Format(strSP, model.TradeAccount, model.OrderNo, model.StockCode, model.StockName, model.OrderPrice, model.OrderAmount, model.EntrustBs);
                 if (MessageBoxResult.Yes != HsMessageBox.Show(Application.Current.MainWindow, _sDialogText, PrivirioConfig.MsgInfo, MessageBoxButton.YesNo, MessageBoxImage.Asterisk, MessageBoxResult.Yes))
                 {
                     return false;
