@@ -178,7 +178,12 @@ namespace Privirio.Trade.Query.ViewModel
             // The summary is cleared and then refilled with one row per successful reply. On an
             // error or null table, the previous summary row stays.
             LstSummery.Clear();
+            _lstTodayEntrust.Clear();
             ObservableCollection<TodayOrderModel> items = DealDT(dataTable);
+            foreach (var item in items)
+            {
+                _lstTodayEntrust.Add(item);
+            }
             //计算合计
             LstSummery.Add(new TodayEntrustSumModel(items.Count));
             InfoMessage = string.Format("查询完毕，此次查到{0}条数据", items.Count);
