@@ -166,7 +166,7 @@ namespace Privirio.Trade.Query.ViewModelDelivery
         /// <param name="dataTable"></param>
         private void CallbackAllIntegral(IT2ESBMessage esbmsg, DataTable dataTable)
         {
-            T2Helper.ChangeCMDDateTable(Galriro.SpotSale.T2.T2FuncCons.QueryInfo, dataTable);
+            T2Helper.ChangeCMDDateTable(T2FuncCons.HangQueryAllIntegral, dataTable);
             // Only the first row is read. A missing column or an empty string leaves the previous
             // total unchanged.
             if (dataTable != null && dataTable.Rows.Count > 0)
