@@ -43,7 +43,7 @@ namespace Privirio.Trade.Query.ViewModelDelivery
         /// </summary>
         internal bool Export2Excel(string dgvName, string file, out string result)
         {
-            return ExcelHelper.GetExprotLst(Privirio.Trade.HangT2.T2FuncCons.HangQueryDeliveryRecord, dgvName, lstDelivery, file, out result);
+            return ExcelHelper.GetExprotLst(Galriro.SpotSale.T2.T2FuncCons.QueryHold, dgvName, lstDelivery, file, out result);
         }
 
         /// <summary>
