@@ -134,12 +134,12 @@ namespace Privirio.Trade.Query.ViewModelDelivery
 
         internal bool Export2Excel(string dgvName, string file, out string result)
         {
-            return ExcelHelper.GetExprotLst(T2FuncCons.HangQueryDeliveryRecord, dgvName, LstDelivery, file, out result);
+            return ExcelHelper.GetExprotLst(T2FuncCons.QueryHoldType, dgvName, LstDelivery, file, out result);
         }
 
         public override bool Export2Excel(string file, out string result)
         {
-            return ExcelHelper.GetExprotLst(T2FuncCons.HangQueryDeliveryRecord, "dgvHangDeliveryQuery", LstDelivery, file, out result);
+            return ExcelHelper.GetExprotLst(T2FuncCons.QueryHoldType, "dgvHangHoldRT", LstDelivery, file, out result);
         }
         public string GetUseFor()
         {
