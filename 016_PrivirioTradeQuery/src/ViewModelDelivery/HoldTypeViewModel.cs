@@ -176,7 +176,7 @@ namespace Privirio.Trade.Query.ViewModelDelivery
             // is only touched in OnDealCompleted.
             Task<ObservableCollection<HoldTypeModel>> t = Task.Factory.StartNew(() =>
             {
-                return DealDt(dataTable);
+                return DealDt(dataTable, false);
             });
             // ContinueWith is given no scheduler here, so the continuation also runs on the thread
             // pool, not the UI thread.
