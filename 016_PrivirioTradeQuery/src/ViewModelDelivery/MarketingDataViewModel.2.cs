@@ -127,12 +127,12 @@ namespace Privirio.Trade.Query.ViewModelDelivery
 
         internal bool Export2Excel(string dgvName, string file, out string result)
         {
-            return ExcelHelper.GetExprotLst(T2FuncCons.HangQueryDeliveryRecord, dgvName, LstDelivery, file, out result);
+            return ExcelHelper.GetExprotLst(T2FuncCons.HangQueryMarketingData, dgvName, LstDelivery, file, out result);
         }
 
         public override bool Export2Excel(string file, out string result)
         {
-            return ExcelHelper.GetExprotLst(T2FuncCons.HangQueryDeliveryRecord, "dgvHangDeliveryQuery", LstDelivery, file, out result);
+            return ExcelHelper.GetExprotLst(T2FuncCons.HangQueryMarketingData, "dgvHangQueryMarketingData", LstDelivery, file, out result);
         }
         public string GetUseFor()
         {
