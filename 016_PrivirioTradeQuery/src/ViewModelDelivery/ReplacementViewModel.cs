@@ -128,6 +128,11 @@ namespace Privirio.Trade.Query.ViewModelDelivery
             {
                 selectAccount = value;
                 OnPropertyChanged(() => SelectAccount);
+                if (selectAccount != null && !string.IsNullOrEmpty(stockCode))
+                {
+                    HoldAmount = 0;
+                    GetDeliveryAmount(stockCode);
+                }
             }
         }
         public List<TradeAccountModel> TradeAccount
@@ -327,9 +332,8 @@ namespace Privirio.Trade.Query.ViewModelDelivery
                 result = "请选择你操作的账号！";
                 return false;
             }
-            // A quantity of zero is reported as empty. Negative multiples of 1000 pass these
-            // checks.
-            if (EntrustAmount==0.000m)
+            // A quantity of zero or less is reported as empty.
+            if (EntrustAmount<=0.000m)
             {
                 result = "交割数量不能为空";
                 return false;
@@ -380,6 +384,7 @@ namespace Privirio.Trade.Query.ViewModelDelivery
 
         private void CallbackAmount(IT2ESBMessage esbmsg, System.Data.DataTable dataTable)
         {
+            HoldAmount = 0;
             foreach (var item in dataTable.Rows)
             {
                 // Only the first row is read, and column 1 of it is taken as the holding. The cast
