@@ -331,8 +331,7 @@ namespace Privirio.Continuous.Query
         /// <param name="dt"></param>
         private ObservableCollection<AssetModel> DealAssetDt(DataTable dt)
         {
-            // Any exception stops the whole loop. The rows parsed before it are still returned,
-            // and later rows are dropped.
+            // Any exception stops the whole loop, and no rows are returned.
             ObservableCollection<AssetModel> lstAsset = new ObservableCollection<AssetModel>();
 
             try
@@ -461,6 +460,7 @@ namespace Privirio.Continuous.Query
             catch (Exception ex)
             {
                 FundQueryViewModelBase.EnLog("DealAssetDt", "Stack:" + ex + "" + ex.StackTrace + "======" + ex.Message);
+                return null;
             }
 
             return lstAsset;
@@ -591,7 +591,7 @@ namespace Privirio.Continuous.Query
 
         private string GetPropertyValue(AssetModel model, string propertyName, string displayFormat)
         {
-            object value = model.GetPropertyValue(propertyName);
+            object value = null == model ? null : model.GetPropertyValue(propertyName);
 
             // A property with no value shows as an empty string.
             if (null != value)
