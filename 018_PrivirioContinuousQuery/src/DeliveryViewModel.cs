@@ -20,8 +20,7 @@ namespace Privirio.Continuous.Query
 		private Dictionary<string, string> dic;
 
 		/// <summary>
-		/// The contract number is bound only when the parameters are first created; a later change
-		/// of contract reuses the old value.
+		/// The contract number is re-read on every call, so a later change of contract is used.
 		/// </summary>
 		protected override void Query(object obj)
 		{
@@ -30,9 +29,10 @@ namespace Privirio.Continuous.Query
 				base.QueryParam = new Param();
 				base.QueryParam.IsLogEsb = false;
 				base.QueryParam.IsLogSql = false;
-				base.QueryParam.AddParam(VarConvert.Var2StrEmp(UserControlBase.ContractNo, ""));
 				base.QueryParam.QueryNameCode = "Query_DeliveryDetail_Privirio.Continuous.Query";
 			}
+			base.QueryParam.ClearParam();
+			base.QueryParam.AddParam(VarConvert.Var2StrEmp(UserControlBase.ContractNo, ""));
 			DataAccess.GetInstance().Query(base.QueryParam, new DataResponsedCallback(this.Callback));
 		}
 
