@@ -475,10 +475,9 @@ namespace Privirio.Continuous.Query
                 {
                     LockedHoldModel.TradeDir = "--";
                 }
-                // Unlike the hold list, the amount here is the raw H_NUM text with the unit
-                // appended and no scaling. For example, "12" becomes "12" followed by the unit
-                // string.
-                LockedHoldModel.HoldAmount = dataRow["H_NUM"].ToString() + this.GetUnitString(LockedHoldModel.GoodsCode);
+                // As in the hold list, H_NUM is scaled by the variety's unit amount and rounded,
+                // then the unit string is appended.
+                LockedHoldModel.HoldAmount = decimal.Round(dataRow["H_NUM"].ToString().ToDecimal() * this.GetUnitAmount(LockedHoldModel.GoodsCode), Define.HoldAmountDecimals).ToString() + this.GetUnitString(LockedHoldModel.GoodsCode);
                 if(this.dicHold.ContainsKey(dataRow["H_BACK4"].ToString()))
                 {
                     LockedHoldModel.HoldHedge = this.dicHold[dataRow["H_BACK4"].ToString()];
