@@ -152,10 +152,12 @@ namespace Privirio.Continuous.Query
             }
             catch (Exception ex)
             {
-                // Any failure is only logged, with no message shown to the user.
+                // Any failure is logged and shown to the user, and the dialog stays open.
                 UcfContext.LogInfo("平仓按钮异常日志：" + ex.Message);
+                HsMessageBox.Show("平仓委托失败：" + ex.Message);
+                return;
             }
-            // The dialog closes after a submission or an exception, but a failed price or amount
+            // The dialog closes after a submission, but an exception or a failed price or amount
             // check returns before this, leaving it open for correction.
             Close();
         }
