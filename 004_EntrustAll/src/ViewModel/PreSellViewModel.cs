@@ -72,6 +72,11 @@ namespace EntrustAll.ViewModel
                     }
                     MsgHelper.ShowMsg(string.Format("{0}\r\n{1}", sMsg,result));
                 }
+                else if (isOK)
+                {
+                    model.PreEntrustFlag = true;
+                    RefreshCurrent();
+                }
                 // Clearing the input and dropping the busy overlay happen whether the request
                 // succeeded or failed.
                 ClearData();
