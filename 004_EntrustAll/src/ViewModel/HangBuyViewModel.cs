@@ -455,7 +455,8 @@ namespace EntrustAll.ViewModel
                 DownPrice = 0;
                 minAmount = 0;
                 StockName = string.Empty;
-                StockName = Database.QuoteStock.ProdName;
+                if (Database.QuoteStock != null)
+                    StockName = Database.QuoteStock.ProdName;
                 return;
             }
 
