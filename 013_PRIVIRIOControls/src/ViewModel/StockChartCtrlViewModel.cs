@@ -46,15 +46,22 @@ namespace PRIVIRIO.Controls.ViewModel
             this.GetKLineData(klineType, stock.ProductCode, stock.MarketNoType, stock.ProductName, picCount);
         }
 
+        private int lastRequest;
+
         /// <summary>
         /// Loads the latest K-line bars of the period from the quote server into KLineData and
         /// raises initialComplete.
         /// </summary>
         public void GetKLineData(Peroid klineType, string prodCode, string hqTypeCode, string prodName, AnalyseMultePic picCount)
         {
+            int request = System.Threading.Interlocked.Increment(ref lastRequest);
             int marketNo;
             H5CommonData.MicMarketNoDic.TryGetValue(H5CommonData.FormatMicString(hqTypeCode), out marketNo);
-            KLineData = H5ServiceCaller.GetKline(marketNo, prodCode, klineType, Kmode.direct, KLineCount, SearchDirection.BACK);
+            var data = H5ServiceCaller.GetKline(marketNo, prodCode, klineType, Kmode.direct, KLineCount, SearchDirection.BACK);
+            // A fetch that a later product's fetch has overtaken is dropped.
+            if (request != lastRequest)
+                return;
+            KLineData = data;
             initialComplete?.Invoke(KLineData == null ? 0 : 1);
         }
     }
