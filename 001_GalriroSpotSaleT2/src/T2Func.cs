@@ -134,18 +134,18 @@ namespace Galriro.SpotSale.T2
         /// <summary>
         /// 查询历史成交 (按商品、买卖方向; queryType 同查询历史委托)
         /// </summary>
-        public static bool QueryHistoryDeal(string startDate, string endDate, string prodCode, string entrustBs, OnReceivedDataTableDelegate callback, int queryType)
+        public static bool QueryHistoryDeal(string startDate, string endDate, string prodCode, string entrustBs, OnReceivedDataTableDelegate callback, int queryType, int postionInt = 0)
         {
-            return Query(T2FuncCons.QueryHistoryDeal, "查询历史成交", callback, 0,
+            return Query(T2FuncCons.QueryHistoryDeal, "查询历史成交", callback, postionInt,
                 "begin_date", startDate, "end_date", endDate, "prod_code", prodCode, "entrust_bs", entrustBs, "query_type", queryType);
         }
 
         /// <summary>
         /// 查询历史委托
         /// </summary>
-        public static bool QueryHistoryOrder(string startDate, string endDate, string prodCode, string entrustBs, OnReceivedDataTableDelegate callback, int queryType)
+        public static bool QueryHistoryOrder(string startDate, string endDate, string prodCode, string entrustBs, OnReceivedDataTableDelegate callback, int queryType, int postionInt = 0)
         {
-            return Send(T2FuncCons.QueryHistoryOrder, "查询历史委托", callback, "fund_account", GlobalData.Account,
+            return Query(T2FuncCons.QueryHistoryOrder, "查询历史委托", callback, postionInt,
                 "begin_date", startDate, "end_date", endDate, "prod_code", prodCode, "entrust_bs", entrustBs, "query_type", queryType);
         }
 

@@ -207,8 +207,9 @@ namespace Privirio.Trade.Query.ViewModel
                 }
             }
 
-          , 10))
+          , 10, index))
             {
+                index -= T2Data.OnceQueryAmount;
                 isLast = false;
                 isMoreGetting = false;
                 Visloading = Visibility.Collapsed;

@@ -175,8 +175,9 @@ namespace Privirio.Trade.Query.ViewModel
             // Product and side go out as the values saved by the last full query. If
             // the request cannot be sent, the flags are reset so the screen leaves its loading
             // state.
-            if (!T2Func.QueryHistoryOrder(this.lastQueryStartDate, this.lastQueryEndDate, _lastQueryProdCode, _lastQueryEntrustBsId, new OnReceivedDataTableDelegate(QueryMoreHistoryOrder_OnReceivedData), 10))
+            if (!T2Func.QueryHistoryOrder(this.lastQueryStartDate, this.lastQueryEndDate, _lastQueryProdCode, _lastQueryEntrustBsId, new OnReceivedDataTableDelegate(QueryMoreHistoryOrder_OnReceivedData), 10, index))
             {
+                index -= T2Data.OnceQueryAmount;
                 isLast = false;
                 isMoreGetting = false;
                 Visloading = Visibility.Collapsed;
