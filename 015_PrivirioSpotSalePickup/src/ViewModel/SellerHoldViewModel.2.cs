@@ -172,6 +172,7 @@ namespace Privirio.SpotSale.Pickup.ViewModel
             Visloading = Visibility.Visible;
             if (!T2Func.QuerySellerHold("26", CallbackMoreHold, index))
             {
+                index -= T2Data.OnceQueryAmount;
                 isLast = false;
                 isMoreGetting = false;
                 Visloading = Visibility.Collapsed;

@@ -209,6 +209,7 @@ namespace Privirio.Trade.Query.ViewModel
             if (!T2Func.QueryHold(ClientPublic.LoginAccount, GetMoreResultDelegate, index))
             {
                 // A failed request marks paging as not finished so GetMore can be tried again.
+                index -= T2Data.OnceQueryAmount;
                 isLast = false;
                 isMoreGetting = false;
                 Visloading = Visibility.Collapsed;

@@ -141,6 +141,7 @@ namespace Privirio.Trade.Query.ViewModel
             // A request that cannot be sent gets no callback, so the loading state is undone here.
             if (!T2Func.QueryTodayDeal(T2_Callback, index, BS))
             {
+                index -= T2Data.OnceQueryAmount;
                 isLast = false;
                 isMoreGetting = false;
                 Visloading = Visibility.Collapsed;

@@ -131,6 +131,7 @@ namespace Privirio.Trade.Query.ViewModel
             {
                 // A false return means the request was not sent at all. The flags are reset so the
                 // grid stops showing the loading indicator, and a later GetMore may try again.
+                this.index -= T2Data.OnceQueryAmount;
                 this.isLast = false;
                 this.isMoreGetting = false;
                 this.Visloading = Visibility.Collapsed;

@@ -46,12 +46,13 @@ namespace Privirio.Trade.Query.ViewModel
             // OnceQueryAmount, then twice that.
             index += T2Data.OnceQueryAmount;
             this.Visloading = Visibility.Visible;
-            // When the request cannot be sent, the loading state is undone at once; index keeps
-            // its advanced value until the next refresh sets it to 0.
+            // When the request cannot be sent, the loading state is undone at once and index
+            // goes back one page, so the next GetMore asks for the same rows.
             if (!T2Func.QueryTransfer(
                 new OnReceivedDataTableDelegate(queryMore_OnReceivedDataTable),
                 this.index))
             {
+                this.index -= T2Data.OnceQueryAmount;
                 this.isLast = false;
                 this.isMoreGetting = false;
                 this.Visloading = Visibility.Hidden;
