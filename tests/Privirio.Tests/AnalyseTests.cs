@@ -1,3 +1,4 @@
+using System.Collections.ObjectModel;
 using System.Linq;
 using COM.Model;
 using DB.Database;
@@ -25,6 +26,18 @@ namespace Privirio.Tests
             Assert.Equal(rows.Select(r => r.Price).OrderByDescending(p => p).Distinct(), rows.Select(r => r.Price));
             Assert.Equal(vm.AllAmount, rows.Sum(r => r.Quantity));
             Assert.All(rows, r => Assert.True(r.Ratio >= 10));
+        }
+
+        [Fact]
+        public void PriceVolumeRatiosAreScaledToTheLargestVolume()
+        {
+            System.Func<string, string, TransactionInfo> tick = (price, quantity) => new TransactionInfo { Price = price, Quantity = quantity };
+            var vm = new SepratePriceViewModel { AllTransactions = new ObservableCollection<TransactionInfo> { tick("10.20", "100"), tick("10.10", "400") } };
+            Assert.Equal(new[] { 25m, 100m }, vm.TransactionConvertToSepratePrice().Select(r => r.Ratio));
+
+            // a top price with no volume takes the floor, not a division by zero
+            vm.AllTransactions = new ObservableCollection<TransactionInfo> { tick("10.20", "0"), tick("10.10", "50") };
+            Assert.Equal(new[] { 10m, 100m }, vm.TransactionConvertToSepratePrice().Select(r => r.Ratio));
         }
 
         /// <summary>Takes what the tick list's view model sends to the registered views.</summary>

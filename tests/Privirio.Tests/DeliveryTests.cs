@@ -57,6 +57,8 @@ namespace Privirio.Tests
             Assert.Empty(Ask(cb => Galriro.SpotSale.T2.T2Func.QueryHistoryDeal("20240101", "20240131", "600001", "2", cb, 10)).Rows);
             Assert.Empty(Ask(cb => Galriro.SpotSale.T2.T2Func.QueryHistoryDeal("20240101", "20240131", "600002", "", cb, 10)).Rows);
             Assert.Empty(Ask(cb => Galriro.SpotSale.T2.T2Func.QueryHistoryDeal("20240103", "20240131", "600001", "", cb, 10)).Rows);
+            // the next page (GetMore's offset) starts after the one deal
+            Assert.Empty(Ask(cb => Galriro.SpotSale.T2.T2Func.QueryHistoryDeal("20240101", "20240131", "600001", "1", cb, 10, 1)).Rows);
         }
 
         /// <summary>016's history orders (HistoryOrderViewModel holds WPF types) of a month, under the names the page reads, the price in hundredths.</summary>
@@ -70,6 +72,7 @@ namespace Privirio.Tests
                 text(T2FieldName.ESTOREDATE), text(T2FieldName.BSType), text(T2FieldName.ESTORESTATUS)));
             Assert.Equal((950m, 1000, 1000), (FormatterHelper.GetColDecimalValue(orders, order, T2FieldName.ESTOREPRICE),
                 FormatterHelper.GetColIntValue(orders, order, T2FieldName.ESTORETOTALQUANTITY, 1), FormatterHelper.GetColIntValue(orders, order, T2FieldName.ORDERQUANTITY)));
+            Assert.Empty(Ask(cb => Galriro.SpotSale.T2.T2Func.QueryHistoryOrder("20240101", "20240131", "", "", cb, 10, 1)).Rows);
         }
 
         private static DataTable Ask(System.Func<OnReceivedDataTableDelegate, bool> send)

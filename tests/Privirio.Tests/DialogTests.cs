@@ -27,7 +27,7 @@ namespace Privirio.Tests
         public void OrderSettingsSavedAreReadBackFromTheSettingsFile()
         {
             XmlGrobal.OrdRansactPath = Path.Combine(Path.GetTempPath(), "DialogTests-OrdRansact.xml");
-            var settings = new SysSetViewModel { IsShowNotice = true };
+            var settings = new SysSetViewModel { IsShowNotice = true, IsAdd2HqAfterEntrustOkOfContinuous = true };
             settings.SaveOrdRansact();
             settings.SaveToXml();
 
@@ -35,6 +35,7 @@ namespace Privirio.Tests
             new SysSetViewModel();
 
             Assert.True(SysSetViewModel.isShowNotice);
+            Assert.True(new SysSetViewModel().IsAdd2HqAfterEntrustOkOfContinuous);
             Assert.Contains("Contnuous_IsShowNotice", File.ReadAllText(XmlGrobal.OrdRansactPath));
         }
     }

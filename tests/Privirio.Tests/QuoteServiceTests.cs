@@ -93,6 +93,23 @@ namespace Privirio.Tests
             Assert.Equal(after, count);
         }
 
+        /// <summary>An overwrite follows every code it names: one already followed and two new ones.</summary>
+        [Fact]
+        public void OverwrittenSubscriptionFollowsEachCodeItNames()
+        {
+            var seen = new System.Collections.Concurrent.ConcurrentDictionary<string, int>();
+            System.Action<SpotData> callback = d => seen.AddOrUpdate(d.ProdCode, 1, (code, n) => n + 1);
+            QuoteService.OverSpotSubList(new List<SpotSecu> { new SpotSecu("600001", "XCSM") }, callback);
+            Assert.True(SpinWait.SpinUntil(() => seen.ContainsKey("600001"), 5000));
+
+            var secus = new List<SpotSecu> { new SpotSecu("600001", "XCSM"), new SpotSecu("600002", "XCSM"), new SpotSecu("600003", "XCSM") };
+            QuoteService.OverSpotSubList(secus, callback);
+            Thread.Sleep(300);
+            seen.Clear();
+            Assert.True(SpinWait.SpinUntil(() => seen.Count == 3 && seen.Values.All(n => n >= 3), 5000), string.Join(",", seen));
+            QuoteService.CancelSpotSubList(secus, callback);
+        }
+
         [Fact]
         public void KlinesAndTrendsComeInTimeOrderForThePeriodAsked()
         {

@@ -88,7 +88,8 @@ namespace Privirio.Tests
         }
 
         /// <summary>A code with two resting bids and no offer: its quote carries those levels only, and the five levels
-        /// fill from it, bids bottom up, each with its amount in shares and its gap to the better level.</summary>
+        /// fill from it, bids bottom up (the best bid is the bottom row), each with its amount in shares and its gap to
+        /// the better level.</summary>
         [Fact]
         public void FiveLevelsOfACodeWithRestingBidsFill()
         {
@@ -105,6 +106,12 @@ namespace Privirio.Tests
             Assert.Equal((299m, 298m, 0m, 0m), (five.BuyPostion[4].Price, five.BuyPostion[3].Price, five.BuyPostion[2].Price, five.SellPostion[0].Price));
             Assert.Equal((100m, 200m, 1m / 298m), (five.BuyPostion[4].BusinessAmount, five.BuyPostion[3].BusinessAmount, five.BuyPostion[3].Pressure));
             Assert.Equal(quote.vol, five.BusinessAmount);
+            Assert.Equal(299m, five.GetBuyOnePrice());
+
+            // a quote with no bids left clears the bid rows
+            quote.bidInfos.Clear();
+            five.UpdataUI(quote, 100m);
+            Assert.Equal((0m, 0m), (five.BuyPostion[4].Price, five.BuyPostion[3].Price));
         }
     }
 }
