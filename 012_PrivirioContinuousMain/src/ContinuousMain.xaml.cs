@@ -261,7 +261,7 @@ namespace Privirio.Continuous.Main
             {               
 
                 string strMenus;
-                //CHANGED713:报价交易放在公共组件当中
+                //报价交易放在公共组件当中
                 if (path.Split('|')[1].Equals("Privirio.ThirdParty.ShareQuote.PgShareQuote"))
                 {
                     // For the shared quote page, the DLL file name comes from client resources

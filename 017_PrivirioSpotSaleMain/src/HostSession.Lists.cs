@@ -80,11 +80,11 @@ namespace Privirio.SpotSale.Main
             DataTable goods = T2Operate.SyncSendT2(QueryGoodsInfo, "商品信息查询", new List<string> { "user_id" }, new List<object> { userId }, ref ex, ref msg);
             if (goods == null)
                 return false;
-            var list = goods.Rows.Cast<DataRow>().ToList();
-            GlobalData.goodInfoList = list.Select(g => new GoodsInfo { GoodsCode = g["prod_code"].ToString(), MinimumSpread = Dec(g, "price_step") }).ToList();
+            var goodsRows = goods.Rows.Cast<DataRow>().ToList();
+            GlobalData.goodInfoList = goodsRows.Select(g => new GoodsInfo { GoodsCode = g["prod_code"].ToString(), MinimumSpread = Dec(g, "price_step") }).ToList();
             List<T2StockInfo> stocks = SnapShotCaches.Instance.T2StockInfoList;
             stocks.Clear();
-            stocks.AddRange(list.Select(g => new T2StockInfo
+            stocks.AddRange(goodsRows.Select(g => new T2StockInfo
             {
                 StockCode = g["prod_code"].ToString(),
                 StockName = g["prod_name"].ToString(),

@@ -27,8 +27,7 @@ namespace Privirio.SpotSale.Main
             txtStatus.Text = "正在登录…";
             string err = await Task.Run(() =>
             {
-                string msg;
-                return HostSession.Login(user, pwd, out msg) && HostSession.StartQuote(out msg) ? null : msg;
+                return HostSession.Login(user, pwd, out string msg) && HostSession.StartQuote(out msg) ? null : msg;
             });
             bool ok = err == null;
             txtStatus.Text = ok ? "已登录: " + user + "  现货账户 " + HostSession.SpotAccount + "  连续交易账户 " + HostSession.ContinuousAccount : err;
@@ -40,7 +39,7 @@ namespace Privirio.SpotSale.Main
             }
         }
 
-        /// <summary>放入构建中已有的交易插件面板 (现货 SpotSaleMain), 接上宿主调用</summary>
+        /// <summary>放入交易插件面板 (现货, 挂牌交易, 行情分析, 连续交易), 接上宿主调用</summary>
         private void AddPanels()
         {
             spot = new SpotSaleMain();

@@ -11,12 +11,12 @@ namespace Privirio.Tests
     [Collection("quote")]
     public class WatchlistTests
     {
-        private static Stock S(string code) => Database.AllStockList.Single(s => s.StockCode == code);
+        private static Stock StockOf(string code) => Database.AllStockList.Single(s => s.StockCode == code);
 
         /// <summary>Fills the group through the view model: its codes exported to a file and imported into it.</summary>
         private static CustomSelViewModel Group(string name, params string[] codes)
         {
-            var vm = new CustomSelViewModel { CurListBoxItem = name, CurOptionalStockList = new ObservableCollection<Stock>(codes.Select(S)) };
+            var vm = new CustomSelViewModel { CurListBoxItem = name, CurOptionalStockList = new ObservableCollection<Stock>(codes.Select(StockOf)) };
             string file = Path.Combine(Path.GetTempPath(), "watchlist_" + Guid.NewGuid().ToString("N") + ".xls");
             vm.Export(file, vm.GetSelStock());
             vm.BoundIn(file, 1);
@@ -29,7 +29,7 @@ namespace Privirio.Tests
         {
             var vm = Group("自选甲", "600001", "600002", "700001");
             Assert.Equal(new[] { "600001", "600002", "700001" }, vm.CurOptionalStockList.Select(s => s.StockCode).OrderBy(c => c));
-            vm.DelStock(S("600001"));
+            vm.DelStock(StockOf("600001"));
             Assert.Equal(new[] { "600002", "700001" }, Database.OptionStockList["自选甲"].Select(s => s.StockCode));
         }
 

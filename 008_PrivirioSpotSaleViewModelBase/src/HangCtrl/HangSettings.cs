@@ -3,10 +3,10 @@ using COM.XmlOperate;
 namespace Privirio.Trade.HangCtrl
 {
     /// <summary>
-    /// Order-screen settings of the listed-goods (hang) trade that the spot-sale pages read
-    /// (written here, the lowest part its users all see). The listing screens' order settings are
-    /// kept in the "Hang" section of the order settings (XmlGrobal.OrdRansact, which the settings
-    /// window writes); a flag not set there takes its default.
+    /// Order-screen settings of the listed-goods (hang) trade that the spot-sale pages read. The
+    /// listing screens' order settings are kept in the "Hang" section of the order settings
+    /// (XmlGrobal.OrdRansact, which the settings window writes); a flag not set there takes its
+    /// default.
     /// </summary>
     public static partial class HangSettings
     {

@@ -154,8 +154,8 @@ namespace TORREBEX.WPF.WebBrowser
 
         public object InvokeScript(string function, object[] args)
         {
-            string list = string.Join(",", args.Select(a => "\"" + Convert.ToString(a).Replace("\\", "\\\\").Replace("\"", "\\\"") + "\""));
-            owner.EvaluateScript(function + "(" + list + ");", false);
+            string quotedArgs = string.Join(",", args.Select(a => "\"" + Convert.ToString(a).Replace("\\", "\\\\").Replace("\"", "\\\"") + "\""));
+            owner.EvaluateScript(function + "(" + quotedArgs + ");", false);
             return null;
         }
     }
