@@ -1966,8 +1966,7 @@ namespace Alnonex.Service.H5Sdk
                                 temp[stockCode].GetInvocationList().Length == 0)
                             {
                                 CancelTrans(dicSession, new SpotSecu(stockCode, dicSession));
-                                Action<SpotData> temp2;
-                                temp.TryRemove(stockCode, out temp2);
+                                temp.TryRemove(stockCode, out _);
                             }
                         }
                     }
@@ -2040,17 +2039,17 @@ namespace Alnonex.Service.H5Sdk
                     decimal balance = (decimal)(long)temp.GetItem(8504).GetInt64();
                     trend.businessBalance = balance - beforeBalance;
                     beforeBalance = balance;
-                    decimal b2 = Convert.ToDecimal(temp.GetItem(387).GetInt64());
+                    decimal totalAmount = Convert.ToDecimal(temp.GetItem(387).GetInt64());
                     // Volume is also cumulative and differenced the same way, starting from 0.
-                    trend.businessAmount = b2 - before;
+                    trend.businessAmount = totalAmount - before;
 
                     if (before == -1 & isExist)
                     {
-                        before = b2;
+                        before = totalAmount;
                     }
                     else
                     {
-                        before = b2;
+                        before = totalAmount;
                         result.Add(trend);
                     }
                 }
@@ -2118,9 +2117,9 @@ namespace Alnonex.Service.H5Sdk
                     decimal balance = (decimal)(long)temp.GetItem(8504).GetInt64();
                     b.businessBalance = balance - beforeBalance;
                     beforeBalance = balance;
-                    decimal b2 = Convert.ToDecimal(temp.GetItem(387).GetInt64());
-                    b.businessAmount = b2 - before;
-                    before = b2;
+                    decimal totalAmount = Convert.ToDecimal(temp.GetItem(387).GetInt64());
+                    b.businessAmount = totalAmount - before;
+                    before = totalAmount;
                     result.Add(b);
                 }
                 // Request and reply are disposed only when the trend group is present.
@@ -2592,8 +2591,7 @@ namespace Alnonex.Service.H5Sdk
                                 temp[stockCode].GetInvocationList().Length == 0)
                             {
                                 CancelSubscribe(dicSession, new List<SpotSecu> { new SpotSecu(stockCode, dicSession) });
-                                Action<SpotData> temp2;
-                                temp.TryRemove(stockCode, out temp2);
+                                temp.TryRemove(stockCode, out _);
                             }
                         }
                     }
@@ -2813,7 +2811,7 @@ namespace Alnonex.Service.H5Sdk
             SpotData result = new SpotData();
             try
             {
-                string str1 = "";
+                string issueDate = "";
                 // Item 72 is the lot size. 0 becomes 1 so the volume divisions below cannot divide
                 // by zero.
                 result.sharesPerHand = Convert.ToInt32(record.GetItem(72).GetInt32());
@@ -2980,10 +2978,10 @@ namespace Alnonex.Service.H5Sdk
                     Stock stock = Database.AllStockList.FirstOrDefault(q => q.ProdCode == result.ProdCode);
                     if (stock != null)
                     {
-                        str1 = stock.Issue_Date;
+                        issueDate = stock.Issue_Date;
                         // On listing day there is no previous close, so preClose is set to 0.
                         // realPreClose keeps the value from the server.
-                        if (market.MarketDate.ToString() == str1)
+                        if (market.MarketDate.ToString() == issueDate)
                         {
                             result.preClose = 0;
                             //初始化未完成前 涨停跌停都为0

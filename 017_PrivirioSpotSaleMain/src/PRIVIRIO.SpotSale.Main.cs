@@ -145,30 +145,30 @@ namespace Privirio.SpotSale.Main
         {
             for (int i = 0; i < menus.Count; i++)
             {
-                var item1 = menus[i];
-                var bitmap1 = new BitmapImage();
-                bitmap1.BeginInit();
-                bitmap1.UriSource = new Uri(ConstValues.THEME_PATH + item1.ICONPATH_SELECTED);
-                bitmap1.EndInit();
-                btns[i].Content = item1.NAME;
-                btns[i].Tag = item1.ID.ToString();
-                var t = item1.ID;
+                var menuInfo = menus[i];
+                var icon = new BitmapImage();
+                icon.BeginInit();
+                icon.UriSource = new Uri(ConstValues.THEME_PATH + menuInfo.ICONPATH_SELECTED);
+                icon.EndInit();
+                btns[i].Content = menuInfo.NAME;
+                btns[i].Tag = menuInfo.ID.ToString();
+                var menuId = menuInfo.ID;
                 PrivirioImage image = new PrivirioImage()
                 {
                     Margin = new Thickness(-2,3,-2,3),
                     Stretch = Stretch.Fill,
                     Width = 13,
                     Height = 13,
-                    Source = bitmap1
+                    Source = icon
                 };
                 // Menu id 2 gets a 26×26 icon with a caption in a horizontal panel. Id 100 keeps
                 // its text name, and every other id shows only the 13×13 icon.
-                if (t == 2)
+                if (menuId == 2)
                 {
                     StackPanel menu = new StackPanel();
                     image.Height = 26;
                     image.Width = 26;
-                    TextBlock t2 = new TextBlock()
+                    TextBlock caption = new TextBlock()
                     {
                         Text = " 购物车",
                         VerticalAlignment= System.Windows.VerticalAlignment.Top,
@@ -176,12 +176,12 @@ namespace Privirio.SpotSale.Main
                     };
                     menu.Orientation = System.Windows.Controls.Orientation.Horizontal;
                     menu.Children.Add(image);
-                    menu.Children.Add(t2);
+                    menu.Children.Add(caption);
                     // The template is cleared so the StackPanel is shown as the content itself.
                     btns[i].ContentTemplate = null;
                     btns[i].Content = menu;
                 }
-                else if(t!=100)
+                else if(menuId!=100)
                     btns[i].Content = image;
             }
         }

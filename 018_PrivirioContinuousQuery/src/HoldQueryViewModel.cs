@@ -411,11 +411,11 @@ namespace Privirio.Continuous.Query
                                         {
                                             for (int m = 0; m < esbmsgSummery.Package.Tables[n].Rows.Count; m++)
                                             {
-                                                string str1 = esbmsgSummery.Package.Tables[n].Rows[m]["holdseqno"].ToString();
+                                                string seqNo = esbmsgSummery.Package.Tables[n].Rows[m]["holdseqno"].ToString();
                                                 // Every holdseqno returned for this page is joined
                                                 // with a trailing comma, e.g. "A,B,". An empty
                                                 // summary reply leaves the string empty.
-                                                holdSeqno = holdSeqno + str1 + ",";
+                                                holdSeqno = holdSeqno + seqNo + ",";
                                             }
 
                                         }
@@ -451,10 +451,10 @@ namespace Privirio.Continuous.Query
                                     {
                                         for (int i = 0; i < esbmsgSummery.Package.Tables.Count; i++)
                                         {
-                                            for (int j1 = 0; j1 < esbmsgSummery.Package.Tables[i].Rows.Count; j1++)
+                                            for (int row = 0; row < esbmsgSummery.Package.Tables[i].Rows.Count; row++)
                                             {
-                                                string str1 = esbmsgSummery.Package.Tables[i].Rows[j1]["holdseqno"].ToString();
-                                                holdSeqno = holdSeqno + str1 + ",";
+                                                string seqNo = esbmsgSummery.Package.Tables[i].Rows[row]["holdseqno"].ToString();
+                                                holdSeqno = holdSeqno + seqNo + ",";
                                             }
 
                                         } 
@@ -518,8 +518,8 @@ namespace Privirio.Continuous.Query
                                     {
                                         for (int m = 0; m < esbmsgSummery.Package.Tables[n].Rows.Count; m++)
                                         {
-                                            string str1 = esbmsgSummery.Package.Tables[n].Rows[m]["holdseqno"].ToString();
-                                            holdSeqno = holdSeqno + str1 + ",";
+                                            string seqNo = esbmsgSummery.Package.Tables[n].Rows[m]["holdseqno"].ToString();
+                                            holdSeqno = holdSeqno + seqNo + ",";
                                         }
                                     }
                                 }
@@ -550,10 +550,10 @@ namespace Privirio.Continuous.Query
                                 {
                                     for (int i = 0; i < esbmsgSummery.Package.Tables.Count; i++)
                                     {
-                                        for (int j1 = 0; j1 < esbmsgSummery.Package.Tables[i].Rows.Count; j1++)
+                                        for (int row = 0; row < esbmsgSummery.Package.Tables[i].Rows.Count; row++)
                                         {
-                                            string str1 = esbmsgSummery.Package.Tables[i].Rows[j1]["holdseqno"].ToString();
-                                            holdSeqno = holdSeqno + str1 + ",";
+                                            string seqNo = esbmsgSummery.Package.Tables[i].Rows[row]["holdseqno"].ToString();
+                                            holdSeqno = holdSeqno + seqNo + ",";
                                         }
                                     }
 
@@ -620,8 +620,8 @@ namespace Privirio.Continuous.Query
                                 {
                                     for (int m = 0; m < esbmsgSummery.Package.Tables[n].Rows.Count; m++)
                                     {
-                                        string str1 = esbmsgSummery.Package.Tables[n].Rows[m]["holdseqno"].ToString();
-                                        holdSeqno = holdSeqno + str1 + ",";
+                                        string seqNo = esbmsgSummery.Package.Tables[n].Rows[m]["holdseqno"].ToString();
+                                        holdSeqno = holdSeqno + seqNo + ",";
                                     }
                                 }
                             }
@@ -653,10 +653,10 @@ namespace Privirio.Continuous.Query
                             {
                                 for (int i = 0; i < esbmsgSummery.Package.Tables.Count; i++)
                                 {
-                                    for (int j1 = 0; j1 < esbmsgSummery.Package.Tables[i].Rows.Count; j1++)
+                                    for (int row = 0; row < esbmsgSummery.Package.Tables[i].Rows.Count; row++)
                                     {
-                                        string str1 = esbmsgSummery.Package.Tables[i].Rows[j1]["holdseqno"].ToString();
-                                        holdSeqno = holdSeqno + str1 + ",";
+                                        string seqNo = esbmsgSummery.Package.Tables[i].Rows[row]["holdseqno"].ToString();
+                                        holdSeqno = holdSeqno + seqNo + ",";
                                     }
                                 }
 

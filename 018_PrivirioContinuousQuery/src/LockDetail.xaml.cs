@@ -166,8 +166,8 @@ namespace Privirio.Continuous.Query
         public static T GetVisualChild<T>(Visual parent) where T : Visual
         {
             T obj = default(T);
-            int num = VisualTreeHelper.GetChildrenCount(parent);
-            for (int i = 0; i < num; i++)
+            int childCount = VisualTreeHelper.GetChildrenCount(parent);
+            for (int i = 0; i < childCount; i++)
             {
                 Visual visual = VisualTreeHelper.GetChild(parent, i) as Visual;
                 obj = (visual as T);

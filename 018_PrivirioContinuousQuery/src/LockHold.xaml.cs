@@ -217,24 +217,24 @@ namespace Privirio.Continuous.Query
 
             // A null CanLockQty counts as 0. A negative value is clamped to 0, so the range
             // collapses to 0..0. For example, -5 becomes a range and value of 0.
-            decimal num = holdModel.CanLockQty.GetValueOrDefault();
+            decimal canLockQty = holdModel.CanLockQty.GetValueOrDefault();
 
-            if (num < 0)
+            if (canLockQty < 0)
             {
-                num = 0;
+                canLockQty = 0;
             }
 
             // The range is set before Value so the new quantity is not clamped by the previous
             // hold's maximum. The value defaults to the full lockable quantity.
-            numAmount.Maximum = num;
+            numAmount.Maximum = canLockQty;
             numAmount.Minimum = 0;
-            if (num < 0)
+            if (canLockQty < 0)
             {
                 numAmount.Value = 0;
             }
             else
             {
-                numAmount.Value = num;
+                numAmount.Value = canLockQty;
             }
         }
         #endregion

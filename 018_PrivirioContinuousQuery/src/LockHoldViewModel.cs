@@ -208,27 +208,27 @@ namespace Privirio.Continuous.Query
             {
                 return new ObservableCollection<HoldModel>();
             }
-            ObservableCollection<HoldModel> observableCollection = new ObservableCollection<HoldModel>();
+            ObservableCollection<HoldModel> holds = new ObservableCollection<HoldModel>();
             // Row numbers start at 1 and follow the order of the rows in the table.
-            int num = 1;
+            int rowNumber = 1;
             foreach(DataRow dataRow in dt.Rows)
             {
                 // A DBNull field becomes an empty string, which misses dicHold and is shown as
                 // "--".
-                string key = dataRow["H_BACK1"].ToString();
-                decimal num2 = dataRow["H_NUM"].ToString().ToDecimal();
-                string key2 = dataRow["H_BACK2"].ToString();
-                string key3 = dataRow["H_BACK3"].ToString();
-                string text = dataRow["H_CONTRACT"].ToString();
+                string tradeDirKey = dataRow["H_BACK1"].ToString();
+                decimal holdNum = dataRow["H_NUM"].ToString().ToDecimal();
+                string varietyTypeKey = dataRow["H_BACK2"].ToString();
+                string holdTypeKey = dataRow["H_BACK3"].ToString();
+                string contract = dataRow["H_CONTRACT"].ToString();
                 string key4 = dataRow["H_BACK4"].ToString();
                 HoldModel item = new HoldModel();
-                item.Index = num;
+                item.Index = rowNumber;
                 item.GoodsCode = dataRow["H_VARIETY"].ToString();
                 item.GoodsName = this.GetNameFromNumber(item.GoodsCode, "variety");
                 item.WareHouse = dataRow["H_WAREHOUSE"].ToString();
-                if(this.dicHold.ContainsKey(key))
+                if(this.dicHold.ContainsKey(tradeDirKey))
                 {
-                    item.TradeDir = this.dicHold[key];
+                    item.TradeDir = this.dicHold[tradeDirKey];
                 }
                 else
                 {
@@ -236,39 +236,39 @@ namespace Privirio.Continuous.Query
                 }
                 // H_NUM is scaled by the variety's unit amount and then rounded. For example, 12
                 // with a unit amount of 2.5 gives 30, kept to Define.HoldAmountDecimals places.
-                item.HoldAmount = decimal.Round(num2 * this.GetUnitAmount(item.GoodsCode), Define.HoldAmountDecimals);
+                item.HoldAmount = decimal.Round(holdNum * this.GetUnitAmount(item.GoodsCode), Define.HoldAmountDecimals);
                 item.Unit = this.GetUnitString(item.GoodsCode);
                 item.HoldID = dataRow["H_ID"].ToString();
                 item.HoldInnerID = dataRow["H_INNER_BH"].ToString();
-                if(this.dicHold.ContainsKey(key2))
+                if(this.dicHold.ContainsKey(varietyTypeKey))
                 {
-                    item.HoldVarietyType = this.dicHold[key2];
+                    item.HoldVarietyType = this.dicHold[varietyTypeKey];
                 }
                 else
                 {
                     item.HoldVarietyType = "--";
                 }
-                if(this.dicHold.ContainsKey(key3))
+                if(this.dicHold.ContainsKey(holdTypeKey))
                 {
-                    item.HoldType = this.dicHold[key3];
+                    item.HoldType = this.dicHold[holdTypeKey];
                 }
                 else
                 {
                     item.HoldType = "--";
                 }
                 item.SignDate = dataRow["H_BUILD_TIME"].ToDateTime("yyyy/MM/dd");
-                if(string.IsNullOrEmpty(text))
+                if(string.IsNullOrEmpty(contract))
                 {
                     item.OrderCode = "--";
                 }
                 else
                 {
-                    item.OrderCode = text;
+                    item.OrderCode = contract;
                 }
 
                 DateTime holdExpireDate = dataRow["H_BACK5"].ToDateTime("yyyy/MM/dd");
                 // A real expiry date is shown only for count-type holds. Every other type shows
-                // the fixed tip text.
+                // the fixed tip contract.
                 if(key4 == HoldType.CountType.ToString())
                 {
                     item.ExpireDate = holdExpireDate.ToString();
@@ -289,10 +289,10 @@ namespace Privirio.Continuous.Query
                     item.LockedStatus = strLockedCode;
                 }
                 item.CanUnlock = this.CanUnLock();
-                observableCollection.Add(item);
-                num++;
+                holds.Add(item);
+                rowNumber++;
             }
-            return observableCollection;
+            return holds;
         }
 
         /// <summary>
@@ -459,46 +459,46 @@ namespace Privirio.Continuous.Query
             {
                 return new ObservableCollection<LockedHoldModel>();
             }
-            ObservableCollection<LockedHoldModel> observableCollection = new ObservableCollection<LockedHoldModel>();
-            int num = 1;
+            ObservableCollection<LockedHoldModel> lockedHolds = new ObservableCollection<LockedHoldModel>();
+            int rowNumber = 1;
             foreach(DataRow dataRow in dt.Rows)
             {
-                LockedHoldModel LockedHoldModel = new LockedHoldModel();
-                LockedHoldModel.Index = num;
-                LockedHoldModel.GoodsCode = dataRow["H_VARIETY"].ToString();
-                LockedHoldModel.GoodsName = this.GetNameFromNumber(LockedHoldModel.GoodsCode, "variety");
+                LockedHoldModel lockedHold = new LockedHoldModel();
+                lockedHold.Index = rowNumber;
+                lockedHold.GoodsCode = dataRow["H_VARIETY"].ToString();
+                lockedHold.GoodsName = this.GetNameFromNumber(lockedHold.GoodsCode, "variety");
                 if(this.dicHold.ContainsKey(dataRow["H_BACK1"].ToString()))
                 {
-                    LockedHoldModel.TradeDir = this.dicHold[dataRow["H_BACK1"].ToString()];
+                    lockedHold.TradeDir = this.dicHold[dataRow["H_BACK1"].ToString()];
                 }
                 else
                 {
-                    LockedHoldModel.TradeDir = "--";
+                    lockedHold.TradeDir = "--";
                 }
                 // As in the hold list, H_NUM is scaled by the variety's unit amount and rounded,
                 // then the unit string is appended.
-                LockedHoldModel.HoldAmount = decimal.Round(dataRow["H_NUM"].ToString().ToDecimal() * this.GetUnitAmount(LockedHoldModel.GoodsCode), Define.HoldAmountDecimals).ToString() + this.GetUnitString(LockedHoldModel.GoodsCode);
+                lockedHold.HoldAmount = decimal.Round(dataRow["H_NUM"].ToString().ToDecimal() * this.GetUnitAmount(lockedHold.GoodsCode), Define.HoldAmountDecimals).ToString() + this.GetUnitString(lockedHold.GoodsCode);
                 if(this.dicHold.ContainsKey(dataRow["H_BACK4"].ToString()))
                 {
-                    LockedHoldModel.HoldHedge = this.dicHold[dataRow["H_BACK4"].ToString()];
+                    lockedHold.HoldHedge = this.dicHold[dataRow["H_BACK4"].ToString()];
                 }
                 else
                 {
-                    LockedHoldModel.HoldHedge = "--";
+                    lockedHold.HoldHedge = "--";
                 }
                 if(this.dicLock.ContainsKey(dataRow["LD_STATUS"].ToString()))
                 {
-                    LockedHoldModel.LockedStatus = this.dicLock[dataRow["LD_STATUS"].ToString()];
+                    lockedHold.LockedStatus = this.dicLock[dataRow["LD_STATUS"].ToString()];
                 }
                 else
                 {
-                    LockedHoldModel.LockedStatus = "--";
+                    lockedHold.LockedStatus = "--";
                 }
-                LockedHoldModel.LockedNo = dataRow["LD_CODE"].ToString();
-                observableCollection.Add(LockedHoldModel);
-                num++;
+                lockedHold.LockedNo = dataRow["LD_CODE"].ToString();
+                lockedHolds.Add(lockedHold);
+                rowNumber++;
             }
-            return observableCollection;
+            return lockedHolds;
         }
     }
 }

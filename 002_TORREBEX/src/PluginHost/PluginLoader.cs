@@ -17,17 +17,17 @@ namespace PluginHost
 
             try
             {
-                string text = System.Configuration.ConfigurationManager.AppSettings[Resources2.ResourceStrings.GetFirstMessage()];
+                string folderSetting = System.Configuration.ConfigurationManager.AppSettings[Resources2.ResourceStrings.GetFirstMessage()];
 
-                string text2 = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, text);
+                string folder = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, folderSetting);
 
-                if (!Directory.Exists(text2))
+                if (!Directory.Exists(folder))
                 {
-                    TORREBEX.WPF.WebBrowser.BrowserLog.Error("Directory does not exist: " + text2 + ".");
+                    TORREBEX.WPF.WebBrowser.BrowserLog.Error("Directory does not exist: " + folder + ".");
                     return null;
                 }
 
-                DirectoryInfo directoryInfo = new DirectoryInfo(text2);
+                DirectoryInfo directoryInfo = new DirectoryInfo(folder);
 
                 List<FileInfo> list = directoryInfo.GetFiles(Resources2.ResourceStrings.GetSecondMessage()).ToList<FileInfo>();
 
@@ -43,7 +43,7 @@ namespace PluginHost
 
                 if (list.Count == 0)
                 {
-                    throw new FileNotFoundException("There are no DLL files in " + text2 + ".");
+                    throw new FileNotFoundException("There are no DLL files in " + folder + ".");
                 }
 
                 // Only the first remaining file is loaded. Its path is kept so

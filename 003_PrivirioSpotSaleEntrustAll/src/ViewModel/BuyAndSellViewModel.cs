@@ -65,17 +65,17 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
         /// Any side other than 买入 goes to the sell panel, so the clicked quote price lands on
         /// exactly one side.
         /// </summary>
-        internal void DealClick(EntrustParaType arg1, decimal arg2)
+        internal void DealClick(EntrustParaType target, decimal value)
         {            
-            if (arg1==EntrustParaType.买入)
+            if (target==EntrustParaType.买入)
             {
-                SpotBuy.Price = arg2;                
+                SpotBuy.Price = value;                
                 // The price is set before the stock refresh so the refresh works with the clicked
                 // price.
                 SpotBuy.UpdataStock(SpotBuy.CurrentStockCode, false);
               
             }else{              
-                SpotSell.Price = arg2;            
+                SpotSell.Price = value;            
                 SpotSell.UpdataStock(SpotSell.CurrentStockCode, false);   
               
             }

@@ -762,11 +762,11 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
 
         /// <summary>
         /// Handles a click on the quote area. Wei sets the price tick and focus. Chengjiaoliang
-        /// only moves focus. Both pass arg2 on.
+        /// only moves focus. Both pass value on.
         /// </summary>
-        internal void DealClick(EntrustParaType arg1, decimal arg2)
+        internal void DealClick(EntrustParaType target, decimal value)
         {
-            switch (arg1)
+            switch (target)
             {
                 case EntrustParaType.Wei:
                     // The out value tranOutPrice feeds the price format below. The returned limit
@@ -775,17 +775,17 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
                     decimal priceStep = GoodsExt.PriceStep(this.CurGoods);
                     this.FormatPrice = this.FormatPriceToDecimal(this.CurGoods == null ? priceStep : this.CurGoods.Security_type, tranOutPrice, tmpUpPrice);
 
-                    // An arg2 of 0 means the clicked value gives no tick, so the goods' own tick
-                    // is used. A positive arg2 becomes the tick. A negative arg2 keeps the first
+                    // A value of 0 means the clicked value gives no tick, so the goods' own tick
+                    // is used. A positive value becomes the tick. A negative value keeps the first
                     // lookup.
-                    if (arg2 == 0)
+                    if (value == 0)
                     {
                         GoodsExt.PriceStep(this.CurGoods, out priceStep);
 
                     }
-                    else if (arg2 > 0)
+                    else if (value > 0)
                     {
-                        priceStep = arg2;
+                        priceStep = value;
                     }
 
                     PriceTextBox.PriceStep = priceStep;
@@ -793,11 +793,11 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
                     this.SetPriceFocus();
                     // decimal.ToInt32 truncates toward zero, so 12.7 becomes 12. It throws
                     // OverflowException outside the Int32 range.
-                    this.SetPriceToAmount(decimal.ToInt32(arg2));
+                    this.SetPriceToAmount(decimal.ToInt32(value));
                     break;
                 case EntrustParaType.Chengjiaoliang:
                     this.SetPriceFocus();
-                    this.SetPriceToAmount(decimal.ToInt32(arg2));
+                    this.SetPriceToAmount(decimal.ToInt32(value));
                     break;
                 default:
                     break;

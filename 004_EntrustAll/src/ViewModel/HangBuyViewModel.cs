@@ -408,17 +408,17 @@ namespace EntrustAll.ViewModel
         // 可用额度
         void CallbackMaxEntrust(IT2ESBMessage esbmsg, DataTable dataTable)
         {
-            int num = 0; ;
+            int enableBuy = 0;
             T2Helper.ChangeCMDDateTable(T2FuncCons.GetMaxEntrust, dataTable);
 
             if (dataTable != null && dataTable.Rows.Count > 0 && dataTable.Columns.Contains("enable_buy"))
             {
                 // Only the first row's enable_buy column is read. With no rows or no such column,
                 // MaxAmount becomes 0.
-                num = Convert.ToInt32(dataTable.Rows[0]["enable_buy"]);
+                enableBuy = Convert.ToInt32(dataTable.Rows[0]["enable_buy"]);
             }
 
-            MaxAmount = num;
+            MaxAmount = enableBuy;
         }
 
         private void GetMaxEntrust(string code, string account)

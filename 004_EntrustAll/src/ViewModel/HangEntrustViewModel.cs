@@ -1318,19 +1318,19 @@ namespace EntrustAll.ViewModel
         /// <summary>
         /// 双击价格栏 1:价格  2：数量
         /// </summary>
-        /// <param name="arg1"></param>
-        /// <param name="arg2"></param>
-        internal void DealClick(EntrustParaType arg1, decimal arg2)
+        /// <param name="target"></param>
+        /// <param name="value"></param>
+        internal void DealClick(EntrustParaType target, decimal value)
         {
-            switch (arg1)
+            switch (target)
             {
                 case EntrustParaType.price:
-                    Price = arg2;
+                    Price = value;
                     break;
                 case EntrustParaType.amount:
                     // Amounts are cut to whole numbers, so a fractional value such as 12.7 becomes
                     // 12.
-                    Amount = (int)arg2;
+                    Amount = (int)value;
                     break;
                 default:
                     break;

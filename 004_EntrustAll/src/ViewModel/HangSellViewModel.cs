@@ -326,16 +326,16 @@ namespace EntrustAll.ViewModel
         void CallbackMaxEntrust(IT2ESBMessage esbmsg, DataTable dataTable)
         {
 
-            int num = 0;
+            int enableSell = 0;
             T2Helper.ChangeCMDDateTable(Galriro.SpotSale.T2.T2FuncCons.GetMaxEntrust, dataTable);
             if (dataTable != null && dataTable.Rows.Count > 0 && dataTable.Columns.Contains("enable_sell"))
             {
                 // The sellable quantity comes from the first row's enable_sell column. A missing
                 // or empty result leaves it at 0.
-                num = Convert.ToInt32(dataTable.Rows[0]["enable_sell"]);
+                enableSell = Convert.ToInt32(dataTable.Rows[0]["enable_sell"]);
             }
             
-            MaxAmount = num;
+            MaxAmount = enableSell;
         }
         void CallbackGoodInfo(IT2ESBMessage esbmsg, DataTable dataTable)
         {

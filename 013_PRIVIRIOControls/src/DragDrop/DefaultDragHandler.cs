@@ -10,13 +10,13 @@ namespace PRIVIRIO.Controls.DragDrop
         public virtual void StartDrag(IDragInfo dragInfo)
         {
             // SourceItems is enumerated twice, here and in First.
-            int num = Enumerable.Count<object>(Enumerable.Cast<object>(dragInfo.SourceItems));
-            if (num == 1)
+            int count = Enumerable.Count<object>(Enumerable.Cast<object>(dragInfo.SourceItems));
+            if (count == 1)
             {
                 // A single item is passed as it is, not wrapped in a list.
                 dragInfo.Data = Enumerable.First<object>(Enumerable.Cast<object>(dragInfo.SourceItems));
             }
-            else if (num > 1)
+            else if (count > 1)
             {
                 dragInfo.Data = TypeUtilities.CreateDynamicallyTypedList(dragInfo.SourceItems);
             }

@@ -94,7 +94,7 @@ namespace PRIVIRIO.Controls.View
             string path = Path.Combine(GlobalConfig.Instance.ConfigDirectory, "QueryGridSetting_User.xml");
             if (!File.Exists(path))
                 path = Path.Combine(GlobalConfig.Instance.ConfigDirectory, "QueryGridSetting.xml");
-            int num = 0;
+            int columnCount = 0;
             foreach (Column column in Config.ReadConfigFile(path, this.funcId, this.gridName).OrderBy(c => c.DisplayIndex))
             {
                 // Columns with ColsNum 2 or 3 get no summary column, so the summary grid can hold
@@ -103,7 +103,7 @@ namespace PRIVIRIO.Controls.View
                     continue;
                 if (column.ColsNum == 2)
                     continue;
-                num++;
+                columnCount++;
                 HsGridTextColumn dataGridTextColumn = new HsGridTextColumn();
                 dataGridTextColumn.Header = column.Title;
                 dataGridTextColumn.Width = new DataGridLength(column.Width, DataGridLengthUnitType.Pixel);

@@ -224,19 +224,18 @@ namespace Privirio.SpotSale.Pickup.ViewModel
                 };
                 holdParaDic = FormatterHelper.GetT2OutParaDic(T2FuncCons.QueryHold, "T2OutPara", choseOutParaList);
             }
-            // num1 numbers the rows from 1. num2, num3 and num4 add up current, usable and frozen
+            // rowNumber numbers the rows from 1. The three sums add up current, usable and frozen
             // amounts, and balance adds up the income across all rows.
-            int num1 = 0;
-            int num2 = 0;
-            int num3 = 0;
-            int num4 = 0;
-            Decimal balance;
-            balance = new Decimal();
+            int rowNumber = 0;
+            int curAmountSum = 0;
+            int canUseAmountSum = 0;
+            int freezeAmountSum = 0;
+            decimal balance = 0m;
             foreach (DataRow row in dataTable.Rows)
             {
-                ++num1;
+                ++rowNumber;
                 HoldModel holdModel = new HoldModel();
-                holdModel.Index = num1;
+                holdModel.Index = rowNumber;
                 holdModel.ProdCode = FormatterHelper.GetColStringValue(dataTable, row, holdParaDic["ProdCode"]);
                 holdModel.ProdName = FormatterHelper.GetColStringValue(dataTable, row, holdParaDic["ProdName"]);
                 holdModel.ProdType = FormatterHelper.GetColStringValue(dataTable, row, holdParaDic["ProdType"]);
@@ -259,17 +258,17 @@ namespace Privirio.SpotSale.Pickup.ViewModel
                 lstHold.Add(holdModel);
                 // The sums are plain int additions, so a very large total wraps around silently
                 // instead of failing.
-                num2 += holdModel.CurAmount;
-                num3 += holdModel.CanUseAmount;
-                num4 += holdModel.FreezeAmount;
+                curAmountSum += holdModel.CurAmount;
+                canUseAmountSum += holdModel.CanUseAmount;
+                freezeAmountSum += holdModel.FreezeAmount;
                 balance += holdModel.IncomeBalance;
             }
             // The totals go into the single summary row that LstSummery creates on first access,
             // so the grid bound to it updates in place. An empty or failed query never reaches
             // here, so in that case the previous totals stay.
-            this.LstSummery[0].CanUseAmount = num3;
-            this.LstSummery[0].CurAmount = num2;
-            this.LstSummery[0].FreezeAmount = num4;
+            this.LstSummery[0].CanUseAmount = canUseAmountSum;
+            this.LstSummery[0].CurAmount = curAmountSum;
+            this.LstSummery[0].FreezeAmount = freezeAmountSum;
             this.LstSummery[0].IncomeBalance = balance;
             return lstHold;
         }

@@ -263,7 +263,7 @@ namespace Privirio.Trade.Query.ViewModel
                 });
             }
 
-            int num = 0;
+            int rowNumber = 0;
             int _iOrderAmount, _iDealAmount, _iRevokeAmount;
             if (bRefresh)
             {
@@ -283,9 +283,9 @@ namespace Privirio.Trade.Query.ViewModel
 
             foreach (DataRow temp in rst.Rows)
             {
-                num++;
+                rowNumber++;
                 TodayOrderModel model = new TodayOrderModel();
-                model.Index = num;
+                model.Index = rowNumber;
                 model.OrderNo = FormatterHelper.GetColStringValue(rst, temp, this.m_tagdic[T2FuncFeild.EWTH]);
                 model.OrderTime = FormatterHelper.DealTime(FormatterHelper.GetColStringValue(rst, temp, this.m_tagdic[T2FuncFeild.EWTIME]));
                 // A withdraw time of "0" means the order has not been withdrawn, so the column is
