@@ -21,9 +21,6 @@ namespace Privirio.SpotSale.Main
     /// </summary>
     public static partial class HostSession
     {
-        /// <summary>商品信息查询</summary>
-        public const int QueryGoodsInfo = 305630;
-
         /// <summary>
         /// 由关联账户应答 (rows) 与商品查询填写会话列表; 菜单所属市场读 config\XmlGrobal.xml 的 MarketBelong
         /// </summary>
@@ -77,7 +74,7 @@ namespace Privirio.SpotSale.Main
 
             T2Exception ex = null;
             msg = string.Empty;
-            DataTable goods = T2Operate.SyncSendT2(QueryGoodsInfo, "商品信息查询", new List<string> { "user_id" }, new List<object> { userId }, ref ex, ref msg);
+            DataTable goods = T2Operate.SyncSendT2(Privirio.Continuous.T2.T2FuncCons.QueryGoodsInfo, "商品信息查询", new List<string> { "user_id" }, new List<object> { userId }, ref ex, ref msg);
             if (goods == null)
                 return false;
             var goodsRows = goods.Rows.Cast<DataRow>().ToList();

@@ -22,9 +22,6 @@ namespace Privirio.SpotSale.Main
     /// </summary>
     public static partial class HostSession
     {
-        /// <summary>关联账户获取 (按用户列出其交易账户)</summary>
-        public const int GetRelationAccount = 314586;
-
         /// <summary>现货账户 (市场 1)</summary>
         public static string SpotAccount { get; private set; }
 
@@ -39,7 +36,7 @@ namespace Privirio.SpotSale.Main
             if (!MembershipBiz.CheckLogin(userId, pwd, "", "", out msg))
                 return false;
             T2Exception ex = null;
-            DataTable dt = T2Operate.SyncSendT2(GetRelationAccount, "关联账户获取", new List<string> { "user_id" }, new List<object> { userId }, ref ex, ref msg);
+            DataTable dt = T2Operate.SyncSendT2(Privirio.Continuous.T2.T2FuncCons.GetRelationAccount, "关联账户获取", new List<string> { "user_id" }, new List<object> { userId }, ref ex, ref msg);
             if (dt == null)
                 return false;
             var rows = dt.Rows.Cast<DataRow>().ToList();

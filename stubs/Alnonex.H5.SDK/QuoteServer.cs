@@ -644,17 +644,17 @@ namespace Alnonex.H5.SDK
             public List<Bar> Bars(int period)
             {
                 int[] minutes = { 0, 0, 1, 5, 15, 30, 60 };
-                if (period >= 2 && period <= 6)
+                if (period >= (int)Peroid.minutes1 && period <= (int)Peroid.minutes60)
                 {
                     int n = minutes[period];
                     return Group(Trades, t => { int m = (t.Time / 10000 * 60 + t.Time / 100 % 100) / n * n; return m / 60 * 100 + m % 60; });
                 }
                 switch (period)
                 {
-                    case 7: return Group(Trades, t => 0);
-                    case 8: return Group(Trades, t => -Week(t.Date));
-                    case 9: return Group(Trades, t => -(t.Date / 100));
-                    case 10: return Group(Trades, t => -(t.Date / 10000));
+                    case (int)Peroid.day: return Group(Trades, t => 0);
+                    case (int)Peroid.week: return Group(Trades, t => -Week(t.Date));
+                    case (int)Peroid.month: return Group(Trades, t => -(t.Date / 100));
+                    case (int)Peroid.YEARLINE: return Group(Trades, t => -(t.Date / 10000));
                     default: return Group(Trades, t => t.Time);
                 }
             }

@@ -87,7 +87,7 @@ namespace PRIVIRIO.Controls.Dialog
                 return;
             }
 
-            var win = new WinHangTrade(CurStock, "8", PrivirioConfig.PickFlag, pos.EntrustIndex, false, (int)pos.EntrustAmount, viewModel.SelectAccount) { Owner = Application.Current.MainWindow };
+            var win = new WinHangTrade(CurStock, HKEY.ASSERT_TECH, PrivirioConfig.PickFlag, pos.EntrustIndex, false, (int)pos.EntrustAmount, viewModel.SelectAccount) { Owner = Application.Current.MainWindow };
             win.ShowDialog();
         }
 

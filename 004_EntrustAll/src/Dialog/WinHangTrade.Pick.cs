@@ -75,8 +75,7 @@ namespace PRIVIRIO.Controls.Dialog.View
             if (bs == null || Current == null || Current.TradeHang.HangStock != stock)
                 return;
             e.Handled = true;
-            string result;
-            Current.Hang(bs, out result);
+            Current.Hang(bs, out _);
         }
     }
 

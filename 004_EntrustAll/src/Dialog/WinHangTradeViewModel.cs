@@ -80,9 +80,8 @@ namespace PRIVIRIO.Controls.Dialog.ViewModel
         /// <summary>挂牌: bs 1 买 2 卖, 价格与数量为 TradeHang 的</summary>
         public bool Hang(string bs, out string result)
         {
-            int errorNo;
             bool ok = Privirio.Trade.HangT2.T2Func.SubmitHangEntrust(TradeHang.TradeAccount, TradeHang.HangStock == null ? "" : TradeHang.HangStock.ProdCode,
-                (int)TradeHang.HangAmount, TradeHang.HangPrice, bs, "1", "1", string.Empty, string.Empty, out result, out errorNo);
+                (int)TradeHang.HangAmount, TradeHang.HangPrice, bs, "1", "1", string.Empty, string.Empty, out result, out _);
             Done(ok, result);
             return ok;
         }

@@ -83,10 +83,9 @@ namespace Privirio.Trade.Query.ViewModel
         private void DealDelivery()
         {
             string result;
-            int errorNo;
             bool ok = Privirio.Trade.HangT2.T2Func.SubmitDelivery(HoldInfo.Code, GlobalData.UserId, GlobalData.UserId, SelectAccount.StockHolderID,
                 SpotAmount.Value, Date == default(DateTime) ? DateTime.Today : Date, strInfo, DeliveryAddr, DeliveryType, string.Empty, string.Empty,
-                out result, out errorNo);
+                out result, out _);
             MessageBoxX.Show(ok ? strInfo + "申请已提交" : result, "交割提示");
             if (ok)
                 EntrustDg.RefreshCurrent();

@@ -53,8 +53,7 @@ namespace COM.TQ
                 var fields = new Dictionary<string, object>();
                 for (int i = 0; i < w.Value.Length && i < args.Length; i++)
                     fields[w.Value[i]] = Convert.ToString(args[i]) == "全部" ? "" : Convert.ToString(args[i]) ?? "";
-                DataTable dt;
-                IT2ESBMessage msg = ContinuousChannel.Send(w.Key, fields, out dt);
+                IT2ESBMessage msg = ContinuousChannel.Send(w.Key, fields, out DataTable dt);
                 answer(msg, w.Key == 305635 ? HoldRows(dt) : dt);
             });
         }
@@ -109,8 +108,7 @@ namespace COM.TQ
                 fields["purchase_plan"] = input.PurchasePlan;
                 fields["sale_plan"] = input.SalePlan;
             }
-            DataTable dt;
-            IT2ESBMessage msg = ContinuousChannel.Send(int.Parse(message.Url), fields, out dt);
+            IT2ESBMessage msg = ContinuousChannel.Send(int.Parse(message.Url), fields, out _);
             error = msg.IsSuccess ? string.Empty : msg.ErrorInfo;
         }
     }

@@ -89,13 +89,12 @@ namespace COM.T2Com
         public bool SendUnlockquest(string key, Dictionary<string, string> request, Dictionary<string, Dictionary<string, string>> t2Message,
             Dictionary<string, Dictionary<string, string>> body, out string msg)
         {
-            DataTable dt;
             IT2ESBMessage answer = ContinuousChannel.Send(int.Parse(key), new Dictionary<string, object>
             {
                 { "fund_account", request.ContainsKey("AccountType") ? request["AccountType"] : "" },
                 { "serial_no", request.ContainsKey("LockedNo") ? request["LockedNo"] : "" },
                 { "unlock_amount", request.ContainsKey("UnLockedAmount") ? request["UnLockedAmount"] : "0" },
-            }, out dt);
+            }, out _);
             msg = answer.IsSuccess ? "解锁成功" : answer.ErrorInfo;
             return answer.IsSuccess;
         }

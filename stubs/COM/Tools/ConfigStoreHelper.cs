@@ -19,8 +19,7 @@ namespace COM.Tools
             Dictionary<string, bool> section;
             if (!XmlGrobal.OrdRansact.TryGetValue("Other", out section))
                 XmlGrobal.OrdRansact["Other"] = section = new Dictionary<string, bool>();
-            bool flag;
-            section[key] = bool.TryParse(value, out flag) && flag;
+            section[key] = bool.TryParse(value, out bool parsed) && parsed;
         }
     }
 }

@@ -63,9 +63,8 @@ namespace PRIVIRIO.Controls.Dialog.ViewModel
                 result = "请选择账户！";
                 return false;
             }
-            int errorNo;
             return Privirio.Trade.HangT2.T2Func.SubmitHangEntrust(TradeAccount, Model.StockCode, (int)Amount, Model.Price, Model.EntrustBs == "1" ? "2" : "1", "2",
-                IsNoName ? "2" : "1", isMulty ? string.Empty : Model.EntrustNo, isMulty ? string.Empty : Model.TradeAccount, out result, out errorNo);
+                IsNoName ? "2" : "1", isMulty ? string.Empty : Model.EntrustNo, isMulty ? string.Empty : Model.TradeAccount, out result, out _);
         }
     }
 }
