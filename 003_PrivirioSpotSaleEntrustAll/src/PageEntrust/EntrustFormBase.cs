@@ -3,7 +3,7 @@ using COM.Model;
 using COM.TradeCore;
 using TORREBEX.WPF.Core;
 
-namespace Pm83Dv7TBRi9hDo2Tv
+namespace PageEntrust
 {
     /// <summary>
     /// 委托表单基类: 代码、名称、账号、价格、数量; 提交经 SingleTradeCore 确认、发送、显示结果,

@@ -2,7 +2,6 @@ using COM.TradeCore;
 using COM.XmlOperate;
 using PRIVIRIO.Controls.BizHelper;
 using COM.Model;
-using Pm83Dv7TBRi9hDo2Tv;
 using Privirio.Trade.HangCtrl;
 
 namespace PageEntrust
