@@ -55,15 +55,15 @@ namespace TORREBEX.Communication
 
             public Row(IDictionary<string, object> r) : base(r, StringComparer.OrdinalIgnoreCase) { }
 
-            public string S(string k)
+            public string GetText(string k)
             {
                 object v;
                 return TryGetValue(k, out v) && v != null ? Convert.ToString(Plain(v), CultureInfo.InvariantCulture) : "";
             }
 
-            public decimal D(string k)
+            public decimal GetNumber(string k)
             {
-                return Dec(S(k));
+                return Dec(GetText(k));
             }
         }
 
@@ -96,7 +96,7 @@ namespace TORREBEX.Communication
                 var r = new Row();
                 foreach (XAttribute a in e.Attributes())
                     r[a.Name.LocalName] = Value(a.Name.LocalName, a.Value);
-                if (e.Name == "order" && r.S("init_date") == "")
+                if (e.Name == "order" && r.GetText("init_date") == "")
                     Entrust(r);  // 挂单: 与下单同样冻结
                 else
                     tables[e.Name.LocalName].Add(r);
@@ -145,8 +145,8 @@ namespace TORREBEX.Communication
                 case "goods": return Select("goods", req, f);
                 case "records": return Select("record", req, f);
                 case "accounts":
-                    string market = req.S("prod_code") == "" ? "" : Goods(req.S("prod_code")).S("market_id");
-                    return Select("account", req, f).Where(r => market == "" || r.S("market_id") == market);
+                    string market = req.GetText("prod_code") == "" ? "" : Goods(req.GetText("prod_code")).GetText("market_id");
+                    return Select("account", req, f).Where(r => market == "" || r.GetText("market_id") == market);
             }
             IEnumerable<Row> more = null;
             RunControls(f, req, ref more);
@@ -162,10 +162,10 @@ namespace TORREBEX.Communication
 
         private Row Entrust(Row req)
         {
-            Row acc = Account(req.S("fund_account"));
-            Row g = Goods(req.S("prod_code"));
-            string bs = req.S("entrust_bs");
-            decimal amount = req.D("entrust_amount"), price = req.D("entrust_price");
+            Row acc = Account(req.GetText("fund_account"));
+            Row g = Goods(req.GetText("prod_code"));
+            string bs = req.GetText("entrust_bs");
+            decimal amount = req.GetNumber("entrust_amount"), price = req.GetNumber("entrust_price");
             if (bs != "1" && bs != "2")
                 throw new T2Exception(1011, "买卖方向[" + bs + "]错误");
             if (amount <= 0)
@@ -173,27 +173,27 @@ namespace TORREBEX.Communication
             if (price <= 0)
                 throw new T2Exception(1004, "委托价格必须大于0");
             CheckRules(acc, g, price, amount);
-            string opp = req.S("opp_entrust_no");
-            if (opp != "" && !tables["order"].Any(r => r.S("entrust_no") == opp && r.S("prod_code") == g.S("prod_code") && r.S("entrust_bs") != bs && Open(r)))
+            string opp = req.GetText("opp_entrust_no");
+            if (opp != "" && !tables["order"].Any(r => r.GetText("entrust_no") == opp && r.GetText("prod_code") == g.GetText("prod_code") && r.GetText("entrust_bs") != bs && Open(r)))
                 throw new T2Exception(1009, "对手委托[" + opp + "]不存在或已成交");
             if (bs == "1")
             {
-                decimal freeze = BuyFreeze(new Row { ["prod_code"] = g.S("prod_code"), ["entrust_price"] = price }, amount);
-                if (acc.D("current_balance") - acc.D("frozen_balance") < freeze)
+                decimal freeze = BuyFreeze(new Row { ["prod_code"] = g.GetText("prod_code"), ["entrust_price"] = price }, amount);
+                if (acc.GetNumber("current_balance") - acc.GetNumber("frozen_balance") < freeze)
                     throw new T2Exception(1005, "可用资金不足");
-                acc["frozen_balance"] = acc.D("frozen_balance") + freeze;
+                acc["frozen_balance"] = acc.GetNumber("frozen_balance") + freeze;
             }
             else
             {
-                Row h = Hold(acc.S("fund_account"), g.S("prod_code"), false);
-                if (h == null || h.D("current_amount") - h.D("frozen_amount") < amount)
+                Row h = Hold(acc.GetText("fund_account"), g.GetText("prod_code"), false);
+                if (h == null || h.GetNumber("current_amount") - h.GetNumber("frozen_amount") < amount)
                     throw new T2Exception(1006, "可用持仓不足");
-                h["frozen_amount"] = h.D("frozen_amount") + amount;
+                h["frozen_amount"] = h.GetNumber("frozen_amount") + amount;
             }
             var o = new Row(req);
             o["entrust_no"] = (++lastNo).ToString();
-            o["fund_account"] = acc.S("fund_account");
-            o["prod_code"] = g.S("prod_code");
+            o["fund_account"] = acc.GetText("fund_account");
+            o["prod_code"] = g.GetText("prod_code");
             o["entrust_price"] = price;
             o["entrust_amount"] = amount;
             o["business_amount"] = 0m;
@@ -203,12 +203,12 @@ namespace TORREBEX.Communication
             o["entrust_time"] = DateTime.Now.ToString("HHmmss");
             tables["order"].Add(o);
 
-            var book = tables["order"].Where(r => r.S("fund_account") != o.S("fund_account") && r.S("prod_code") == g.S("prod_code") && r.S("entrust_bs") != bs
-                    && Open(r) && (opp == "" || r.S("entrust_no") == opp))
-                .OrderBy(r => bs == "1" ? r.D("entrust_price") : -r.D("entrust_price")).ThenBy(r => r.D("entrust_no")).ToList();
+            var book = tables["order"].Where(r => r.GetText("fund_account") != o.GetText("fund_account") && r.GetText("prod_code") == g.GetText("prod_code") && r.GetText("entrust_bs") != bs
+                    && Open(r) && (opp == "" || r.GetText("entrust_no") == opp))
+                .OrderBy(r => bs == "1" ? r.GetNumber("entrust_price") : -r.GetNumber("entrust_price")).ThenBy(r => r.GetNumber("entrust_no")).ToList();
             foreach (Row r in book)
             {
-                decimal p = r.D("entrust_price");
+                decimal p = r.GetNumber("entrust_price");
                 if (Rest(o) <= 0 || (bs == "1" ? p > price : p < price))
                     break;
                 Fill(bs == "1" ? o : r, bs == "1" ? r : o, Math.Min(Rest(o), Rest(r)), p);
@@ -218,36 +218,36 @@ namespace TORREBEX.Communication
 
         private void Fill(Row buy, Row sell, decimal qty, decimal price)
         {
-            string code = buy.S("prod_code");
-            Row buyer = Account(buy.S("fund_account")), seller = Account(sell.S("fund_account"));
-            buyer["frozen_balance"] = buyer.D("frozen_balance") - BuyFreeze(buy, qty);
-            buyer["current_balance"] = buyer.D("current_balance") - qty * price;
-            seller["current_balance"] = seller.D("current_balance") + qty * price;
-            Row bh = Hold(buyer.S("fund_account"), code, true), sh = Hold(seller.S("fund_account"), code, false);
-            bh["cost_price"] = Math.Round((bh.D("current_amount") * bh.D("cost_price") + qty * price) / (bh.D("current_amount") + qty), 4);
-            bh["current_amount"] = bh.D("current_amount") + qty;
-            sh["frozen_amount"] = sh.D("frozen_amount") - qty;
-            sh["current_amount"] = sh.D("current_amount") - qty;
+            string code = buy.GetText("prod_code");
+            Row buyer = Account(buy.GetText("fund_account")), seller = Account(sell.GetText("fund_account"));
+            buyer["frozen_balance"] = buyer.GetNumber("frozen_balance") - BuyFreeze(buy, qty);
+            buyer["current_balance"] = buyer.GetNumber("current_balance") - qty * price;
+            seller["current_balance"] = seller.GetNumber("current_balance") + qty * price;
+            Row bh = Hold(buyer.GetText("fund_account"), code, true), sh = Hold(seller.GetText("fund_account"), code, false);
+            bh["cost_price"] = Math.Round((bh.GetNumber("current_amount") * bh.GetNumber("cost_price") + qty * price) / (bh.GetNumber("current_amount") + qty), 4);
+            bh["current_amount"] = bh.GetNumber("current_amount") + qty;
+            sh["frozen_amount"] = sh.GetNumber("frozen_amount") - qty;
+            sh["current_amount"] = sh.GetNumber("current_amount") - qty;
             Goods(code)["price"] = price;
             foreach (Row o in new[] { buy, sell })
             {
-                o["business_amount"] = o.D("business_amount") + qty;
+                o["business_amount"] = o.GetNumber("business_amount") + qty;
                 o["entrust_status"] = Rest(o) > 0 ? "7" : "8";
                 tables["deal"].Add(new Row
                 {
                     ["business_no"] = (++lastNo).ToString(),
-                    ["entrust_no"] = o.S("entrust_no"),
-                    ["fund_account"] = o.S("fund_account"),
-                    ["opp_fund_account"] = (o == buy ? sell : buy).S("fund_account"),
-                    ["buyer_id"] = buy.S("fund_account"),
-                    ["seller_id"] = sell.S("fund_account"),
+                    ["entrust_no"] = o.GetText("entrust_no"),
+                    ["fund_account"] = o.GetText("fund_account"),
+                    ["opp_fund_account"] = (o == buy ? sell : buy).GetText("fund_account"),
+                    ["buyer_id"] = buy.GetText("fund_account"),
+                    ["seller_id"] = sell.GetText("fund_account"),
                     ["prod_code"] = code,
-                    ["entrust_bs"] = o.S("entrust_bs"),
-                    ["entrust_prop"] = o.S("entrust_prop"),
-                    ["entrust_time"] = o.S("entrust_time"),
-                    ["entrust_price"] = o.D("entrust_price"),
-                    ["entrust_amount"] = o.D("entrust_amount"),
-                    ["entrust_status"] = o.S("entrust_status"),
+                    ["entrust_bs"] = o.GetText("entrust_bs"),
+                    ["entrust_prop"] = o.GetText("entrust_prop"),
+                    ["entrust_time"] = o.GetText("entrust_time"),
+                    ["entrust_price"] = o.GetNumber("entrust_price"),
+                    ["entrust_amount"] = o.GetNumber("entrust_amount"),
+                    ["entrust_status"] = o.GetText("entrust_status"),
                     ["business_price"] = price,
                     ["business_amount"] = qty,
                     ["business_balance"] = qty * price,
@@ -260,36 +260,36 @@ namespace TORREBEX.Communication
 
         private Row Cancel(Row req)
         {
-            Row acc = Account(req.S("fund_account"));
-            Row o = tables["order"].FirstOrDefault(r => r.S("entrust_no") == req.S("entrust_no") && r.S("fund_account") == acc.S("fund_account"));
+            Row acc = Account(req.GetText("fund_account"));
+            Row o = tables["order"].FirstOrDefault(r => r.GetText("entrust_no") == req.GetText("entrust_no") && r.GetText("fund_account") == acc.GetText("fund_account"));
             if (o == null)
-                throw new T2Exception(1007, "委托[" + req.S("entrust_no") + "]不存在");
+                throw new T2Exception(1007, "委托[" + req.GetText("entrust_no") + "]不存在");
             if (!Open(o))
-                throw new T2Exception(1008, "委托[" + o.S("entrust_no") + "]已成交或已撤单，不能撤单");
+                throw new T2Exception(1008, "委托[" + o.GetText("entrust_no") + "]已成交或已撤单，不能撤单");
             decimal rest = Rest(o);
-            if (o.S("entrust_bs") == "1")
+            if (o.GetText("entrust_bs") == "1")
             {
-                acc["frozen_balance"] = acc.D("frozen_balance") - BuyFreeze(o, rest);
-                Movement(acc, o.S("prod_code"), "撤单解冻", 0, -BuyFreeze(o, rest), acc.D("current_balance"));
+                acc["frozen_balance"] = acc.GetNumber("frozen_balance") - BuyFreeze(o, rest);
+                Movement(acc, o.GetText("prod_code"), "撤单解冻", 0, -BuyFreeze(o, rest), acc.GetNumber("current_balance"));
             }
             else
             {
-                Row h = Hold(acc.S("fund_account"), o.S("prod_code"), false);
-                h["frozen_amount"] = h.D("frozen_amount") - rest;
+                Row h = Hold(acc.GetText("fund_account"), o.GetText("prod_code"), false);
+                h["frozen_amount"] = h.GetNumber("frozen_amount") - rest;
             }
             o["withdraw_amount"] = rest;
-            o["entrust_status"] = o.D("business_amount") > 0 ? "5" : "6";
+            o["entrust_status"] = o.GetNumber("business_amount") > 0 ? "5" : "6";
             return o;
         }
 
         private static bool Open(Row o)
         {
-            return o.S("entrust_status") == "2" || o.S("entrust_status") == "7";
+            return o.GetText("entrust_status") == "2" || o.GetText("entrust_status") == "7";
         }
 
         private static decimal Rest(Row o)
         {
-            return o.D("entrust_amount") - o.D("business_amount") - o.D("withdraw_amount");
+            return o.GetNumber("entrust_amount") - o.GetNumber("business_amount") - o.GetNumber("withdraw_amount");
         }
 
         #endregion
@@ -298,42 +298,42 @@ namespace TORREBEX.Communication
 
         private Row Max(Row req)
         {
-            Row acc = Account(req.S("fund_account"));
-            Row g = Goods(req.S("prod_code"));
-            decimal price = req.D("entrust_price") > 0 ? req.D("entrust_price") : g.D("price");
-            decimal unit = Math.Max(1, g.D("exchange_unit")), amount = req.D("entrust_amount");
-            decimal enableBalance = acc.D("current_balance") - acc.D("frozen_balance");
-            decimal buy = price > 0 ? Math.Floor(enableBalance / (price * (1 + g.D("fee_rate"))) / unit) * unit : 0;
-            Row h = Hold(acc.S("fund_account"), g.S("prod_code"), false);
-            decimal sell = h == null ? 0 : h.D("current_amount") - h.D("frozen_amount");
+            Row acc = Account(req.GetText("fund_account"));
+            Row g = Goods(req.GetText("prod_code"));
+            decimal price = req.GetNumber("entrust_price") > 0 ? req.GetNumber("entrust_price") : g.GetNumber("price");
+            decimal unit = Math.Max(1, g.GetNumber("exchange_unit")), amount = req.GetNumber("entrust_amount");
+            decimal enableBalance = acc.GetNumber("current_balance") - acc.GetNumber("frozen_balance");
+            decimal buy = price > 0 ? Math.Floor(enableBalance / (price * (1 + g.GetNumber("fee_rate"))) / unit) * unit : 0;
+            Row h = Hold(acc.GetText("fund_account"), g.GetText("prod_code"), false);
+            decimal sell = h == null ? 0 : h.GetNumber("current_amount") - h.GetNumber("frozen_amount");
             var r = new Row(g);
-            r["fund_account"] = acc.S("fund_account");
+            r["fund_account"] = acc.GetText("fund_account");
             r["enable_balance"] = enableBalance;
             r["enable_buy"] = r["enable_buy_h"] = buy;
             r["enable_sell"] = r["enable_sell_h"] = sell;
-            r["min_limit_amount_h"] = g.D("min_limit_amount");
-            r["swap_fee"] = price * amount * g.D("fee_rate");
-            r["delivery_fee"] = amount * g.D("delivery_fee");
+            r["min_limit_amount_h"] = g.GetNumber("min_limit_amount");
+            r["swap_fee"] = price * amount * g.GetNumber("fee_rate");
+            r["delivery_fee"] = amount * g.GetNumber("delivery_fee");
             return r;
         }
 
         private Row Apply(Row req, string kind, bool freeze)
         {
-            Row acc = Account(req.S("fund_account"));
+            Row acc = Account(req.GetText("fund_account"));
             var rec = new Row(req);
-            decimal amount = req.D("amount");
+            decimal amount = req.GetNumber("amount");
             if (req.ContainsKey("prod_code"))
             {
-                rec["prod_name"] = Goods(req.S("prod_code")).S("prod_name");
+                rec["prod_name"] = Goods(req.GetText("prod_code")).GetText("prod_name");
                 if (amount <= 0)
                     throw new T2Exception(1003, "数量必须大于0");
             }
             if (freeze)
             {
-                Row h = Hold(acc.S("fund_account"), req.S("prod_code"), false);
-                if (h == null || h.D("current_amount") - h.D("frozen_amount") < amount)
+                Row h = Hold(acc.GetText("fund_account"), req.GetText("prod_code"), false);
+                if (h == null || h.GetNumber("current_amount") - h.GetNumber("frozen_amount") < amount)
                     throw new T2Exception(1006, "可用持仓不足");
-                h["frozen_amount"] = h.D("frozen_amount") + amount;
+                h["frozen_amount"] = h.GetNumber("frozen_amount") + amount;
                 rec["frozen_amount"] = amount;
             }
             rec["kind"] = kind;
@@ -347,13 +347,13 @@ namespace TORREBEX.Communication
 
         private Row Revoke(Row req, string kind)
         {
-            Row rec = Filter(tables["record"], req).FirstOrDefault(r => r.S("kind") == kind && r.S("status") == "0");
+            Row rec = Filter(tables["record"], req).FirstOrDefault(r => r.GetText("kind") == kind && r.GetText("status") == "0");
             if (rec == null)
                 throw new T2Exception(1010, "申请记录不存在或已撤销");
-            if (rec.D("frozen_amount") > 0)
+            if (rec.GetNumber("frozen_amount") > 0)
             {
-                Row h = Hold(rec.S("fund_account"), rec.S("prod_code"), false);
-                h["frozen_amount"] = h.D("frozen_amount") - rec.D("frozen_amount");
+                Row h = Hold(rec.GetText("fund_account"), rec.GetText("prod_code"), false);
+                h["frozen_amount"] = h.GetNumber("frozen_amount") - rec.GetNumber("frozen_amount");
             }
             rec["status"] = "1";
             return rec;
@@ -366,28 +366,28 @@ namespace TORREBEX.Communication
         private IEnumerable<Row> Select(string table, Row req, XElement f)
         {
             IEnumerable<Row> rows = Filter(tables[table], req, ((string)f.Attribute("ignore") ?? "").Split(' '));
-            if ((string)f.Attribute("book") == "1" || table == "order" && req.S("action_in") == "1")
+            if ((string)f.Attribute("book") == "1" || table == "order" && req.GetText("action_in") == "1")
                 rows = rows.Where(Open);
             if (table == "hold")
-                rows = rows.Where(r => r.D("current_amount") > 0 || r.D("frozen_amount") > 0);
+                rows = rows.Where(r => r.GetNumber("current_amount") > 0 || r.GetNumber("frozen_amount") > 0);
             if (table == "record")
-                rows = rows.Where(r => r.S("kind") == (string)f.Attribute("kind"));
+                rows = rows.Where(r => r.GetText("kind") == (string)f.Attribute("kind"));
             if ((string)f.Attribute("today") == "1")
-                rows = rows.Where(r => r.S("init_date") == today);
-            string begin = Date(req.S("begin_date"), "01"), end = Date(req.S("end_date"), "31");
+                rows = rows.Where(r => r.GetText("init_date") == today);
+            string begin = Date(req.GetText("begin_date"), "01"), end = Date(req.GetText("end_date"), "31");
             if (begin != "")
-                rows = rows.Where(r => string.CompareOrdinal(r.S("init_date"), begin) >= 0);
+                rows = rows.Where(r => string.CompareOrdinal(r.GetText("init_date"), begin) >= 0);
             if (end != "")
-                rows = rows.Where(r => string.CompareOrdinal(r.S("init_date"), end) <= 0);
-            rows = rows.Select(r => Enrich(table, r)).ToList().Skip((int)req.D("position_str"));
-            return req.D("request_num") > 0 ? rows.Take((int)req.D("request_num")) : rows;
+                rows = rows.Where(r => string.CompareOrdinal(r.GetText("init_date"), end) <= 0);
+            rows = rows.Select(r => Enrich(table, r)).ToList().Skip((int)req.GetNumber("position_str"));
+            return req.GetNumber("request_num") > 0 ? rows.Take((int)req.GetNumber("request_num")) : rows;
         }
 
         private IEnumerable<Row> Filter(IEnumerable<Row> rows, Row req, params string[] ignore)
         {
             foreach (var p in req.Where(p => p.Key != "position_str" && p.Key != "request_num" && !ignore.Contains(p.Key)
                 && !numeric.Contains(p.Key) && p.Value is string && (string)p.Value != ""))
-                rows = rows.Where(r => !r.ContainsKey(p.Key) || r.S(p.Key) == req.S(p.Key));
+                rows = rows.Where(r => !r.ContainsKey(p.Key) || r.GetText(p.Key) == req.GetText(p.Key));
             return rows;
         }
 
@@ -395,27 +395,27 @@ namespace TORREBEX.Communication
         private Row Enrich(string table, Row row)
         {
             var r = new Row(row);
-            Row g = tables["goods"].FirstOrDefault(x => x.S("prod_code") == row.S("prod_code"));
+            Row g = tables["goods"].FirstOrDefault(x => x.GetText("prod_code") == row.GetText("prod_code"));
             if (g != null && table != "goods")
             {
-                r["prod_name"] = g.S("prod_name");
-                r["market_id"] = g.S("market_id");
-                r["last_price"] = g.D("price");
+                r["prod_name"] = g.GetText("prod_name");
+                r["market_id"] = g.GetText("market_id");
+                r["last_price"] = g.GetNumber("price");
             }
             if (table == "hold")
             {
-                r["enable_amount"] = r.D("current_amount") - r.D("frozen_amount");
-                r["market_value"] = r.D("current_amount") * r.D("last_price");
-                r["float_value"] = (r.D("last_price") - r.D("cost_price")) * r.D("current_amount");
-                r["float_rate"] = r.D("cost_price") == 0 ? 0 : Math.Round((r.D("last_price") / r.D("cost_price") - 1) * 100, 2);
+                r["enable_amount"] = r.GetNumber("current_amount") - r.GetNumber("frozen_amount");
+                r["market_value"] = r.GetNumber("current_amount") * r.GetNumber("last_price");
+                r["float_value"] = (r.GetNumber("last_price") - r.GetNumber("cost_price")) * r.GetNumber("current_amount");
+                r["float_rate"] = r.GetNumber("cost_price") == 0 ? 0 : Math.Round((r.GetNumber("last_price") / r.GetNumber("cost_price") - 1) * 100, 2);
             }
             else if (table == "account")
             {
-                decimal mv = tables["hold"].Where(h => h.S("fund_account") == row.S("fund_account"))
-                    .Sum(h => h.D("current_amount") * Goods(h.S("prod_code")).D("price"));
-                r["enable_balance"] = r.D("current_balance") - r.D("frozen_balance");
+                decimal mv = tables["hold"].Where(h => h.GetText("fund_account") == row.GetText("fund_account"))
+                    .Sum(h => h.GetNumber("current_amount") * Goods(h.GetText("prod_code")).GetNumber("price"));
+                r["enable_balance"] = r.GetNumber("current_balance") - r.GetNumber("frozen_balance");
                 r["market_value"] = mv;
-                r["total_asset"] = r.D("current_balance") + mv;
+                r["total_asset"] = r.GetNumber("current_balance") + mv;
             }
             return r;
         }
@@ -431,7 +431,7 @@ namespace TORREBEX.Communication
                     bool fen = kv[1].EndsWith("*100");
                     string field = fen ? kv[1].Substring(0, kv[1].Length - 4) : kv[1];
                     if (r.ContainsKey(field))
-                        r[kv[0]] = fen ? (object)(r.D(field) * 100) : r[field];
+                        r[kv[0]] = fen ? (object)(r.GetNumber(field) * 100) : r[field];
                 }
             var dt = new DataTable("T2Answer");
             foreach (string c in list.SelectMany(r => r.Keys).Distinct(StringComparer.OrdinalIgnoreCase))
@@ -463,7 +463,7 @@ namespace TORREBEX.Communication
 
         private Row Account(string fundAccount)
         {
-            Row r = tables["account"].FirstOrDefault(a => a.S("fund_account") == fundAccount);
+            Row r = tables["account"].FirstOrDefault(a => a.GetText("fund_account") == fundAccount);
             if (r == null)
                 throw new T2Exception(1001, "资金账号[" + fundAccount + "]不存在");
             return r;
@@ -471,7 +471,7 @@ namespace TORREBEX.Communication
 
         private Row Goods(string code)
         {
-            Row r = tables["goods"].FirstOrDefault(g => g.S("prod_code") == code);
+            Row r = tables["goods"].FirstOrDefault(g => g.GetText("prod_code") == code);
             if (r == null)
                 throw new T2Exception(1002, "商品代码[" + code + "]不存在");
             return r;
@@ -479,7 +479,7 @@ namespace TORREBEX.Communication
 
         private Row Hold(string fundAccount, string code, bool create)
         {
-            Row h = tables["hold"].FirstOrDefault(x => x.S("fund_account") == fundAccount && x.S("prod_code") == code);
+            Row h = tables["hold"].FirstOrDefault(x => x.GetText("fund_account") == fundAccount && x.GetText("prod_code") == code);
             if (h == null && create)
                 tables["hold"].Add(h = new Row { ["fund_account"] = fundAccount, ["prod_code"] = code });
             return h;
@@ -518,12 +518,12 @@ namespace TORREBEX.Communication
         {
             if ((string)f.Attribute("op") != "balance_sheet")
                 return;
-            Row acc = Enrich("account", Account(req.S("fund_account")));
+            Row acc = Enrich("account", Account(req.GetText("fund_account")));
             var items = new List<Row>();
             foreach (var item in new[] { new[] { "1银行存款", "enable_balance" }, new[] { "1冻结资金", "frozen_balance" },
                 new[] { "1商品市值", "market_value" }, new[] { "0合计", "total_asset" }, new[] { "0净值", "total_asset" } })
             {
-                items.Add(new Row { ["fund_account"] = acc.S("fund_account"), ["sploantype"] = item[0], ["OfBalanceOfTustees"] = acc.S(item[1]) });
+                items.Add(new Row { ["fund_account"] = acc.GetText("fund_account"), ["sploantype"] = item[0], ["OfBalanceOfTustees"] = acc.GetText(item[1]) });
             }
             rows = items;
         }
@@ -572,25 +572,25 @@ namespace TORREBEX.Communication
 
         private List<Row> Quota(Row req)
         {
-            Row acc = Enrich("account", Account(req.S("fund_account")));
-            return tables["goods"].Where(g => g.S("market_id") == acc.S("market_id") && (req.S("prod_code") == "" || g.S("prod_code") == req.S("prod_code")))
+            Row acc = Enrich("account", Account(req.GetText("fund_account")));
+            return tables["goods"].Where(g => g.GetText("market_id") == acc.GetText("market_id") && (req.GetText("prod_code") == "" || g.GetText("prod_code") == req.GetText("prod_code")))
                 .Select(g => new Row(acc)
                 {
-                    ["prod_code"] = g.S("prod_code"), ["prod_name"] = g.S("prod_name"), ["price"] = g.D("price"),
-                    ["purchase_quota"] = g.D("price") > 0 ? Math.Floor(acc.D("enable_balance") / g.D("price")) : 0m,
+                    ["prod_code"] = g.GetText("prod_code"), ["prod_name"] = g.GetText("prod_name"), ["price"] = g.GetNumber("price"),
+                    ["purchase_quota"] = g.GetNumber("price") > 0 ? Math.Floor(acc.GetNumber("enable_balance") / g.GetNumber("price")) : 0m,
                 }).ToList();
         }
 
         private List<Row> Detail(XElement f, Row req)
         {
-            var list = Select((string)f.Attribute("of"), req, f).Where(r => (string)f.Attribute("open") != "1" || r.S("status") == "0").ToList();
+            var list = Select((string)f.Attribute("of"), req, f).Where(r => (string)f.Attribute("open") != "1" || r.GetText("status") == "0").ToList();
             foreach (Row r in list)
             {
-                Row acc = tables["account"].FirstOrDefault(a => a.S("fund_account") == r.S("fund_account"));
-                Row g = tables["goods"].FirstOrDefault(x => x.S("prod_code") == r.S("prod_code"));
-                r["client_name"] = acc == null ? "" : acc.S("client_name");
+                Row acc = tables["account"].FirstOrDefault(a => a.GetText("fund_account") == r.GetText("fund_account"));
+                Row g = tables["goods"].FirstOrDefault(x => x.GetText("prod_code") == r.GetText("prod_code"));
+                r["client_name"] = acc == null ? "" : acc.GetText("client_name");
                 if (!r.ContainsKey("variety_code"))
-                    r["variety_code"] = g == null ? "" : g.S("variety_code");
+                    r["variety_code"] = g == null ? "" : g.GetText("variety_code");
                 foreach (string c in ((string)f.Attribute("cols") ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Where(c => !r.ContainsKey(c)))
                     r[c] = "";
                 foreach (string c in ((string)f.Attribute("zero") ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Where(c => !r.ContainsKey(c)))
@@ -603,12 +603,12 @@ namespace TORREBEX.Communication
         {
             Row rec = Apply(req, "lock", true);
             string now = DateTime.Now.ToString("HHmmss");
-            rec["amount"] = req.D("amount");
+            rec["amount"] = req.GetNumber("amount");
             rec["side"] = "1";
             rec["released_amount"] = 0m;
             rec["lock_type"] = "持仓锁定";
             rec["apply_subsystem"] = rec["confirm_subsystem"] = "c";
-            rec["apply_oper"] = rec["confirm_oper"] = rec.S("fund_account");
+            rec["apply_oper"] = rec["confirm_oper"] = rec.GetText("fund_account");
             rec["apply_event"] = "申请锁定";
             rec["confirm_event"] = "锁定确认";
             rec["confirm_time"] = now;
@@ -618,32 +618,32 @@ namespace TORREBEX.Communication
 
         private List<Row> Unlock(Row req)
         {
-            Row acc = Account(req.S("fund_account"));
-            var locks = tables["record"].Where(r => r.S("kind") == "lock" && r.S("fund_account") == acc.S("fund_account") && r.S("status") != "1"
-                && (req.S("serial_no") == "" || r.S("serial_no") == req.S("serial_no")) && (req.S("prod_code") == "" || r.S("prod_code") == req.S("prod_code"))).ToList();
-            decimal locked = locks.Sum(r => r.D("frozen_amount"));
-            decimal left = req.D("unlock_amount") > 0 ? req.D("unlock_amount") : locked;
+            Row acc = Account(req.GetText("fund_account"));
+            var locks = tables["record"].Where(r => r.GetText("kind") == "lock" && r.GetText("fund_account") == acc.GetText("fund_account") && r.GetText("status") != "1"
+                && (req.GetText("serial_no") == "" || r.GetText("serial_no") == req.GetText("serial_no")) && (req.GetText("prod_code") == "" || r.GetText("prod_code") == req.GetText("prod_code"))).ToList();
+            decimal locked = locks.Sum(r => r.GetNumber("frozen_amount"));
+            decimal left = req.GetNumber("unlock_amount") > 0 ? req.GetNumber("unlock_amount") : locked;
             if (locked <= 0)
                 throw new T2Exception(1016, "没有可解锁的锁定记录");
             if (left > locked)
                 throw new T2Exception(1017, "解锁数量超过未解锁数量" + locked);
             var done = new List<Row>();
-            foreach (Row r in locks.Where(r => r.D("frozen_amount") > 0))
+            foreach (Row r in locks.Where(r => r.GetNumber("frozen_amount") > 0))
             {
-                decimal take = Math.Min(left, r.D("frozen_amount"));
+                decimal take = Math.Min(left, r.GetNumber("frozen_amount"));
                 if (take <= 0)
                     break;
                 left -= take;
-                Row h = Hold(r.S("fund_account"), r.S("prod_code"), false);
-                h["frozen_amount"] = h.D("frozen_amount") - take;
-                r["frozen_amount"] = r.D("frozen_amount") - take;
-                r["released_amount"] = r.D("released_amount") + take;
-                r["status"] = r.D("frozen_amount") == 0 ? "1" : "2";
+                Row h = Hold(r.GetText("fund_account"), r.GetText("prod_code"), false);
+                h["frozen_amount"] = h.GetNumber("frozen_amount") - take;
+                r["frozen_amount"] = r.GetNumber("frozen_amount") - take;
+                r["released_amount"] = r.GetNumber("released_amount") + take;
+                r["status"] = r.GetNumber("frozen_amount") == 0 ? "1" : "2";
                 var un = new Row
                 {
-                    ["kind"] = "unlock", ["serial_no"] = (++lastNo).ToString(), ["lock_no"] = r.S("serial_no"), ["fund_account"] = r.S("fund_account"),
-                    ["prod_code"] = r.S("prod_code"), ["side"] = r.S("side"), ["amount"] = take, ["status"] = "1", ["priority"] = "2",
-                    ["apply_subsystem"] = "c", ["confirm_subsystem"] = "c", ["apply_oper"] = r.S("fund_account"), ["confirm_oper"] = r.S("fund_account"),
+                    ["kind"] = "unlock", ["serial_no"] = (++lastNo).ToString(), ["lock_no"] = r.GetText("serial_no"), ["fund_account"] = r.GetText("fund_account"),
+                    ["prod_code"] = r.GetText("prod_code"), ["side"] = r.GetText("side"), ["amount"] = take, ["status"] = "1", ["priority"] = "2",
+                    ["apply_subsystem"] = "c", ["confirm_subsystem"] = "c", ["apply_oper"] = r.GetText("fund_account"), ["confirm_oper"] = r.GetText("fund_account"),
                     ["apply_event"] = "申请解锁", ["confirm_event"] = "解锁确认", ["init_date"] = today, ["init_time"] = DateTime.Now.ToString("HHmmss"),
                     ["confirm_time"] = DateTime.Now.ToString("HHmmss"), ["remark"] = "",
                 };
@@ -655,41 +655,41 @@ namespace TORREBEX.Communication
 
         private List<Row> Summary(Row req)
         {
-            Row acc = Account(req.S("fund_account"));
+            Row acc = Account(req.GetText("fund_account"));
             var list = new List<Row>();
-            foreach (string code in tables["deal"].Where(d => d.S("fund_account") == acc.S("fund_account") && d.S("init_date") == today)
-                .Select(d => d.S("prod_code")).Distinct())
+            foreach (string code in tables["deal"].Where(d => d.GetText("fund_account") == acc.GetText("fund_account") && d.GetText("init_date") == today)
+                .Select(d => d.GetText("prod_code")).Distinct())
             {
                 Row g = Goods(code);
-                var fills = tables["deal"].Where(d => d.S("prod_code") == code && d.S("init_date") == today && d.S("entrust_bs") == "1").ToList();
-                var book = tables["order"].Where(o => o.S("prod_code") == code && Open(o)).ToList();
-                Row bid = book.Where(o => o.S("entrust_bs") == "1").OrderByDescending(o => o.D("entrust_price")).FirstOrDefault();
-                Row ask = book.Where(o => o.S("entrust_bs") == "2").OrderBy(o => o.D("entrust_price")).FirstOrDefault();
-                decimal amount = fills.Sum(d => d.D("business_amount")), turnover = fills.Sum(d => d.D("business_balance"));
-                decimal open = fills.Count == 0 ? 0m : fills[0].D("business_price");
+                var fills = tables["deal"].Where(d => d.GetText("prod_code") == code && d.GetText("init_date") == today && d.GetText("entrust_bs") == "1").ToList();
+                var book = tables["order"].Where(o => o.GetText("prod_code") == code && Open(o)).ToList();
+                Row bid = book.Where(o => o.GetText("entrust_bs") == "1").OrderByDescending(o => o.GetNumber("entrust_price")).FirstOrDefault();
+                Row ask = book.Where(o => o.GetText("entrust_bs") == "2").OrderBy(o => o.GetNumber("entrust_price")).FirstOrDefault();
+                decimal amount = fills.Sum(d => d.GetNumber("business_amount")), turnover = fills.Sum(d => d.GetNumber("business_balance"));
+                decimal open = fills.Count == 0 ? 0m : fills[0].GetNumber("business_price");
                 decimal average = amount == 0 ? 0m : Math.Round(turnover / amount, 4);
                 list.Add(new Row
                 {
-                    ["MARKET_ID"] = g.S("market_id"),
-                    ["TRADE_ACCOUNT"] = acc.S("fund_account"),
+                    ["MARKET_ID"] = g.GetText("market_id"),
+                    ["TRADE_ACCOUNT"] = acc.GetText("fund_account"),
                     ["GOODS_CODE"] = code,
-                    ["GOODS_NAME"] = g.S("prod_name"),
-                    ["NEW_PRICE"] = g.D("price"),
-                    ["BID_PRICE"] = bid == null ? 0m : bid.D("entrust_price"),
+                    ["GOODS_NAME"] = g.GetText("prod_name"),
+                    ["NEW_PRICE"] = g.GetNumber("price"),
+                    ["BID_PRICE"] = bid == null ? 0m : bid.GetNumber("entrust_price"),
                     ["BID_VOLUME"] = bid == null ? 0m : Rest(bid),
-                    ["ASK_PRICE"] = ask == null ? 0m : ask.D("entrust_price"),
+                    ["ASK_PRICE"] = ask == null ? 0m : ask.GetNumber("entrust_price"),
                     ["ASK_VOLUME"] = ask == null ? 0m : Rest(ask),
                     ["AVERAGE_PRICE"] = average,
                     ["OPEN_PRICE"] = open,
-                    ["HIGHEST_PRICE"] = fills.Count == 0 ? 0m : fills.Max(d => d.D("business_price")),
-                    ["LOWEST_PRICE"] = fills.Count == 0 ? 0m : fills.Min(d => d.D("business_price")),
+                    ["HIGHEST_PRICE"] = fills.Count == 0 ? 0m : fills.Max(d => d.GetNumber("business_price")),
+                    ["LOWEST_PRICE"] = fills.Count == 0 ? 0m : fills.Min(d => d.GetNumber("business_price")),
                     ["SETTLEMENT_PRICE"] = average,
                     ["BUSINESS_AMOUNT"] = amount,
                     ["BUSINESS_TURNOVER"] = turnover,
-                    ["OPEN_INTEREST"] = tables["hold"].Where(h => h.S("prod_code") == code).Sum(h => h.D("current_amount")),
-                    ["LIMIT_UP"] = g.D("up_price"),
-                    ["LIMIT_DOWN"] = g.D("down_price"),
-                    ["UPDOWN"] = g.D("price") - open,
+                    ["OPEN_INTEREST"] = tables["hold"].Where(h => h.GetText("prod_code") == code).Sum(h => h.GetNumber("current_amount")),
+                    ["LIMIT_UP"] = g.GetNumber("up_price"),
+                    ["LIMIT_DOWN"] = g.GetNumber("down_price"),
+                    ["UPDOWN"] = g.GetNumber("price") - open,
                 });
             }
             return list;
@@ -714,11 +714,11 @@ namespace TORREBEX.Communication
             switch ((string)f.Attribute("op"))
             {
                 case "captcha":
-                    rows = new[] { new Row { ["token"] = req.S("token"), ["check_code"] = captchaRandom.Next(10000).ToString("D4") } };
+                    rows = new[] { new Row { ["token"] = req.GetText("token"), ["check_code"] = captchaRandom.Next(10000).ToString("D4") } };
                     break;
                 case "captcha_needed":
-                    string account = req.S("account");
-                    bool needed = tables["account"].Any(a => (a.S("fund_account") == account || a.S("user_id") == account) && a.S("need_captcha") == "1");
+                    string account = req.GetText("account");
+                    bool needed = tables["account"].Any(a => (a.GetText("fund_account") == account || a.GetText("user_id") == account) && a.GetText("need_captcha") == "1");
                     rows = new[] { new Row { ["result"] = needed ? "true" : "false" } };
                     break;
                 case "agreements":
@@ -726,11 +726,11 @@ namespace TORREBEX.Communication
                     break;
                 case "agreement_text":
                     Row agreement = Agreements(req, status).FirstOrDefault();
-                    Row template = agreement == null ? null : tables["record"].FirstOrDefault(r => r.S("kind") == "agreement_template"
-                        && r.S("agreement_template_no") == agreement.S("agreement_template_no"));
+                    Row template = agreement == null ? null : tables["record"].FirstOrDefault(r => r.GetText("kind") == "agreement_template"
+                        && r.GetText("agreement_template_no") == agreement.GetText("agreement_template_no"));
                     if (template == null)
                         throw new T2Exception(1012, "协议书不存在");
-                    rows = new[] { new Row { ["agreement_no"] = agreement.S("agreement_no"), ["agreement_clob"] = template.S("agreement_clob") } };
+                    rows = new[] { new Row { ["agreement_no"] = agreement.GetText("agreement_no"), ["agreement_clob"] = template.GetText("agreement_clob") } };
                     break;
                 case "agreement_sign":
                     rows = Mark(req, "0", "1", "没有待签订的协议书");
@@ -746,7 +746,7 @@ namespace TORREBEX.Communication
 
         private IEnumerable<Row> Agreements(Row req, string status)
         {
-            return Filter(tables["record"], req).Where(r => r.S("kind") == "agreement" && r.S("status") == status);
+            return Filter(tables["record"], req).Where(r => r.GetText("kind") == "agreement" && r.GetText("status") == status);
         }
 
         private IEnumerable<Row> Mark(Row req, string from, string to, string none)
@@ -757,8 +757,8 @@ namespace TORREBEX.Communication
             foreach (Row r in list)
             {
                 r["status"] = to;
-                r["op_ip_address"] = req.S("ip_address");
-                r["op_mac_address"] = req.S("mac_address");
+                r["op_ip_address"] = req.GetText("ip_address");
+                r["op_mac_address"] = req.GetText("mac_address");
                 r["op_date"] = today;
             }
             return list.Select(r => new Row(r)).ToList();
@@ -772,13 +772,13 @@ namespace TORREBEX.Communication
         {
             if ((string)f.Attribute("op") != "password")
                 return;
-            Row acc = Account(req.S("fund_account"));
-            Row pwd = tables["record"].FirstOrDefault(r => r.S("kind") == "password" && r.S("fund_account") == acc.S("fund_account")
-                && r.S("password_type") == req.S("password_type"));
-            if (pwd == null || pwd.S("password") != req.S("old_password"))
-                throw new T2Exception(1014, "原" + req.S("password_type") + "错误");
-            pwd["password"] = req.S("new_password");
-            rows = new[] { new Row { ["fund_account"] = acc.S("fund_account"), ["password_type"] = req.S("password_type") } };
+            Row acc = Account(req.GetText("fund_account"));
+            Row pwd = tables["record"].FirstOrDefault(r => r.GetText("kind") == "password" && r.GetText("fund_account") == acc.GetText("fund_account")
+                && r.GetText("password_type") == req.GetText("password_type"));
+            if (pwd == null || pwd.GetText("password") != req.GetText("old_password"))
+                throw new T2Exception(1014, "原" + req.GetText("password_type") + "错误");
+            pwd["password"] = req.GetText("new_password");
+            rows = new[] { new Row { ["fund_account"] = acc.GetText("fund_account"), ["password_type"] = req.GetText("password_type") } };
         }
 
         // The order rules, fees and fund movements, and what the market-data stand-in (Alnonex.H5.SDK
@@ -822,8 +822,8 @@ namespace TORREBEX.Communication
             {
                 return tables["market"].Select(m => new MarketInfo
                 {
-                    MarketId = m.S("market_id"), Code = m.S("market_code"), Name = m.S("market_name"),
-                    HqTypeCode = m.S("hq_type_code"), HqTypeName = m.S("hq_type_name")
+                    MarketId = m.GetText("market_id"), Code = m.GetText("market_code"), Name = m.GetText("market_name"),
+                    HqTypeCode = m.GetText("hq_type_code"), HqTypeName = m.GetText("hq_type_name")
                 }).ToList();
             }
         }
@@ -834,8 +834,8 @@ namespace TORREBEX.Communication
             {
                 return tables["goods"].Select(g => new MarketGoodsInfo
                 {
-                    Code = g.S("prod_code"), Name = g.S("prod_name"), MarketId = g.S("market_id"), Pinyin = g.S("pinyin"), Price = g.D("price"),
-                    PriceStep = g.D("price_step"), UpPrice = g.D("up_price"), DownPrice = g.D("down_price"), ExchangeUnit = g.D("exchange_unit")
+                    Code = g.GetText("prod_code"), Name = g.GetText("prod_name"), MarketId = g.GetText("market_id"), Pinyin = g.GetText("pinyin"), Price = g.GetNumber("price"),
+                    PriceStep = g.GetNumber("price_step"), UpPrice = g.GetNumber("up_price"), DownPrice = g.GetNumber("down_price"), ExchangeUnit = g.GetNumber("exchange_unit")
                 }).ToList();
             }
         }
@@ -845,8 +845,8 @@ namespace TORREBEX.Communication
         {
             lock (this)
             {
-                var side = tables["order"].Where(o => o.S("prod_code") == code && o.S("entrust_bs") == bs && Open(o))
-                    .GroupBy(o => o.D("entrust_price")).Select(p => new KeyValuePair<decimal, decimal>(p.Key, p.Sum(Rest)));
+                var side = tables["order"].Where(o => o.GetText("prod_code") == code && o.GetText("entrust_bs") == bs && Open(o))
+                    .GroupBy(o => o.GetNumber("entrust_price")).Select(p => new KeyValuePair<decimal, decimal>(p.Key, p.Sum(Rest)));
                 return (bs == "1" ? side.OrderByDescending(p => p.Key) : side.OrderBy(p => p.Key)).Take(levels).ToList();
             }
         }
@@ -863,35 +863,35 @@ namespace TORREBEX.Communication
 
         private void CheckRules(Row acc, Row g, decimal price, decimal amount)
         {
-            string code = g.S("prod_code");
-            if (g.S("market_id") != acc.S("market_id"))
-                throw new T2Exception(1016, "商品[" + code + "]不在资金账号[" + acc.S("fund_account") + "]的市场交易");
-            if (g.D("up_price") > 0 && price > g.D("up_price") || price < g.D("down_price"))
-                throw new T2Exception(1017, "委托价格[" + Text(price) + "]超出涨跌停价[" + Text(g.D("down_price")) + "-" + Text(g.D("up_price")) + "]");
-            if (g.D("price_step") > 0 && price % g.D("price_step") != 0)
-                throw new T2Exception(1018, "委托价格[" + Text(price) + "]不是最小变动价位[" + Text(g.D("price_step")) + "]的整数倍");
-            if (amount < g.D("min_limit_amount"))
-                throw new T2Exception(1019, "委托数量[" + Text(amount) + "]小于最小委托数量[" + Text(g.D("min_limit_amount")) + "]");
-            if (g.D("exchange_unit") > 0 && amount % g.D("exchange_unit") != 0)
-                throw new T2Exception(1020, "委托数量[" + Text(amount) + "]不是交易单位[" + Text(g.D("exchange_unit")) + "]的整数倍");
+            string code = g.GetText("prod_code");
+            if (g.GetText("market_id") != acc.GetText("market_id"))
+                throw new T2Exception(1016, "商品[" + code + "]不在资金账号[" + acc.GetText("fund_account") + "]的市场交易");
+            if (g.GetNumber("up_price") > 0 && price > g.GetNumber("up_price") || price < g.GetNumber("down_price"))
+                throw new T2Exception(1017, "委托价格[" + Text(price) + "]超出涨跌停价[" + Text(g.GetNumber("down_price")) + "-" + Text(g.GetNumber("up_price")) + "]");
+            if (g.GetNumber("price_step") > 0 && price % g.GetNumber("price_step") != 0)
+                throw new T2Exception(1018, "委托价格[" + Text(price) + "]不是最小变动价位[" + Text(g.GetNumber("price_step")) + "]的整数倍");
+            if (amount < g.GetNumber("min_limit_amount"))
+                throw new T2Exception(1019, "委托数量[" + Text(amount) + "]小于最小委托数量[" + Text(g.GetNumber("min_limit_amount")) + "]");
+            if (g.GetNumber("exchange_unit") > 0 && amount % g.GetNumber("exchange_unit") != 0)
+                throw new T2Exception(1020, "委托数量[" + Text(amount) + "]不是交易单位[" + Text(g.GetNumber("exchange_unit")) + "]的整数倍");
         }
 
         /// <summary>What a buy order freezes for the amount: its value at the order price and the fee on it.</summary>
         private decimal BuyFreeze(Row order, decimal amount)
         {
-            return amount * order.D("entrust_price") * (1 + Goods(order.S("prod_code")).D("fee_rate"));
+            return amount * order.GetNumber("entrust_price") * (1 + Goods(order.GetText("prod_code")).GetNumber("fee_rate"));
         }
 
         /// <summary>After a fill has moved money and goods: fees, fund movements and the tape.</summary>
         private void Filled(Row buy, Row sell, decimal qty, decimal price)
         {
-            string code = buy.S("prod_code");
-            decimal value = qty * price, fee = Math.Round(value * Goods(code).D("fee_rate"), 2);
+            string code = buy.GetText("prod_code");
+            decimal value = qty * price, fee = Math.Round(value * Goods(code).GetNumber("fee_rate"), 2);
             foreach (Row o in new[] { buy, sell })
             {
-                Row acc = Account(o.S("fund_account"));
+                Row acc = Account(o.GetText("fund_account"));
                 bool isBuy = o == buy;
-                decimal balance = acc.D("current_balance");
+                decimal balance = acc.GetNumber("current_balance");
                 Movement(acc, code, isBuy ? "买入成交" : "卖出成交", isBuy ? -value : value, isBuy ? -BuyFreeze(buy, qty) : 0, balance);
                 acc["current_balance"] = balance - fee;
                 if (fee > 0)
@@ -904,7 +904,7 @@ namespace TORREBEX.Communication
             list.Add(new TapeEntry
             {
                 Date = int.Parse(today), Time = now.Hour * 10000 + now.Minute * 100 + now.Second, Price = price, Amount = qty,
-                Direction = buy.D("entrust_no") > sell.D("entrust_no") ? 0 : 1
+                Direction = buy.GetNumber("entrust_no") > sell.GetNumber("entrust_no") ? 0 : 1
             });
         }
 
@@ -914,7 +914,7 @@ namespace TORREBEX.Communication
             {
                 ["kind"] = "funds_detail",
                 ["serial_no"] = (++lastNo).ToString(),
-                ["fund_account"] = acc.S("fund_account"),
+                ["fund_account"] = acc.GetText("fund_account"),
                 ["prod_code"] = code,
                 ["init_date"] = today,
                 ["business_name"] = name,
@@ -938,24 +938,24 @@ namespace TORREBEX.Communication
         {
             if ((string)f.Attribute("op") != "ration")
                 return;
-            Row acc = Account(req.S("fund_account"));
-            Row r = tables["record"].FirstOrDefault(x => x.S("kind") == "ration" && x.S("fund_account") == acc.S("fund_account") && x.S("serial_no") == req.S("serial_no"));
+            Row acc = Account(req.GetText("fund_account"));
+            Row r = tables["record"].FirstOrDefault(x => x.GetText("kind") == "ration" && x.GetText("fund_account") == acc.GetText("fund_account") && x.GetText("serial_no") == req.GetText("serial_no"));
             if (r == null)
-                throw new T2Exception(1014, "配售[" + req.S("serial_no") + "]不存在");
-            decimal amount = r.D("amount"), cost = amount * r.D("price");
+                throw new T2Exception(1014, "配售[" + req.GetText("serial_no") + "]不存在");
+            decimal amount = r.GetNumber("amount"), cost = amount * r.GetNumber("price");
             if (amount <= 0)
-                throw new T2Exception(1015, "配售[" + r.S("serial_no") + "]已认购");
-            if (acc.D("current_balance") - acc.D("frozen_balance") < cost)
+                throw new T2Exception(1015, "配售[" + r.GetText("serial_no") + "]已认购");
+            if (acc.GetNumber("current_balance") - acc.GetNumber("frozen_balance") < cost)
                 throw new T2Exception(1005, "可用资金不足");
-            acc["current_balance"] = acc.D("current_balance") - cost;
-            Movement(acc, r.S("prod_code"), "配售认购", -cost, 0, acc.D("current_balance"));
-            Row h = Hold(acc.S("fund_account"), r.S("prod_code"), true);
-            h["cost_price"] = Math.Round((h.D("current_amount") * h.D("cost_price") + cost) / (h.D("current_amount") + amount), 4);
-            h["current_amount"] = h.D("current_amount") + amount;
-            r["entrust_num"] = (Dec(r.S("entrust_num")) + amount).ToString(CultureInfo.InvariantCulture);
+            acc["current_balance"] = acc.GetNumber("current_balance") - cost;
+            Movement(acc, r.GetText("prod_code"), "配售认购", -cost, 0, acc.GetNumber("current_balance"));
+            Row h = Hold(acc.GetText("fund_account"), r.GetText("prod_code"), true);
+            h["cost_price"] = Math.Round((h.GetNumber("current_amount") * h.GetNumber("cost_price") + cost) / (h.GetNumber("current_amount") + amount), 4);
+            h["current_amount"] = h.GetNumber("current_amount") + amount;
+            r["entrust_num"] = (Dec(r.GetText("entrust_num")) + amount).ToString(CultureInfo.InvariantCulture);
             r["amount"] = 0m;
             r["status"] = "1";
-            rows = Select("record", new Row { ["fund_account"] = acc.S("fund_account") }, f);
+            rows = Select("record", new Row { ["fund_account"] = acc.GetText("fund_account") }, f);
         }
     }
 }
