@@ -158,7 +158,7 @@ namespace PRIVIRIO.Controls.Dialog.ViewModel
         public void RefreshSignAgreeQuery()
         {
             // Must be captured here, on the UI thread, because the query callback later hands it
-            // to os.
+            // to FillSignQueryList.
             this.oq = Application.Current.Dispatcher;
             
                 this.Visloading = Visibility.Visible;
@@ -212,15 +212,15 @@ namespace PRIVIRIO.Controls.Dialog.ViewModel
                 this.Visloading = Visibility.Collapsed;
                 return;
             }
-            // The dispatcher captured when the refresh started is used by os to marshal list
+            // The dispatcher captured when the refresh started is used by FillSignQueryList to marshal list
             // updates back to the UI thread.
             this.Dispatcher = oq;
 
-            // Row conversion runs off the callback thread, and os is attached before Start so it
+            // Row conversion runs off the callback thread, and FillSignQueryList is attached before Start so it
             // runs once the list is built.
             Task<ObservableCollection<SignAgreeModel>> task
                 = new Task<ObservableCollection<SignAgreeModel>>(() => { return DealCallBackSignAgreeQuery(dataTable); });
-            task.ContinueWith(os);
+            task.ContinueWith(FillSignQueryList);
             task.Start();
         }
 
@@ -229,7 +229,7 @@ namespace PRIVIRIO.Controls.Dialog.ViewModel
         /// dispatcher in order: the clear first, then one add per row, keeping the bound collection
         /// touched only on its own thread.
         /// </summary>
-        private void os(Task<ObservableCollection<SignAgreeModel>> t)
+        private void FillSignQueryList(Task<ObservableCollection<SignAgreeModel>> t)
         {
             this.Visloading = Visibility.Collapsed;
             System.Windows.Threading.Dispatcher dispatcher = (System.Windows.Threading.Dispatcher)this.Dispatcher;
