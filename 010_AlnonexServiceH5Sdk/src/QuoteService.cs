@@ -2330,7 +2330,8 @@ namespace Alnonex.Service.H5Sdk
                 string formatMic = H5CommonData.FormatMicString(mic);
                 var handle = dicHandler[formatMic];
                 var dicSession = handle.subActions;
-                // Overwrites run one at a time, since each may lock other markets while holding this one.
+                // Overwrites run one at a time, since each may lock other markets while holding
+                // this one.
                 lock (overwriteSpotLock)
                 lock (dicSession)
                 {

@@ -268,7 +268,7 @@ namespace Privirio.Continuous.Query
 
                 DateTime holdExpireDate = dataRow["H_BACK5"].ToDateTime("yyyy/MM/dd");
                 // A real expiry date is shown only for count-type holds. Every other type shows
-                // the fixed tip contract.
+                // the fixed tip text.
                 if(key4 == HoldType.CountType.ToString())
                 {
                     item.ExpireDate = holdExpireDate.ToString();

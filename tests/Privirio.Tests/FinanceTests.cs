@@ -52,7 +52,8 @@ namespace Privirio.Tests
             Assert.Equal(1, vm.Counter);
         }
 
-        /// <summary>A quote keeps the price quoted, and the amount and cost count each unit's price, deposit share and fee once.</summary>
+        /// <summary>A quote keeps the price quoted, and the amount and cost count each unit's price, deposit share
+        /// and fee once.</summary>
         [Fact]
         public void QuotePriceAmountAndCostFollowTheGoods()
         {

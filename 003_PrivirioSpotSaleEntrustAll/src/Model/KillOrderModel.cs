@@ -5,9 +5,9 @@ using TORREBEX.WPF.Core;
 namespace Privirio.SpotSale.EntrustAll.Model
 {
     /// <summary>
-    /// Row record for a pending order shown in the cancel list. Only RowForeground and IsCheck go through the
-    /// base SetValue with a backing field; every other value here is a plain auto-property, so
-    /// changing one after binding passes through nothing in the base class.
+    /// Row record for a pending order shown in the cancel list. Only RowForeground and IsCheck go
+    /// through the base SetValue with a backing field; every other value here is a plain
+    /// auto-property, so changing one after binding passes through nothing in the base class.
     /// </summary>
     internal class KillOrderModel : TORREBEX.WPF.Core.ViewModelBase
     {

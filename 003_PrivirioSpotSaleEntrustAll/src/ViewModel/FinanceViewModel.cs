@@ -1070,7 +1070,8 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
                 {
                     this.priceDiff = priceDiff;
                     // balance is the smaller of the server's buyable funds and the cost of the
-                    // current Amount, where the cost counts price/multiplier, the deposit share and the fee.
+                    // current Amount, where the cost counts price/multiplier, the deposit share and
+                    // the fee.
                     balance = fundcanbuy < Amount * (Price / tradeStock.multiplier + tradeStock.cashDeposit * Price / tradeStock.multiplier + tradeStock.dealFees) ? fundcanbuy : Amount * (Price / tradeStock.multiplier + tradeStock.cashDeposit * Price / tradeStock.multiplier + tradeStock.dealFees);
 
                     fees = fee_rate_list;

@@ -147,7 +147,7 @@ namespace PRIVIRIO.Controls.View
             // by its template name "DG_ScrollViewer".
             DataGridScrollView = queryDataGrid.Template.FindName("DG_ScrollViewer", queryDataGrid) as ScrollViewer;
             dgSumData.ApplyTemplate();
-            DataGridScrollViewSummery = FindScrollViewer(dgSumData);
+            DataGridScrollViewSummery = UIHelp.UICommerHelp.GetChildObject<ScrollViewer>(dgSumData, null);
 
             DataGridScrollView.ScrollChanged += new ScrollChangedEventHandler(DataGridScrollViewSummery_ScrollChanged);
         }
@@ -221,19 +221,7 @@ namespace PRIVIRIO.Controls.View
         private void dgSumData_Loaded(object sender, RoutedEventArgs e)
         {
             if (DataGridScrollViewSummery == null)
-                DataGridScrollViewSummery = FindScrollViewer(dgSumData);
-        }
-
-        private static ScrollViewer FindScrollViewer(DependencyObject parent)
-        {
-            for (int i = 0; i < VisualTreeHelper.GetChildrenCount(parent); i++)
-            {
-                DependencyObject child = VisualTreeHelper.GetChild(parent, i);
-                ScrollViewer viewer = child as ScrollViewer ?? FindScrollViewer(child);
-                if (viewer != null)
-                    return viewer;
-            }
-            return null;
+                DataGridScrollViewSummery = UIHelp.UICommerHelp.GetChildObject<ScrollViewer>(dgSumData, null);
         }
     }
 }

@@ -940,8 +940,8 @@ namespace PRIVIRIO.Mkt.AnalyseStock.ViewModel
                 // below throw.
                 int pageSize = string.IsNullOrEmpty(pageSum) ? 100 : int.Parse(pageSum);
                 // Only whole pages go through this loop, and the remainder is fetched after it.
-                // For example, total 250 with pageSize 100 gives pageCount 2 and restCount 50. With
-                // total below pageSize, pageCount is 0 and only the tail request runs.
+                // For example, total 250 with pageSize 100 gives pageCount 2 and restCount 50.
+                // With total below pageSize, pageCount is 0 and only the tail request runs.
                 int pageCount = int.Parse(totalcount) / pageSize;
                 for (int i = 0; i < pageCount; i++)
                 {
@@ -957,8 +957,9 @@ namespace PRIVIRIO.Mkt.AnalyseStock.ViewModel
                     else
                     {
                         // In this branch the server takes an absolute end position, not a count.
-                        // The first page keeps end = pageSize. Later pages add the running start. For
-                        // example, with pageSize = 100, page 0 asks 0..100 and page 1 asks 101..201.
+                        // The first page keeps end = pageSize. Later pages add the running start.
+                        // For example, with pageSize = 100, page 0 asks 0..100 and page 1 asks
+                        // 101..201.
                         if (i != 0)
                         {
                             endpos = (int.Parse(endpos) + int.Parse(beginpos)).ToString();
@@ -968,9 +969,10 @@ namespace PRIVIRIO.Mkt.AnalyseStock.ViewModel
                         cModel.SortGroupItem, cModel.SortType, beginpos, endpos, null, cModel.CodeList, cModel.InitList, false);
 
                     }
-                    // In the Stock branch the end is a count, so the next page starts pageSize past
-                    // the current start. In the non-Stock branch the next page starts one past
-                    // the absolute end just requested, so with pageSize = 100 the starts run 0, 101, 202.
+                    // In the Stock branch the end is a count, so the next page starts pageSize
+                    // past the current start. In the non-Stock branch the next page starts one
+                    // past the absolute end just requested, so with pageSize = 100 the starts run
+                    // 0, 101, 202.
                     beginpos = (App.MainViewModel.SelectedQuotationListType == QuotationListType.Stock ? int.Parse(beginpos) + pageSize : int.Parse(endpos) + 1).ToString();
 
                     if (App.MainViewModel.SelectedQuotationListType == QuotationListType.Stock)

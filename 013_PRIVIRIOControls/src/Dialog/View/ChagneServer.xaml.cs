@@ -81,7 +81,8 @@ namespace PRIVIRIO.Controls.Dialog.View
             {
                 string serverName = this.txtServerName.Text;
                 string serverIp = this.txtServerIp.Text;
-                // Non-numeric or out-of-range ports (above 65535) show the message and keep the dialog open.
+                // Non-numeric or out-of-range ports (above 65535) show the message and keep the
+                // dialog open.
                 ushort port;
                 if (!ushort.TryParse(this.txtServerPoint.Text, out port))
                 {

@@ -26,7 +26,7 @@ namespace PRIVIRIO.Controls.Dialog.View
         {
             // The HTML travels as a query value; it is escaped, so characters such as & or
             // # in it stay part of the value.
-            wbContent.NavURL = string.Format("h5app://eirttrade:60008/h5uiresource/agree/signAgree.html?htmlString={0}", System.Net.WebUtility.UrlEncode(strHtml ?? "").Replace("+", "%20"));
+            wbContent.NavURL = string.Format("h5app://eirttrade:60008/h5uiresource/agree/signAgree.html?htmlString={0}", StatementDetail.EscapeQueryValue(strHtml));
         }
         private void wbContent_AddressChanged(object sender, DependencyPropertyChangedEventArgs e)
         {

@@ -36,7 +36,7 @@ namespace PRIVIRIO.Controls.Dialog.View
             // UserId, HTML and template are each percent-encoded into the query string.
             wbContent.NavURL = string.Format("h5app://eirttrade:60008/h5uiresource/statement/statement.html?UserId={0}&htmlString={1}&printBox={2}", EscapeQueryValue(UserId), EscapeQueryValue(strHtml), EscapeQueryValue(PrintBox));
         }
-        private static string EscapeQueryValue(string value)
+        internal static string EscapeQueryValue(string value)
         {
             return System.Net.WebUtility.UrlEncode(value ?? "").Replace("+", "%20");
         }

@@ -212,12 +212,12 @@ namespace PRIVIRIO.Controls.Dialog.ViewModel
                 this.Visloading = Visibility.Collapsed;
                 return;
             }
-            // The dispatcher captured when the refresh started is used by FillSignQueryList to marshal list
-            // updates back to the UI thread.
+            // The dispatcher captured when the refresh started is used by FillSignQueryList to
+            // marshal list updates back to the UI thread.
             this.Dispatcher = oq;
 
-            // Row conversion runs off the callback thread, and FillSignQueryList is attached before Start so it
-            // runs once the list is built.
+            // Row conversion runs off the callback thread, and FillSignQueryList is attached before
+            // Start so it runs once the list is built.
             Task<ObservableCollection<SignAgreeModel>> task
                 = new Task<ObservableCollection<SignAgreeModel>>(() => { return DealCallBackSignAgreeQuery(dataTable); });
             task.ContinueWith(FillSignQueryList);
