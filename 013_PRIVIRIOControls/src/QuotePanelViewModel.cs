@@ -1489,11 +1489,12 @@ namespace PRIVIRIO.Controls
             }
             else if (this.Gear == 5)
             {
-                this.SellList[0].Name = "卖五";
-                this.SellList[1].Name = "卖四";
+                // The depth push puts the best ask at index 0, as InitSellBuyList names it.
+                this.SellList[0].Name = "卖一";
+                this.SellList[1].Name = "卖二";
                 this.SellList[2].Name = "卖三";
-                this.SellList[3].Name = "卖二";
-                this.SellList[4].Name = "卖一";
+                this.SellList[3].Name = "卖四";
+                this.SellList[4].Name = "卖五";
 
                 this.BuySourceList[0].Name = "买一";
                 this.BuySourceList[1].Name = "买二";

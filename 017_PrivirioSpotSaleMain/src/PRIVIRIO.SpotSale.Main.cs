@@ -775,7 +775,7 @@ namespace Privirio.SpotSale.Main
 
         private void Btn_Cancel_Click(object sender, RoutedEventArgs e)
         {//撤单
-            // Cancel always ends on page 2. From any other page it first resets cancel actions and
+            // Cancel ends on page 2. From any other page it first resets cancel actions and
             // recolours button 2, opens page 2 if it does not exist yet, then triggers cancel on that
             // page's content.
             int currentId = (int)curPage.Tag;
@@ -790,6 +790,9 @@ namespace Privirio.SpotSale.Main
                 ColorMenu(2, 2);
                 if (!dicMenu.ContainsKey(2))
                     ClickbtnFrame(2);
+                // An account that may not open page 2 has been told so, and nothing is cancelled.
+                if (!dicMenu.ContainsKey(2))
+                    return;
                 (dicMenu[2].Content as IMergeTradeRegion).BtnCanCelClicked(null, null);
             }
             this.SetCurrent(dicMenu[2]);
@@ -1048,10 +1051,11 @@ namespace Privirio.SpotSale.Main
                     // whatever highlight ColorMenu last set.
                     if (tag != 100 && tag != 7)
                         ColorMenu(-1, tag);
-                    this.UnLoadTradePage(curPageVm);
                 }
                 //保存菜单隐藏控件内容至 隐藏菜单容器DataGridContainer（后进先出）
-                this.UnLoadTradePage(curPageVm);
+                // The page already shown stays loaded when it is chosen again.
+                if (curPageVm != pageVm)
+                    this.UnLoadTradePage(curPageVm);
                 // curPage and curPageVm are only replaced after loading and unloading, because
                 // both helpers read curPage.
                 curPage = page;

@@ -8,7 +8,7 @@ namespace Privirio.Continuous.Query
         public string MarketID { get; set; }
         public string MarketName { get; set; }
         public string TradeAccount { get; set; }
-        public decimal NewPrice { get; set; }
+        public decimal? NewPrice { get; set; }
         public string BidVolume { get; set; }
         public decimal? BidPrice { get; set; }
         public string AskVolume { get; set; }

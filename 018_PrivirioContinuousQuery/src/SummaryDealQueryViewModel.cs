@@ -136,9 +136,8 @@ namespace Privirio.Continuous.Query
         {
             ObservableCollection<SummaryDealModel> lstSummary = new ObservableCollection<SummaryDealModel>();
 
-            // Field<decimal> on NEW_PRICE throws on a null value, while the other numeric columns
-            // are read as nullable. Any Field call also throws if its column is missing from the
-            // table or has a different type.
+            // The numeric columns are read as nullable. Any Field call throws if its column is
+            // missing from the table or has a different type.
             var obj = dt.AsEnumerable().Select(x => new
             {
                 MARKET_ID = x.Field<string>("MARKET_ID"),
@@ -146,7 +145,7 @@ namespace Privirio.Continuous.Query
                 GOODS_CODE = x.Field<string>("GOODS_CODE"),
                 GOODS_NAME = x.Field<string>("GOODS_NAME"),
 
-                NEW_PRICE = x.Field<decimal>("NEW_PRICE"),
+                NEW_PRICE = x.Field<decimal?>("NEW_PRICE"),
                 BID_VOLUME = x.Field<int?>("BID_VOLUME"),
                 BID_PRICE = x.Field<decimal?>("BID_PRICE"),
                 ASK_VOLUME = x.Field<int?>("ASK_VOLUME"),

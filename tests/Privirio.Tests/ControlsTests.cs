@@ -24,11 +24,20 @@ namespace Privirio.Tests
         public void PriceHelperTakesTheBookLevelElseTheHighestDefault()
         {
             Assert.Equal(9.7M, PriceHelper.GetPrice(Levels(10M, 9.9M, 9.8M, 9.7M, 9.6M), EntrustType.Buy, 1M));
-            Assert.Equal(10.1M, PriceHelper.GetPrice(Levels(10.2M, 10.1M, 10M, 9.9M), EntrustType.Sell, 1M));
+            Assert.Equal(10.3M, PriceHelper.GetPrice(Levels(10.4M, 10.3M, 10.2M, 10.1M, 10M), EntrustType.Sell, 1M));
             // level 4 empty: the highest default; four levels only: no level 5 to read
             Assert.Equal(9.5M, PriceHelper.GetPrice(Levels(10M, 9.9M, 9.8M, 0M, 9.6M), EntrustType.Buy, 9.2M, 9.5M));
             Assert.Equal(9.5M, PriceHelper.GetPrice(Levels(10M, 9.9M, 9.8M, 0M), EntrustType.Buy, 9.5M));
             Assert.Equal(0M, PriceHelper.GetPrice(null, EntrustType.Sell));
+        }
+
+        [Fact]
+        public void PriceStepGivesTheDecimalsAndFormatOfPrices()
+        {
+            Assert.Equal(2, PriceHelper.GetDecimalCount(0.010M));
+            Assert.Equal(0, PriceHelper.GetDecimalCount(1M));
+            Assert.Equal("F1", PriceHelper.GetDecimalFormat(1M));
+            Assert.Equal("F2", PriceHelper.GetDecimalFormat(0.1M));
         }
 
         private class Entrust : AsyncXHTYEntrustViewModel

@@ -85,6 +85,21 @@ namespace Privirio.Tests
             Assert.Equal(1100m, vm.Balance);
         }
 
+        /// <summary>An order is sent in whole hundredths of the price the user entered, which stays as entered for the next one.</summary>
+        [Fact]
+        public void SentOrdersLeaveThePriceAsEntered()
+        {
+            var vm = new FinanceViewModel();
+            Set(vm, "marketId", "9");
+            Set(vm, "tradeStock", new Stock { prodCode = "600001", last = "9.1" });
+            vm.SelectAccount = new TradeAccountModel();
+            vm.Price = 9.10m;
+            vm.Amount = 5m;
+            vm.SubmitCmd.Execute(null);
+            vm.SubmitCmd.Execute(null);
+            Assert.Equal(9.10m, vm.Price);
+        }
+
         /// <summary>Market 1's order list: each order once, whatever its entrust way.</summary>
         [Fact]
         public void OrderListOfMarketOneListsEachOrderOnce()

@@ -112,6 +112,10 @@ namespace Privirio.Tests
             quote.bidInfos.Clear();
             five.UpdataUI(quote, 100m);
             Assert.Equal((0m, 0m), (five.BuyPostion[4].Price, five.BuyPostion[3].Price));
+
+            // an index shows its last price and the points it moved from the previous close
+            five.UpdataUI(new SpotData { ProductType = COM.Enumerate.ProductType.Index, RefPrice = 3000m, LastPrice = 3012m }, 100m);
+            Assert.Equal((3012m, 12m), (five.LastPx, five.DIncrease));
         }
     }
 }

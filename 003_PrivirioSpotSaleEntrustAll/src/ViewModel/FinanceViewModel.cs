@@ -1294,9 +1294,9 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
                 ((System.Timers.Timer)matchTimer).AutoReset = false;
                 ((System.Timers.Timer)matchTimer).Enabled = true;
                 // Price is converted to integer units before sending: rounded price * 100 *
-                // multiplier, for example 12.34 with multiplier 1 becomes 1234. This overwrites
-                // the Price the user sees.
-                Price = decimal.Parse((decimal.Parse(Price.ToString("F" + tradeStock.prodDecimalLen)) * 100 * tradeStock.multiplier).ToString("F0"));
+                // multiplier, for example 12.34 with multiplier 1 becomes 1234. The Price the user
+                // sees stays as entered.
+                decimal entrustPrice = decimal.Parse((decimal.Parse(Price.ToString("F" + tradeStock.prodDecimalLen)) * 100 * tradeStock.multiplier).ToString("F0"));
                 try
                 {
 
@@ -1308,7 +1308,7 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
                     {
                         service.SetFunctionId(Privirio.Trade.T2.Enums.FunctionId.商品先货交易委托客户端委托_收盘价模式);
                         // The order mode depends on whether bid1 is above the converted price.
-                        service.AddField("order_mode", GetMode(decimal.Parse(tradeStock.bid1) > price ? "1" : "2"));
+                        service.AddField("order_mode", GetMode(decimal.Parse(tradeStock.bid1) > entrustPrice ? "1" : "2"));
                         service.AddField("extra_info", "{\"tick\":100,\"cashdeposit\":" + (tradeStock.cashDeposit / 100).ToString() + "}");
                         service.AddField("crtane", tradeStock.param3);
                         service.AddField("closemeth", tradeStock.param4);
@@ -1322,7 +1322,7 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
                         // The holding days value is the dic key matching the term prefix of the
                         // selected LstDays entry, so unknown terms send null.
                         service.AddField("g_holdingdays", dic.FirstOrDefault(o => o.Key == LstDays[Counter -1].Split('%')[0]).Key);
-                        service.AddField("g_bail_rate", price.ToString("F" + ProdDecimalLen));
+                        service.AddField("g_bail_rate", entrustPrice.ToString("F" + ProdDecimalLen));
                         service.AddField("g_buyorsell", "1");
                         service.AddField("g_CancelFlag", "");
                     }
@@ -1331,7 +1331,7 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
                     service.AddField("capital_account", userViewModel.SelectAccount.branch_no + userViewModel.SelectAccount.capital_account);
                     service.AddField("commodity_code", this.ProdCode);
                     service.AddField("g_jrzxm", this.prodCode);
-                    service.AddField("g_price", price.ToString("F" + ProdDecimalLen));
+                    service.AddField("g_price", entrustPrice.ToString("F" + ProdDecimalLen));
                     // The amount sent is divided by the multiplier and formatted to numDecimalLen
                     // places.
                     service.AddField("g_amount", (amount / tradeStock.multiplier).ToString("F" + tradeStock.numDecimalLen));
@@ -1761,9 +1761,8 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
                 ((System.Timers.Timer)matchTimer).Elapsed += CallbackTimer;
                 ((System.Timers.Timer)matchTimer).AutoReset = false;
                 ((System.Timers.Timer)matchTimer).Enabled = true;
-                // The same integer-unit conversion as the financed order, visible in Price
-                // afterwards.
-                Price = decimal.Parse((decimal.Parse(Price.ToString("F" + tradeStock.prodDecimalLen)) * 100 * tradeStock.multiplier).ToString("F0"));
+                // The same integer-unit conversion as the financed order; Price stays as entered.
+                decimal entrustPrice = decimal.Parse((decimal.Parse(Price.ToString("F" + tradeStock.prodDecimalLen)) * 100 * tradeStock.multiplier).ToString("F0"));
                 try
                 {
                     T2Services service = new T2Services();
@@ -1774,7 +1773,7 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
                     if (MarketId == "1")
                     {
                         service.SetFunctionId(Privirio.Trade.T2.Enums.FunctionId.商品先货交易委托客户端委托_收盘价模式);
-                        service.AddField("order_mode", GetMode(decimal.Parse(tradeStock.bid1) > price ? "1" : "2"));
+                        service.AddField("order_mode", GetMode(decimal.Parse(tradeStock.bid1) > entrustPrice ? "1" : "2"));
                         service.AddField("extra_info", "{\"tick\":100,\"cashdeposit\":" + (tradeStock.cashDeposit / 100).ToString() + "}");
                         service.AddField("crtane", tradeStock.param3);
                         service.AddField("closemeth", tradeStock.param4);
@@ -1790,7 +1789,7 @@ namespace Privirio.SpotSale.EntrustAll.ViewModel
                     service.AddField("capital_account", userViewModel.SelectAccount.branch_no + userViewModel.SelectAccount.capital_account);
                     service.AddField("commodity_code", this.ProdCode);
                     service.AddField("g_jrzxm", this.prodCode);
-                    service.AddField("g_price", price.ToString("F" + ProdDecimalLen));
+                    service.AddField("g_price", entrustPrice.ToString("F" + ProdDecimalLen));
                     service.AddField("g_amount", amount.ToString());
                     service.AddField("g_bsflag", "1");
                     service.AddField("g_rzbz", "0");

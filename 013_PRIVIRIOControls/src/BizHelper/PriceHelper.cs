@@ -103,9 +103,8 @@ namespace PRIVIRIO.Controls.BizHelper
 		
 		public static int GetDecimalCount(decimal arg)
 		{
-			// The tiny addend puts a decimal point in the string, so the substring after it can be
-			// measured.
-			arg = arg+ 0.0000000000001M;
+			// The digits after the decimal point are counted without trailing zeros, so 0.010
+			// counts 2 and a whole number 0.
 			string str = arg.ToString();
 			int index = str.IndexOf(".");
 			if(index <0)
@@ -116,9 +115,9 @@ namespace PRIVIRIO.Controls.BizHelper
 			{
 				str = str.Substring(index+1);
 			}
-			if(str.Trim().Length>0)
+			if(str.TrimEnd('0').Length>0)
 			{
-				return str.Trim().Length;
+				return str.TrimEnd('0').Length;
 			}
 			return 0;
 		}
@@ -185,9 +184,9 @@ namespace PRIVIRIO.Controls.BizHelper
         /// <returns></returns>
         private static decimal GetSellPrice(IList<EntrustInfo> fivePrice, params decimal[] defaultPrice)
         {
-            // The book levels are used only when exactly four entries are given. Any other count
-            // falls back to the largest default price, or to 0.
-            if (fivePrice != null && fivePrice.Count == 4)
+            // The book levels are used when all five entries are given. Fewer fall back to the
+            // largest default price, or to 0.
+            if (fivePrice != null && fivePrice.Count > 4)
             {
                 //五档行情只有一档数据时使用最新价和昨收价进行处理
                 if (fivePrice[1].EntrustPrice < 0.1M && fivePrice[2].EntrustPrice < 0.1M)

@@ -17,11 +17,15 @@ namespace PRIVIRIO.Controls.Converter
         {
             //各列的宽度比
             double[] w = null;
-            // Every bound value must be a boxed double; any other type, or null, makes the cast
-            // throw.
+            // Every bound value must be a boxed double; a width not yet resolved (an unset value)
+            // leaves the target at its fallback.
             double[] inputW = new double[values.Length];
             for (int i = 0; i < values.Length; i++)
             {
+                if (!(values[i] is double))
+                {
+                    return System.Windows.DependencyProperty.UnsetValue;
+                }
                 inputW[i] = (double)values[i];
             }
             double SumW = 0.0;

@@ -246,9 +246,8 @@ namespace PRIVIRIO.Controls.ViewModel
                 // traded amount are set here, and the method returns before the book is touched.
                 if (spotdata.RefPrice != DEF.LnvalidData || spotdata.LastPrice != DEF.LnvalidData)
                 {
-                    // The reference price is shown in preference to the last price when it is
-                    // valid.
-                    LastPx = spotdata.RefPrice != DEF.LnvalidData ? spotdata.RefPrice : spotdata.LastPrice;
+                    // The last price is shown when it is valid, else the reference price.
+                    LastPx = spotdata.LastPrice != DEF.LnvalidData ? spotdata.LastPrice : spotdata.RefPrice;
 
                     if (spotdata.RefPrice == DEF.LnvalidData)
                     {

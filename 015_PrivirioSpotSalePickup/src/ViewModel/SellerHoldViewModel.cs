@@ -258,9 +258,9 @@ namespace Privirio.SpotSale.Pickup.ViewModel
                     // text rather than a number.
                     sb.AppendLine(string.Format("'{0}',{1},{2},{3},{4},{5}", model.Orderno, model.Heavback, model.Applyback, model.Heavother, model.Heavdeal, model.Heavtotake));
                 }
-                // The returned text puts a semicolon-separated header line in front of the
-                // comma-separated body, which already starts with its own header.
-                return string.Format("orderno;heavback;applyback;heavother;heavdeal;heavtotake\n{0}", sb.ToString());
+                // The title line is placed in front of the one that the StringBuilder already
+                // holds, comma-separated like it.
+                return string.Format("orderno,heavback,applyback,heavother,heavdeal,heavtotake\n{0}", sb.ToString());
             }, file);
             if (err != null)
             {

@@ -161,9 +161,9 @@ namespace Privirio.SpotSale.Pickup.ViewModel
                 model.CMDTYCD = r["CMDTYCD"].ToStr();
                 //交易价格
                 model.EXECUTECD = r["EXECUTECD"].ToDecimal();
-                totalPrice += model.EXECUTECD;
                 //交易数量
                 model.BALANCEVALUE = r["BALANCEVALUE"].ToInt();
+                totalPrice += model.EXECUTECD * model.BALANCEVALUE;
                 totalVolume += model.BALANCEVALUE;
                 //其他
                 model.TRADERNM = r["TRADERNM"].ToStr();

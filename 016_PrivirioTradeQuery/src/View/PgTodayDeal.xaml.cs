@@ -151,7 +151,7 @@ namespace Privirio.Trade.Query.View
                 CommonAttachedPro.SetDataGridAsyncItemSource<ObservableCollection<TodayDealModel>>(dgData,
                    new Func<ObservableCollection<TodayDealModel>>(() => {
                         EnumerableRowCollection<DataRow> rows = dataTable.AsEnumerable();
-                        return new ObservableCollection<TodayDealModel>(from value in rows select value.ToModel<TodayDealModel>());
+                        return new ObservableCollection<TodayDealModel>(from value in rows.Take(dataTable.Rows.Count - 1) select value.ToModel<TodayDealModel>());
                    }),                    
                     new Action<Task<ObservableCollection<TodayDealModel>>>((data) =>
                     {
@@ -159,8 +159,8 @@ namespace Privirio.Trade.Query.View
 ;
                         
                         Toast.CloseBusyMessage();
-                        // The last row of the reply feeds the totals row. It is still turned into
-                        // a TodayDealModel along with the rest, so it also shows up in the list.
+                        // The last row of the reply feeds the totals row; the list holds the rows
+                        // before it.
                         sumGrid.SummeryItemSource = dataTable.Rows[dataTable.Rows.Count - 1].ToModel();
                     })
                     );

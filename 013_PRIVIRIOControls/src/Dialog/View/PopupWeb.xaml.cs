@@ -64,7 +64,7 @@ namespace PRIVIRIO.Controls.Dialog.View
         private void Browser_BeforeResourceLoad(object sender, BeforeResourceLoadEventArgs e)
         {
             // Only the first browser is recorded; later popups leave the stored reference
-            // unchanged.
+            // unchanged until that popup closes.
             if (SimulationObject.PopupWebBrowser == null)
             {
                 SimulationObject.PopupWebBrowser = this.wb.Browser;
@@ -108,6 +108,10 @@ namespace PRIVIRIO.Controls.Dialog.View
         /// <param name="e"></param>
         private void Wind_Closed(object sender, EventArgs e)
         {
+            if (SimulationObject.PopupWebBrowser == this.wb.Browser)
+            {
+                SimulationObject.PopupWebBrowser = null;
+            }
             // The browser is disposed only when it reached the loaded state.
             if (this.wb.IsLoaded)
             {

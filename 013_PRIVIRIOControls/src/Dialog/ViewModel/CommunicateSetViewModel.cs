@@ -91,17 +91,17 @@ namespace PRIVIRIO.Controls.Dialog.ViewModel
             // Marks in config.ini that the settings screen has been opened.
             IniControl.getInstance("config.ini").WriteValue("sys", "isSet", "1");
 
+            //如果xml配置文件不存在则创建文件和链接串
+            H5ServerViewModel.H5ServerVM = new H5ServerViewModel();
+            // The server view model is recreated on every initialisation, and CreateIni must run
+            // on the new instance before any read or write of H5 addresses goes through it.
+            H5ServerViewModel.H5ServerVM.CreateIni();
             //从内存里面拿地址
             Services = new ObservableCollection<H5Endpoint>();
             // GetEndpoints clears and refills Services itself and returns that same collection, so
             // Services must already be non-null before the call. That is why a fresh collection is
             // assigned just above.
             Services = GetEndpoints();
-            //如果xml配置文件不存在则创建文件和链接串
-            H5ServerViewModel.H5ServerVM = new H5ServerViewModel();
-            // The server view model is recreated on every initialisation, and CreateIni must run
-            // on the new instance before any read or write of H5 addresses goes through it.
-            H5ServerViewModel.H5ServerVM.CreateIni();
 
         }
 

@@ -34,22 +34,22 @@ namespace TORREBEX.WPF.WebBrowser
             // must match the process loading the engine.
             if (Environment.Is64BitProcess)
             {
-                arcTail = "_x64";
+                arcTail = "x64";
             }
             else
             {
-                arcTail = "_x86";
+                arcTail = "x86";
             }
             string sysHead;
-            // The root follows the OS: a 64-bit OS keeps 32-bit entries under WOW6432Node, a
-            // 32-bit OS has no such node.
+            // The root follows the OS: a 64-bit OS keeps the runtimes' entries under WOW6432Node,
+            // a 32-bit OS has no such node.
             if (Environment.Is64BitOperatingSystem)
             {
-                sysHead = Win64RootRegisterPath;
+                sysHead = Win32RootRegisterPath;
             }
             else
             {
-                sysHead = Win32RootRegisterPath;
+                sysHead = Win64RootRegisterPath;
             }
 
             string runtimeIdentifier;
