@@ -378,9 +378,10 @@ namespace PRIVIRIO.Controls.Dialog.View
             }
             ((DataView)dgData.ItemsSource).Dispose();
             ((DataView)dgData.ItemsSource).Table.AcceptChanges();
-            // Times compare as "HHmmss" strings, which order correctly only because every part is
-            // zero-padded.
-            DataRow[] rows = ((DataView)dgData.ItemsSource).Table.Select(string.Format("{0} >= '{1}' AND {0} <= '{2}'", HangTradeRecordField.__hangOrderTime, this.DateTimeToInt(this.tmrStart.SelectedTime.Hours, this.tmrStart.SelectedTime.Minutes, this.tmrStart.SelectedTime.Seconds), this.DateTimeToInt(this.tmrEnd.SelectedTime.Hours, this.tmrEnd.SelectedTime.Minutes, this.tmrEnd.SelectedTime.Seconds)));
+            // The whole list is filtered, not the grid's last filtered copy, so a wider range
+            // brings rows back. Times compare as "HHmmss" strings, which order correctly only
+            // because every part is zero-padded.
+            DataRow[] rows = this.vm.HangData.Table.Select(string.Format("{0} >= '{1}' AND {0} <= '{2}'", HangTradeRecordField.__hangOrderTime, this.DateTimeToInt(this.tmrStart.SelectedTime.Hours, this.tmrStart.SelectedTime.Minutes, this.tmrStart.SelectedTime.Seconds), this.DateTimeToInt(this.tmrEnd.SelectedTime.Hours, this.tmrEnd.SelectedTime.Minutes, this.tmrEnd.SelectedTime.Seconds)));
             // With no matches, an empty clone keeps the columns so the grid still shows its
             // headers.
             dgData.ItemsSource = rows.Length > 0 ? rows.CopyToDataTable().DefaultView : ((DataView)dgData.ItemsSource).Table.Clone().DefaultView;
